@@ -1,0 +1,12 @@
+/// <summary>
+/// Sends message 70 with the target user at slot 0.
+/// </summary>
+public class FetchOppInfoRequest : Request
+{
+	public const int _DEST_USER_ID = 0;
+
+	public FetchOppInfoRequest(FBEncode en)
+		: base(70, en)
+	{
+	}
+}

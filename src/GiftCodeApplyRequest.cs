@@ -1,0 +1,12 @@
+/// <summary>
+/// Sends message 79 with the gift code at slot 0.
+/// </summary>
+public class GiftCodeApplyRequest : Request
+{
+	public const int _GCODE = 0;
+
+	public GiftCodeApplyRequest(FBEncode en)
+		: base(79, en)
+	{
+	}
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Sends message 90 with the hero id at slot 0.
+/// </summary>
+public class PatrolRequest : Request
+{
+	public const int _HERO_ID = 0;
+
+	public PatrolRequest(FBEncode en)
+		: base(90, en)
+	{
+	}
+}

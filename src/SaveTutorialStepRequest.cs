@@ -1,0 +1,12 @@
+/// <summary>
+/// Sends message 65 carrying the tutorial step at payload slot 0.
+/// </summary>
+public class SaveTutorialStepRequest : Request
+{
+	public const int _STEP = 0;
+
+	public SaveTutorialStepRequest(FBEncode en)
+		: base(65, en)
+	{
+	}
+}

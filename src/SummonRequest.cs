@@ -1,0 +1,14 @@
+/// <summary>
+/// Sends message 89; slot 1 says whether a summon ticket is needed.
+/// </summary>
+public class SummonRequest : Request
+{
+	public const int _HERO_ID = 0;
+
+	public const int _NEED_SUMMON_TICKET = 1;
+
+	public SummonRequest(FBEncode en)
+		: base(89, en)
+	{
+	}
+}
