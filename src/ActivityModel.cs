@@ -85,6 +85,13 @@ public class ActivityModel : SyncModel
     /// </summary>
     public const int OBJ_COUNT = OBJ_DYNAMIC_EVENT_REWARDS + 1;
 
+    // Keys of QuestLines, and the newbie line's one group.
+    public const int QUEST_GAME = QuestLineId.QL_MAIN;
+    public const int QUEST_DALY_SUMMON = QuestLineId.QL_DAILY;
+    public const int QUEST_BUILDING = QuestLineId.QL_GOAL;
+    public const int QUEST_NEWBIE = QuestLineId.QL_TUTOR;
+    public const int QUEST_NEWBIE_ID = QuestGroupId.Q_tutor;
+
     #endregion
 
     public SyncMapModel<QuestLineModel> QuestLines

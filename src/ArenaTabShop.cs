@@ -45,11 +45,11 @@ public class ArenaTabShop : UIGroup, IRefreshUIListener, Tacticsoft.ITableViewDa
         }
         GameUI.Instance.ShowUIWithOverlayBackgroundAsync<BuyShopItemUI>("UI/BuyShopItemUI", (buyItemUI) =>
         {
-            buyItemUI.ShowBuyItem(itemInfo.Name, new int[] { itemInfo.NeedResQuantity }, 0, itemInfo.Reward[0], itemInfo.Reward[1], itemInfo.Reward[2], (ResourceType)itemInfo.NeedResType, remainCount, buyItemUI, (count,cost)=>
+            buyItemUI.ShowBuyItem(itemInfo.Name, new int[] { itemInfo.NeedResQuantity }, 0, itemInfo.Reward[0], itemInfo.Reward[1], itemInfo.Reward[2], itemInfo.NeedResType, remainCount, buyItemUI, (count,cost)=>
             {
                 // The cost is sent only for items priced in arena coins. For other currencies it
                 // is sent as 0.
-                GameFlow.Instance.NET_ArenaBuyItem(shopItem.ShopId, count, (ResourceType)itemInfo.NeedResType == ResourceType.ArenaCoin ? cost : 0, (response) =>
+                GameFlow.Instance.NET_ArenaBuyItem(shopItem.ShopId, count, itemInfo.NeedResType == ResourceType.ArenaCoin ? cost : 0, (response) =>
                 {
                     if(response.Success)
                     {
@@ -160,7 +160,7 @@ public class ArenaTabShop : UIGroup, IRefreshUIListener, Tacticsoft.ITableViewDa
             if (rowShopData[i] != null)
             {
                 boughtCountItems[i] = GameFlow.Instance.ClientModel.BattleData.ArenaData.GetBoughtItemCount(rowShopData[i].id);
-                availableResource[i] = GameFlow.Instance.ClientModel.GetResourceAvailable((ResourceType)rowShopData[i].NeedResType);
+                availableResource[i] = GameFlow.Instance.ClientModel.GetResourceAvailable(rowShopData[i].NeedResType);
             }
         }
         cell.Show(row, rowShopData, boughtCountItems, availableResource);

@@ -1,4 +1,3 @@
-using SimpleJSON;
 
 /// <summary>
 /// Army lineup keyed by troop slot; the keys run 0 to 5 for six troops.

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Entity;
-using Facebook.MiniJSON;
 using TMPro;
-using UI;
 using UnityEngine;
-using UnityEngine.PostProcessing;
 using UnityEngine.UI;
 using Utility;
 

@@ -1,12 +1,8 @@
 using System;
-using Entity;
 using TMPro;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.PostProcessing;
 using Utility;
-using Facebook.MiniJSON;
 
 /// <summary>
 /// Barrack building panel with a recruit tab and a morale tab; it redraws when the castle or

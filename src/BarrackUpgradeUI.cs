@@ -1,4 +1,3 @@
-using Entity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

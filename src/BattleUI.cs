@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using GameLibrary;
-using Defines;
-using Defines.ServerEnums;
 
 /// <summary>
 /// Plays back a recorded FightingScript as an animated battle: camps on the map, hero tactics
@@ -37,18 +34,22 @@ public class BattleUI : UIController {
     List<bool> attackerTurns = new List<bool>();
     Dictionary<int, Texture> heroTextures = new Dictionary<int, Texture>();
 
-    public void Setup(bool isDefender, FightingScript fightingScript, bool isRevenged, Action<UIController[]> onExit, Action<UIController[]> onRevenge = null)
+    /// <summary>
+    /// kingEffectEnable becomes the report's revenge flag; releaseCallback gets the screens to
+    /// release when the battle is left.
+    /// </summary>
+    public void Setup(bool isDefender, FightingScript fightingScript, bool kingEffectEnable, Action<UIController[]> releaseCallback, Action<UIController[]> onRevenge = null)
     {
         // Client text 433 is a comma list; GetCombatText picks indices 0 to 9 from it, so it needs
         // at least ten entries.
         combatTexts = TextData.getClientText(433).Split(',');
         _fightingScript = fightingScript;
         _isDefender = isDefender;
-        _isRevenged = isRevenged;
-        _onExit = onExit;
-        // Opens the dialog at once; when it later closes with no controllers to pass, onExit
-        // receives null.
-        dialogAnim.ShowInstantlyAndHideNoAnim(() => onExit(null));
+        _isRevenged = kingEffectEnable;
+        _onExit = releaseCallback;
+        // Opens the dialog at once; when it later closes with no controllers to pass,
+        // releaseCallback receives null.
+        dialogAnim.ShowInstantlyAndHideNoAnim(() => releaseCallback(null));
         _onRevenge = onRevenge;
 
         MapInfo map = MapInfo.mapInfo[_fightingScript.MapId];

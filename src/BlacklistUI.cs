@@ -2,9 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-using GameLibrary;
-using Defines;
-using Defines.ServerEnums;
 using Tacticsoft;
 
 public class BlacklistUI : UIController, ITableViewDataSource {

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using GameLibrary;
-using Defines.ServerEnums;
 
 public class BroadcastMessageUI : MonoBehaviour {
     public CanvasGroup groupBroadcast;

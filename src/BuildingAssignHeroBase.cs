@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using GameLibrary;
-using Defines;
-using Defines.ServerEnums;
 
 public class BuildingAssignHeroBase : MonoBehaviour, IActiveUIListener, IRefreshUIListener {
     protected BuildingAssingHeroUI assignUI;

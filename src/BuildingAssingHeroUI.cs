@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using GameLibrary;
-using Defines;
-using Defines.ServerEnums;
 
 public class BuildingAssingHeroUI : UIController, HeroSelectListDelegate
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJson;
 using UnityEngine.UI;
 
 /// <summary>

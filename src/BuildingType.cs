@@ -20,4 +20,12 @@ public class BuildingType
     public const int ElephantFactory = 12;
     public const int HorseFactory = 13;
     public const int ShipFactory = 14;
+
+    public const int GoldWorkshop = Workshop;
+    public const int TrainingGround = TrainingGroup;
+    public const int Barrack = Barracks;
+    public const int Blacksmith = ShieldFactory;
+    public const int ElephantConstruction = ElephantFactory;
+    public const int Stable = HorseFactory;
+    public const int Dockyard = ShipFactory;
 }

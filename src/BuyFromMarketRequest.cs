@@ -11,6 +11,14 @@ public class BuyFromMarketRequest : Request
 
 	public const int _CREATE_AT = 3;
 
+	public enum BSK
+	{
+		RECORD_ID = _RECORD_ID,
+		USER_ID = _OWNER_ID,
+		CASH = _CASH,
+		CREATE_AT = _CREATE_AT,
+	}
+
 	public BuyFromMarketRequest(FBEncode en)
 		: base(62, en)
 	{

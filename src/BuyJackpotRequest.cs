@@ -7,6 +7,12 @@ public class BuyJackpotRequest : Request
 
 	public const int _CASH = 1;
 
+	public enum BSK
+	{
+		TYPE = _JACKPOT_TYPE,
+		COST = _CASH,
+	}
+
 	public BuyJackpotRequest(FBEncode en)
 		: base(84, en)
 	{

@@ -17,6 +17,17 @@ public class BuyReduceCooldownRequest : Request
 	/// Number of fields above, indexes 0 to 6.
 	/// </summary>
 	public const int		COUNT = 7;
+
+	public enum BSK
+	{
+		SHOP_ID = _SHOP_ID,
+		COST_CASH = _CASH,
+		RESEARCH_ID = _RESEARCH_ID,
+		CASTLE_ID = _CASTLE_ID,
+		BUILDING_ID = _BUILDING_ID,
+		ITEM_ID = _ITEM_ID,
+		ITEM_COUNT = _ITEM_QUANTITY,
+	}
 	
 	public BuyReduceCooldownRequest(FBEncode en): base(227,en) {}
 

@@ -7,6 +7,12 @@ public class BuySaleOffRequest : Request
 
 	public const int _CASH = 2;
 
+	public enum BSK
+	{
+		SALE_ID = _SHOP_ID,
+		COST_CASH = _CASH,
+	}
+
 	public BuySaleOffRequest(FBEncode en)
 		: base(81, en)
 	{

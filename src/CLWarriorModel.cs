@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJson;
 
 /// <summary>
 /// Warrior entry. Index constants are kept for reading synced data by index; no properties are

@@ -113,6 +113,8 @@ public class CaldaRenSettings : ScriptableObject
 		Dev_EN = 7,
 		Dev_TW = 8,
 		VN2 = 9,
+		// What SelectedServer reads as while no server has been chosen.
+		UNKNOW = None,
 	}
 
 	public enum UILanguage

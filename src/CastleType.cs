@@ -27,4 +27,13 @@ public class CastleType
     public const int Cao_Hun = 19;
     public const int Tu_Van = 20;
     public const int Nam_Vien = 21;
+
+    /// <summary>
+    /// Types after the 21 places mark castles that are not shown as places (DataHelper.IsCastleDisabled).
+    /// </summary>
+    public const int CHICH_DAO = 22;
+    public const int CAU_THUC = 23;
+    public const int THANH_CAO = 24;
+    public const int RECOVERY = 25;
+    public const int DISABLED = 26;
 }

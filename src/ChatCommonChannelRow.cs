@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 using Tacticsoft;
 using TMPro;
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// Channel row for the world (index 0) and guild (index 1) entries; colours and sprites are static

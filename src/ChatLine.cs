@@ -24,7 +24,7 @@ public class ChatLine : TableViewCell
         }
     }
 
-    public void Show(int index, float h, string content, TextMeshProHyperLink.HrefClickEvent clickHREF)
+    public void Show(int index, float h, string content, TextMeshProHyperLink.HrefClickEvent clickHREF = null)
 	{
 		Index = index;
         

@@ -5,7 +5,6 @@ using System;
 
 using Tacticsoft;
 using TMPro;
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// Private channel row; Index is the table row, so the channel list position is Index - 2.

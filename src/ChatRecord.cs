@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJson;
 
 /// <summary>
 /// Chat message record: create time and VIP level are scalar slots, user id, name and content are

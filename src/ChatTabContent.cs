@@ -7,9 +7,7 @@ using UnityEngine.Events;
 using Tacticsoft;
 using TMPro;
 
-using Sydelio.Common;
 
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// Table data source for one chat tab; it reloads only when the channel or its version changes.

@@ -11,9 +11,7 @@ using System.Linq;
 using Tacticsoft;
 using TMPro;
 
-using Sydelio.Common;
 
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// Chat window. Table rows are: 0 world, 1 guild, 2..n+1 private channels, and a final "add

@@ -7,6 +7,15 @@ using System.Text;
 /// loading.
 /// </summary>
 public class ClothesInfo{
+	// Values of Type: the equipment slots.
+	public const int HELMET = ClothesGroup.HELMET;
+	public const int ARMOR = ClothesGroup.ARMOR;
+	public const int WEAPON = ClothesGroup.WEAPON;
+	public const int RIDING = ClothesGroup.RIDING;
+	public const int GLOVES = ClothesGroup.GLOVES;
+	public const int BOOTS = ClothesGroup.BOOTS;
+	public const int SEAL = ClothesGroup.SEAL;
+
 	public int id;
 	public string Name;
 	public int Type;

@@ -5,6 +5,18 @@ using System.Text;
 /// Kind row. Set holds set ids, which appear to follow the ClothesSetId numbering.
 /// </summary>
 public class ClothesKindInfo{
+	/// <summary>
+	/// Equipment slots by the names of this table (ClothesType numbering).
+	/// </summary>
+	public class ClothesKind{
+		public const int HELMET = ClothesType.HELMET;
+		public const int ARMOR = ClothesType.ARMOR;
+		public const int WEAPON = ClothesType.WEAPON;
+		public const int RADING = ClothesType.RIDING;
+		public const int GLOVES = ClothesType.GLOVES;
+		public const int PANTS = ClothesType.BOOTS;
+	}
+
 	public int id;
 	public string Name;
 	public int[] Set;

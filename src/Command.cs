@@ -232,4 +232,37 @@ public class Command
 	
 	public const int LUNAR_2018_OPEN_GIFT = 261;
     public const int LUNAR_2018_OPEN_TIMELINE_GIFT = 262;
+
+    // The names the handler table in GameFlow uses for the codes above.
+    public const int RoleLoad = ROLE_LOAD;
+    public const int Trigger = SERVER_TRIGGER;
+    public const int WorldChat = WORLD_CHAT;
+    public const int GuildChat = GUILD_CHAT;
+    public const int PrivateChat = PRIVATE_CHAT;
+    public const int FetchWChatHistory = FETCH_WORLD_CHAT_HISTORY;
+    public const int SystemNotify = SYSTEM_MSG;
+    public const int BigJackpotSuccess = BROADCAST_JACKPOT;
+    public const int FetchMyGuild = FETCH_MY_GUILD;
+    public const int FetchGChatHistory = FETCH_GUILD_CHAT_HISTORY;
+    public const int LMC_GetMap = GET_LMC_MAP;
+    public const int LMCBossReward = LMC_BOSS_REWARD;
+    public const int LMCEventNotify = LMC_EVENT_NOTIFY;
+    public const int LmcFinished = LMC_FINISHED;
+    public const int TDCFetchRoomData = TDC_FETCH_ROOMS;
+    public const int TDC_GetMap = TDC_GET_MAP;
+    public const int TDCFinished = TDC_FINISHED;
+    public const int TDCEventNotify = TDC_EVENT_NOTIFY;
+    public const int TDCBossReward = TDC_BOSS_REWARD;
+    public const int ArenaFetchData = ARENA_FETCH_DATA;
+    public const int CLEventNotify = COLOA_EVENT_NOTIFY;
+    public const int CLFinished = COLOA_FINISHED;
+    public const int CLGetMap = COLOA_GET_MAP;
+    public const int CLFetchRegisterData = COLOA_FETCH_REGISTER_DATA;
+    public const int CLNotifyOwner = COLOA_NOTIFY_OWNER;
+
+    /// <summary>
+    /// Not a command but the response status of a client too old for the server, the same code as
+    /// ErrorCode.FORCE_UPDATE that the update dialog shows.
+    /// </summary>
+    public const int VersionOutdated = ErrorMsg.REQUIRE_UPDATE_CLIENT;
 }

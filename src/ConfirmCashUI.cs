@@ -1,5 +1,4 @@
 using System;
-using Server;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

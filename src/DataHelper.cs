@@ -2901,6 +2901,44 @@ public static class DataHelper
 #endregion
 
 #region Event
+    // Event ids (EventId), named as the event screens know them.
+    public const int NapThe = EventId.EVENT_NAP_TIEN_LAN_DAU;
+    public const int AnhHungHoiTu = EventId.EVENT_ANH_HUNG_HOI_TUU;
+    public const int HoTroTanThu = EventId.EVENT_HO_TRO_TAN_THU;
+    public const int KhoiSuThuanLoi = EventId.EVENT_KHOI_SU_THUAN_LOI;
+    public const int FreeHeroWeekEvent = EventId.EVENT_FREE_HERO_WEEKEND;
+    public const int GiftMonthlyEvent = EventId.EVENT_QUA_NAP_THANG;
+    public const int GiftDailyEvent = EventId.EVENT_QUA_NAP_NGAY;
+    public const int RuongThoChangBang = EventId.EVENT_TRANG_BI_HOANG_KIM;
+    public const int BaoNgocHangNgay = EventId.EVENT_BAO_NGOC_HANG_NGAY;
+    public const int eventKmTet = EventId.EVENT_KHUYEN_MAI_TET;
+    public const int eventLiXiTet = EventId.EVENT_LI_XI_TET;
+    public const int eventLocXuan = EventId.EVENT_LOC_XUAN;
+    public const int hm3004 = EventId.EVENT_30_04;
+    public const int hmHotSummerEvent = EventId.EVENT_HE_SOI_DONG;
+    public const int IWillComebackBigEvent = EventId.EVENT_TAI_NGO;
+    public const int LoanTheAnhHung = EventId.EVENT_LOAN_THE_ANH_HUNG;
+    public const int hmHotSummerEvent2 = EventId.EVENT_SUMMBER_1;
+    public const int hmSpring0209 = EventId.EVENT_SEAL;
+    public const int hmHotSummerEvent3 = EventId.EVENT_TRUNG_THU;
+    public const int hmNov2017 = EventId.EVENT_NOVEMBER_2017;
+    public const int hmDec2017 = EventId.EVENT_DEC_2017;
+    public const int hmDec2017_2 = EventId.EVENT_JAN_2018;
+    public const int hmDec2017_3 = EventId.EVENT_LUNAR_NEW_YEAR_2018;
+    public const int HmTetFlowerEvent = EventId.EVENT_TET_FLOWER_2018;
+    public const int hmDec2017_5 = EventId.EVENT_MARCH_2018;
+    public const int hmHotSummerEvent4 = EventId.EVENT_8_3_2018;
+    public const int hmEnchantSealEvent = EventId.EVENT_ENCHANT_SEAL;
+    public const int hmEventSKKM = EventId.EVENT_SU_KIEN_KHUYEN_MAI;
+
+    // Resource ids (ResourceType) whose amount ClientModel.GetResourceAvailable knows.
+    public const int Gold = ResourceType.RES_GOLD;
+    public const int Cash = ResourceType.RES_CASH;
+    public const int GuildCoin = ResourceType.RES_XU_LM;
+    public const int ArenaCoin = ResourceType.RES_ARENA_COIN;
+    // A second id that reads as gold; no ResourceType names it, so it takes the next free id.
+    public const int SoldierGold = ResourceType.RES_ARENA_COIN + 1;
+
     public static List<int> EventRewardIds()
     {
         List<int> list = new List<int>(EventInfo.mapInfo.Keys);

@@ -1,4 +1,3 @@
-using Shared;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -6,6 +6,13 @@ using System.Text;
 /// mapInfo, keyed by id.
 /// </summary>
 public class EventInfo{
+	public const int EVENT_HO_TRO_TAN_THU = EventId.EVENT_HO_TRO_TAN_THU;
+	public const int EVENT_THAN_GIA_TIEU_NGOC = EventId.EVENT_QUA_TIEU_NGOC;
+	public const int EVENT_VIP = EventId.EVENT_VIP_REWARD;
+	public const int EVENT_H_NAP_TOI = EventId.EVENT_LOGIN_REWARD;
+	public const int EVENT_DIEM_DANH_TUAN = EventId.EVENT_QUA_DIEM_DANH_TUAN;
+	public const int EVENT_TAI_NGO_KIM_TAI = EventId.EVENT_TAI_NGO;
+
 
 	public int id;
 	public string Name;

@@ -1,11 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using System;
-using DG.Tweening;
-using Spine.Unity;
-using Spine;
-using AnimationState = Spine.AnimationState;
-using Event = Spine.Event;
 using TMPro;
 using UnityEngine.UI;
 

@@ -64,7 +64,7 @@ public class EventTabFighting : UIGroup, IRefreshUIListener {
 		// version is also 0. After refreshing, the parent is told with code 7.
 		if (versionFighting != GameFlow.Instance.ClientModel.Activity.EventQuaChienDauData.Version) {
 			Refresh ();
-			onEventUpdate (7);
+			onEventUpdate.Invoke (7);
 		}
 	}
 

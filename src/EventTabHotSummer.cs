@@ -1,5 +1,4 @@
 using UnityEngine;
-using Candlelight.UI;
 
 // sự kiện đổi thưởng nóng hè
 public class EventTabHotSummer : EventTabLoanTheAH

@@ -55,7 +55,7 @@ public class EventTabKSTL : UIGroup, IRefreshUIListener {
 		if (versionKSTLReward != GameFlow.Instance.ClientModel.Activity.EventKhoiSuThuanLoiData.Version) {
 			Refresh ();
 			// After redrawing, the parent is notified with code 4.
-			onEventUpdate (4);
+			onEventUpdate.Invoke (4);
 		}
 	}
 

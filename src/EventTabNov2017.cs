@@ -1,5 +1,4 @@
 using TMPro;
-using Candlelight.UI;
 using UnityEngine;
 
 /// <summary>

@@ -54,7 +54,7 @@ public class EventTabOnline : UIGroup, IRefreshUIListener {
 		// only the countdown ticks.
 		if (versionOnlineReward != GameFlow.Instance.ClientModel.Activity.EventOnlineData.Version) {
 			Refresh ();
-			onEventUpdate (8);
+			onEventUpdate.Invoke (8);
 		} else {
 			int nowSec = (int)Time.time;
 			if (nowSec != preSec) {

@@ -10,6 +10,12 @@ public class FetchListGuildRequest : Request
 	/// </summary>
 	public const int	_PAGE_NUM = 4;
 	public const int	_PAGE_SIZE = 5;
+
+	public enum BSK
+	{
+		PAGE_NUM = _PAGE_NUM,
+		PAGE_SIZE = _PAGE_SIZE,
+	}
 	
 	public FetchListGuildRequest(FBEncode en) : base (92, en) {}
 }

@@ -4,16 +4,13 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using Reign3;
 using System.Diagnostics;
 
 using Hashtable = MiniJSON.Json;
 using Debug = UnityEngine.Debug;
 using Random = UnityEngine.Random;
-using AntiCheatGame;
 using Ganss.Text;
 using Facebook.Unity;
-using Facebook.MiniJSON;
 
 /// <summary>
 /// quản lý game flow.

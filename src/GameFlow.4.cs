@@ -3,8 +3,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using com.zalbetec.nd.message;
-using SmartLocalization;
 
 public partial class GameFlow : MonoBehaviour, IBuildingUIDelegate, IBuildingDeployWorkersUIDelegate
 {
@@ -455,7 +453,7 @@ public partial class GameFlow : MonoBehaviour, IBuildingUIDelegate, IBuildingDep
     /// Home. It restores the map scroll saved by ShowSelectCastle or ShowCoLoaCastle, only once,
     /// and then clears needScrollMap.
     /// </summary>
-    private void BackToHome(UIController controller, bool destroy)
+    private void BackToHome(UIController controller, bool destroy = false)
     {
         GameUI.Instance.SetActiveInteraction(false);
         SceneDirector sceneDirector = SceneDirector.Instance;

@@ -809,7 +809,7 @@ public partial class GameFlow : MonoBehaviour, IBuildingUIDelegate, IBuildingDep
 
 			AssetBundleManager.Reset();
 			AssetBundleManager.ActiveVariants = new string[]{"hd"};
-			AssetBundleManager.SetSourceAssetBundleDirectory(string.Format("AssetBundles/{0}",Utility.GetPlatformName()));
+			AssetBundleManager.SetSourceAssetBundleDirectory(string.Format("AssetBundles/{0}",AssetBundles.Utility.GetPlatformName()));
 			// A null request skips the bundle downloads, but the UI sprites still load and success
 			// is still reported.
 			var request = AssetBundleManager.Initialize();

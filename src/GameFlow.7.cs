@@ -1,10 +1,5 @@
-using DorveVik.ServerAPIs;
-using TORNETIXCommon;
 using UnityEngine;
 using System.Collections.Generic;
-using TORNETIXCommon.ServerAPIs;
-using TORNETIXLog;
-using NetworkLib;
 
 /// <summary>
 /// Class that receipt all of control request.
@@ -13,18 +8,6 @@ using NetworkLib;
 public partial class GameFlow : MonoBehaviour, IBuildingUIDelegate, IBuildingDeployWorkersUIDelegate
 {
     #region Public member
-
-    private GuildModel _guildData;
-    public static GameFlow Instance {
-        get;
-        private set;
-    }
-
-    public GuildModel GuildData {
-        get {
-            return _guildData;
-        }
-    }
 
     #endregion
     #region Net 

@@ -2,11 +2,9 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SimpleJSON;
 using Facebook.Unity;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Jacovone;
 
 public partial class GameFlow : MonoBehaviour, IBuildingUIDelegate, IBuildingDeployWorkersUIDelegate
 {

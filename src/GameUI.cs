@@ -214,7 +214,7 @@ public class GameUI : MonoBehaviour
     /// running it returns false, so callers poll it. Each call that finds no instance starts
     /// another instantiation.
     /// </summary>
-    public bool CheckAndLoadUI(string path, bool loadIfNotExist)
+    public bool CheckAndLoadUI(string path, bool loadIfNotExist = true)
     {
         UICachedUnit cachedUnit;
         if (!cachedUIData.TryGetValue(path, out cachedUnit))
@@ -628,7 +628,7 @@ public class GameUI : MonoBehaviour
     #endregion
 
     #region TOP UI
-    public void InitPoolBackgrounds(int count)
+    public void InitPoolBackgrounds(int count = 2)
     {
         for (int i = 0; i < count; i++)
         {
@@ -744,10 +744,10 @@ public class GameUI : MonoBehaviour
 		ShowUIOnTop(instanceUI, false);
 	}
 
-	public T ShowUIOnTop<T>(string path, bool overlap) where T : UIController
+	public T ShowUIOnTop<T>(string path, bool addStack) where T : UIController
     {
         bool needStart;
-        T controller = ShowUIOnTop<T>(path, overlap, null, out needStart);
+        T controller = ShowUIOnTop<T>(path, addStack, null, out needStart);
 
         if (needStart)
         {
@@ -772,8 +772,8 @@ public class GameUI : MonoBehaviour
                     continue;
                 }
 
-                var activeData = UIVisible.ActiveControllers[i];
-                DisableUI(activeData);
+                var visibleData = UIVisible.ActiveControllers[i];
+                DisableUI(visibleData);
             }
 
             UIVisibleData target = UIVisible;
@@ -852,12 +852,12 @@ public class GameUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the controller out of whichever layer holds it. With destroy, the instance and its
-    /// cache entry are removed, so the next show loads the prefab again. Without destroy, the
-    /// instance stays cached and is only deactivated. A controller found in no layer is still
-    /// destroyed when destroy is set.
+    /// Takes the controller out of whichever layer holds it. With addStack (the destroy flag), the
+    /// instance and its cache entry are removed, so the next show loads the prefab again. Without
+    /// it, the instance stays cached and is only deactivated. A controller found in no layer is
+    /// still destroyed when the flag is set.
     /// </summary>
-    public void ReleaseUI(UIController controller, bool destroy)
+    public void ReleaseUI(UIController controller, bool addStack = false)
     {
         if (controller == null)
             return;
@@ -903,7 +903,7 @@ public class GameUI : MonoBehaviour
                 StoreBackgroundToPool(target.Background);
             }
 
-            if (destroy)
+            if (addStack)
             {
                 controller.OnUIRemoved();
 
@@ -954,7 +954,7 @@ public class GameUI : MonoBehaviour
         }
         else
         {
-            if (destroy)
+            if (addStack)
             {
                 DestroyImmediate(controller.gameObject);
             }

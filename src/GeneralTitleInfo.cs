@@ -1,6 +1,15 @@
 using System.Collections.Generic;
 public class GeneralTitleInfo
 {
+	/// <summary>
+	/// Title 13, the one that is never offered for assignment (GeneralTitleDetail) and has its own
+	/// colouring (UIHelper).
+	/// </summary>
+	public enum Type
+	{
+		HAO_KIET = 13,
+	}
+
 	public int id;
 	public string Name;
 	public int Kind;

@@ -7,6 +7,12 @@ public class GetTutorialRewardRequest : Request
 
 	public const int _STATUS = 1;
 
+	public enum BSK
+	{
+		PASSED = _IS_PASS,
+		TUT_STATUS = _STATUS,
+	}
+
 	public GetTutorialRewardRequest(FBEncode en)
 		: base(67, en)
 	{

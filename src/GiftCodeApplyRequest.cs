@@ -5,6 +5,11 @@ public class GiftCodeApplyRequest : Request
 {
 	public const int _GCODE = 0;
 
+	public enum BSK
+	{
+		HASH = _GCODE,
+	}
+
 	public GiftCodeApplyRequest(FBEncode en)
 		: base(79, en)
 	{

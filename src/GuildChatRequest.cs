@@ -5,6 +5,11 @@ public class GuildChatRequest : Request
 {
 	public const int _MSG = 0;
 
+	public enum BSK
+	{
+		MESSAGE = _MSG,
+	}
+
 	public GuildChatRequest(FBEncode en)
 		: base(11, en)
 	{

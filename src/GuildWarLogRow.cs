@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Tacticsoft;
-using MyData;
 
 
 public class GuildWarLogRow : TableViewCell

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Tacticsoft;
-using M = MyData;
-using K = MyData.LegionWarData;
 using System;
 using System.Collections.Generic;
 
@@ -17,7 +15,7 @@ public class GuildWarLogsUI : UIController, ITableViewDataSource
 	GuildWarLogsDataSource dataSource;
 	LMCLogDataSource logSource;
 
-	List<K.LMCLog> logsData;
+	List<LMCLog> logsData;
 	int guildId;
 	int roomId;
 	bool hideLogTileId;
@@ -28,7 +26,7 @@ public class GuildWarLogsUI : UIController, ITableViewDataSource
 	/// </summary>
 	private GuildWarLogRow CellPrefab { get{ return hideLogTileId == false ? m_cellPrefab : m_cellPrefab2; } }
 
-	public void ShowLogs(int battleId, GuildWarLogsDataSource source, LMCLogDataSource _logSource, M.SyncMapModel<K.LMCLog> logs, bool hideTileId, Action onClose)
+	public void ShowLogs(int battleId, GuildWarLogsDataSource source, LMCLogDataSource _logSource, SyncMapModel<LMCLog> logs, bool hideTileId, Action onClose)
 	{
 		dialogAnim.PlayShow(onClose);
 		hideLogTileId = hideTileId;
@@ -36,9 +34,9 @@ public class GuildWarLogsUI : UIController, ITableViewDataSource
 		logSource = _logSource;
 		guildId = dataSource.TeamId;
 		roomId = battleId;
-		logsData = new List<K.LMCLog>(logs.Dictionary.Values);
+		logsData = new List<LMCLog>(logs.Dictionary.Values);
 		// Newest log first, ordered by descending id.
-		logsData.Sort((K.LMCLog x, K.LMCLog y) => {
+		logsData.Sort((LMCLog x, LMCLog y) => {
 			return y.Id.CompareTo(x.Id);
 		});
 		m_tableView.dataSource = this;
@@ -46,7 +44,7 @@ public class GuildWarLogsUI : UIController, ITableViewDataSource
 
 	public void ShowReport(GuildWarLogRow cell)
 	{
-		K.LMCLog report = logsData[cell.Index];
+		LMCLog report = logsData[cell.Index];
 		// Picks the script recorded for the other side: the defender's when this guild did not
 		// attack, otherwise the attacker's.
 		int scriptId = guildId != report.AtkGuild ? report.DefScriptId : report.AtkSriptId;
@@ -64,7 +62,7 @@ public class GuildWarLogsUI : UIController, ITableViewDataSource
 
 	public void PlayReport(GuildWarLogRow cell)
 	{
-		K.LMCLog report = logsData[cell.Index];
+		LMCLog report = logsData[cell.Index];
 		int scriptId = guildId != report.AtkGuild ? report.DefScriptId : report.AtkSriptId;
 		dataSource.PullScript(scriptId, roomId, (FightingScript Script) => {
 			if(Script == null) return;
@@ -152,7 +150,7 @@ public class GuildWarLogsUI : UIController, ITableViewDataSource
 	
 	public TableViewCell GetCellForRowInTableView (TableView tableView, int row)
 	{
-		K.LMCLog data = logsData[row];
+		LMCLog data = logsData[row];
 		// Index set in Show is the row into logsData, which ShowReport and PlayReport read back.
 		GuildWarLogRow cell = tableView.GetReusableCell(CellPrefab.reuseIdentifier) as GuildWarLogRow;
 		if(cell == null)

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Tacticsoft;
-using M = MyData;
-using MyData;
 using System;
 using TMPro;
 using Utility;
@@ -111,11 +109,11 @@ public class GuildWarMembersUI : UIController, ITableViewDataSource
 
 	private void RefreshFilter(int index)
 	{
-		M.GuildMember guildBoss = guildData.GetMember(guildData.President);
+		GuildMember guildBoss = guildData.GetMember(guildData.President);
 		if(index == FILTER_ALL)
 		{
 			listSelected.Clear();
-			foreach(M.GuildMember member in listMembers)
+			foreach(GuildMember member in listMembers)
 			{
 				listSelected.Add(member);
 			}
@@ -128,7 +126,7 @@ public class GuildWarMembersUI : UIController, ITableViewDataSource
 		else if(index == FILTER_ONLINE)
 		{
 			listSelected.Clear();
-			foreach(M.GuildMember member in listMembers)
+			foreach(GuildMember member in listMembers)
 			{
 				if(member.Status == 0)
 				{
@@ -163,7 +161,7 @@ public class GuildWarMembersUI : UIController, ITableViewDataSource
 		else if(index == FILTER_PREVIOUS)
 		{
 			listSelected.Clear();
-			foreach(M.GuildMember member in listMembers)
+			foreach(GuildMember member in listMembers)
 			{
 				if(member.SelectedGuildWar)
 				{
@@ -187,10 +185,10 @@ public class GuildWarMembersUI : UIController, ITableViewDataSource
 		listMembers = new List<GuildMember>(guildData.Members.Dictionary.Values);
 		
 		int p = 0;
-		List<M.GuildMember> cached = new List<GuildMember>();
+		List<GuildMember> cached = new List<GuildMember>();
 		// Members who left the guild are collected first and removed after the loop, since a
 		// HashSet cannot change while it is enumerated.
-		foreach(M.GuildMember member in listSelected)
+		foreach(GuildMember member in listSelected)
 		{
 			if(guildData.Members.Dictionary.ContainsKey(member.Id) == false)
 			{
@@ -204,7 +202,7 @@ public class GuildWarMembersUI : UIController, ITableViewDataSource
 		// Power is summed before the president is re-added, so a president missing from the set is
 		// not counted.
 		power.text = StringHelper.FormatNumberDecimal(p);
-		foreach(M.GuildMember member in cached)
+		foreach(GuildMember member in cached)
 		{
 			listSelected.Remove(member);
 		}

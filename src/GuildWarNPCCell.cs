@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MyData;
 using TMPro;
 
 public class GuildWarNPCCell : MonoBehaviour

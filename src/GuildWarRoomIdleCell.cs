@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using M = MyData;
 using Tacticsoft;
 using TMPro;
 
@@ -29,7 +28,7 @@ public class GuildWarRoomIdleCell : TableViewCell
 		}
 	}
 
-	public void Show(int index, M.GuildWarRoomModel room, bool permission)
+	public void Show(int index, GuildWarRoomModel room, bool permission)
 	{
 		Index = index;
 		
@@ -43,7 +42,7 @@ public class GuildWarRoomIdleCell : TableViewCell
 		// The host guild sees a cancel label, any other guild an accept label.
 		bool isHost = (myGuild == room.HostId);
 		
-		this.buttonText.text = (isHost) ? TextData.getClientText(M.TextID.GUILDWAR_ROOM_CANCEL) : TextData.getClientText(M.TextID.GUILDWAR_ROOM_ACCEPT);
+		this.buttonText.text = (isHost) ? TextData.getClientText(TextID.GUILDWAR_ROOM_CANCEL) : TextData.getClientText(TextID.GUILDWAR_ROOM_ACCEPT);
 		// Permission only enables the button; the label follows hosting alone.
 		this.buttonAction.SetEnableButton(permission);
 	}

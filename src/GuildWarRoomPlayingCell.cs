@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using M = MyData;
 using Tacticsoft;
 using TMPro;
 
@@ -32,7 +31,7 @@ public class GuildWarRoomPlayingCell : TableViewCell
 		}
 	}
 
-	public void Show(int index, M.GuildWarRoomModel room)
+	public void Show(int index, GuildWarRoomModel room)
 	{
 		Index = index;
 		

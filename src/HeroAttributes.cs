@@ -1,4 +1,3 @@
-using CloudServerShare;
 
 /// <summary>
 /// A flat int array with one entry per attribute id. Index 0 is never given a name.

@@ -8,6 +8,19 @@ using System.Text;
 /// </summary>
 public class HeroInfo 
 {
+	/// <summary>
+	/// Equipment parts, in ClothesType numbering.
+	/// </summary>
+	public enum EPart
+	{
+		Helmet = ClothesType.HELMET,
+		Clothes = ClothesType.ARMOR,
+		Weapon = ClothesType.WEAPON,
+		Separated = ClothesType.RIDING,
+		Glove = ClothesType.GLOVES,
+		Shoes = ClothesType.BOOTS,
+	}
+
 	public int id;
 	public string Name;
 	public int Rare;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CloudServerShare;
 using Facebook.Unity;
 using UnityEngine;
 using Object = System.Object;

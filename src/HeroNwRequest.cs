@@ -73,6 +73,12 @@ public class GainLoyalRequest : Request
     public const int _CASH = 0; 
     public const int _HERO = 1; 
 
+    public enum BSK
+    {
+        COST_CASH = _CASH,
+        HERO_ID = _HERO,
+    }
+
     public GainLoyalRequest(FBEncode en)
         : base(71, en)
     {
@@ -84,6 +90,12 @@ public class RebornHeroRequest : Request
 {
     public const int _HERO_ID = 0; 
     public const int _NEXT_REBORN_COUNT = 1; 
+
+    public enum BSK
+    {
+        HERO_ID = _HERO_ID,
+        NEXT_REBORN = _NEXT_REBORN_COUNT,
+    }
 
     public RebornHeroRequest(FBEncode en)
         : base(9, en)
@@ -99,6 +111,12 @@ public class ReviewRebornRequest : Request
 {
     public const int _HERO_ID = 0; 
     public const int _NEXT_REBORN_COUNT = 1; 
+
+    public enum BSK
+    {
+        HERO_ID = _HERO_ID,
+        NEXT_REBORN = _NEXT_REBORN_COUNT,
+    }
 
     public ReviewRebornRequest(FBEncode en)
         : base(78, en)
@@ -146,6 +164,12 @@ public class DestroyBinhPhapRequest : Request
     public const int _HERO = 0; 
     public const int _BINH_PHAP = 1; 
 
+    public enum BSK
+    {
+        HERO_ID = _HERO,
+        CP_ID = _BINH_PHAP,
+    }
+
     public DestroyBinhPhapRequest(FBEncode en)
         : base(75, en)
     {
@@ -156,6 +180,12 @@ public class SwapBinhPhapRequest : Request
 {
     public const int _HERO = 0; 
     public const int _BINH_PHAP = 1; 
+
+    public enum BSK
+    {
+        HERO_ID = _HERO,
+        CP_ID = _BINH_PHAP,
+    }
 
     public SwapBinhPhapRequest(FBEncode en)
         : base(83, en)
@@ -168,6 +198,12 @@ public class ChangeHeroSkillRequest : Request
 {
     public const int _HERO = 0; 
     public const int _CASH = 1; 
+
+    public enum BSK
+    {
+        HERO_ID = _HERO,
+        COST_CASH = _CASH,
+    }
 
     public ChangeHeroSkillRequest(FBEncode en)
         : base(76, en)
@@ -207,6 +243,11 @@ public class ChangeHeroSkillResponse : MsgReceiveResponse
 public class QuyAnRequest : Request
 {
     public const int _HERO = 0; 
+
+    public enum BSK
+    {
+        HERO_ID = _HERO,
+    }
 
     public QuyAnRequest(FBEncode en)
         : base(77, en)

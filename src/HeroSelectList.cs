@@ -35,7 +35,12 @@ public class HeroSelectList : MonoBehaviour, ITableViewDataSource, IActiveUIList
     private bool isShowRemove;
     private int currentFilter;
 
-    public void Show(List<HeroModel> heroes, int defaultFilter, bool showBusy = false, bool showRemove = false)
+    /// <summary>
+    /// selectedHeroId is the starting sort filter (FILTER_*). onlyOne also lists busy heroes, for
+    /// screens where a hero holds one post only and picking a busy one moves it; clickToAssign puts
+    /// the empty cell that clears the post first.
+    /// </summary>
+    public void Show(List<HeroModel> heroes, int selectedHeroId, bool onlyOne = false, bool clickToAssign = false)
     {
         // Both lists are copies, so later changes to the caller's list do not reach the view.
         listHeroes = new List<HeroModel>(heroes);
@@ -45,9 +50,9 @@ public class HeroSelectList : MonoBehaviour, ITableViewDataSource, IActiveUIList
         // re-sort.
         listHeroesReady.RemoveAll((h) => selectDelegate.IsHeroBusy(h));
 
-        isShowFull = showBusy;
-        isShowRemove = showRemove;
-        RefreshFilter(defaultFilter, true);
+        isShowFull = onlyOne;
+        isShowRemove = clickToAssign;
+        RefreshFilter(selectedHeroId, true);
     }
 
     public void ShowSelectFilter()

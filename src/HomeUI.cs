@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Kernel;
-using Kernel.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 

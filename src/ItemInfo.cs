@@ -6,6 +6,14 @@ using System.Collections.Generic;
 /// </summary>
 public class ItemInfo
 {
+	/// <summary>
+	/// Item ids the code names; HOA_CUONG is the building-upgrade material (BuildingUpradeUI).
+	/// </summary>
+	public class ItemType
+	{
+		public const int HOA_CUONG = 1;
+	}
+
    	public int id;
    	public string Name;
    	public string Description;

@@ -12,8 +12,8 @@ public class LMDonateItem : MonoBehaviour {
         bonusPoints.text = string.Format("+{0}", donateInfo.DiemLM);
         // A cash cost takes precedence. Gold is shown only when NeedCash is 0.
         if (donateInfo.NeedCash > 0)
-            cost.ShowCost((long)ResourceType.Cash, donateInfo.NeedCash, cash);
+            cost.ShowCost(ResourceType.Cash, donateInfo.NeedCash, cash);
         else
-            cost.ShowCost((long)ResourceType.Gold, donateInfo.NeedGold, gold);
+            cost.ShowCost(ResourceType.Gold, donateInfo.NeedGold, gold);
     }
 }

@@ -4,10 +4,7 @@ using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 
-using N3;
-using N3.Utility;
 
-using Soul;
 
 public class LoadingUI : MonoBehaviour
 {

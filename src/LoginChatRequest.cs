@@ -11,6 +11,14 @@ public class LoginChatRequest : Request
 
 	public const int _CLIENT_VERSION = 3;
 
+	public enum BSK
+	{
+		USER_ID = _USER_ID,
+		DEVICE_ID = _DEVICE_ID,
+		SESSION = _TOKEN,
+		CLIENT_VER = _CLIENT_VERSION,
+	}
+
 	public LoginChatRequest(FBEncode en)
 		: base(16, en)
 	{

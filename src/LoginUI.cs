@@ -1,5 +1,4 @@
 using System;
-using ChatManagement;
 using TMPro;
 using UnityEngine;
 

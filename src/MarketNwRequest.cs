@@ -12,6 +12,16 @@ public class FetchFromMarketRequest : Request
     public const int _PAGE_SIZE = 5;
     public const int _GET_SUMMARY_2 = 6;
 
+    public enum BSK
+    {
+        EQUIP_KIND = _GROUP,
+        EQUIP_TYPE = _BOARD,
+        TEMP_MARKET = _GET_GROUP_COUNT,
+        PAGE_NUM = _PAGE_NUM,
+        PAGE_SIZE = _PAGE_SIZE,
+        REFRESH = _GET_SUMMARY_2,
+    }
+
     public FetchFromMarketRequest(FBEncode en)
         : base(63, en)
     {
@@ -61,6 +71,12 @@ public class AddToMarketRequest : Request
 {
     public const int _CLOTHES_ID = 0; 
     public const int _PRICE = 1; 
+
+    public enum BSK
+    {
+        EQUIP_ID = _CLOTHES_ID,
+        CASH = _PRICE,
+    }
 
     public AddToMarketRequest(FBEncode en)
         : base(61, en)

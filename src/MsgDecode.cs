@@ -412,6 +412,20 @@ public partial class MsgDecode {
         }
         return primitiveBuffer[offset];
     }
+    public int getInt(byte key) {
+        int offset = 0;
+        if(!keyPrimitiveOffsets.TryGetValue(key, out offset)) {
+            return 0;
+        }
+        return BitConverter.ToInt32(primitiveBuffer, offset);
+    }
+    public long getLong(byte key) {
+        int offset = 0;
+        if(!keyPrimitiveOffsets.TryGetValue(key, out offset)) {
+            return 0;
+        }
+        return BitConverter.ToInt64(primitiveBuffer, offset);
+    }
     /// <summary>
     /// Zero stays zero to mean unset; any other value is shifted by the fixed offset 1388509200
     /// seconds.

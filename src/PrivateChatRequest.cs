@@ -7,6 +7,12 @@ public class PrivateChatRequest : Request
 
 	public const int _DEST_USER_ID = 1;
 
+	public enum BSK
+	{
+		MESSAGE = _MSG,
+		DESTIN = _DEST_USER_ID,
+	}
+
 	public PrivateChatRequest(FBEncode en)
 		: base(12, en)
 	{

@@ -222,6 +222,13 @@ public class BuyCommomShopRequest : Request
     public const int _QUANTITY = 1; 
     public const int _CASH = 2;
 
+    public enum BSK
+    {
+        SHOP_ID = _SHOP_ID,
+        COUNT = _QUANTITY,
+        COST_CASH = _CASH,
+    }
+
     public BuyCommomShopRequest(FBEncode en)
         : base(60, en)
     {
@@ -258,6 +265,13 @@ public class BuyHeroExpRequest : Request
     public const int _SHOP_ID = 0; 
     public const int _CASH = 1; 
     public const int _HERO = 2; 
+
+    public enum BSK
+    {
+        ITEM_SHOP_ID = _SHOP_ID,
+        COST_CASH = _CASH,
+        HERO_ID = _HERO,
+    }
 
     public BuyHeroExpRequest(FBEncode en)
         : base(74, en)

@@ -4,6 +4,19 @@ using System.Collections.Generic;
 /// </summary>
 public class RebornDetailInfo
 {
+	/// <summary>
+	/// Values of EffectId: attribute ids (AttibuteInfo), strength to soldiers as in
+	/// DataHelper.EQUIP_FILTER_ATT_*.
+	/// </summary>
+	public enum EffectType
+	{
+		STR = 1,
+		INT = 2,
+		AGI = 3,
+		SOLDIER = 4,
+		MAX_LEVEL_SKILL = 5,
+	}
+
 	public int id;
 	public int rebornCount;
 	public int HeroKind;

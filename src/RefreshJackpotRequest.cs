@@ -5,6 +5,11 @@ public class RefreshJackpotRequest : Request
 {
 	public const int _CASH = 0;
 
+	public enum BSK
+	{
+		COST = _CASH,
+	}
+
 	public RefreshJackpotRequest(FBEncode en)
 		: base(87, en)
 	{

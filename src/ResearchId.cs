@@ -428,4 +428,10 @@ public class ResearchId
 	public const int ThuyB_28 = 411;
 	public const int ThuyB_29 = 412;
 	public const int ThuyB_30 = 413;
+
+	/// <summary>
+	/// Not a research id but the research-tree slot of the research-speed line (NghienCuuN), the
+	/// one the research-time details name.
+	/// </summary>
+	public const int DaiHoc = ResearchPos.Pos_5_1_1;
 }

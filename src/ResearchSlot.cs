@@ -14,7 +14,7 @@ public class ResearchSlot : MonoBehaviour
     /// researchId is 0 for an empty slot and -1 for a locked slot. A timeFinished above 0 marks a
     /// running slot.
     /// </summary>
-    public void Show(int researchId, int timeFinished, Action onFinished)
+    public void Show(int researchId, int timeFinished, Action onFinished = null)
     {
         this.researchName.gameObject.SetActive(timeFinished > 0);
         this.timer.SetActive(timeFinished > 0);

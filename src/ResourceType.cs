@@ -93,4 +93,18 @@ public class ResourceType
 	public const int RES_XU_LM = 41;
 	
 	public const int RES_ARENA_COIN = 42;
+
+	public const int Gold = RES_GOLD;
+	public const int Cash = RES_CASH;
+	public const int ArenaCoin = RES_ARENA_COIN;
+	public const int KingdomReputation = RES_GLORY;
+
+	/// <summary>
+	/// The soldier equipment that the five factories make.
+	/// </summary>
+	public const int SPEAR_SUPPORT = RES_SHIELD;
+	public const int BOW_SUPPORT = RES_BOW;
+	public const int ELEPHANT_SUPPORT = RES_ELEPHANT;
+	public const int HORSE_SUPPORT = RES_HORSE;
+	public const int SEASHIP_SUPPORT = RES_SHIP;
 }

@@ -5,6 +5,11 @@ public class SaveTutorialStepRequest : Request
 {
 	public const int _STEP = 0;
 
+	public enum BSK
+	{
+		STEP = _STEP,
+	}
+
 	public SaveTutorialStepRequest(FBEncode en)
 		: base(65, en)
 	{

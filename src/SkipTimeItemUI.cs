@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TMPro;
-using Shared;
 using UnityEngine;
 using UnityEngine.UI;
 

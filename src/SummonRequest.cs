@@ -7,6 +7,12 @@ public class SummonRequest : Request
 
 	public const int _NEED_SUMMON_TICKET = 1;
 
+	public enum BSK
+	{
+		HERO_ID = _HERO_ID,
+		TICKETS = _NEED_SUMMON_TICKET,
+	}
+
 	public SummonRequest(FBEncode en)
 		: base(89, en)
 	{

@@ -50,6 +50,12 @@ public class SyncModel : SyncObject
             m_propertyObjects = new SyncObject[sizeObjects];
     }
 
+    // Named-argument form of the constructor above (no caller names a float count).
+    public SyncModel(int cByteCount = 0, int cIntCount = 0, int cLongCount = 0, int cDoubleCount = 0, int cStrCount = 0, int cObjCount = 0)
+        : this(cByteCount, cIntCount, cLongCount, 0, cDoubleCount, cStrCount, cObjCount)
+    {
+    }
+
     /// <summary>
     /// 设置同步标志位（FLAG_SYNC_RESET），为需要clear的情况下（集合使用）
     /// </summary>
@@ -201,6 +207,16 @@ public class SyncModel : SyncObject
     public byte GetPropByte(int offset)
     {
         return m_flatbuffer[offset];
+    }
+
+    public int GetPropInt(int offset)
+    {
+        return BitConverter.ToInt32(m_flatbuffer, offset);
+    }
+
+    public long GetPropLong(int offset)
+    {
+        return BitConverter.ToInt64(m_flatbuffer, offset);
     }
 
     //根据key来同步网络传过来的值

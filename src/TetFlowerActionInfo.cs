@@ -1,7 +1,6 @@
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
 
 public class TetFlowerAction
 {

@@ -2,7 +2,6 @@ using System.Text;
 using System.IO;
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
 
 public class TextData
 {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// Tile ids in seven groups, A to G, of thirteen each. Values run 0 to 90, then the same groups

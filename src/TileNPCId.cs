@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// NPC kinds on a tile, numbered 1 to 4. Small boss is 3 and big boss is 4 here.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// Stats for one NPC force, keyed by id. Unlike TileInfo, the record carries no name string.

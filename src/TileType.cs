@@ -1,7 +1,6 @@
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// Tile type codes 1 to 8. Here big boss is 4 and small boss is 5, while TileNPCId uses 3 for small

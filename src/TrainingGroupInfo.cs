@@ -1,7 +1,6 @@
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// One training ground row per id: level, HQ level, three costs, workers, build time, profit

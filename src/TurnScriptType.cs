@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// Battle script codes: 1 to 3 for CHIENPHAP results, 4 and 5 for GIAPCHIEN.

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// Step ids run 1 to 130 with no gaps, in declaration order. Every value is a plain number, so

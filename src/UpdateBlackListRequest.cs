@@ -7,6 +7,12 @@ public class UpdateBlackListRequest : Request
 
 	public const int _IS_ADD_ACTION = 1;
 
+	public enum BSK
+	{
+		DESTIN_ID = _DEST_USER_ID,
+		ISADD = _IS_ADD_ACTION,
+	}
+
 	public UpdateBlackListRequest(FBEncode en)
 		: base(66, en)
 	{

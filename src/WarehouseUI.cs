@@ -1,4 +1,3 @@
-using Proyecto26;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

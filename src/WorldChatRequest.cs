@@ -5,6 +5,11 @@ public class WorldChatRequest : Request
 {
 	public const int _MSG = 0;
 
+	public enum BSK
+	{
+		MESSAGE = _MSG,
+	}
+
 	public WorldChatRequest(FBEncode en)
 		: base(10, en)
 	{

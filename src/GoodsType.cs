@@ -1,0 +1,7 @@
+/// <summary>
+/// Reward kinds, the first number of a reward entry.
+/// </summary>
+public enum GoodsType {
+    // Joined to GiftCellType.
+    Equipment = GiftCellType.GCELL_CLOTHES
+}

@@ -1,0 +1,540 @@
+// Stand-in for the Unity engine: Resources (files under a root folder, ScriptableObjects from JSON, prefabs made from class names) and the asset types.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+
+namespace UnityEngine {
+    /// <summary>
+    /// Load(path) reads Root/path: a .bytes/.txt/.json/.csv/.xml file is a TextAsset; a .json file whose name (or the
+    /// asked type) is a ScriptableObject class is that object with its fields read from the JSON; a name that is a
+    /// MonoBehaviour class (a language suffix such as _EN stripped) is a prefab made for that class (one in a UI
+    /// folder is a screen, so its root also carries a Canvas and a GraphicRaycaster); sprites,
+    /// textures, audio and materials are blank placeholders.
+    /// </summary>
+    public static class Resources {
+        private static string s_Root;
+        private static readonly Dictionary<string, List<Object>> s_Cache = new Dictionary<string, List<Object>>();
+        private static readonly string[] s_TextExtensions = { ".bytes", ".txt", ".json", ".csv", ".xml", ".html", ".htm", ".yaml" };
+
+        /// <summary>The folder that stands for the project's Resources folders. Default: the nearest src/Resources above the current or the program's folder.</summary>
+        public static string Root {
+            get {
+                if (s_Root == null) s_Root = FindDefaultRoot();
+                return s_Root;
+            }
+            set {
+                s_Root = value;
+                s_Cache.Clear();
+            }
+        }
+
+        private static string FindDefaultRoot() {
+            foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
+                for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent) {
+                    string p = Path.Combine(d.FullName, "src", "Resources");
+                    if (Directory.Exists(p)) return p;
+                    if (d.Name == "src" && Directory.Exists(Path.Combine(d.FullName, "Resources"))) return Path.Combine(d.FullName, "Resources");
+                }
+            }
+            return Path.Combine(Directory.GetCurrentDirectory(), "src", "Resources");
+        }
+
+        internal static void ClearCache() { s_Cache.Clear(); }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+        public static Object Load(string path, Type systemTypeInstance) {
+            if (s_Cache.TryGetValue(path, out List<Object> cached)) {
+                foreach (Object o in cached) {
+                    if (Object.IsNull(o)) continue;
+                    if (systemTypeInstance.IsInstanceOfType(o)) return o;
+                    if (o is GameObject go && typeof(Component).IsAssignableFrom(systemTypeInstance)) {
+                        Component c = go.GetComponent(systemTypeInstance);
+                        if (c != null) return c;
+                    }
+                    if (o is Component comp && systemTypeInstance == typeof(GameObject)) return comp.gameObject;
+                }
+            }
+            Object result = LoadUncached(path, systemTypeInstance);
+            if (result != null) {
+                if (!s_Cache.TryGetValue(path, out List<Object> list)) s_Cache[path] = list = new List<Object>();
+                list.Add(result is Component rc ? rc.gameObject : result);
+            }
+            return result;
+        }
+
+        public static ResourceRequest LoadAsync(string path) { return new ResourceRequest(Load(path)); }
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest(Load(path, typeof(T))); }
+        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest(Load(path, type)); }
+
+        public static T[] LoadAll<T>(string path) where T : Object {
+            string dir = Path.Combine(Root, path);
+            if (!Directory.Exists(dir)) return new T[0];
+            return Directory.GetFiles(dir).Select(f => Path.GetFileNameWithoutExtension(f)).Distinct()
+                .Select(n => Load<T>(path.TrimEnd('/') + "/" + n)).Where(o => o != null).ToArray();
+        }
+
+        /// <summary>Forgets the asset, so the next Load reads it again.</summary>
+        public static void UnloadAsset(Object assetToUnload) {
+            if (ReferenceEquals(assetToUnload, null)) return;
+            foreach (List<Object> list in s_Cache.Values) list.RemoveAll(o => ReferenceEquals(o, assetToUnload));
+        }
+
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+
+        // ---- the loading rules ----
+        private static Object LoadUncached(string path, Type type) {
+            string name = LastPart(path);
+            string file = FindFile(path);
+
+            if (typeof(TextAsset).IsAssignableFrom(type)) {
+                return file == null ? null : new TextAsset(File.ReadAllBytes(file)) { name = name };
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(type)) {
+                Type soType = type;
+                if (type.IsAbstract || type == typeof(ScriptableObject)) soType = FindType(name, typeof(ScriptableObject));
+                if (soType == null || soType.IsAbstract) return null;
+                string json = FindFile(path, ".json") ?? (file != null && file.EndsWith(".asset") ? file : null);
+                return json == null ? null : LoadScriptableObject(soType, json, name);
+            }
+            if (type == typeof(Object)) {
+                Type soType = FindType(name, typeof(ScriptableObject));
+                string json = FindFile(path, ".json");
+                if (soType != null && json != null) return LoadScriptableObject(soType, json, name);
+                if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = name };
+                Type mb = FindType(name, typeof(MonoBehaviour)) ?? FindType(StripLanguage(name), typeof(MonoBehaviour));
+                GameObject prefab = Prefabs.Build(mb, name);
+                Prefabs.MakeScreen(prefab, path);
+                return prefab;
+            }
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
+                Type mb = FindType(name, typeof(MonoBehaviour)) ?? FindType(StripLanguage(name), typeof(MonoBehaviour));
+                if (typeof(Component).IsAssignableFrom(type) && (mb == null || !type.IsAssignableFrom(mb))) {
+                    mb = type.IsAbstract ? null : type;
+                    if (mb == null) return null;
+                }
+                GameObject prefab = Prefabs.Build(mb, name);
+                Prefabs.MakeScreen(prefab, path);
+                if (type == typeof(GameObject)) return prefab;
+                return prefab.GetComponent(type);
+            }
+            return Prefabs.Placeholder(type, name);
+        }
+
+        private static Object LoadScriptableObject(Type type, string jsonFile, string name) {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            so.name = name;
+            string text = File.ReadAllText(jsonFile, Encoding.UTF8);
+            using (JsonDocument doc = JsonDocument.Parse(text, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true })) {
+                Serialization.FillFromJson(so, doc.RootElement);
+            }
+            Serialization.FillDefaults(so, 0);
+            Engine.Invoke(so, "Awake");
+            Engine.Invoke(so, "OnEnable");
+            return so;
+        }
+
+        internal static string LastPart(string path) {
+            string p = path.Replace('\\', '/').TrimEnd('/');
+            int i = p.LastIndexOf('/');
+            return i < 0 ? p : p.Substring(i + 1);
+        }
+
+        internal static string StripLanguage(string name) {
+            return Regex.Replace(name, "_[A-Z]{2}$", string.Empty);
+        }
+
+        private static string FindFile(string path, params string[] extensions) {
+            if (extensions.Length == 0) extensions = s_TextExtensions;
+            string basePath = Path.Combine(Root, path.Replace('\\', '/'));
+            foreach (string ext in extensions) {
+                if (File.Exists(basePath + ext)) return basePath + ext;
+            }
+            return null;
+        }
+
+        private static Dictionary<string, List<Type>> s_Types;
+        private static int s_AssemblyCount;
+
+        /// <summary>A class named name deriving from baseType in any loaded assembly (the game's first).</summary>
+        internal static Type FindType(string name, Type baseType) {
+            Assembly[] asms = AppDomain.CurrentDomain.GetAssemblies();
+            if (s_Types == null || asms.Length != s_AssemblyCount) {
+                // Assemblies the program references but has not touched yet count too.
+                foreach (Assembly a in asms.ToArray()) {
+                    if (a.IsDynamic) continue;
+                    foreach (AssemblyName n in a.GetReferencedAssemblies()) {
+                        if (asms.Any(x => x.GetName().Name == n.Name)) continue;
+                        try { Assembly.Load(n); } catch (Exception) { }
+                    }
+                }
+                asms = AppDomain.CurrentDomain.GetAssemblies();
+                s_AssemblyCount = asms.Length;
+                s_Types = new Dictionary<string, List<Type>>();
+                foreach (Assembly a in asms) {
+                    if (a.IsDynamic) continue;
+                    Type[] types;
+                    try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                    foreach (Type t in types) {
+                        if (!typeof(Object).IsAssignableFrom(t)) continue;
+                        if (!s_Types.TryGetValue(t.Name, out List<Type> list)) s_Types[t.Name] = list = new List<Type>();
+                        list.Add(t);
+                    }
+                }
+            }
+            if (!s_Types.TryGetValue(name, out List<Type> found)) return null;
+            return found.Where(t => baseType.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition)
+                .OrderBy(t => t.Assembly == Serialization.EngineAssembly ? 1 : 0).FirstOrDefault();
+        }
+    }
+
+    /// <summary>Prefabs made from a MonoBehaviour class: the component and, for its Unity-object fields, blank children named after them.</summary>
+    internal static class Prefabs {
+        private const int MaxDepth = 4;
+
+        /// <summary>An inactive-in-scene GameObject (so nothing wakes before it is instantiated) carrying a component of type mb (if any).</summary>
+        internal static GameObject Build(Type mb, string name) {
+            GameObject go = GameObject.CreatePrefabAsset(name);
+            if (mb != null) {
+                Component c = go.AddComponent(mb);
+                Setup(c, 0, new List<Type> { mb });
+            }
+            return go;
+        }
+
+        private static void Setup(Component c, int depth, List<Type> stack) {
+            c.StandInSetup();
+            if (c.GetType().Assembly == Serialization.EngineAssembly) return;
+            Serialization.FillDefaults(c, 0);
+            FillFields(c, c.gameObject, depth, stack, 0);
+            AddAskedComponents(c, depth, stack);
+        }
+
+        /// <summary>
+        /// What the class's own code asks of its object, read from its methods: `GetComponent&lt;T&gt;()` on itself
+        /// (or on its gameObject/transform) gets a T beside it, `GetComponent(s)InChildren&lt;T&gt;()` a child carrying
+        /// a T when none is there yet. The real prefab would hold these.
+        /// </summary>
+        private static void AddAskedComponents(Component c, int depth, List<Type> stack) {
+            foreach ((string kind, Type t) in AskedComponents(c.GetType())) {
+                Type ct = Concrete(t);
+                if (ct == null || !typeof(Component).IsAssignableFrom(ct) || typeof(Transform).IsAssignableFrom(ct)) continue;
+                if (kind == "self") {
+                    if (c.gameObject.GetComponent(t) != null) continue;
+                    if (typeof(UI.Graphic).IsAssignableFrom(ct) && c.gameObject.GetComponent<UI.Graphic>() != null) continue;
+                    Component added = c.gameObject.AddComponent(ct);
+                    if (ct.Assembly == Serialization.EngineAssembly) added.StandInSetup();
+                    else if (!stack.Contains(ct) && depth < MaxDepth) Setup(added, depth + 1, new List<Type>(stack) { ct });
+                } else {
+                    if (c.gameObject.GetComponentInChildren(t, true) != null) continue;
+                    if (ct.Assembly != Serialization.EngineAssembly && (stack.Contains(ct) || depth >= MaxDepth)) continue;
+                    GameObject child = Child(c.gameObject, ct.Name);
+                    Component added = child.AddComponent(ct);
+                    if (ct.Assembly == Serialization.EngineAssembly) added.StandInSetup();
+                    else Setup(added, depth + 1, new List<Type>(stack) { ct });
+                }
+            }
+        }
+
+        private static readonly Dictionary<Type, List<(string, Type)>> s_Asked = new Dictionary<Type, List<(string, Type)>>();
+
+        private static List<(string, Type)> AskedComponents(Type type) {
+            if (s_Asked.TryGetValue(type, out var cached)) return cached;
+            var result = new List<(string, Type)>();
+            for (Type t = type; t != null && t.Assembly != Serialization.EngineAssembly; t = t.BaseType) {
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+                    byte[] il;
+                    try { il = m.GetMethodBody()?.GetILAsByteArray(); } catch (Exception) { il = null; }
+                    if (il == null) continue;
+                    for (int i = 1; i + 4 < il.Length; i++) {
+                        if (il[i] != 0x28 && il[i] != 0x6F) continue;
+                        MethodBase callee = Resolve(m.Module, BitConverter.ToInt32(il, i + 1), t);
+                        if (!(callee is MethodInfo mi) || !mi.IsGenericMethod || mi.DeclaringType == null) continue;
+                        if (mi.DeclaringType != typeof(Component) && mi.DeclaringType != typeof(GameObject)) continue;
+                        string kind = mi.Name == "GetComponent" ? "self"
+                            : (mi.Name == "GetComponentInChildren" || mi.Name == "GetComponentsInChildren") ? "children" : null;
+                        if (kind == null) continue;
+                        bool onThis = il[i - 1] == 0x02;
+                        if (!onThis && i >= 6 && il[i - 6] == 0x02 && (il[i - 5] == 0x28 || il[i - 5] == 0x6F)) {
+                            MethodBase getter = Resolve(m.Module, BitConverter.ToInt32(il, i - 4), t);
+                            onThis = getter != null && getter.DeclaringType == typeof(Component) && (getter.Name == "get_gameObject" || getter.Name == "get_transform");
+                        }
+                        if (!onThis) continue;
+                        Type asked = mi.GetGenericArguments()[0];
+                        if (asked.IsGenericParameter || asked.IsInterface) continue;
+                        if (!result.Contains((kind, asked))) result.Add((kind, asked));
+                    }
+                }
+            }
+            s_Asked[type] = result;
+            return result;
+        }
+
+        private static MethodBase Resolve(Module module, int token, Type context) {
+            if ((token >> 24) != 0x0A && (token >> 24) != 0x2B && (token >> 24) != 0x06) return null;
+            try {
+                return module.ResolveMethod(token, context.IsGenericType ? context.GetGenericArguments() : null, null);
+            } catch (Exception) {
+                return null;
+            }
+        }
+
+        private static void FillFields(object target, GameObject host, int depth, List<Type> stack, int nest) {
+            foreach (FieldInfo f in Serialization.SerializedFields(target.GetType())) {
+                if (f.DeclaringType.Assembly == Serialization.EngineAssembly) continue;
+                Type t = f.FieldType;
+                object v = f.GetValue(target);
+                if (typeof(Object).IsAssignableFrom(t)) {
+                    if (!Object.IsNull((Object)v)) continue;
+                    Object made = Make(t, f.Name, host, depth, stack);
+                    if (made != null) f.SetValue(target, made);
+                } else if (v != null && nest < 3 && !t.IsValueType && !t.IsArray && t != typeof(string)
+                    && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) && t.Assembly != Serialization.EngineAssembly) {
+                    FillFields(v, host, depth, stack, nest + 1);
+                }
+            }
+        }
+
+        /// <summary>A prefab under a UI folder is a screen: its root is a canvas.</summary>
+        internal static void MakeScreen(GameObject prefab, string path) {
+            string[] folders = path.Replace('\\', '/').Split('/');
+            if (!folders.Take(folders.Length - 1).Contains("UI")) return;
+            if (prefab.GetComponent<Canvas>() == null) prefab.AddComponent<Canvas>();
+            if (prefab.GetComponent<UI.GraphicRaycaster>() == null) prefab.AddComponent<UI.GraphicRaycaster>();
+        }
+
+        private static Type Concrete(Type t) {
+            if (!t.IsAbstract) return t;
+            if (typeof(TMPro.TMP_Text).IsAssignableFrom(t)) return typeof(TMPro.TextMeshProUGUI);
+            if (t == typeof(UI.Graphic) || t == typeof(UI.MaskableGraphic)) return typeof(UI.Image);
+            if (t == typeof(UI.Selectable)) return typeof(UI.Button);
+            if (t == typeof(Texture)) return typeof(Texture2D);
+            return null;
+        }
+
+        private static Object Make(Type fieldType, string fieldName, GameObject host, int depth, List<Type> stack) {
+            Type t = Concrete(fieldType);
+            if (t == null) return null;
+            bool isPrefabRef = fieldName.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+            if (t == typeof(GameObject)) {
+                if (isPrefabRef) return Build(null, fieldName);
+                return Child(host, fieldName);
+            }
+            if (typeof(Transform).IsAssignableFrom(t)) {
+                return isPrefabRef ? Build(null, fieldName).transform : Child(host, fieldName).transform;
+            }
+            if (typeof(Component).IsAssignableFrom(t)) {
+                if (isPrefabRef) {
+                    if (stack.Contains(t) || depth >= MaxDepth) return null;
+                    GameObject p = GameObject.CreatePrefabAsset(fieldName);
+                    Component pc = p.AddComponent(t);
+                    Setup(pc, depth + 1, new List<Type>(stack) { t });
+                    return pc;
+                }
+                bool engineType = t.Assembly == Serialization.EngineAssembly;
+                if (!engineType && (stack.Contains(t) || depth >= MaxDepth)) return null;
+                GameObject child = Child(host, fieldName);
+                Component c = child.AddComponent(t);
+                if (engineType) c.StandInSetup();
+                else Setup(c, depth + 1, new List<Type>(stack) { t });
+                return c;
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(t)) {
+                ScriptableObject so = ScriptableObject.CreateInstance(t);
+                so.name = fieldName;
+                return so;
+            }
+            return Placeholder(t, fieldName);
+        }
+
+        private static GameObject Child(GameObject host, string name) {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.m_Parent = host.transform;
+            host.transform.m_Children.Add(go.transform);
+            return go;
+        }
+
+        /// <summary>A blank asset (sprite, texture, material, audio clip, ...) of type t, named name.</summary>
+        internal static Object Placeholder(Type t, string name) {
+            t = Concrete(t);
+            if (t == null || typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) return null;
+            Object o;
+            try {
+                o = (Object)Serialization.NewInstance(t);
+            } catch (MissingMethodException) {
+                return null;
+            }
+            o.name = name;
+            return o;
+        }
+    }
+
+    public class TextAsset : Object {
+        private readonly byte[] m_Bytes;
+
+        public TextAsset() : this(string.Empty) { }
+        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? string.Empty); }
+        internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
+
+        public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
+
+        public string text {
+            get {
+                int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
+            }
+        }
+
+        public long dataSize { get { return m_Bytes.Length; } }
+        public override string ToString() { return text; }
+    }
+
+    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
+
+    public class Texture : Object {
+        [SerializeField] private int m_Width = 2;
+        [SerializeField] private int m_Height = 2;
+
+        protected Texture() { }
+
+        public virtual int width { get { return m_Width; } set { m_Width = value; } }
+        public virtual int height { get { return m_Height; } set { m_Height = value; } }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
+        public int anisoLevel { get; set; }
+    }
+
+    public class Texture2D : Texture {
+        public Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+        public static Texture2D whiteTexture { get { return new Texture2D(4, 4) { name = "whiteTexture" }; } }
+        public void Apply() { }
+        public void SetPixel(int x, int y, Color color) { }
+        public Color GetPixel(int x, int y) { return Color.white; }
+    }
+
+    public class RenderTexture : Texture {
+        private bool m_Created;
+
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
+
+        public int depth { get; set; }
+        public RenderTextureFormat format { get; set; }
+        public bool useMipMap { get; set; }
+        public bool autoGenerateMips { get; set; } = true;
+        public static RenderTexture active { get; set; }
+
+        public bool Create() { m_Created = true; return true; }
+        public bool IsCreated() { return m_Created; }
+        public void Release() { m_Created = false; }
+    }
+
+    public sealed class Sprite : Object {
+        [SerializeField] private Texture2D m_Texture;
+        [SerializeField] private Rect m_Rect = new Rect(0, 0, 2, 2);
+
+        internal Sprite() { }
+
+        public Texture2D texture { get { return m_Texture; } }
+        public Rect rect { get { return m_Rect; } }
+        public Rect textureRect { get { return m_Rect; } }
+        public Vector2 pivot { get { return m_Rect.size / 2f; } }
+        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(m_Rect.width, m_Rect.height, 0f)); } }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
+            return new Sprite { m_Texture = texture, m_Rect = rect, name = texture != null ? texture.name : string.Empty };
+        }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
+    }
+
+    [Serializable]
+    public struct Bounds {
+        public Vector3 center;
+        public Vector3 size;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+        public Vector3 extents { get { return size * 0.5f; } }
+        public Vector3 min { get { return center - extents; } }
+        public Vector3 max { get { return center + extents; } }
+    }
+
+    public class Shader : Object {
+        private Shader() { }
+        public static Shader Find(string name) { return new Shader { name = name }; }
+        public static int PropertyToID(string name) { return name.GetHashCode(); }
+    }
+
+    public class Material : Object {
+        private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
+        private readonly Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
+        private readonly Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
+        private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+        private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
+
+        internal Material() { }
+        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : string.Empty; }
+        public Material(Material source) : this(source.shader) {
+            foreach (var p in source.m_Textures) m_Textures[p.Key] = p.Value;
+            foreach (var p in source.m_Offsets) m_Offsets[p.Key] = p.Value;
+            foreach (var p in source.m_Scales) m_Scales[p.Key] = p.Value;
+            foreach (var p in source.m_Floats) m_Floats[p.Key] = p.Value;
+            foreach (var p in source.m_Colors) m_Colors[p.Key] = p.Value;
+        }
+
+        public Shader shader { get; set; }
+        public int renderQueue { get; set; } = 3000;
+
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+
+        public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
+        public Texture GetTexture(string name) { m_Textures.TryGetValue(name, out Texture t); return t; }
+        public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }
+        public Vector2 GetTextureOffset(string name) { return m_Offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero; }
+        public void SetTextureScale(string name, Vector2 value) { m_Scales[name] = value; }
+        public Vector2 GetTextureScale(string name) { return m_Scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one; }
+        public void SetFloat(string name, float value) { m_Floats[name] = value; }
+        public float GetFloat(string name) { return m_Floats.TryGetValue(name, out float v) ? v : 0f; }
+        public void SetColor(string name, Color value) { m_Colors[name] = value; }
+        public Color GetColor(string name) { return m_Colors.TryGetValue(name, out Color v) ? v : Color.white; }
+        public bool HasProperty(string name) { return true; }
+    }
+
+    public sealed class Mesh : Object {
+        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public int[] triangles { get; set; } = new int[0];
+        public Vector2[] uv { get; set; } = new Vector2[0];
+        public Color32[] colors32 { get; set; } = new Color32[0];
+        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors32 = new Color32[0]; }
+        public void RecalculateBounds() { }
+    }
+
+    public sealed class AudioClip : Object {
+        [SerializeField] private float m_Length = 1f;
+        internal AudioClip() { }
+        public float length { get { return m_Length; } }
+        public int samples { get { return (int)(m_Length * frequency); } }
+        public int frequency { get { return 44100; } }
+        public int channels { get { return 2; } }
+    }
+
+    public class Font : Object {
+        public Font() { }
+        public Font(string name) { this.name = name; }
+    }
+
+    public class RuntimeAnimatorController : Object { }
+}
