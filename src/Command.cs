@@ -261,8 +261,7 @@ public class Command
     public const int CLNotifyOwner = COLOA_NOTIFY_OWNER;
 
     /// <summary>
-    /// Not a command but the response status of a client too old for the server, the same code as
-    /// ErrorCode.FORCE_UPDATE that the update dialog shows.
+    /// Not a command but the response status of a client too old for the server.
     /// </summary>
     public const int VersionOutdated = ErrorMsg.REQUIRE_UPDATE_CLIENT;
 }

@@ -2581,9 +2581,9 @@ public static class DataHelper
             }
         }
 
-        // Bounds are inclusive at both ends, so exp equal to a boundary matches the lower level
-        // first. Exp past every range returns HERO_LEVEL_MAX.
-        ValueRange range = sHeroExpRanges.Find(r => heroExp >= r.Lower && heroExp <= r.Upper);
+        // The lower bound is inclusive and the upper one exclusive, so exp equal to a boundary
+        // belongs to the higher level. Exp past every range returns HERO_LEVEL_MAX.
+        ValueRange range = sHeroExpRanges.Find(r => heroExp >= r.Lower && heroExp < r.Upper);
         if (range != null)
         {
             return range.Id;
@@ -2794,9 +2794,8 @@ public static class DataHelper
 
     public static long CostGoldUpgradeSeal(int exp, ClientModel client)
     {
-        // 900 gold per exp point, then research discount. exp is multiplied as int before
-        // widening, so very large exp can overflow.
-        long gold = exp * 900;
+        // 900 gold per exp point, then research discount.
+        long gold = (long)exp * 900;
         gold -= (int)(gold * client.GetReserchEffect(RESEARCH.COPPER) / 100f);
         return gold;
     }
@@ -3012,8 +3011,7 @@ public static class DataHelper
 
     public static int findServerDay(long time)
     {
-        // Casting to int before dividing wraps for times beyond the int range.
-        return ((int)(time + GameFlow.Instance.ServerTimeZoneShiftSeconds)) / SECOND_IN_REAL_DAY;
+        return (int)((time + GameFlow.Instance.ServerTimeZoneShiftSeconds) / SECOND_IN_REAL_DAY);
     }
 
     /// <summary>
@@ -3021,7 +3019,7 @@ public static class DataHelper
     /// </summary>
     public static long secondsOfDay(int day)
     {
-        return day * SECOND_IN_REAL_DAY - GameFlow.Instance.ServerTimeZoneShiftSeconds;
+        return (long)day * SECOND_IN_REAL_DAY - GameFlow.Instance.ServerTimeZoneShiftSeconds;
     }
 #endregion
 
@@ -3298,11 +3296,10 @@ public static class DataHelper
             case EQUIP_FILTER_ATT_DEFAULT:
                 listEquipments.Sort(delegate(Equipment x, Equipment y)
                 {
-                    // Empty entries go first. Two empties both return -1, which breaks the
-                    // comparer contract and can make Sort throw or misorder.
+                    // Empty entries go first.
                     if (x.IsEmpty)
                     {
-                        return -1;
+                        return y.IsEmpty ? 0 : -1;
                     }
 
                     if (y.IsEmpty)
@@ -3330,7 +3327,7 @@ public static class DataHelper
                 {
                     if (x.IsEmpty)
                     {
-                        return -1;
+                        return y.IsEmpty ? 0 : -1;
                     }
 
                     if (y.IsEmpty)
@@ -3366,7 +3363,7 @@ public static class DataHelper
                 {
                     if (x.IsEmpty)
                     {
-                        return -1;
+                        return y.IsEmpty ? 0 : -1;
                     }
 
                     if (y.IsEmpty)
@@ -3400,7 +3397,7 @@ public static class DataHelper
                 {
                     if (x.IsEmpty)
                     {
-                        return -1;
+                        return y.IsEmpty ? 0 : -1;
                     }
 
                     if (y.IsEmpty)
@@ -3434,7 +3431,7 @@ public static class DataHelper
                 {
                     if (x.IsEmpty)
                     {
-                        return -1;
+                        return y.IsEmpty ? 0 : -1;
                     }
 
                     if (y.IsEmpty)

@@ -1,7 +1,7 @@
 /// <summary>
-/// Response statuses the client handles itself.
+/// Codes of the net-error dialog (GameUI.ShowNetError) that the client picks itself.
 /// </summary>
 public enum ErrorCode {
-    // Joined to ErrorMsg: the status the server sends a client that must update (Command.VersionOutdated).
-    FORCE_UPDATE = ErrorMsg.REQUIRE_UPDATE_CLIENT
+    // ShowNetError shows the caller's own message for code 4; the update prompt passes its text that way.
+    FORCE_UPDATE = 4
 }

@@ -20,14 +20,14 @@ public class RewardLoanTheAHCell
         EventRewardInfo eventRw = EventRewardInfo.mapInfo[eventRewardId];
         for (var i = 0; i < cells.Length; i++ )
         {
-            // Cells beyond the reward count are hidden. They are not shown again if a later reward
-            // has more entries.
+            // Cells beyond the reward count are hidden; the others are shown again.
             if (i >= eventRw.Reward.Length)
             {
                 cells[i].gameObject.SetActive(false);
             }
             else
             {
+                cells[i].gameObject.SetActive(true);
                 cells[i].ShowGift(eventRw.Reward[i]);
             }
         }

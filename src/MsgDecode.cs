@@ -391,11 +391,10 @@ public partial class MsgDecode {
         return tmp ^ -(n & 1);
     }
     /// <summary>
-    /// Arithmetic shift here still decodes right, because the XOR mask fixes the high bit. Example:
-    /// 5 gives 2 ^ -1 = -3.
+    /// Unsigned shift, as in decodeZigZag32. Example: 5 gives 2 ^ -1 = -3.
     /// </summary>
     public static long decodeZigZag64(long n) {
-        return (n >> 1) ^ -(n & 1);
+        return (long)((ulong)n >> 1) ^ -(n & 1);
     }
     public bool getBoolean(byte key) {
         int offset = 0;

@@ -144,7 +144,7 @@ public class NetworkReceiver
 
         // update current length
         stream.Position = position;
-        long tempLen = stream.Length - position;
+        long tempLen = lenStreamForCurrentMsg - position;
 
         // read message length and skip first byte
         if (msgLen < 0)

@@ -34,7 +34,7 @@ public class SealUpgradeLevelUI : UIController, ITableViewDataSource
     System.Action<List<int>, bool> _onUpgradeLevel;
 
     /// <summary>
-    /// Without an owning hero, heroKingdomId stays at whatever it held before, 0 on first use.
+    /// Without an owning hero, heroKingdomId is 0.
     /// </summary>
     public void Show(Equipment equip, int ownerId, System.Action<List<int>, bool> onLimitBreak, System.Action onClose)
     {
@@ -42,10 +42,7 @@ public class SealUpgradeLevelUI : UIController, ITableViewDataSource
         this._onUpgradeLevel = onLimitBreak;
         this.equipment = equip;
         this.heroId = ownerId;
-        if (heroId > 0)
-        {
-            heroKingdomId = HeroInfo.mapInfo[heroId].Kingdom;
-        }
+        heroKingdomId = heroId > 0 ? HeroInfo.mapInfo[heroId].Kingdom : 0;
         m_tableView.dataSource = this;
         Refresh();
     }

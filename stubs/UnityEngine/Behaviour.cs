@@ -33,12 +33,6 @@ namespace UnityEngine {
             }
             return Engine.StartCoroutine(this, routine);
         }
-
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(routine); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -66,31 +60,9 @@ namespace UnityEngine {
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator {
+    /// <summary>A coroutine waiting on it resumes once keepWaiting is false.</summary>
+    public abstract class CustomYieldInstruction {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction {
-        private readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction {
-        private readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction {
-        private readonly float m_Until;
-        public WaitForSecondsRealtime(float time) { m_Until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_Until; } }
     }
 
     /// <summary>An operation that finishes on the frame after it was started (a scene load only once activation is allowed).</summary>
@@ -121,9 +93,6 @@ namespace UnityEngine {
                 return true;
             }
         }
-
-        public float progress { get { return isDone ? 1f : 0.9f; } }
-        public int priority { get; set; }
     }
 
     public class ResourceRequest : AsyncOperation {

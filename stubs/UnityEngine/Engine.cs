@@ -6,18 +6,23 @@
 //   Engine.RunFrames(int n)        run n frames
 //   Engine.Step(float seconds)     run as many frames as cover the given game time (at least one)
 //   Engine.FrameTime               the frame length used by RunFrame()/Step (seconds)
+//   Engine.FrameSleepMs            real milliseconds to sleep after each frame (default 0), so sockets/HTTP can answer
 //   Engine.AllGameObjects          every live GameObject in the scene (prefab assets excluded)
 //   Engine.RootGameObjects         the live scene roots (same as SceneManager.GetActiveScene().GetRootGameObjects())
 //   Engine.Exceptions              exceptions thrown by game code (messages, coroutines); each is also logged
 //   Engine.Reset()                 forget every object, coroutine, cached asset and the clock (for tests)
 //   Object.FindObjectsOfType<T>()  live components of type T on active GameObjects
 //   Resources.Root                 the folder Resources.Load reads (default: the nearest src/Resources found upwards)
+//   Resources.Load<T>(name) then Object.Instantiate(prefab)   a scene object of MonoBehaviour class T, its inspector
+//                                  fields filled with blank children (what the host does for GameFlow and GameUI)
+//   ExecuteEvents.Click(go)        a tap on go (Button.onClick, Toggle switch, EventTrigger PointerClick, ...)
 //   PlayerPrefs.FilePath           optional file the prefs are loaded from / saved to (null: memory only)
-//   Input.SendKeyUp(KeyCode k)     make Input.GetKeyUp(k) (and GetKeyDown/GetKey) true during the next frame
+//   Input.SendKeyUp(KeyCode k)     make Input.GetKeyUp(k) true during the next frame
 //   Input.SetMouse(bool down, Vector3 position)  the mouse button 0 state and position the game reads
 //   Application.QuitRequested / Application.OpenedUrls   what Application.Quit / OpenURL recorded
 //   Screen.SetResolution(w, h, fullscreen)               the screen size the game reads (default 1280x720)
-//   Debug.Log* write lines to Console.Out.
+//   Debug.Log/LogWarning/LogError/LogFormat write lines to Console.Out.
+//   Resources.Load rules (files, ScriptableObjects from JSON, prefabs from class names): see Resources.cs.
 //
 // One frame: Time advances; Start (or IEnumerator Start, run as a coroutine) for behaviours that have not started;
 // Update on active and enabled behaviours; coroutines waiting on null / WaitForSeconds / AsyncOperation /
@@ -33,6 +38,7 @@ using System.Reflection;
 namespace UnityEngine {
     public static class Engine {
         public static float FrameTime = 1f / 30f;
+        public static int FrameSleepMs = 0;
 
         private static readonly List<GameObject> s_GameObjects = new List<GameObject>();
         private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
@@ -66,6 +72,7 @@ namespace UnityEngine {
             Resources.ClearCache();
             Time.Reset();
             Input.Clear();
+            Application.Reset();
         }
 
         internal static void Register(GameObject go) { s_GameObjects.Add(go); }
@@ -113,6 +120,7 @@ namespace UnityEngine {
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
             s_GameObjects.RemoveAll(g => g.m_Destroyed);
             Input.EndFrame();
+            if (FrameSleepMs > 0) System.Threading.Thread.Sleep(FrameSleepMs);
         }
 
         private static void CallStart(MonoBehaviour mb) {
@@ -213,11 +221,6 @@ namespace UnityEngine {
             if (co == null) return;
             co.m_Stopped = true;
             s_Coroutines.Remove(co);
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine) {
-            foreach (Coroutine co in s_Coroutines.ToArray())
-                if (co.m_Owner == owner && co.m_Stack.Contains(routine)) StopCoroutine(co);
         }
 
         internal static void StopCoroutines(MonoBehaviour owner) {
@@ -358,13 +361,8 @@ namespace UnityEngine {
 
         public static float time { get { return s_Time; } }
         public static float deltaTime { get { return s_DeltaTime; } }
-        public static float unscaledTime { get { return s_Time; } }
-        public static float unscaledDeltaTime { get { return s_DeltaTime; } }
-        public static float timeSinceLevelLoad { get { return s_Time; } }
         public static float realtimeSinceStartup { get { return s_Time; } }
         public static int frameCount { get { return s_FrameCount; } }
-        public static float timeScale = 1f;
-        public static float fixedDeltaTime = 0.02f;
 
         internal static void Advance(float dt) {
             s_DeltaTime = dt;

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
-    public enum HideFlags { None = 0, DontSave = 52 }
-
     public class Object {
         [NonSerialized] internal bool m_Destroyed;
         [NonSerialized] internal bool m_DestroyQueued;
@@ -19,7 +17,7 @@ namespace UnityEngine {
             set { m_Name = value ?? string.Empty; }
         }
 
-        public int GetInstanceID() { return m_InstanceId; }
+        internal int GetInstanceID() { return m_InstanceId; }
 
         internal static bool IsNull(Object o) {
             return ReferenceEquals(o, null) || o.m_Destroyed;
@@ -48,18 +46,6 @@ namespace UnityEngine {
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
         public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent); }
         public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-            Object o = Cloner.Clone(original, null);
-            Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
-            if (t != null) t.position = position;
-            return o;
-        }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) {
-            Object o = Cloner.Clone(original, parent);
-            Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
-            if (t != null) t.position = position;
-            return o;
-        }
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent); }
@@ -83,9 +69,6 @@ namespace UnityEngine {
         }
 
         // ---- Find ----
-        public static T FindObjectOfType<T>() where T : Object {
-            return FindObjectsOfType<T>().FirstOrDefault();
-        }
         /// <summary>Live components (on active GameObjects) or GameObjects of the given type.</summary>
         public static T[] FindObjectsOfType<T>() where T : Object {
             return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
@@ -109,7 +92,6 @@ namespace UnityEngine {
         [NonSerialized] internal bool m_DontDestroyOnLoad;
         [NonSerialized] internal Transform m_Transform;
         public int layer;
-        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
@@ -171,6 +153,12 @@ namespace UnityEngine {
             if (NeedsRectTransform(componentType) && !(m_Transform is RectTransform)) {
                 ReplaceTransform(new RectTransform());
             }
+            foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true)) {
+                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 }) {
+                    if (req == null || req.IsAbstract || typeof(Transform).IsAssignableFrom(req) || GetComponent(req) != null) continue;
+                    AddComponent(req);
+                }
+            }
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);
@@ -195,7 +183,6 @@ namespace UnityEngine {
             foreach (Transform ch in nt.m_Children) ch.m_Parent = nt;
             nt.localPosition = old.localPosition;
             nt.localScale = old.localScale;
-            nt.localRotation = old.localRotation;
             if (old.m_Parent != null) {
                 int i = old.m_Parent.m_Children.IndexOf(old);
                 old.m_Parent.m_Children[i] = nt;
@@ -223,11 +210,6 @@ namespace UnityEngine {
             foreach (Component c in m_Components)
                 if (c.GetType().Name == type && !IsNull(c)) return c;
             return null;
-        }
-
-        public bool TryGetComponent<T>(out T component) {
-            component = GetComponent<T>();
-            return component != null;
         }
 
         public T[] GetComponents<T>() {
@@ -265,28 +247,6 @@ namespace UnityEngine {
             result.AddRange(GetComponentsInChildren<T>(includeInactive));
         }
 
-        public T GetComponentInParent<T>() {
-            Transform t = m_Transform;
-            while (t != null) {
-                if (t.gameObject.activeInHierarchy) {
-                    T c = t.gameObject.GetComponent<T>();
-                    if (c != null) return c;
-                }
-                t = t.m_Parent;
-            }
-            return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) {
-            var list = new List<T>();
-            Transform t = m_Transform;
-            while (t != null) {
-                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-                t = t.m_Parent;
-            }
-            return list.ToArray();
-        }
-
         /// <summary>This object and its descendants, depth first; inactive ones (and their subtrees) skipped unless includeInactive.</summary>
         internal IEnumerable<GameObject> Walk(bool includeInactive) {
             if (m_Destroyed) yield break;
@@ -311,8 +271,6 @@ namespace UnityEngine {
                 if (go.name == name && go.activeInHierarchy) return go;
             return null;
         }
-
-        public UnityEngine.SceneManagement.Scene scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene(); } }
     }
 
     public class Component : Object {
@@ -326,24 +284,18 @@ namespace UnityEngine {
             set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; }
         }
 
-        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-
         /// <summary>What a component made by the stand-in's prefab builder gets beside it (e.g. a Button's Image).</summary>
         internal virtual void StandInSetup() { }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-        public bool TryGetComponent<T>(out T component) { return m_GameObject.TryGetComponent(out component); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
         public Component GetComponentInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { m_GameObject.GetComponentsInChildren(includeInactive, result); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
     }
 
     public class Transform : Component, IEnumerable {
@@ -351,14 +303,11 @@ namespace UnityEngine {
         [NonSerialized] internal readonly List<Transform> m_Children = new List<Transform>();
         [SerializeField] private Vector3 m_LocalPosition = Vector3.zero;
         [SerializeField] private Vector3 m_LocalScale = Vector3.one;
-        [SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
-        public Quaternion rotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 
-        public Vector3 lossyScale {
+        internal Vector3 lossyScale {
             get {
                 Vector3 s = m_LocalScale;
                 for (Transform p = m_Parent; p != null; p = p.m_Parent) s = Vector3.Scale(s, p.m_LocalScale);
@@ -392,7 +341,7 @@ namespace UnityEngine {
             set { SetParent(value, true); }
         }
 
-        public Transform root {
+        internal Transform root {
             get {
                 Transform t = this;
                 while (t.m_Parent != null) t = t.m_Parent;
@@ -450,21 +399,11 @@ namespace UnityEngine {
             return t;
         }
 
-        public bool IsChildOf(Transform p) {
-            for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true;
-            return false;
-        }
-
-        public void DetachChildren() {
-            foreach (Transform ch in m_Children.ToArray()) ch.SetParent(null);
-        }
-
         public IEnumerator GetEnumerator() { return m_Children.ToList().GetEnumerator(); }
     }
 
     public sealed class RectTransform : Transform {
         public enum Axis { Horizontal = 0, Vertical = 1 }
-        public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
 
         [SerializeField] private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         [SerializeField] private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
@@ -474,17 +413,11 @@ namespace UnityEngine {
 
         public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
         public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
-        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
 
         public Vector2 anchoredPosition {
             get { return new Vector2(localPosition.x, localPosition.y); }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
-
-        public Vector3 anchoredPosition3D {
-            get { return localPosition; }
-            set { localPosition = value; }
         }
 
         /// <summary>Parent size when stretched between anchors, else sizeDelta.</summary>
@@ -536,10 +469,6 @@ namespace UnityEngine {
             m_SizeDelta = sd;
         }
 
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size) {
-            SetSizeWithCurrentAnchors(edge == Edge.Left || edge == Edge.Right ? Axis.Horizontal : Axis.Vertical, size);
-        }
-
         /// <summary>Corners in world space: bottom-left, top-left, top-right, bottom-right.</summary>
         public void GetWorldCorners(Vector3[] fourCornersArray) {
             Rect r = rect;
@@ -548,16 +477,6 @@ namespace UnityEngine {
             fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
             fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
         }
-
-        public void GetLocalCorners(Vector3[] fourCornersArray) {
-            Rect r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0);
-        }
-
-        public void ForceUpdateRectTransforms() { }
     }
 
     public class ScriptableObject : Object {
@@ -573,8 +492,7 @@ namespace UnityEngine {
         }
     }
 
-    public class UnityException : Exception {
-        public UnityException() { }
+    internal class UnityException : Exception {
         public UnityException(string message) : base(message) { }
     }
 
@@ -587,32 +505,7 @@ namespace UnityEngine {
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : Attribute {
-        public TextAreaAttribute() { }
-        public TextAreaAttribute(int minLines, int maxLines) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SpaceAttribute : Attribute {
-        public SpaceAttribute() { }
-        public SpaceAttribute(float height) { }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -623,21 +516,9 @@ namespace UnityEngine {
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute {
-        public Type m_Type0, m_Type1, m_Type2;
+        internal readonly Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CreateAssetMenuAttribute : Attribute {
-        public string fileName { get; set; }
-        public string menuName { get; set; }
-        public int order { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AddComponentMenu : Attribute {
-        public AddComponentMenu(string menuName) { }
     }
 }

@@ -71,16 +71,6 @@ namespace UnityEngine {
         }
 
         public static ResourceRequest LoadAsync(string path) { return new ResourceRequest(Load(path)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return new ResourceRequest(Load(path, typeof(T))); }
-        public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest(Load(path, type)); }
-
-        public static T[] LoadAll<T>(string path) where T : Object {
-            string dir = Path.Combine(Root, path);
-            if (!Directory.Exists(dir)) return new T[0];
-            return Directory.GetFiles(dir).Select(f => Path.GetFileNameWithoutExtension(f)).Distinct()
-                .Select(n => Load<T>(path.TrimEnd('/') + "/" + n)).Where(o => o != null).ToArray();
-        }
-
         /// <summary>Forgets the asset, so the next Load reads it again.</summary>
         public static void UnloadAsset(Object assetToUnload) {
             if (ReferenceEquals(assetToUnload, null)) return;
@@ -379,8 +369,6 @@ namespace UnityEngine {
     public class TextAsset : Object {
         private readonly byte[] m_Bytes;
 
-        public TextAsset() : this(string.Empty) { }
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? string.Empty); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 
         public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
@@ -392,14 +380,12 @@ namespace UnityEngine {
             }
         }
 
-        public long dataSize { get { return m_Bytes.Length; } }
         public override string ToString() { return text; }
     }
 
     public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
     public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }
+    public enum RenderTextureFormat { ARGB32 = 0 }
 
     public class Texture : Object {
         [SerializeField] private int m_Width = 2;
@@ -407,133 +393,69 @@ namespace UnityEngine {
 
         protected Texture() { }
 
-        public virtual int width { get { return m_Width; } set { m_Width = value; } }
-        public virtual int height { get { return m_Height; } set { m_Height = value; } }
+        internal int width { get { return m_Width; } set { m_Width = value; } }
+        internal int height { get { return m_Height; } set { m_Height = value; } }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
-        public int anisoLevel { get; set; }
     }
 
-    public class Texture2D : Texture {
-        public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
-        public static Texture2D whiteTexture { get { return new Texture2D(4, 4) { name = "whiteTexture" }; } }
-        public void Apply() { }
-        public void SetPixel(int x, int y, Color color) { }
-        public Color GetPixel(int x, int y) { return Color.white; }
+    /// <summary>A blank texture (placeholder for image assets).</summary>
+    internal sealed class Texture2D : Texture {
+        internal Texture2D() { }
     }
 
     public class RenderTexture : Texture {
         private bool m_Created;
 
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
 
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
         public bool useMipMap { get; set; }
         public bool autoGenerateMips { get; set; } = true;
-        public static RenderTexture active { get; set; }
 
         public bool Create() { m_Created = true; return true; }
         public bool IsCreated() { return m_Created; }
-        public void Release() { m_Created = false; }
     }
 
     public sealed class Sprite : Object {
-        [SerializeField] private Texture2D m_Texture;
         [SerializeField] private Rect m_Rect = new Rect(0, 0, 2, 2);
 
         internal Sprite() { }
 
-        public Texture2D texture { get { return m_Texture; } }
-        public Rect rect { get { return m_Rect; } }
-        public Rect textureRect { get { return m_Rect; } }
-        public Vector2 pivot { get { return m_Rect.size / 2f; } }
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(m_Rect.width, m_Rect.height, 0f)); } }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
-            return new Sprite { m_Texture = texture, m_Rect = rect, name = texture != null ? texture.name : string.Empty };
-        }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
-    }
-
-    [Serializable]
-    public struct Bounds {
-        public Vector3 center;
-        public Vector3 size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents { get { return size * 0.5f; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
+        internal Rect rect { get { return m_Rect; } }
     }
 
     public class Shader : Object {
         private Shader() { }
         public static Shader Find(string name) { return new Shader { name = name }; }
-        public static int PropertyToID(string name) { return name.GetHashCode(); }
     }
 
     public class Material : Object {
         private readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         private readonly Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
         private readonly Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
-        private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 
         internal Material() { }
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : string.Empty; }
-        public Material(Material source) : this(source.shader) {
-            foreach (var p in source.m_Textures) m_Textures[p.Key] = p.Value;
-            foreach (var p in source.m_Offsets) m_Offsets[p.Key] = p.Value;
-            foreach (var p in source.m_Scales) m_Scales[p.Key] = p.Value;
-            foreach (var p in source.m_Floats) m_Floats[p.Key] = p.Value;
-            foreach (var p in source.m_Colors) m_Colors[p.Key] = p.Value;
-        }
+        public Material(Shader shader) { name = shader != null ? shader.name : string.Empty; }
 
-        public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 3000;
-
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+        public Texture mainTexture { get { return m_Textures.TryGetValue("_MainTex", out Texture t) ? t : null; } set { m_Textures["_MainTex"] = value; } }
+        public Color color { get; set; } = Color.white;
 
         public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
-        public Texture GetTexture(string name) { m_Textures.TryGetValue(name, out Texture t); return t; }
         public void SetTextureOffset(string name, Vector2 value) { m_Offsets[name] = value; }
-        public Vector2 GetTextureOffset(string name) { return m_Offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero; }
         public void SetTextureScale(string name, Vector2 value) { m_Scales[name] = value; }
-        public Vector2 GetTextureScale(string name) { return m_Scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one; }
-        public void SetFloat(string name, float value) { m_Floats[name] = value; }
-        public float GetFloat(string name) { return m_Floats.TryGetValue(name, out float v) ? v : 0f; }
-        public void SetColor(string name, Color value) { m_Colors[name] = value; }
-        public Color GetColor(string name) { return m_Colors.TryGetValue(name, out Color v) ? v : Color.white; }
-        public bool HasProperty(string name) { return true; }
     }
 
     public sealed class Mesh : Object {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color32[] colors32 { get; set; } = new Color32[0];
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors32 = new Color32[0]; }
-        public void RecalculateBounds() { }
+        internal Vector3[] vertices { get; set; } = new Vector3[0];
+        internal int[] triangles { get; set; } = new int[0];
+        internal Vector2[] uv { get; set; } = new Vector2[0];
     }
 
     public sealed class AudioClip : Object {
         [SerializeField] private float m_Length = 1f;
         internal AudioClip() { }
         public float length { get { return m_Length; } }
-        public int samples { get { return (int)(m_Length * frequency); } }
-        public int frequency { get { return 44100; } }
-        public int channels { get { return 2; } }
-    }
-
-    public class Font : Object {
-        public Font() { }
-        public Font(string name) { this.name = name; }
     }
 
     public class RuntimeAnimatorController : Object { }

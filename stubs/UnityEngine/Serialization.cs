@@ -87,7 +87,14 @@ namespace UnityEngine {
                 else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
                 else if (IsPlainSerializableClass(t) && depth < 7) {
-                    object inst = NewInstance(t);
+                    object inst;
+                    try {
+                        inst = NewInstance(t);
+                    } catch (TargetInvocationException e) {
+                        // A constructor that needs the running game stays unbuilt here; the field keeps null.
+                        Debug.LogWarning("Serializer: cannot create " + t.Name + " for " + f.Name + ": " + (e.InnerException ?? e).Message);
+                        continue;
+                    }
                     FillDefaults(inst, depth + 1);
                     f.SetValue(target, inst);
                 }
@@ -260,7 +267,6 @@ namespace UnityEngine {
             var go = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
             go.m_ActiveSelf = src.m_ActiveSelf;
             go.layer = src.layer;
-            go.tag = src.tag;
             map[src] = go;
             map[src.transform] = go.transform;
             pairs.Add((src.transform, go.transform));
@@ -285,17 +291,13 @@ namespace UnityEngine {
     public static class JsonUtility {
         public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
 
-        public static object FromJson(string json, Type type) {
+        internal static object FromJson(string json, Type type) {
             if (string.IsNullOrEmpty(json)) return null;
             using (JsonDocument doc = JsonDocument.Parse(json)) {
                 object inst = Serialization.NewInstance(type);
                 Serialization.FillFromJson(inst, doc.RootElement);
                 return inst;
             }
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) {
-            using (JsonDocument doc = JsonDocument.Parse(json)) Serialization.FillFromJson(objectToOverwrite, doc.RootElement);
         }
 
         public static string ToJson(object obj) { return ToJson(obj, false); }
