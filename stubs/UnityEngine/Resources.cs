@@ -285,11 +285,28 @@ namespace UnityEngine {
                     if (!Object.IsNull((Object)v)) continue;
                     Object made = Make(t, f.Name, host, depth, stack);
                     if (made != null) f.SetValue(target, made);
+                } else if (ElementType(t) != null && (v == null || ((System.Collections.IList)v).Count == 0)) {
+                    // A list of slots the designer filled: ListLength blank ones, named field[i].
+                    Type e = ElementType(t);
+                    System.Collections.IList items = t.IsArray ? Array.CreateInstance(e, ListLength) : (System.Collections.IList)Activator.CreateInstance(t);
+                    for (int i = 0; i < ListLength; i++) {
+                        Object made = Make(e, f.Name + "[" + i + "]", host, depth, stack);
+                        if (t.IsArray) items[i] = made; else items.Add(made);
+                    }
+                    f.SetValue(target, items);
                 } else if (v != null && nest < 3 && !t.IsValueType && !t.IsArray && t != typeof(string)
                     && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) && t.Assembly != Serialization.EngineAssembly) {
                     FillFields(v, host, depth, stack, nest + 1);
                 }
             }
+        }
+
+        /// <summary>How many blank slots an array or list field of Unity objects gets.</summary>
+        public static int ListLength = 6;
+
+        private static Type ElementType(Type t) {
+            Type e = t.IsArray ? t.GetElementType() : (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null);
+            return e != null && typeof(Object).IsAssignableFrom(e) ? e : null;
         }
 
         /// <summary>A prefab under a UI folder is a screen: its root is a canvas.</summary>

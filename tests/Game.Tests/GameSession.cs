@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+
+/// <summary>
+/// What the job tests share: the server stand-in started in-process on the ports that the
+/// settings name, and the player booted to the login screen; LogIn takes it on to the Home screen.
+/// Each session starts from the server's own state file. Dispose stops the server.
+/// </summary>
+public sealed class GameSession : IDisposable {
+    public readonly GameServerHost Server;
+    public readonly Player.Driver Driver;
+
+    public GameSession() {
+        Server = new GameServerHost { Log = line => { } };
+        Server.Start();
+        Driver = new Player.Driver();
+        Driver.Boot();
+        if (!WaitFor(() => Driver.Screens().Contains("LoginUI") && !Driver.Screens().Contains("loadingUI"), 20f)) {
+            throw new TimeoutException("the start did not reach the login screen: " + Driver.Run("screen"));
+        }
+    }
+
+    /// <summary>A session logged in with the server state's account that has a role, at the Home screen.</summary>
+    public static GameSession AtHome() {
+        var session = new GameSession();
+        session.LogIn("demo", "demo123");
+        return session;
+    }
+
+    /// <summary>Signs in from the login screen and plays the role that the server loads, up to Home.</summary>
+    public void LogIn(string account, string password) {
+        Run("call LoginUI.SignIn");
+        Run("set LoginUI.loginAcc " + account);
+        Run("set LoginUI.loginPass " + password);
+        Run("call LoginUI.Login");
+        if (!WaitFor(() => Has("RoleLoadUI") || Has("HomeUI"), 20f)) {
+            throw new TimeoutException("no role was loaded: " + Driver.Run("screen"));
+        }
+        if (Has("RoleLoadUI")) {
+            Run("call RoleLoadUI.Play");
+        }
+        if (!WaitFor(() => Has("HomeUI") && !Has("RoleLoadUI") && !Has("loadingUI"), 20f)) {
+            throw new TimeoutException("the Home screen did not open: " + Driver.Run("screen"));
+        }
+    }
+
+    public string Run(string command) {
+        return Driver.Run(command);
+    }
+
+    public bool Has(string screen) {
+        return Driver.Screens().Contains(screen);
+    }
+
+    public bool WaitFor(Func<bool> condition, float seconds = 10f) {
+        return Driver.WaitFor(condition, seconds);
+    }
+
+    /// <summary>Waits for a screen to be shown; false when it does not come in time.</summary>
+    public bool WaitForScreen(string screen, float seconds = 10f) {
+        return WaitFor(() => Has(screen), seconds);
+    }
+
+    public void Dispose() {
+        Server.Stop();
+    }
+}
