@@ -21,6 +21,8 @@ namespace Player {
         /// <summary>Real time follows game time (a frame of Engine.FrameTime takes at least that long).</summary>
         public bool RealTime = true;
         public bool QuitRequested { get; private set; }
+        /// <summary>Runs at each boot before the scene is made, once the engine is fresh (e.g. to point the settings elsewhere).</summary>
+        public Action BeforeScene;
 
         public GameFlow Flow { get; private set; }
         public GameUI UI { get; private set; }
@@ -41,6 +43,7 @@ namespace Player {
             Engine.Reset();
             if (!System.IO.Directory.Exists(Resources.Root)) Resources.Root = BuiltResourcesRoot();
             PlayerPrefs.FilePath = prefsFile;
+            if (BeforeScene != null) BeforeScene();
             QuitRequested = false;
 
             GameUI uiPrefab = Resources.Load<GameUI>("GameUI");

@@ -4,8 +4,9 @@ using GameServer;
 using UnityEngine;
 
 /// <summary>
-/// What the job tests share: the server stand-in started in-process on the ports that the
-/// settings name, and the player booted to the login screen; LogIn takes it on to the Home screen.
+/// What the job tests share: the server stand-in started in-process on free ports, the settings
+/// that the client loads pointed at them, and the player booted to the login screen; LogIn takes it
+/// on to the Home screen.
 /// Each session starts from the server's own state file. Dispose stops the server.
 /// </summary>
 public sealed class GameSession : IDisposable {
@@ -13,9 +14,10 @@ public sealed class GameSession : IDisposable {
     public readonly Player.Driver Driver;
 
     public GameSession() {
-        Server = new GameServerHost { Log = line => { } };
+        Server = new GameServerHost { GamePort = 0, ChatPort = 0, HttpPort = 0, Log = line => { } };
         Server.Start();
         Driver = new Player.Driver();
+        Driver.BeforeScene = PointSettingsAtServer;
         Driver.Boot();
         if (!WaitFor(() => Driver.Screens().Contains("LoginUI") && !Driver.Screens().Contains("loadingUI"), 20f)) {
             throw new TimeoutException("the start did not reach the login screen: " + Driver.Run("screen"));
@@ -44,6 +46,24 @@ public sealed class GameSession : IDisposable {
         if (!WaitFor(() => Has("HomeUI") && !Has("RoleLoadUI") && !Has("loadingUI"), 20f)) {
             throw new TimeoutException("the Home screen did not open: " + Driver.Run("screen"));
         }
+    }
+
+    /// <summary>The settings asset that the client loads (cached by Resources) gets this server's ports.</summary>
+    void PointSettingsAtServer() {
+        Resources.Load<CaldaRenSettings>("CaldaRenSettings");
+        foreach (CaldaRenSettings.ConfigId id in CaldaRenSettings.ConfigServers) {
+            CaldaRenSettings.ServerConfig info = CaldaRenSettings.GetConfigInfo(id);
+            info.GamePort = (ushort)Server.GamePort;
+            info.ChatPort = (ushort)Server.ChatPort;
+            info.NewsURL = AtHttpPort(info.NewsURL);
+            info.ChatFilterURL = AtHttpPort(info.ChatFilterURL);
+            info.PurchaseInfoURL = AtHttpPort(info.PurchaseInfoURL);
+            info.VerifyPurchaseURL = AtHttpPort(info.VerifyPurchaseURL);
+        }
+    }
+
+    string AtHttpPort(string url) {
+        return new UriBuilder(url) { Port = Server.HttpPort }.Uri.ToString();
     }
 
     public string Run(string command) {
