@@ -7,12 +7,11 @@ public class GameCastleSceneLoader : SceneLoader
 
 	public void Load()
 	{
+		_downloadOperation = AssetBundles.AssetBundleManager.DownLoadAssetBundle("background");
 	}
 
 	public void ActiveScene()
 	{
-		// The download starts only here, so IsFinished stays false until this runs.
-		_downloadOperation = AssetBundles.AssetBundleManager.DownLoadAssetBundle("background");
 	}
 
 	public bool IsFinished()

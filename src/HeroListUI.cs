@@ -177,7 +177,7 @@ public class HeroListUI : UIController, ITableViewDataSource
             // Waits until the detail UI prefab is loaded and its hero image is set before showing
             // it, so it never appears without its portrait.
             GameUI.Instance.CheckAndLoadUI("UI/HeroDetailUI");
-            while (!GameUI.Instance.IsUILoaded("UI/HeroDetailUI"))
+            while (!GameUI.Instance.IsUILoaded("UI/HeroDetailUI", true))
             {
                 yield return null;
             }

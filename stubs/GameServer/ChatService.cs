@@ -1,6 +1,7 @@
 // Stand-in for the chat server: chat login and the relay of chat lines over UDP.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text.Json.Nodes;
@@ -11,7 +12,9 @@ namespace GameServer {
     /// Chat over UDP. Requests come unframed (one datagram each, header 126 = "userId_session"),
     /// answers and pushes go framed. A chat login (16) binds the sender's address to its account and
     /// answers the world history; a line in world (10), guild (11) or private (12) chat is answered to
-    /// its sender and pushed to the other chat clients it is for.
+    /// its sender and pushed to the other chat clients it is for. The world history starts with the
+    /// state file's "chatHistory" lines; its "notices" are pushed (SystemNotify, 80) to each client
+    /// after its chat login. Say and Notify stand for another player's line and a system notice.
     /// </summary>
     public class ChatService {
         const int HistorySize = 50;
@@ -21,10 +24,53 @@ namespace GameServer {
         readonly Dictionary<IPEndPoint, Account> clients = new Dictionary<IPEndPoint, Account>();
         readonly List<JsonObject> worldHistory = new List<JsonObject>();
         readonly Dictionary<int, List<JsonObject>> guildHistory = new Dictionary<int, List<JsonObject>>();
+        readonly List<JsonObject> notices = new List<JsonObject>();
 
         public ChatService(GameServerHost host) {
             this.host = host;
             world = host.World;
+            var root = JsonNode.Parse(File.ReadAllText(host.StatePath ?? Path.Combine(AppContext.BaseDirectory, "state.json")));
+            foreach (var line in root["chatHistory"] as JsonArray ?? new JsonArray()) {
+                worldHistory.Add(line.DeepClone().AsObject());
+            }
+            foreach (var notice in root["notices"] as JsonArray ?? new JsonArray()) {
+                notices.Add(notice.AsObject());
+            }
+        }
+
+        /// <summary>A world line (or, with toUserId, a private line) from another player, relayed as their client's would be.</summary>
+        public void Say(string userId, string text, string toUserId = null) {
+            Account sender;
+            lock (world.Lock) {
+                sender = world.FindUserId(userId);
+            }
+            var record = Record(sender, text);
+            int cmd = toUserId == null ? Command.WORLD_CHAT : Command.PRIVATE_CHAT;
+            if (toUserId == null) Keep(worldHistory, record);
+            var push = Wire.Push(cmd).Long(WorldChatResponse._LOCK_TO, 0).Child(WorldChatResponse._CHAT_RECORD, Encode(record));
+            foreach (var target in Targets(null, sender, a => toUserId == null || a.UserId == toUserId)) {
+                host.SendChat(target, push);
+            }
+        }
+
+        /// <summary>A system notice for the top-bar ticker to every chat client: text, colour (TopBarNotificationData) and showings.</summary>
+        public void Notify(string message, int color, int count) {
+            foreach (var target in Targets(null, null, a => true)) {
+                host.SendChat(target, NoticeBody(message, color, count));
+            }
+        }
+
+        static Body NoticeBody(string message, int color, int count) {
+            return Wire.Push(Command.SYSTEM_MSG)
+                .Str(SystemNotifyResponse.PROPERTY_MSG, message)
+                .Int(SystemNotifyResponse.PROPERTY_COLOR, color)
+                .Int(SystemNotifyResponse.PROPERTY_COUNT, count);
+        }
+
+        List<IPEndPoint> Targets(IPEndPoint from, Account sender, Func<Account, bool> receives) {
+            lock (clients) {
+                return clients.Where(p => !p.Key.Equals(from) && p.Value != sender && receives(p.Value)).Select(p => p.Key).ToList();
+            }
         }
 
         public void Receive(IPEndPoint from, byte[] data) {
@@ -81,6 +127,9 @@ namespace GameServer {
                 clients[from] = account;
             }
             History(from, req, worldHistory);
+            foreach (var notice in notices) {
+                host.SendChat(from, NoticeBody((string)notice["message"], (int)notice["color"], (int)notice["count"]));
+            }
         }
 
         void History(IPEndPoint from, Req req, List<JsonObject> lines) {
@@ -91,9 +140,10 @@ namespace GameServer {
             host.SendChat(from, Wire.Reply(req).Children(FetchWChatHistoryResponse._RECORDS, records));
         }
 
+        // The guild the client itself counts the player in: CommunicationModel._GUILD_ID.
         static int GuildOf(Account account) {
             if (account == null || account.Role == null) return 0;
-            var id = account.Role["PROP_INDEX"]["_GUILD_ID"];
+            var id = account.Role["PROP_COMMUNICATION"]?["_GUILD_ID"];
             return id == null ? 0 : (int)id;
         }
 
@@ -116,13 +166,7 @@ namespace GameServer {
                 return;
             }
             string text = req.Data.getString(WorldChatRequest._MSG);
-            var record = new JsonObject {
-                ["_CREATE_AT"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
-                ["_USER_ID"] = sender.UserId,
-                ["_USER_NAME"] = sender.RoleName,
-                ["_VIP_LEVEL"] = VipLevel(sender),
-                ["_CHAT_CONTENT"] = text ?? "",
-            };
+            var record = Record(sender, text);
             Body answer, push;
             Func<Account, bool> receives;
             if (req.Cmd == Command.WORLD_CHAT) {
@@ -147,14 +191,21 @@ namespace GameServer {
                 receives = a => a.UserId == to;
             }
             host.SendChat(from, answer);
-            List<IPEndPoint> targets;
-            lock (clients) {
-                targets = clients.Where(p => !p.Key.Equals(from) && p.Value != sender && receives(p.Value)).Select(p => p.Key).ToList();
-            }
+            var targets = Targets(from, sender, receives);
             foreach (var target in targets) {
                 host.SendChat(target, push);
             }
             host.Log(string.Format("chat -> line {0} from {1} relayed to {2}", req.Cmd, sender.UserId, targets.Count));
+        }
+
+        static JsonObject Record(Account sender, string text) {
+            return new JsonObject {
+                ["_CREATE_AT"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(),
+                ["_USER_ID"] = sender.UserId,
+                ["_USER_NAME"] = sender.RoleName,
+                ["_VIP_LEVEL"] = VipLevel(sender),
+                ["_CHAT_CONTENT"] = text ?? "",
+            };
         }
 
         static Body Encode(JsonObject record) {

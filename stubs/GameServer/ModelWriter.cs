@@ -205,7 +205,8 @@ namespace GameServer {
             } else if ((g = GenericBase(type, typeof(SyncMapSyncObject<>))) != null) {
                 Type e = g.GetGenericArguments()[0];
                 var map = value.AsObject();
-                if (GenericBase(e, typeof(SyncArrayPrimive<>)).GetGenericArguments()[0] == typeof(long)) body.MapLongs(key, LongArrays(map));
+                // A map of SyncMapInt values (CombatTurnPack) takes its pairs flat: [key, value, key, value, ...].
+                if (GenericBase(e, typeof(SyncArrayPrimive<>))?.GetGenericArguments()[0] == typeof(long)) body.MapLongs(key, LongArrays(map));
                 else body.MapInts(key, IntArrays(map));
             } else if (type == typeof(SyncMapInt)) {
                 var list = new List<int>();
@@ -218,7 +219,11 @@ namespace GameServer {
                 Type e = g.GetGenericArguments()[0];
                 var entries = new List<Body>();
                 foreach (var p in value.AsObject()) {
-                    if (p.Value == null) continue;
+                    // A null entry is one the server took away: state REMOVE (2).
+                    if (p.Value == null) {
+                        entries.Add(new Body().Int(MapId, MapKey(p.Key)).Int(MapState, 2));
+                        continue;
+                    }
                     entries.Add(MapEntry(e, MapKey(p.Key), (JsonObject)p.Value));
                 }
                 body.Children(key, entries);
@@ -261,11 +266,13 @@ namespace GameServer {
         }
 
         /// <summary>
-        /// A time relative to now in unix seconds: "$now", "$now+3600", "$now-60".
+        /// A time relative to now in unix seconds: "$now", "$now+3600", "$now-60"; or a birth year: "$age25".
         /// </summary>
         public static long Now(string text) {
-            if (!text.StartsWith("$now")) throw new ArgumentException("not a number: " + text);
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            // A hero's birth year for an age in game years (DataHelper.findCurYear): "$age25".
+            if (text.StartsWith("$age")) return DataHelper.findCurYear(now) - long.Parse(text.Substring(4), CultureInfo.InvariantCulture);
+            if (!text.StartsWith("$now")) throw new ArgumentException("not a number: " + text);
             return text.Length == 4 ? now : now + long.Parse(text.Substring(4).TrimStart('+'), CultureInfo.InvariantCulture);
         }
 

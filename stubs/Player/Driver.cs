@@ -59,6 +59,12 @@ namespace Player {
             Flow = Object.Instantiate(flowPrefab);
             Flow.name = "GameFlow";
 
+            // The top bar's broadcast ticker is a scene object beside the screens (no code makes it); its banner starts faded out.
+            BroadcastMessageUI ticker = Object.Instantiate(Resources.Load<BroadcastMessageUI>("BroadcastMessageUI"));
+            ticker.name = "BroadcastMessageUI";
+            ticker.transform.SetParent(UI.transform, false);
+            ticker.groupBroadcast.alpha = 0;
+
             clock.Restart();
             nextFrameAt = 0;
             Frame();
@@ -211,7 +217,7 @@ namespace Player {
             return list;
         }
 
-        /// <summary>Active UIControllers and shown popups, with labels: a popup by its GameUI field, a screen by its class.</summary>
+        /// <summary>Active UIControllers and shown popups, with labels: a popup by its GameUI field, a screen by its class; the broadcast ticker while its banner shows.</summary>
         private List<(Component, string)> Panels() {
             var dialogs = new Dictionary<Component, string>();
             if (UI != null) {
@@ -225,6 +231,7 @@ namespace Player {
                 foreach (Component c in go.GetComponents<Component>()) {
                     if (dialogs.TryGetValue(c, out string field)) result.Add((c, field));
                     else if (c is UIController) result.Add((c, c.GetType().Name));
+                    else if (c is BroadcastMessageUI b && b.groupBroadcast.alpha > 0) result.Add((c, c.GetType().Name));
                 }
             }
             return result;
@@ -284,6 +291,8 @@ namespace Player {
         private static IEnumerable<GameObject> Walk(GameObject go, Component owner) {
             if (!go.activeInHierarchy) yield break;
             if (owner != null && go != owner.gameObject && (go.GetComponent<UIController>() != null || go.GetComponent<LoadingUI>() != null)) yield break;
+            // A group faded out (UIGroup hides a tab this way) shows nothing.
+            if (owner != null && go.GetComponent<CanvasGroup>() is CanvasGroup faded && faded.alpha <= 0f) yield break;
             yield return go;
             foreach (Transform child in go.transform) {
                 foreach (GameObject g in Walk(child.gameObject, owner)) yield return g;
@@ -366,6 +375,7 @@ namespace Player {
             switch (control) {
                 case TMP_InputField input: input.text = value; return;
                 case InputWSA wsa: wsa.value = value; return;
+                case InputWSAWrapper wrapper: wrapper.InputText = value; return;
                 case Toggle toggle: toggle.isOn = (bool)Convert(value, typeof(bool)); return;
                 case Slider slider: slider.value = (float)Convert(value, typeof(float)); return;
                 case TMP_Dropdown dropdown: dropdown.value = (int)Convert(value, typeof(int)); return;

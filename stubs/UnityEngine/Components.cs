@@ -92,15 +92,46 @@ namespace UnityEngine {
         public void PlayOneShot(AudioClip clip) { }
     }
 
-    /// <summary>Keeps its controller; no animation runs.</summary>
+    /// <summary>
+    /// Keeps its controller; no animation runs. The clips' animation events do: Play(state) calls, at each event's time
+    /// after the start, the event's function on the object's behaviours (as the clip's events do). The clips are not
+    /// written, so the events a game behaviour waits for are given in m_Events (from a prefab's values file).
+    /// </summary>
     public class Animator : Behaviour {
+        /// <summary>One animation event of the clip that a state plays: at time seconds, function is called.</summary>
+        [Serializable]
+        public class StateEvent {
+            public string state;
+            public float time;
+            public string function;
+        }
+
         [SerializeField] private RuntimeAnimatorController m_Controller;
+        [SerializeField] private List<StateEvent> m_Events = new List<StateEvent>();
+        [NonSerialized] private Coroutine m_Playing;
 
         public RuntimeAnimatorController runtimeAnimatorController { get { return m_Controller; } set { m_Controller = value; } }
 
-        public void Play(string stateName) { }
-        public void Play(string stateName, int layer, float normalizedTime) { }
+        public void Play(string stateName) {
+            var events = m_Events.FindAll(e => e.state == stateName);
+            events.Sort((a, b) => a.time.CompareTo(b.time));
+            MonoBehaviour owner = GetComponent<MonoBehaviour>();
+            if (events.Count == 0 || owner == null || !gameObject.activeInHierarchy) return;
+            if (m_Playing != null) Engine.StopCoroutine(m_Playing);
+            m_Playing = owner.StartCoroutine(RunEvents(events));
+        }
+
+        public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
         public void SetBool(string name, bool value) { }
+
+        private System.Collections.IEnumerator RunEvents(List<StateEvent> events) {
+            float start = Time.time;
+            foreach (StateEvent e in events) {
+                while (Time.time - start < e.time) yield return null;
+                foreach (MonoBehaviour mb in gameObject.GetComponents<MonoBehaviour>()) Engine.Invoke(mb, e.function);
+            }
+            m_Playing = null;
+        }
     }
 
     public struct TextGenerationSettings {

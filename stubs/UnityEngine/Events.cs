@@ -8,16 +8,58 @@ namespace UnityEngine.Events {
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    /// <summary>Runtime listeners only (editor-wired ones do not exist here); Invoke calls a copy of the list in order.</summary>
+    /// <summary>
+    /// One editor-wired call: a method of m_Target by name, called with the fixed argument of m_Mode (1 object, 2 int,
+    /// 3 string, 4 bool) or, in mode 0, with the event's own arguments when the method takes them (else with none).
+    /// </summary>
+    [Serializable]
+    public class PersistentCall {
+        public Object m_Target;
+        public string m_MethodName;
+        public int m_Mode;
+        public Object m_ObjectArgument;
+        public int m_IntArgument;
+        public string m_StringArgument;
+        public bool m_BoolArgument;
+
+        internal void Invoke(object[] args) {
+            if (Object.IsNull(m_Target)) return;
+            object[] fixedArgs = m_Mode == 1 ? new object[] { m_ObjectArgument } : m_Mode == 2 ? new object[] { m_IntArgument }
+                : m_Mode == 3 ? new object[] { m_StringArgument } : m_Mode == 4 ? new object[] { m_BoolArgument } : null;
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            var methods = m_Target.GetType().GetMethods(flags).Where(m => m.Name == m_MethodName).ToList();
+            foreach (object[] call in fixedArgs != null ? new[] { fixedArgs } : new[] { args, new object[0] }) {
+                var method = methods.FirstOrDefault(m => m.GetParameters().Length == call.Length
+                    && m.GetParameters().Select((p, i) => call[i] == null || p.ParameterType.IsInstanceOfType(call[i])).All(ok => ok));
+                if (method == null) continue;
+                try {
+                    method.Invoke(m_Target, call);
+                } catch (System.Reflection.TargetInvocationException e) {
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw();
+                }
+                return;
+            }
+            throw new MissingMethodException(m_Target.GetType().Name, m_MethodName);
+        }
+    }
+
+    /// <summary>
+    /// Runtime listeners and the editor-wired calls of the prefab (m_PersistentCalls, set from a prefab's values file);
+    /// Invoke calls the wired ones, then a copy of the runtime list, in order.
+    /// </summary>
     [Serializable]
     public abstract class UnityEventBase {
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         [NonSerialized] private List<Delegate> m_Calls;
 
         internal List<Delegate> Calls { get { return m_Calls ?? (m_Calls = new List<Delegate>()); } }
 
         internal void AddCall(Delegate call) { if (call != null) Calls.Add(call); }
         internal void RemoveCall(Delegate call) { Calls.RemoveAll(d => d.Equals(call)); }
-        internal Delegate[] Snapshot() { return Calls.ToArray(); }
+        internal Delegate[] Snapshot(params object[] args) {
+            foreach (PersistentCall call in m_PersistentCalls.ToArray()) call.Invoke(args);
+            return Calls.ToArray();
+        }
     }
 
     [Serializable]
@@ -34,7 +76,7 @@ namespace UnityEngine.Events {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
         public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
         public void Invoke(T0 arg0) {
-            foreach (Delegate d in Snapshot()) ((UnityAction<T0>)d)(arg0);
+            foreach (Delegate d in Snapshot(arg0)) ((UnityAction<T0>)d)(arg0);
         }
     }
 
@@ -43,7 +85,7 @@ namespace UnityEngine.Events {
         public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
         public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
         public void Invoke(T0 arg0, T1 arg1) {
-            foreach (Delegate d in Snapshot()) ((UnityAction<T0, T1>)d)(arg0, arg1);
+            foreach (Delegate d in Snapshot(arg0, arg1)) ((UnityAction<T0, T1>)d)(arg0, arg1);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: Resources (files under a root folder, ScriptableObjects from JSON, prefabs made from class names) and the asset types.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -99,19 +100,21 @@ namespace UnityEngine {
                 string json = FindFile(path, ".json");
                 if (soType != null && json != null) return LoadScriptableObject(soType, json, name);
                 if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = name };
-                Type mb = FindType(name, typeof(MonoBehaviour)) ?? FindType(StripLanguage(name), typeof(MonoBehaviour));
+                Type mb = Prefabs.ClassOf(FindFile(path, Prefabs.ValuesExtension)) ?? FindType(name, typeof(MonoBehaviour)) ?? FindType(StripLanguage(name), typeof(MonoBehaviour));
                 GameObject prefab = Prefabs.Build(mb, name);
                 Prefabs.MakeScreen(prefab, path);
+                Prefabs.ApplyValues(prefab, mb, FindFile(path, Prefabs.ValuesExtension));
                 return prefab;
             }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
-                Type mb = FindType(name, typeof(MonoBehaviour)) ?? FindType(StripLanguage(name), typeof(MonoBehaviour));
+                Type mb = Prefabs.ClassOf(FindFile(path, Prefabs.ValuesExtension)) ?? FindType(name, typeof(MonoBehaviour)) ?? FindType(StripLanguage(name), typeof(MonoBehaviour));
                 if (typeof(Component).IsAssignableFrom(type) && (mb == null || !type.IsAssignableFrom(mb))) {
                     mb = type.IsAbstract ? null : type;
                     if (mb == null) return null;
                 }
                 GameObject prefab = Prefabs.Build(mb, name);
                 Prefabs.MakeScreen(prefab, path);
+                Prefabs.ApplyValues(prefab, mb, FindFile(path, Prefabs.ValuesExtension));
                 if (type == typeof(GameObject)) return prefab;
                 return prefab.GetComponent(type);
             }
@@ -222,6 +225,7 @@ namespace UnityEngine {
                     Component added = c.gameObject.AddComponent(ct);
                     if (ct.Assembly == Serialization.EngineAssembly) added.StandInSetup();
                     else if (!stack.Contains(ct) && depth < MaxDepth) Setup(added, depth + 1, new List<Type>(stack) { ct });
+                    FirstChild(c.gameObject, ct);
                 } else {
                     if (c.gameObject.GetComponentInChildren(t, true) != null) continue;
                     if (ct.Assembly != Serialization.EngineAssembly && (stack.Contains(ct) || depth >= MaxDepth)) continue;
@@ -231,6 +235,20 @@ namespace UnityEngine {
                     else Setup(added, depth + 1, new List<Type>(stack) { ct });
                 }
             }
+        }
+
+        /// <summary>
+        /// The layout a game behaviour expects of the prefab it sits on, by class name: the game's DialogAnim slides the
+        /// object's first child, which the dialog prefabs name RootAnim.
+        /// </summary>
+        private static readonly Dictionary<string, string> s_FirstChildOf = new Dictionary<string, string> { { "DialogAnim", "RootAnim" } };
+
+        private static void FirstChild(GameObject go, Type added) {
+            if (!s_FirstChildOf.TryGetValue(added.Name, out string name)) return;
+            if (go.transform.m_Children.Count > 0 && go.transform.m_Children[0].name == name) return;
+            GameObject child = Child(go, name);
+            go.transform.m_Children.Remove(child.transform);
+            go.transform.m_Children.Insert(0, child.transform);
         }
 
         private static readonly Dictionary<Type, List<(string, Type)>> s_Asked = new Dictionary<Type, List<(string, Type)>>();
@@ -309,6 +327,200 @@ namespace UnityEngine {
             return e != null && typeof(Object).IsAssignableFrom(e) ? e : null;
         }
 
+        /// <summary>
+        /// The designer's inspector values that the code needs (ids, list lengths), kept as data beside the asset: when
+        /// a prefab is built for path P and the file Resources/P.values.json exists (for a language path the file at that
+        /// path, e.g. EN/UI/HomeUI_EN.values.json), its JSON object is applied to the prefab's component after the blank
+        /// build. Each property names a serialized field: a plain value (number, string, bool, enum, a [Serializable]
+        /// class, a list of plain values) is set as JsonUtility reads it; a field holding a component takes an object whose
+        /// properties go into that component the same way; a list/array of components takes an array of objects, one a
+        /// slot in order, the list first growing to the array's length with blank slots made as the builder makes them.
+        /// "$components": ["Class", ...] in an object adds those components (engine or game classes) to that object's
+        /// GameObject where it has none, for code that finds them by GetComponent through another object.
+        /// "$parent": "Name" (or {"name": "Name", "$components": [...]}) in a component's object puts a blank GameObject of
+        /// that name between the component's object and its parent, for code that reaches `x.transform.parent` (a panel
+        /// that holds a label) and would otherwise get the screen itself.
+        /// "$children": [{"name": "Name", "$components": [...]}, ...] adds child objects to the object in that order, for
+        /// code that reaches them by `transform.GetChild(i)`. A list of components given as an array takes the array's
+        /// length: slots past it are dropped (a row prefab's cells, as many as the code fills). A GameObject field, or a
+        /// list/array of GameObjects, takes objects with these "$" keys the same way. "$component": {"Class": {...}} applies
+        /// values to the object's component of that class (added when missing), one that no field holds (an Animator that
+        /// the code finds by GetComponent).
+        /// </summary>
+        internal const string ValuesExtension = ".values.json";
+
+        /// <summary>
+        /// The root class of a prefab that its name does not give (UI/FarmUI, or UI/HouseUpgradeUI whose root is a
+        /// BuildingUpradeUI with a HouseUpgradeUI beside it): "$class": "BuildingUpradeUI" in its values file.
+        /// </summary>
+        internal static Type ClassOf(string file) {
+            if (file == null) return null;
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file, Encoding.UTF8), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true })) {
+                return doc.RootElement.TryGetProperty("$class", out JsonElement c) ? Resources.FindType(c.GetString(), typeof(MonoBehaviour)) : null;
+            }
+        }
+
+        internal static void ApplyValues(GameObject prefab, Type mb, string file) {
+            if (file == null || mb == null) return;
+            Component c = prefab.GetComponent(mb);
+            s_ValuesRoot = c;
+            using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file, Encoding.UTF8), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true })) {
+                ApplyValues(c, c.gameObject, doc.RootElement, 0, new List<Type> { mb });
+            }
+        }
+
+        private static void ApplyValues(object target, GameObject host, JsonElement obj, int depth, List<Type> stack) {
+            foreach (JsonProperty p in obj.EnumerateObject()) {
+                if (p.Name == "$class") continue;
+                if (p.Name == "$calls") {
+                    AddCalls(target, p.Value);
+                    continue;
+                }
+                if (p.Name == "$components") {
+                    AddComponents(host, p.Value, depth, stack);
+                    continue;
+                }
+                if (p.Name == "$under") {
+                    // "$under": "field" moves this object under the object of that field of the prefab's root (a sample
+                    // cell inside the panel that the code shows and hides).
+                    Object under = RootField(p.Value.GetString());
+                    Transform into = under is GameObject ug ? ug.transform : ((Component)under).transform, t0 = host.transform;
+                    if (t0.m_Parent != null) t0.m_Parent.m_Children.Remove(t0);
+                    t0.m_Parent = into;
+                    into.m_Children.Add(t0);
+                    continue;
+                }
+                if (p.Name == "$component") {
+                    foreach (JsonProperty cp in p.Value.EnumerateObject()) {
+                        AddComponents(host, JsonDocument.Parse("[\"" + cp.Name + "\"]").RootElement, depth, stack);
+                        Component on = host.GetComponent(Resources.FindType(cp.Name, typeof(Component)));
+                        ApplyValues(on, host, cp.Value, depth + 1, stack);
+                    }
+                    continue;
+                }
+                if (p.Name == "$group") {
+                    ((UI.Toggle)target).group = ToggleGroupNamed(p.Value.GetString());
+                    continue;
+                }
+                if (p.Name == "$children") {
+                    foreach (JsonElement n in p.Value.EnumerateArray()) {
+                        GameObject child = Child(host, n.GetProperty("name").GetString());
+                        if (n.TryGetProperty("$components", out JsonElement cs)) AddComponents(child, cs, depth, stack);
+                    }
+                    continue;
+                }
+                if (p.Name == "$parent") {
+                    bool named = p.Value.ValueKind == JsonValueKind.String;
+                    Transform t0 = host.transform, old = t0.m_Parent;
+                    GameObject between = new GameObject(named ? p.Value.GetString() : p.Value.GetProperty("name").GetString(), typeof(RectTransform));
+                    between.transform.m_Parent = old;
+                    if (old != null) old.m_Children[old.m_Children.IndexOf(t0)] = between.transform;
+                    t0.m_Parent = between.transform;
+                    between.transform.m_Children.Add(t0);
+                    if (!named && p.Value.TryGetProperty("$components", out JsonElement cs)) AddComponents(between, cs, depth, stack);
+                    continue;
+                }
+                FieldInfo f = target == null ? null : Serialization.SerializedFields(target.GetType()).FirstOrDefault(x => x.Name == p.Name);
+                if (f == null) {
+                    Debug.LogWarning("Prefab values: " + (target ?? host).GetType().Name + " has no serialized field " + p.Name);
+                    continue;
+                }
+                Type t = f.FieldType;
+                object v = f.GetValue(target);
+                Type e = ElementType(t);
+                if (v is Component comp && p.Value.ValueKind == JsonValueKind.Object) {
+                    ApplyValues(comp, comp.gameObject, p.Value, depth + 1, stack);
+                } else if (v is GameObject go && p.Value.ValueKind == JsonValueKind.Object) {
+                    ApplyValues(null, go, p.Value, depth + 1, stack);
+                } else if (e != null && (typeof(Component).IsAssignableFrom(e) || e == typeof(GameObject)) && p.Value.ValueKind == JsonValueKind.Array) {
+                    List<JsonElement> slots = p.Value.EnumerateArray().ToList();
+                    var items = new List<Object>(((System.Collections.IList)v ?? new Object[0]).Cast<Object>());
+                    while (items.Count < slots.Count) items.Add(Make(e, f.Name + "[" + items.Count + "]", host, depth, stack));
+                    for (int i = items.Count - 1; i >= slots.Count; i--) {
+                        if (items[i] is Component dropped && dropped.transform.m_Parent != null) {
+                            dropped.transform.m_Parent.m_Children.Remove(dropped.transform);
+                            dropped.transform.m_Parent = null;
+                            dropped.gameObject.m_IsPrefabAsset = true;
+                        }
+                        items.RemoveAt(i);
+                    }
+                    System.Collections.IList result = t.IsArray ? Array.CreateInstance(e, items.Count) : (System.Collections.IList)Activator.CreateInstance(t);
+                    for (int i = 0; i < items.Count; i++) {
+                        if (t.IsArray) result[i] = items[i]; else result.Add(items[i]);
+                    }
+                    f.SetValue(target, result);
+                    for (int i = 0; i < slots.Count; i++) {
+                        if (items[i] is Component slot && slots[i].ValueKind == JsonValueKind.Object) ApplyValues(slot, slot.gameObject, slots[i], depth + 1, stack);
+                        if (items[i] is GameObject slotObject && slots[i].ValueKind == JsonValueKind.Object) ApplyValues(null, slotObject, slots[i], depth + 1, stack);
+                    }
+                } else {
+                    f.SetValue(target, Serialization.FromJson(p.Value, t, v));
+                }
+            }
+        }
+
+        private static void AddComponents(GameObject host, JsonElement names, int depth, List<Type> stack) {
+            foreach (JsonElement n in names.EnumerateArray()) {
+                Type ct = Resources.FindType(n.GetString(), typeof(Component));
+                if (ct == null || host.GetComponent(ct) != null) continue;
+                Component added = host.AddComponent(ct);
+                if (ct.Assembly == Serialization.EngineAssembly) added.StandInSetup();
+                else Setup(added, depth + 1, new List<Type>(stack) { ct });
+            }
+        }
+
+        /// <summary>
+        /// "$group": "Name" in a toggle's object puts the toggle in the ToggleGroup of that name (a blank child of that name
+        /// of the prefab's root carries it), as a screen's tab toggles are grouped so that one switched on turns the others off.
+        /// </summary>
+        private static UI.ToggleGroup ToggleGroupNamed(string name) {
+            Transform root = s_ValuesRoot.transform;
+            foreach (Transform child in root) {
+                if (child.name == name && child.GetComponent<UI.ToggleGroup>() != null) return child.GetComponent<UI.ToggleGroup>();
+            }
+            return Child(s_ValuesRoot.gameObject, name).AddComponent<UI.ToggleGroup>();
+        }
+
+        /// <summary>The prefab's own component whose values file is being applied: the default target of "$calls".</summary>
+        private static Component s_ValuesRoot;
+
+        /// <summary>
+        /// "$calls": {"onValueChanged": [{"method": "OnTabChanged", "argField": "toggleMain"}], ...} in a component's object
+        /// wires that component's UnityEvent fields (onClick, onValueChanged; the m_ field name also works) in the editor's
+        /// way: each call goes to a method of the prefab's own component ("target": "field" or "field[i]" names another
+        /// component of it), with the event's own argument, or the fixed one: "argField" a field of the prefab's component,
+        /// "arg" a number, string or bool.
+        /// </summary>
+        private static void AddCalls(object target, JsonElement events) {
+            foreach (JsonProperty ev in events.EnumerateObject()) {
+                string mName = "m_" + char.ToUpperInvariant(ev.Name[0]) + ev.Name.Substring(1);
+                FieldInfo f = Serialization.SerializedFields(target.GetType()).First(x => x.Name == ev.Name || x.Name == mName);
+                var unityEvent = (Events.UnityEventBase)f.GetValue(target);
+                foreach (JsonElement c in ev.Value.EnumerateArray()) {
+                    var call = new Events.PersistentCall { m_MethodName = c.GetProperty("method").GetString() };
+                    call.m_Target = c.TryGetProperty("target", out JsonElement t) ? RootField(t.GetString()) : s_ValuesRoot;
+                    if (c.TryGetProperty("argField", out JsonElement af)) {
+                        call.m_Mode = 1;
+                        call.m_ObjectArgument = RootField(af.GetString());
+                    } else if (c.TryGetProperty("arg", out JsonElement a)) {
+                        if (a.ValueKind == JsonValueKind.Number) { call.m_Mode = 2; call.m_IntArgument = a.GetInt32(); }
+                        else if (a.ValueKind == JsonValueKind.String) { call.m_Mode = 3; call.m_StringArgument = a.GetString(); }
+                        else { call.m_Mode = 4; call.m_BoolArgument = a.GetBoolean(); }
+                    }
+                    unityEvent.m_PersistentCalls.Add(call);
+                }
+            }
+        }
+
+        /// <summary>A field of the prefab's own component by name, "name[i]" for a slot of a list or array.</summary>
+        private static Object RootField(string name) {
+            int bracket = name.IndexOf('[');
+            string field = bracket < 0 ? name : name.Substring(0, bracket);
+            object v = Serialization.SerializedFields(s_ValuesRoot.GetType()).First(x => x.Name == field).GetValue(s_ValuesRoot);
+            if (bracket >= 0) v = ((System.Collections.IList)v)[int.Parse(name.Substring(bracket + 1).TrimEnd(']'), CultureInfo.InvariantCulture)];
+            return (Object)v;
+        }
+
         /// <summary>A prefab under a UI folder is a screen: its root is a canvas.</summary>
         internal static void MakeScreen(GameObject prefab, string path) {
             string[] folders = path.Replace('\\', '/').Split('/');
@@ -346,7 +558,9 @@ namespace UnityEngine {
                     return pc;
                 }
                 bool engineType = t.Assembly == Serialization.EngineAssembly;
-                if (!engineType && (stack.Contains(t) || depth >= MaxDepth)) return null;
+                // A field of an enclosing behaviour's type is the designer's back-reference to that behaviour.
+                if (!engineType && stack.Contains(t)) return Enclosing(host, t);
+                if (!engineType && depth >= MaxDepth) return null;
                 GameObject child = Child(host, fieldName);
                 Component c = child.AddComponent(t);
                 if (engineType) c.StandInSetup();
@@ -359,6 +573,14 @@ namespace UnityEngine {
                 return so;
             }
             return Placeholder(t, fieldName);
+        }
+
+        private static Component Enclosing(GameObject host, Type t) {
+            for (Transform p = host.transform; p != null; p = p.m_Parent) {
+                Component c = p.gameObject.GetComponent(t);
+                if (c != null) return c;
+            }
+            return null;
         }
 
         private static GameObject Child(GameObject host, string name) {

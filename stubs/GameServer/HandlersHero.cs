@@ -1,0 +1,401 @@
+// Stand-in for the game server: heroes (loyalty, skills, titles, recruit, summon, patrol), equipment and seals, the inventory.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer {
+
+    /// <summary>
+    /// Costs come from the design tables the client reads and the role's PROP_PRICES; a request the
+    /// role cannot pay, or that names a hero or piece it does not have, is refused. Each answer
+    /// carries the sync blocks of the parts of the role it changed.
+    /// </summary>
+    public partial class GameService {
+        // Hero slots of the equipment types (ClothesInfo.Type: ClothesGroup 0 helmet .. 6 seal).
+        static readonly string[] SlotFields = { "_HELMET", "_ARMOR", "_WEAPON", "_RIDING", "_GLOVES", "_BOOTS", "_SEAL" };
+        // Items: recruit ticket and coin (RecruitHeroTabRecruit), summon ticket (RecruitHeroTabSummon),
+        // free skill change (HeroChangeSkillUI).
+        const int ItemRecruitTicket = 57, ItemRecruitCoin = 9, ItemSummonTicket = 59, ItemFreeSkillChange = 56;
+        // Price ids of PROP_PRICES (CostCashInfo): recruit x1, change a hero's skill, change a seal's kingdom.
+        const int PriceRecruit = 3, PriceChangeSkill = 8, PriceSealKingdom = 21;
+        // DeleteInventoryRequest types (ResourceType): equipment, gem.
+        const int DeleteEquipment = 35, DeleteGem = 37;
+        const int PatrolCooldown = 1800, PatrolGold = 1000;
+
+        static Dictionary<int, HeroInfo> heroTable;
+        static Dictionary<int, ClothesInfo> clothesTable;
+        static Dictionary<int, ClothesLevelInfo> clothesLevelTable;
+        static Dictionary<int, QualityInfo> qualityTable;
+        static Dictionary<int, SkillOfHeroExpInfo> skillExpTable;
+        static Dictionary<int, SkillOfHeroInfo> skillTable;
+
+        static Dictionary<int, SkillOfHeroExpInfo> SkillExps() {
+            lock (tableLock) {
+                if (skillExpTable == null) skillExpTable = ReadTable("SkillOfHeroExpInfo", SkillOfHeroExpInfo.ReadAll, () => SkillOfHeroExpInfo.mapInfo, d => SkillOfHeroExpInfo.mapInfo = d);
+                return skillExpTable;
+            }
+        }
+
+        static Dictionary<int, SkillOfHeroInfo> Skills() {
+            lock (tableLock) {
+                if (skillTable == null) skillTable = ReadTable("SkillOfHeroInfo", SkillOfHeroInfo.ReadAll, () => SkillOfHeroInfo.mapInfo, d => SkillOfHeroInfo.mapInfo = d);
+                return skillTable;
+            }
+        }
+
+        static Dictionary<int, HeroInfo> Heroes() {
+            lock (tableLock) {
+                if (heroTable == null) heroTable = ReadTable("HeroInfo", HeroInfo.ReadAll, () => HeroInfo.mapInfo, d => HeroInfo.mapInfo = d);
+                return heroTable;
+            }
+        }
+
+        static Dictionary<int, ClothesInfo> Clothes() {
+            lock (tableLock) {
+                if (clothesTable == null) clothesTable = ReadTable("ClothesInfo", ClothesInfo.ReadAll, () => ClothesInfo.mapInfo, d => ClothesInfo.mapInfo = d);
+                return clothesTable;
+            }
+        }
+
+        static Dictionary<int, ClothesLevelInfo> ClothesLevels() {
+            lock (tableLock) {
+                if (clothesLevelTable == null) clothesLevelTable = ReadTable("ClothesLevelInfo", ClothesLevelInfo.ReadAll, () => ClothesLevelInfo.mapInfo, d => ClothesLevelInfo.mapInfo = d);
+                return clothesLevelTable;
+            }
+        }
+
+        static Dictionary<int, QualityInfo> Qualities() {
+            lock (tableLock) {
+                if (qualityTable == null) qualityTable = ReadTable("QualityInfo", QualityInfo.ReadAll, () => QualityInfo.mapInfo, d => QualityInfo.mapInfo = d);
+                return qualityTable;
+            }
+        }
+
+        /// <summary>
+        /// Runs a change of the role under the lock: change returns an error text to refuse, or
+        /// null after adding its sync blocks (and filling the answer's own fields).
+        /// </summary>
+        void RoleChange(GameConnection c, Req req, Func<JsonObject, List<Body>, Body, string> change) {
+            var blocks = new List<Body>();
+            var body = Wire.Reply(req);
+            lock (world.Lock) {
+                var role = c.Account == null ? null : c.Account.Role;
+                if (role == null) {
+                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
+                    return;
+                }
+                string error = change(role, blocks, body);
+                if (error != null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, error);
+                    return;
+                }
+            }
+            c.Send(body.Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+
+        static JsonObject HeroOf(JsonObject role, int heroId) {
+            return role["PROP_HEROES"]["_HEROES"][heroId.ToString()] as JsonObject;
+        }
+
+        static List<Body> HeroChange(JsonObject role, int heroId, JsonObject change) {
+            return Change(role, "PROP_HEROES", new JsonObject { ["_HEROES"] = new JsonObject { [heroId.ToString()] = change } });
+        }
+
+        static long GameValue(JsonObject role, string field) {
+            return (long)role["PROP_GAME"][field];
+        }
+
+        static int ItemCount(JsonObject role, int item) {
+            var items = role["PROP_INVENTORY"]["_ITEMS"].AsObject();
+            return items.ContainsKey(item.ToString()) ? (int)items[item.ToString()] : 0;
+        }
+
+        static List<Body> ItemChange(JsonObject role, int item, int count) {
+            return Change(role, "PROP_INVENTORY", new JsonObject { ["_ITEMS"] = new JsonObject { [item.ToString()] = count } });
+        }
+
+        /// <summary>A piece of equipment: in the inventory, or on the given hero (heroId &gt; 0).</summary>
+        static JsonArray PieceOf(JsonObject role, int pieceId, int heroId) {
+            if (heroId > 0) {
+                var hero = HeroOf(role, heroId);
+                if (hero == null) return null;
+                foreach (string slot in SlotFields) {
+                    var on = hero[slot] as JsonArray;
+                    if (on != null && on.Count > 1 && (int)on[1] == pieceId) return on;
+                }
+                return null;
+            }
+            return role["PROP_INVENTORY"]["_CLOTHES"][pieceId.ToString()] as JsonArray;
+        }
+
+        /// <summary>The sync blocks that put a changed piece back where it is.</summary>
+        static List<Body> PieceChange(JsonObject role, JsonArray piece, int heroId) {
+            if (heroId > 0) {
+                string slot = SlotFields[Clothes()[(int)piece[Equipment._ITEM_TYPE]].Type];
+                return HeroChange(role, heroId, new JsonObject { [slot] = piece.DeepClone() });
+            }
+            return Change(role, "PROP_INVENTORY", new JsonObject { ["_CLOTHES"] = new JsonObject { [((int)piece[Equipment._ID]).ToString()] = piece.DeepClone() } });
+        }
+
+        // GainLoyalRequest keys 0 cash, 1 hero: cash raises loyalty to 110, gold (cash 0) to 100
+        // at DataHelper.CostGoldIncHeroLoyal.
+        [Cmd(71)]
+        void GainLoyal(GameConnection c, Req req) {
+            int cash = req.Data.getInt(GainLoyalRequest._CASH), heroId = req.Data.getInt(GainLoyalRequest._HERO);
+            RoleChange(c, req, (role, blocks, body) => {
+                var hero = HeroOf(role, heroId);
+                if (hero == null) return "No such hero";
+                int loyal = (int)hero["_LOYAL"];
+                if (loyal >= 110) return "The hero's loyalty is at its top";
+                if (cash > 0) {
+                    if (cash != DataHelper.CostCashIncHeroLoyal(loyal)) return "The price is " + DataHelper.CostCashIncHeroLoyal(loyal);
+                    if (GameValue(role, "PROP_CASH") < cash) return "Not enough cash";
+                    blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_CASH"] = GameValue(role, "PROP_CASH") - cash }));
+                    blocks.AddRange(HeroChange(role, heroId, new JsonObject { ["_LOYAL"] = 110 }));
+                    return null;
+                }
+                int gold = DataHelper.CostGoldIncHeroLoyal(loyal);
+                if (gold <= 0) return "Loyalty above 100 is raised with cash only";
+                if (GameValue(role, "PROP_GOLD") < gold) return "Not enough gold";
+                blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_GOLD"] = GameValue(role, "PROP_GOLD") - gold }));
+                blocks.AddRange(HeroChange(role, heroId, new JsonObject { ["_LOYAL"] = 100 }));
+                return null;
+            });
+        }
+
+        // ChangeHeroSkillRequest keys 0 hero, 1 cash (0: the free-change item): the next skill of
+        // SkillOfHeroInfo at the same level; answer key 0 the new skill.
+        [Cmd(76)]
+        void ChangeHeroSkill(GameConnection c, Req req) {
+            int heroId = req.Data.getInt(ChangeHeroSkillRequest._HERO), cash = req.Data.getInt(ChangeHeroSkillRequest._CASH);
+            RoleChange(c, req, (role, blocks, body) => {
+                var hero = HeroOf(role, heroId);
+                if (hero == null) return "No such hero";
+                var skill = hero["_KY_NANG"].AsArray().Select(x => (int)x).ToArray();
+                if (skill.Length < 4) return "The hero has no skill";
+                if (cash > 0) {
+                    if (cash != Price(role, PriceChangeSkill)) return "The price is " + Price(role, PriceChangeSkill);
+                    if (GameValue(role, "PROP_CASH") < cash) return "Not enough cash";
+                    blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_CASH"] = GameValue(role, "PROP_CASH") - cash }));
+                } else {
+                    int free = ItemCount(role, ItemFreeSkillChange);
+                    if (free <= 0) return "No free skill change";
+                    blocks.AddRange(ItemChange(role, ItemFreeSkillChange, free - 1));
+                }
+                skill[0] = skill[0] % Skills().Count + 1;
+                blocks.AddRange(HeroChange(role, heroId, new JsonObject { ["_KY_NANG"] = new JsonArray(skill.Select(x => (JsonNode)x).ToArray()) }));
+                body.Int(ChangeHeroSkillResponse._NEW_SKILL, skill[0]);
+                return null;
+            });
+        }
+
+        // UseClothesRequest keys 0 piece, 1 hero, 2 remove: a piece of the inventory goes into the
+        // hero's slot of its type (what was there goes back), or the hero's piece back to the inventory.
+        [Cmd(24)]
+        void UseClothes(GameConnection c, Req req) {
+            int pieceId = req.Data.getInt(UseClothesRequest._CLOTHES_ID), heroId = req.Data.getInt(UseClothesRequest._HERO_ID);
+            bool remove = req.Data.getBoolean(UseClothesRequest._IS_REMOVE);
+            RoleChange(c, req, (role, blocks, body) => {
+                var hero = HeroOf(role, heroId);
+                if (hero == null) return "No such hero";
+                var piece = remove ? PieceOf(role, pieceId, heroId) : PieceOf(role, pieceId, 0);
+                if (piece == null || piece.Count == 0) return "No such equipment";
+                string slot = SlotFields[Clothes()[(int)piece[Equipment._ITEM_TYPE]].Type];
+                var clothes = new JsonObject();
+                var attributes = new JsonObject();
+                var worn = hero[slot] as JsonArray;
+                if (worn != null && worn.Count > 1) {
+                    clothes[((int)worn[Equipment._ID]).ToString()] = worn.DeepClone();
+                    attributes[((int)worn[Equipment._ID]).ToString()] = hero[slot + "_ATT"] == null ? new JsonArray() : hero[slot + "_ATT"].DeepClone();
+                }
+                if (remove) {
+                    blocks.AddRange(HeroChange(role, heroId, new JsonObject { [slot] = new JsonArray(), [slot + "_ATT"] = new JsonArray() }));
+                } else {
+                    var stock = role["PROP_INVENTORY"]["_ATTRIBUTES"][pieceId.ToString()];
+                    clothes[pieceId.ToString()] = new JsonArray();
+                    attributes[pieceId.ToString()] = new JsonArray();
+                    blocks.AddRange(HeroChange(role, heroId, new JsonObject { [slot] = piece.DeepClone(), [slot + "_ATT"] = stock == null ? new JsonArray() : stock.DeepClone() }));
+                }
+                blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_CLOTHES"] = clothes, ["_ATTRIBUTES"] = attributes }));
+                return null;
+            });
+        }
+
+        // LevelUpRequest keys 0 piece, 1 level to reach, 2 hero (0: in the inventory): the gold of
+        // ClothesLevelInfo for each level up to the quality's top level (QualityInfo.MaxLevel).
+        [Cmd(19)]
+        void LevelUpEquipment(GameConnection c, Req req) {
+            int pieceId = req.Data.getInt(LevelUpRequest._CLOTHES_ID), toLevel = req.Data.getInt(LevelUpRequest._UP_TO_LEVEL);
+            int heroId = req.Data.getInt(LevelUpRequest._HERO_ID);
+            RoleChange(c, req, (role, blocks, body) => {
+                var piece = PieceOf(role, pieceId, heroId);
+                if (piece == null || piece.Count == 0) return "No such equipment";
+                int level = (int)piece[Equipment._LEVEL];
+                if (toLevel <= level || toLevel > Qualities()[(int)piece[Equipment._QUALITY]].MaxLevel) return "The equipment cannot reach level " + toLevel;
+                long gold = 0;
+                for (int l = level + 1; l <= toLevel; l++) gold += ClothesLevels()[l].NeedGold;
+                if (GameValue(role, "PROP_GOLD") < gold) return "Not enough gold";
+                blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_GOLD"] = GameValue(role, "PROP_GOLD") - gold }));
+                piece = (JsonArray)piece.DeepClone();
+                piece[Equipment._LEVEL] = toLevel;
+                blocks.AddRange(PieceChange(role, piece, heroId));
+                return null;
+            });
+        }
+
+        // ChangeKingdomRequest keys 0 seal, 1 hero, 2 cash: the seal takes the next kingdom (1-5)
+        // for the price of PROP_PRICES.
+        [Cmd(232)]
+        void ChangeSealKingdom(GameConnection c, Req req) {
+            int sealId = req.Data.getInt(ChangeKingdomRequest._SEAL_ID), heroId = req.Data.getInt(ChangeKingdomRequest._HERO_ID);
+            int cash = req.Data.getInt(ChangeKingdomRequest._CASH);
+            RoleChange(c, req, (role, blocks, body) => {
+                var seal = PieceOf(role, sealId, heroId);
+                if (seal == null || seal.Count == 0 || Clothes()[(int)seal[Equipment._ITEM_TYPE]].Type != ClothesInfo.SEAL) return "No such seal";
+                if (cash != Price(role, PriceSealKingdom)) return "The price is " + Price(role, PriceSealKingdom);
+                if (GameValue(role, "PROP_CASH") < cash) return "Not enough cash";
+                blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_CASH"] = GameValue(role, "PROP_CASH") - cash }));
+                seal = (JsonArray)seal.DeepClone();
+                seal[Equipment._SEAL_KINGDOM] = (int)seal[Equipment._SEAL_KINGDOM] % 5 + 1;
+                blocks.AddRange(PieceChange(role, seal, heroId));
+                return null;
+            });
+        }
+
+        // DeleteInventoryRequest keys 0 type (35 equipment, 37 gem), 1 id, 2 count.
+        [Cmd(54)]
+        void DeleteInventory(GameConnection c, Req req) {
+            int type = req.Data.getInt(DeleteInventoryRequest._TYPE), id = req.Data.getInt(DeleteInventoryRequest._ID);
+            int count = req.Data.getInt(DeleteInventoryRequest._QUANTITY);
+            RoleChange(c, req, (role, blocks, body) => {
+                var inventory = role["PROP_INVENTORY"].AsObject();
+                if (type == DeleteEquipment) {
+                    var piece = inventory["_CLOTHES"][id.ToString()] as JsonArray;
+                    if (piece == null || piece.Count == 0) return "No such equipment";
+                    blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject {
+                        ["_CLOTHES"] = new JsonObject { [id.ToString()] = new JsonArray() }, ["_ATTRIBUTES"] = new JsonObject { [id.ToString()] = new JsonArray() } }));
+                    return null;
+                }
+                if (type == DeleteGem) {
+                    var gems = inventory["_GEMS"].AsObject();
+                    int have = gems.ContainsKey(id.ToString()) ? (int)gems[id.ToString()] : 0;
+                    if (count <= 0 || have < count) return "Not enough gems";
+                    blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_GEMS"] = new JsonObject { [id.ToString()] = have - count } }));
+                    return null;
+                }
+                return "Cannot delete this kind";
+            });
+        }
+
+        /// <summary>A new hero of the role (the hero table's base stats), its id the HeroInfo id.</summary>
+        static JsonObject NewHero(HeroInfo info) {
+            return new JsonObject {
+                ["_LOYAL"] = info.Loyal, ["_BIRTH_YEAR"] = DataHelper.findCurYear(Now()) - info.Age, ["_EXP"] = 0, ["_LEVEL"] = 1,
+                ["_REBORN_COUNT"] = 0, ["_POWER"] = info.Strength + info.Intelligence + info.Agility, ["_TITLE"] = 0,
+                ["_ACTIVE_LIEN_HOP"] = false, ["_ACTIVE_LIEN_KET"] = false,
+                ["_ATTRIBUTES"] = new JsonArray(0, info.Strength, info.Agility, info.Intelligence, info.Soldiers, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0),
+                ["_KY_NANG"] = new JsonArray(info.Skill, SkillExps()[1].Exp, 1, 1), ["_CHIEN_PHAP"] = new JsonArray(), ["_MUU_LUOC"] = new JsonArray(),
+                ["_JOB"] = new JsonArray(), ["_FUNC"] = new JsonArray(),
+            };
+        }
+
+        /// <summary>Adds a hero to the role; the gift (GiftPack fields) that shows it.</summary>
+        static JsonObject GiveHero(JsonObject role, HeroInfo info, List<Body> blocks) {
+            var hero = NewHero(info);
+            blocks.AddRange(Change(role, "PROP_HEROES", new JsonObject { ["_HEROES"] = new JsonObject { [info.id.ToString()] = hero } }));
+            return new JsonObject { ["_HEROES"] = new JsonObject { [info.id.ToString()] = hero.DeepClone() } };
+        }
+
+        // RecruitRequest keys 0 type (3 one, 4 ten, 5 one special, 6 ten special), 1 cash (0: a
+        // ticket or coin): one hero the role does not have yet, in answer key 0 as a GiftPack.
+        [Cmd(52)]
+        void Recruit(GameConnection c, Req req) {
+            int type = req.Data.getInt(RecruitRequest._RECRUIT_TYPE), cash = req.Data.getInt(RecruitRequest._CASH);
+            RoleChange(c, req, (role, blocks, body) => {
+                if (type != 3) return "Only the single recruit is open";
+                if (cash > 0) {
+                    if (cash != Price(role, PriceRecruit)) return "The price is " + Price(role, PriceRecruit);
+                    if (GameValue(role, "PROP_CASH") < cash) return "Not enough cash";
+                    blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_CASH"] = GameValue(role, "PROP_CASH") - cash }));
+                } else {
+                    int item = ItemCount(role, ItemRecruitTicket) > 0 ? ItemRecruitTicket : ItemRecruitCoin;
+                    if (ItemCount(role, item) <= 0) return "No recruit ticket";
+                    blocks.AddRange(ItemChange(role, item, ItemCount(role, item) - 1));
+                }
+                var owned = role["PROP_HEROES"]["_HEROES"].AsObject();
+                var info = Heroes().Values.OrderBy(h => h.id).FirstOrDefault(h => !owned.ContainsKey(h.id.ToString()));
+                if (info == null) return "Every hero is recruited";
+                body.Child(RecruitResponse._REWARD, GiftBody(GiveHero(role, info, blocks)));
+                return null;
+            });
+        }
+
+        // SummonRequest keys 0 hero, 1 tickets: a hero of the role's kingdom for summon tickets,
+        // DataHelper.CostSummonHero (a fifth of it, rounded up, for the first summon).
+        [Cmd(89)]
+        void Summon(GameConnection c, Req req) {
+            int heroId = req.Data.getInt(SummonRequest._HERO_ID), tickets = req.Data.getInt(SummonRequest._NEED_SUMMON_TICKET);
+            RoleChange(c, req, (role, blocks, body) => {
+                HeroInfo info;
+                if (!Heroes().TryGetValue(heroId, out info) || info.Kingdom != (int)role["PROP_INDEX"]["_KINGDOM_ID"]) return "This hero cannot be summoned";
+                if (HeroOf(role, heroId) != null) return "The hero is already yours";
+                var summon = role["PROP_ACTIVITY"]["_SUMMON"].AsArray().Select(x => (int)x).ToArray();
+                int cost = DataHelper.CostSummonHero(info);
+                if (summon[SummonPack._SUMMON_COUNT] == 0) cost = (int)Math.Ceiling(cost * .2f);
+                if (tickets != cost) return "The summon costs " + cost + " tickets";
+                int have = ItemCount(role, ItemSummonTicket);
+                if (have < cost) return "Not enough summon tickets";
+                blocks.AddRange(ItemChange(role, ItemSummonTicket, have - cost));
+                summon[SummonPack._SUMMON_COUNT]++;
+                blocks.AddRange(Change(role, "PROP_ACTIVITY", new JsonObject { ["_SUMMON"] = new JsonArray(summon.Select(x => (JsonNode)x).ToArray()) }));
+                body.Child(SummonResponse._GOT_HERO, GiftBody(GiveHero(role, info, blocks)));
+                return null;
+            });
+        }
+
+        // PatrolRequest key 0 hero: a free hero patrols; the role gets gold, the next patrol waits
+        // PatrolCooldown and counts toward the ten a day.
+        [Cmd(90)]
+        void Patrol(GameConnection c, Req req) {
+            int heroId = req.Data.getInt(PatrolRequest._HERO_ID);
+            RoleChange(c, req, (role, blocks, body) => {
+                if (HeroOf(role, heroId) == null) return "No such hero";
+                var summon = role["PROP_ACTIVITY"]["_SUMMON"].AsArray().Select(x => (int)x).ToArray();
+                if (summon[SummonPack._PATROL_FREE_AT] > Now()) return "The patrol is not ready";
+                if (summon[SummonPack._PATROL_DAILY_COUNT] >= 10) return "No patrols left today";
+                summon[SummonPack._PATROL_DAILY_COUNT]++;
+                summon[SummonPack._PATROL_FREE_AT] = (int)(Now() + PatrolCooldown);
+                blocks.AddRange(Change(role, "PROP_ACTIVITY", new JsonObject { ["_SUMMON"] = new JsonArray(summon.Select(x => (JsonNode)x).ToArray()) }));
+                blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_GOLD"] = GameValue(role, "PROP_GOLD") + PatrolGold }));
+                body.Child(PatrolResponse._REWARD, GiftBody(new JsonObject { ["_RESOURCES"] = new JsonObject { ["1"] = new JsonArray(ResourceType.RES_GOLD, PatrolGold, 0) } }));
+                return null;
+            });
+        }
+
+        // AssignGeneralTitleRequest keys 0 hero, 1 title, 2 remove: a researched title (a key of
+        // PROP_HEROES._TITLE) goes to the hero; its former holder and the hero's former title are cleared.
+        [Cmd(28)]
+        void AssignGeneralTitle(GameConnection c, Req req) {
+            int heroId = req.Data.getInt(AssignGeneralTitleRequest._HERO_ID), titleId = req.Data.getInt(AssignGeneralTitleRequest._TITLE_ID);
+            bool remove = req.Data.getBoolean(AssignGeneralTitleRequest._IS_REMOVE);
+            RoleChange(c, req, (role, blocks, body) => {
+                var hero = HeroOf(role, heroId);
+                if (hero == null) return "No such hero";
+                var titles = role["PROP_HEROES"]["_TITLE"].AsObject();
+                if (!titles.ContainsKey(titleId.ToString())) return "The title is not researched";
+                if ((int)role["PROP_HEROES"]["_WARLORD"] == heroId) return "The warlord holds no general title";
+                var titleChange = new JsonObject();
+                var heroes = new JsonObject();
+                int holder = (int)titles[titleId.ToString()];
+                if (holder > 0) heroes[holder.ToString()] = new JsonObject { ["_TITLE"] = 0 };
+                int old = (int)hero["_TITLE"];
+                if (old > 0 && old != titleId) titleChange[old.ToString()] = 0;
+                titleChange[titleId.ToString()] = remove ? 0 : heroId;
+                heroes[heroId.ToString()] = new JsonObject { ["_TITLE"] = remove ? 0 : titleId };
+                blocks.AddRange(Change(role, "PROP_HEROES", new JsonObject { ["_HEROES"] = heroes, ["_TITLE"] = titleChange }));
+                return null;
+            });
+        }
+    }
+}

@@ -1,0 +1,304 @@
+// Stand-in for the game server: the quest, daily bonus, time-limited quest and tutorial requests.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer {
+
+    public partial class GameService {
+        static Dictionary<int, QuestInfo> questTable;
+
+        static Dictionary<int, QuestInfo> Quests() {
+            lock (tableLock) {
+                if (questTable == null) questTable = ReadClientTable("QuestInfo", QuestInfo.ReadAll, () => QuestInfo.mapInfo, d => QuestInfo.mapInfo = d);
+                return questTable;
+            }
+        }
+
+        /// <summary>
+        /// A design table from the folder the client loads its resources from (UnityEngine.Resources.Root: the
+        /// tree's src/Resources), read with the client's own reader and kept apart from the client's copy.
+        /// </summary>
+        static Dictionary<int, T> ReadClientTable<T>(string name, Action<WagBinaryReader> read, Func<Dictionary<int, T>> get, Action<Dictionary<int, T>> set) {
+            string path = Path.Combine(UnityEngine.Resources.Root, "Excels", name + ".bytes");
+            if (!File.Exists(path)) return ReadTable(name, read, get, set);
+            var client = get();
+            read(new WagBinaryReader(new MemoryStream(File.ReadAllBytes(path))));
+            var table = get();
+            set(client);
+            return table;
+        }
+
+        /// <summary>The entry of a state map whose key (a number or a "Class.CONST" name) is id, or null.</summary>
+        static KeyValuePair<string, JsonNode>? QuestEntry(JsonObject map, int id) {
+            foreach (var p in map) {
+                if (ModelWriter.MapKey(p.Key) == id) return p;
+            }
+            return null;
+        }
+
+        /// <summary>The state of one quest line of the role (PROP_ACTIVITY._LIST_QUEST_LINE), or null.</summary>
+        static JsonObject QuestLine(JsonObject role, int line) {
+            var lines = role["PROP_ACTIVITY"]["_LIST_QUEST_LINE"] as JsonObject;
+            var entry = lines == null ? null : QuestEntry(lines, line);
+            return entry == null ? null : entry.Value.Value as JsonObject;
+        }
+
+        /// <summary>A change of one quest line, as a PROP_ACTIVITY change.</summary>
+        static JsonObject QuestLineChange(int line, JsonObject change) {
+            return new JsonObject { ["_LIST_QUEST_LINE"] = new JsonObject { [line.ToString()] = change } };
+        }
+
+        /// <summary>
+        /// Takes a finished quest off its group (the group then holds the next quest of the table,
+        /// or goes) and returns the change of the line's active groups.
+        /// </summary>
+        static JsonObject FinishQuest(JsonObject groups, string groupKey, QuestInfo info) {
+            var change = new JsonObject();
+            groups.Remove(groupKey);
+            change[ModelWriter.MapKey(groupKey).ToString()] = new JsonArray();
+            QuestInfo next;
+            if (info.Next > 0 && Quests().TryGetValue(info.Next, out next)) {
+                var quest = new JsonArray(next.id, 0, next.Need, 0, 0);
+                groups[next.Group.ToString()] = quest;
+                change[next.Group.ToString()] = quest.DeepClone();
+            }
+            return change;
+        }
+
+        // GetQuestRewardRequest keys 0 line, 1 group, 2 quest id: the reward of a finished quest.
+        [Cmd(46)]
+        void GetQuestReward(GameConnection c, Req req) {
+            int line = req.Data.getInt(0), group = req.Data.getInt(1), id = req.Data.getInt(2);
+            var blocks = new List<Body>();
+            JsonObject gift;
+            lock (world.Lock) {
+                var role = c.Account == null ? null : c.Account.Role;
+                if (role == null) {
+                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
+                    return;
+                }
+                var questLine = QuestLine(role, line);
+                var groups = questLine == null ? null : questLine["_ACTIVE_GROUPS"] as JsonObject;
+                var entry = groups == null ? null : QuestEntry(groups, group);
+                QuestInfo info;
+                if (entry == null || (int)Num(entry.Value.Value[0]) != id || !Quests().TryGetValue(id, out info)) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such quest");
+                    return;
+                }
+                if (Num(entry.Value.Value[1]) < Num(entry.Value.Value[2])) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "The quest is not finished yet");
+                    return;
+                }
+                gift = Gift(info.Reward, 1);
+                var game = new JsonObject();
+                var items = new JsonObject();
+                Give(role, gift, game, items);
+                if (game.Count > 0) blocks.AddRange(Change(role, "PROP_GAME", game));
+                if (items.Count > 0) blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_ITEMS"] = items }));
+                var activity = QuestLineChange(line, new JsonObject { ["_ACTIVE_GROUPS"] = FinishQuest(groups, entry.Value.Key, info) });
+                if (line == QuestLineId.QL_DAILY) {
+                    var finished = role["PROP_ACTIVITY"]["_FINISHED_DAILY_QUEST"] as JsonArray ?? new JsonArray();
+                    finished.Add(id);
+                    role["PROP_ACTIVITY"]["_FINISHED_DAILY_QUEST"] = finished;
+                    activity["_FINISHED_DAILY_QUEST"] = finished.DeepClone();
+                }
+                // The line's state is changed above; only the sync blocks of the change are sent.
+                blocks.AddRange(ModelWriter.SyncBlocks("PROP_ACTIVITY", activity));
+            }
+            c.Send(Wire.Reply(req).Child(GetQuestRewardResponse._GIFT, GiftBody(gift)).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+
+        // GetDailyQuestLargeReward key 0 chest: chest 1 (30 turns) needs 5 finished daily quests, chest 2 (50 turns) 10.
+        [Cmd(47)]
+        void GetDailyQuestLargeReward(GameConnection c, Req req) {
+            int chest = req.Data.getInt(0);
+            var blocks = new List<Body>();
+            JsonObject gift;
+            lock (world.Lock) {
+                var role = c.Account == null ? null : c.Account.Role;
+                if (role == null) {
+                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
+                    return;
+                }
+                if (chest != 1 && chest != 2) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such chest");
+                    return;
+                }
+                var activity = role["PROP_ACTIVITY"].AsObject();
+                var finished = activity["_FINISHED_DAILY_QUEST"] as JsonArray ?? new JsonArray();
+                var got = activity["_GOT_LARGE_DAILY_QUEST_REWARD"] as JsonArray ?? new JsonArray();
+                if (got.Any(x => Num(x) == chest)) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "This chest is already open");
+                    return;
+                }
+                int need = chest == 1 ? 5 : 10;
+                if (finished.Select(x => Num(x)).Distinct().Count() < need) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, string.Format("Finish {0} daily quests first", need));
+                    return;
+                }
+                gift = Gift(new[] { new[] { 1, ResourceType.RES_TURN, chest == 1 ? 30 : 50 } }, 1);
+                var game = new JsonObject();
+                Give(role, gift, game, new JsonObject());
+                blocks.AddRange(Change(role, "PROP_GAME", game));
+                got.Add(chest);
+                blocks.AddRange(Change(role, "PROP_ACTIVITY", new JsonObject { ["_GOT_LARGE_DAILY_QUEST_REWARD"] = got.DeepClone() }));
+            }
+            c.Send(Wire.Reply(req).Child(GetDQLargeRewardResponse._GIFT, GiftBody(gift)).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+
+        // DoDelayQuestRequest keys 0 hero, 1 group, 2 line: the hero goes on the quest; its reward is
+        // given and the line waits the quest's delay before the next one.
+        [Cmd(48)]
+        void DoDelayQuest(GameConnection c, Req req) {
+            int hero = req.Data.getInt(0), group = req.Data.getInt(1), line = req.Data.getInt(2);
+            var blocks = new List<Body>();
+            JsonObject gift;
+            lock (world.Lock) {
+                var role = c.Account == null ? null : c.Account.Role;
+                if (role == null) {
+                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
+                    return;
+                }
+                var questLine = QuestLine(role, line);
+                var groups = questLine == null ? null : questLine["_ACTIVE_GROUPS"] as JsonObject;
+                var entry = groups == null ? null : QuestEntry(groups, group);
+                if (entry == null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such quest");
+                    return;
+                }
+                var heroes = role["PROP_HEROES"]["_HEROES"] as JsonObject;
+                if (heroes == null || QuestEntry(heroes, hero) == null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "Choose a hero for the quest");
+                    return;
+                }
+                long finishedAt = questLine["_FINISHED_DELAY_QUEST_AT"] == null ? 0 : Num(questLine["_FINISHED_DELAY_QUEST_AT"]);
+                if (finishedAt > Now()) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "Another quest is still running");
+                    return;
+                }
+                int questId = (int)Num(entry.Value.Value[0]);
+                var rewards = questLine["_REWARDS"] as JsonObject;
+                var reward = rewards == null ? null : QuestEntry(rewards, questId);
+                gift = reward == null ? new JsonObject() : (JsonObject)reward.Value.Value.DeepClone();
+                var game = new JsonObject();
+                var items = new JsonObject();
+                Give(role, gift, game, items);
+                if (game.Count > 0) blocks.AddRange(Change(role, "PROP_GAME", game));
+                if (items.Count > 0) blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_ITEMS"] = items }));
+                groups.Remove(entry.Value.Key);
+                long until = Now() + Num(entry.Value.Value[4]);
+                questLine["_FINISHED_DELAY_QUEST_AT"] = until;
+                blocks.AddRange(ModelWriter.SyncBlocks("PROP_ACTIVITY", QuestLineChange(line, new JsonObject {
+                    ["_FINISHED_DELAY_QUEST_AT"] = until,
+                    ["_ACTIVE_GROUPS"] = new JsonObject { [group.ToString()] = new JsonArray() },
+                })));
+            }
+            c.Send(Wire.Reply(req).Child(DoDelayQuestResponse._REWARD, GiftBody(gift)).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+
+        // RefreshDelayQuestRequest keys 0 cash, 1 line: a reset item (8) or the price's cash buys a new set of quests.
+        [Cmd(49)]
+        void RefreshDelayQuest(GameConnection c, Req req) {
+            int cash = req.Data.getInt(0), line = req.Data.getInt(1);
+            var blocks = new List<Body>();
+            lock (world.Lock) {
+                var role = c.Account == null ? null : c.Account.Role;
+                var questLine = role == null ? null : QuestLine(role, line);
+                if (questLine == null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such quest line");
+                    return;
+                }
+                var items = role["PROP_INVENTORY"]["_ITEMS"] as JsonObject;
+                var resetItem = items == null ? null : QuestEntry(items, 8);
+                if (resetItem != null && Num(resetItem.Value.Value) > 0) {
+                    blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_ITEMS"] = new JsonObject { ["8"] = Num(resetItem.Value.Value) - 1 } }));
+                } else {
+                    int price = Price(role, line == QuestLineId.QL_GUILD ? 20 : 2);
+                    long have = Num(role["PROP_GAME"]["PROP_CASH"]);
+                    if (cash != price || have < price) {
+                        Fail(c, req, ErrorMsg.NOT_ENOUGH_CASH, "Not enough cash");
+                        return;
+                    }
+                    blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_CASH"] = have - price }));
+                }
+                // The new set: every time-limited quest of the line's table rows, none done yet.
+                var groups = new JsonObject();
+                var rewards = new JsonObject();
+                foreach (var info in Quests().Values.Where(q => q.Line == line)) {
+                    groups[info.Group.ToString()] = new JsonArray(info.id, 0, info.Need, 3, 1800);
+                    rewards[info.id.ToString()] = Gift(info.Reward, 1);
+                }
+                var old = questLine["_ACTIVE_GROUPS"] as JsonObject ?? new JsonObject();
+                var groupChange = new JsonObject();
+                foreach (var p in old) groupChange[ModelWriter.MapKey(p.Key).ToString()] = new JsonArray();
+                foreach (var p in groups) groupChange[p.Key] = p.Value.DeepClone();
+                questLine["_ACTIVE_GROUPS"] = groups;
+                questLine["_REWARDS"] = rewards;
+                blocks.AddRange(ModelWriter.SyncBlocks("PROP_ACTIVITY", QuestLineChange(line, new JsonObject {
+                    ["_ACTIVE_GROUPS"] = groupChange,
+                    ["_REWARDS"] = rewards.DeepClone(),
+                })));
+            }
+            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+
+        // SkipDelayQuestRequest keys 0 cash, 1 line: the cash (one per 5 minutes left) ends the wait.
+        [Cmd(50)]
+        void SkipDelayQuest(GameConnection c, Req req) {
+            int cash = req.Data.getInt(0), line = req.Data.getInt(1);
+            var blocks = new List<Body>();
+            lock (world.Lock) {
+                var role = c.Account == null ? null : c.Account.Role;
+                var questLine = role == null ? null : QuestLine(role, line);
+                if (questLine == null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such quest line");
+                    return;
+                }
+                long left = (questLine["_FINISHED_DELAY_QUEST_AT"] == null ? 0 : Num(questLine["_FINISHED_DELAY_QUEST_AT"])) - Now();
+                if (left <= 0) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No quest is running");
+                    return;
+                }
+                int price = Math.Max(1, (int)Math.Ceiling(left / 300.0));
+                long have = Num(role["PROP_GAME"]["PROP_CASH"]);
+                if (cash < price || have < cash) {
+                    Fail(c, req, ErrorMsg.NOT_ENOUGH_CASH, "Not enough cash");
+                    return;
+                }
+                blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_CASH"] = have - cash }));
+                questLine["_FINISHED_DELAY_QUEST_AT"] = 0;
+                blocks.AddRange(ModelWriter.SyncBlocks("PROP_ACTIVITY", QuestLineChange(line, new JsonObject { ["_FINISHED_DELAY_QUEST_AT"] = 0 })));
+            }
+            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+
+        // GetTutorialRewardRequest keys 0 passed, 1 status: the quiz's reward (once, when passed), recorded on the role.
+        [Cmd(67)]
+        void GetTutorialReward(GameConnection c, Req req) {
+            bool passed = req.Data.getBoolean((int)GetTutorialRewardRequest.BSK.PASSED);
+            var blocks = new List<Body>();
+            lock (world.Lock) {
+                var role = c.Account == null ? null : c.Account.Role;
+                if (role == null) {
+                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
+                    return;
+                }
+                var index = role["PROP_INDEX"].AsObject();
+                if (index["_GOT_TUTORIAL_REWARD"] != null && (bool)index["_GOT_TUTORIAL_REWARD"]) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "The tutorial reward is already taken");
+                    return;
+                }
+                if (passed) {
+                    var game = new JsonObject();
+                    Give(role, Gift(new[] { new[] { 1, ResourceType.RES_CASH, 50 } }, 1), game, new JsonObject());
+                    blocks.AddRange(Change(role, "PROP_GAME", game));
+                }
+                blocks.AddRange(Change(role, "PROP_INDEX", new JsonObject { ["_GOT_TUTORIAL_REWARD"] = true }));
+            }
+            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+    }
+}
