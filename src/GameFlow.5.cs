@@ -154,6 +154,10 @@ public partial class GameFlow : MonoBehaviour, IBuildingUIDelegate, IBuildingDep
 				GameUI.Instance.ShowLoading(TextData.getClientText(411), true, true);
 			}
         }
+		else
+		{
+			ShowLoginUI();
+		}
     }
 	
 	void ShowUpdateClient()

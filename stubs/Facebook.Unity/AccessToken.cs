@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK's access token (namespace Facebook.Unity). The stand-in never signs in, so CurrentAccessToken stays null.
+// Stand-in for the Facebook SDK's access token (namespace Facebook.Unity): the token of the local test user that FB's log-in grants.
 using System.Collections.Generic;
 
 namespace Facebook.Unity {
@@ -8,5 +8,11 @@ namespace Facebook.Unity {
         public string TokenString { get; private set; }
         public string UserId { get; private set; }
         public IEnumerable<string> Permissions { get; private set; }
+
+        internal AccessToken(string tokenString, string userId, IEnumerable<string> permissions) {
+            TokenString = tokenString;
+            UserId = userId;
+            Permissions = permissions;
+        }
     }
 }

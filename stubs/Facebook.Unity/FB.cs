@@ -1,7 +1,9 @@
-// Stand-in for the Facebook SDK's entry point (namespace Facebook.Unity): there is no Facebook sign-in here.
-// Init succeeds, every log-in is answered as not available (so no access token is ever made), Graph calls answer an error,
-// and app events are dropped.
+// Stand-in for the Facebook SDK's entry point (namespace Facebook.Unity): one local test user, no Facebook.
+// Init succeeds; a log-in signs that user in at once (the player accepts the dialog) with the permissions asked, added to
+// those already granted; a Graph call answers success while the user is signed in (a post to "me/feed" is kept in Posts),
+// an error otherwise; app events are dropped.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Facebook.Unity {
@@ -12,7 +14,11 @@ namespace Facebook.Unity {
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
     public static class FB {
-        const string NotAvailable = "Facebook sign-in is not available here";
+        const string NotLoggedIn = "No Facebook user is signed in";
+        public const string LocalUserId = "100000000000001";
+
+        /// <summary>The forms posted to "me/feed", in order.</summary>
+        public static readonly List<WWWForm> Posts = new List<WWWForm>();
 
         public static bool IsInitialized { get; private set; }
 
@@ -28,14 +34,19 @@ namespace Facebook.Unity {
         }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) {
-            if (callback != null) {
-                callback(new NotAvailableResult(NotAvailable));
-            }
+            LogIn(permissions, callback);
         }
 
         public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) {
+            LogIn(permissions, callback);
+        }
+
+        static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback) {
+            var granted = new List<string>(AccessToken.CurrentAccessToken == null ? Enumerable.Empty<string>() : AccessToken.CurrentAccessToken.Permissions);
+            granted.AddRange((permissions ?? Enumerable.Empty<string>()).Except(granted));
+            AccessToken.CurrentAccessToken = new AccessToken("local-token-" + LocalUserId, LocalUserId, granted);
             if (callback != null) {
-                callback(new NotAvailableResult(NotAvailable));
+                callback(new Result(null));
             }
         }
 
@@ -44,8 +55,12 @@ namespace Facebook.Unity {
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, WWWForm formData = null) {
+            string error = IsLoggedIn ? null : NotLoggedIn;
+            if (error == null && query == "me/feed" && method == HttpMethod.POST) {
+                Posts.Add(formData);
+            }
             if (callback != null) {
-                callback(new NotAvailableResult(NotAvailable));
+                callback(new Result(error));
             }
         }
 

@@ -11,12 +11,12 @@ namespace Facebook.Unity {
     public interface IGraphResult : IResult {
     }
 
-    // The only answer the stand-in gives: the request did not happen, with the reason in Error.
-    class NotAvailableResult : ILoginResult, IGraphResult {
+    // What the stand-in answers: success (no Error), or the reason the request did not happen.
+    class Result : ILoginResult, IGraphResult {
         public string Error { get; private set; }
-        public bool Cancelled { get { return true; } }
+        public bool Cancelled { get { return Error != null; } }
 
-        public NotAvailableResult(string error) {
+        public Result(string error) {
             Error = error;
         }
     }

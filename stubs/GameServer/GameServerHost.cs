@@ -68,6 +68,13 @@ namespace GameServer {
             }
         }
 
+        /// <summary>Closes every game connection, as the server does when it drops its clients.</summary>
+        public void CloseGameConnections() {
+            lock (connections) {
+                foreach (var c in connections) c.Close();
+            }
+        }
+
         static int FreePort(IPAddress ip) {
             var probe = new TcpListener(ip, 0);
             probe.Start();

@@ -25,7 +25,7 @@ namespace GameServer {
         static readonly List<Timer> finishTimers = new List<Timer>();
 
         /// <summary>
-        /// A design table read with the client's own reader from src/Resources/Excels; the class's
+        /// A design table read with the client's own reader from the client's Resources/Excels; the class's
         /// static map that the reader fills is put back, so the client's copy stays its own.
         /// </summary>
         static object DesignRow(Type table, int id) {
@@ -34,18 +34,13 @@ namespace GameServer {
                 if (!designTables.TryGetValue(table, out rows)) {
                     FieldInfo map = table.GetField("mapInfo");
                     rows = new Dictionary<int, object>();
-                    foreach (string folder in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
-                        string path = null;
-                        for (var d = new DirectoryInfo(folder); d != null && path == null; d = d.Parent) {
-                            string p = Path.Combine(d.FullName, "src", "Resources", "Excels", table.Name + ".bytes");
-                            if (File.Exists(p)) path = p;
-                        }
-                        if (path == null) continue;
+                    // The client's Resources folder: the one the player uses, or the nearest src/Resources.
+                    string path = Path.Combine(UnityEngine.Resources.Root, "Excels", table.Name + ".bytes");
+                    if (File.Exists(path)) {
                         object client = map.GetValue(null);
                         table.GetMethod("ReadAll").Invoke(null, new object[] { new WagBinaryReader(new MemoryStream(File.ReadAllBytes(path))) });
                         rows = (System.Collections.IDictionary)map.GetValue(null);
                         map.SetValue(null, client);
-                        break;
                     }
                     designTables[table] = rows;
                 }
@@ -62,7 +57,7 @@ namespace GameServer {
             var value = node.AsValue();
             string text;
             if (value.TryGetValue(out text)) return ModelWriter.Now(text);
-            return (long)value.GetValue<double>();
+            return (long)double.Parse(value.ToJsonString(), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>Applies each change to its top-level part of the role and gives the sync blocks.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the game server: the castle jobs' requests (the PvE campaign against a castle's forces).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 
@@ -10,36 +11,51 @@ namespace GameServer {
         static Dictionary<int, CastleInfo> castleTable;
         static Dictionary<int, PveForceInfo> pveForceTable;
         static int nextScriptId = 1;
+        static readonly object castleTableLock = new object();
 
         // The defenders of a castle's force: its lord (CastleInfo.CampNPC) leads this many soldiers of
         // type 2 (infantry), a force further in more.
         const int NpcSoldierType = 2;
-        const int NpcSoldiersPerForce = 100;
+        const int NpcSoldiersPerForce = 50;
         const int NpcTactic = 12;
 
         static Dictionary<int, CastleInfo> Castles() {
-            lock (tableLock) {
-                if (castleTable == null) castleTable = ReadTable("CastleInfo", CastleInfo.ReadAll, () => CastleInfo.mapInfo, d => CastleInfo.mapInfo = d);
+            lock (castleTableLock) {
+                if (castleTable == null) castleTable = ClientTable("CastleInfo", CastleInfo.ReadAll, () => CastleInfo.mapInfo, t => CastleInfo.mapInfo = t);
                 return castleTable;
             }
         }
 
         static Dictionary<int, PveForceInfo> PveForces() {
-            lock (tableLock) {
-                if (pveForceTable == null) pveForceTable = ReadTable("PveForceInfo", PveForceInfo.ReadAll, () => PveForceInfo.mapInfo, d => PveForceInfo.mapInfo = d);
+            lock (castleTableLock) {
+                if (pveForceTable == null) pveForceTable = ClientTable("PveForceInfo", PveForceInfo.ReadAll, () => PveForceInfo.mapInfo, t => PveForceInfo.mapInfo = t);
                 return pveForceTable;
             }
+        }
+
+        /// <summary>
+        /// A design table read with the client's own reader from the client's Resources folder (the
+        /// player's, or the nearest src/Resources); the class's static map is put back afterwards.
+        /// </summary>
+        static Dictionary<int, T> ClientTable<T>(string name, Action<WagBinaryReader> read, Func<Dictionary<int, T>> get, Action<Dictionary<int, T>> set) {
+            string path = Path.Combine(UnityEngine.Resources.Root, "Excels", name + ".bytes");
+            if (!File.Exists(path)) return new Dictionary<int, T>();
+            var client = get();
+            read(new WagBinaryReader(new MemoryStream(File.ReadAllBytes(path))));
+            var table = get();
+            set(client);
+            return table;
         }
 
         /// <summary>
         /// PvECampaignRequest (cmd 30): keys 50 castle, 51 force index, 0..n-1 the troops
         /// (PackTroopParams: hero, tactic, soldier type, deployed, ...). Only the castle's next force
         /// (the number beaten so far, _CAMPAIGN) can be attacked, with heroes the role has and soldiers
-        /// it holds. The attack wins when it brings more soldiers than the force (100 a force index
+        /// it holds. The attack wins when it brings more soldiers than the force (50 a force index
         /// step): the force counts as beaten, and beating the last one (the lord, CampForces' last)
-        /// takes the castle. The attacker loses half the defenders' number (all its own when it
-        /// loses, half of them). Answers PvPResponse key 0 (the fight script) with the sync of the
-        /// changed castles and soldiers.
+        /// takes the castle. The attacker's first troop loses half the defenders' number when it wins,
+        /// half its own when it loses. Answers PvPResponse key 0 (the fight script) with the sync of
+        /// the changed castles and soldiers.
         /// </summary>
         [Cmd(30)]
         void PvECampaign(GameConnection c, Req req) {
@@ -167,11 +183,15 @@ namespace GameServer {
             var defHeroes = new JsonArray {
                 new JsonObject { ["_ID"] = npc, ["_LEVEL"] = 1, ["_LOYAL"] = 100, ["_ATTRIBUTES"] = new JsonArray(0, 50, 50, 50, npcSoldiers, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0) }
             };
+            // Both sides' forces hold all six troop slots (BattlePlayer reads slots up to 5), empty ones zero.
             var atkForces = new JsonObject();
-            foreach (var t in troops) {
-                atkForces[t.Key.ToString()] = new JsonArray(t.Value.Select(v => (JsonNode)v).ToArray());
+            var defForces = new JsonObject();
+            for (int i = 0; i < 6; i++) {
+                int[] t;
+                atkForces[i.ToString()] = new JsonArray((troops.TryGetValue(i, out t) ? t : new int[PackTroopParams.COUNT]).Select(v => (JsonNode)v).ToArray());
+                defForces[i.ToString()] = i == 0 ? new JsonArray(npc, NpcTactic, NpcSoldierType, npcSoldiers, win ? 0 : npcSoldiers, 0, 1)
+                    : new JsonArray(new int[PackTroopParams.COUNT].Select(v => (JsonNode)v).ToArray());
             }
-            var defForces = new JsonObject { ["0"] = new JsonArray(npc, NpcTactic, NpcSoldierType, npcSoldiers, win ? 0 : npcSoldiers, 0, 1) };
             int atkIdx = troops.First(t => t.Value == first).Key;
             int killed = win ? npcSoldiers : npcSoldiers / 2;
             // CombatTurnPack pairs: 0 type, 1 tactic, 2 acting hero, 3 enemy hero, 4 enemy soldier type,

@@ -28,6 +28,326 @@ namespace GameServer {
         static Dictionary<int, SaleOffInfo> saleOffTable;
         static readonly object tableLock = new object();
 
+        // ---- opponents and scouting ----
+
+        // FetchOppInfoRequest key 0 user id: that role's IndexModel.
+        [Cmd(70)]
+        void FetchOpponentInfo(GameConnection c, Req req) {
+            string userId = req.Data.getString(FetchOppInfoRequest._DEST_USER_ID);
+            Body info;
+            lock (world.Lock) {
+                var other = world.FindUserId(userId);
+                if (other == null || other.Role == null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No player has the id " + userId);
+                    return;
+                }
+                info = ModelWriter.Encode(typeof(IndexModel), other.Role["PROP_INDEX"].AsObject());
+            }
+            c.Send(Wire.Reply(req).Child(FetchOppInfoResponse._USER_INFO, info));
+        }
+
+        // ScoutRequest key 0 enemy user id: a ScoutReport in the scout's PROP_BATTLE (and one,
+        // not the scout's own, in the enemy's), its id answered. The report names the enemy's gold
+        // and food (ScoutProperty 1, 2) and heroes (9). A scout costs 3 turns (OpponentInfoUI's costSpy).
+        [Cmd(41)]
+        void Scout(GameConnection c, Req req) {
+            string enemyId = req.Data.getString(ScoutRequest._ENEMY_ID);
+            var blocks = new List<Body>();
+            int id;
+            lock (world.Lock) {
+                var role = c.Account == null ? null : c.Account.Role;
+                var enemy = world.FindUserId(enemyId);
+                if (role == null || enemy == null || enemy.Role == null || enemy == c.Account) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No player to scout");
+                    return;
+                }
+                long turns = Num(role["PROP_GAME"]["PROP_TURN"]);
+                if (turns < ScoutTurns) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not enough turns");
+                    return;
+                }
+                var game = enemy.Role["PROP_GAME"];
+                var result = new JsonObject {
+                    [ScoutProperty.SCOUT_GOLD.ToString()] = Num(game["PROP_GOLD"]),
+                    [ScoutProperty.SCOUT_FOOD.ToString()] = Num(game["PROP_FOOD"]),
+                    [ScoutProperty.SCOUT_HEROES_1.ToString()] = new JsonArray(enemy.Role["PROP_HEROES"]["_HEROES"].AsObject().Select(h => (JsonNode)int.Parse(h.Key)).ToArray()),
+                };
+                id = NextReportId(role, "_SCOUT_REPORT");
+                var report = new JsonObject {
+                    ["_CREATE_AT"] = Now(), ["_ID"] = id, ["_ENEMY_INFO"] = enemy.Role["PROP_INDEX"].DeepClone(),
+                    ["_SCOUT_RESULT"] = result.ToJsonString(), ["_IS_MY_SCOUT"] = true, ["_SCOUT_LEVEL"] = 1 };
+                blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_TURN"] = turns - ScoutTurns }));
+                blocks.AddRange(Change(role, "PROP_BATTLE", new JsonObject { ["_SCOUT_REPORT"] = new JsonObject { [id.ToString()] = report } }));
+                var theirs = report.DeepClone().AsObject();
+                int theirId = NextReportId(enemy.Role, "_SCOUT_REPORT");
+                theirs["_ID"] = theirId;
+                theirs["_ENEMY_INFO"] = role["PROP_INDEX"].DeepClone();
+                theirs["_IS_MY_SCOUT"] = false;
+                Change(enemy.Role, "PROP_BATTLE", new JsonObject { ["_SCOUT_REPORT"] = new JsonObject { [theirId.ToString()] = theirs } });
+            }
+            c.Send(Wire.Reply(req).Int(ScoutResponse._SCOUT_RESULT, id).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+
+        const int ScoutTurns = 3;
+
+        static int NextReportId(JsonObject role, string map) {
+            var reports = role["PROP_BATTLE"] == null ? null : role["PROP_BATTLE"][map] as JsonObject;
+            return reports == null ? 1 : reports.Select(p => int.Parse(p.Key)).DefaultIfEmpty(0).Max() + 1;
+        }
+
+        // ---- PvP, defence and battle reports ----
+
+        // Fight scripts by id, for PullFightingScriptRequest (replays of the reports).
+        static readonly Dictionary<int, JsonObject> fightScripts = new Dictionary<int, JsonObject>();
+        // An attack costs 10 turns (OpponentInfoUI's costAttack) and moves 100 glory to the winner.
+        const int AttackTurns = 10, GloryWon = 100;
+        // The defence of a role that has set none: its warlord leading this many infantry (soldier type 2)
+        // with the campaign lords' tactic.
+        const int DefaultDefenders = 100, DefaultDefenderType = 2;
+
+        // BoPhongRequest keys 0..n-1: the troops (PackTroopParams) that defend the role, kept as
+        // PROP_BATTLE _DEFENSIVE_INFO.
+        [Cmd(25)]
+        void SetDefence(GameConnection c, Req req) {
+            var troops = Troops(req, BoPhongRequestMaxTroops);
+            List<Body> blocks;
+            lock (world.Lock) {
+                var role = c.Account == null ? null : c.Account.Role;
+                if (role == null) {
+                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
+                    return;
+                }
+                string error = CheckTroops(role, troops);
+                if (error != null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, error);
+                    return;
+                }
+                var force = new JsonObject();
+                foreach (var t in troops) force[t.Key.ToString()] = new JsonArray(t.Value.Select(v => (JsonNode)v).ToArray());
+                if (role["PROP_BATTLE"] is JsonObject battle) battle.Remove("_DEFENSIVE_INFO");
+                blocks = Change(role, "PROP_BATTLE", new JsonObject { ["_DEFENSIVE_INFO"] = force });
+            }
+            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+
+        const int BoPhongRequestMaxTroops = 50;
+
+        // PvPRequest keys 50 enemy user id, 51 the script id of the report being revenged (0: none),
+        // 0..n-1 the troops. The first deployed troop fights the enemy's first defending troop: the
+        // side with more soldiers wins; the loser loses half its soldiers. A combat report goes to
+        // both roles (the revenged one marked), the script is kept for replays and answered.
+        [Cmd(27)]
+        void PvP(GameConnection c, Req req) {
+            string enemyId = req.Data.getString(PvPRequest._ENEMY_ID);
+            int revenge = req.Data.getInt(PvPRequest._REVENGE_SCRIPT_ID);
+            var troops = Troops(req, PvPRequest._ENEMY_ID);
+            var blocks = new List<Body>();
+            JsonObject script;
+            lock (world.Lock) {
+                var role = c.Account == null ? null : c.Account.Role;
+                var enemy = world.FindUserId(enemyId);
+                if (role == null || enemy == null || enemy.Role == null || enemy == c.Account) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No player to attack");
+                    return;
+                }
+                var deployed = troops.Where(t => t.Value.Length > PackTroopParams._DEPLOYED_NUMBER && t.Value[PackTroopParams._HERO_ID] > 0
+                    && t.Value[PackTroopParams._SOLDIER_ID] > 0 && t.Value[PackTroopParams._DEPLOYED_NUMBER] > 0).ToList();
+                if (deployed.Count == 0) {
+                    Fail(c, req, ErrorMsg.ATTACKER_FORCE_EMPTY, "The attacking force is empty");
+                    return;
+                }
+                string error = CheckTroops(role, troops);
+                if (error != null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, error);
+                    return;
+                }
+                if (ShieldedUntil(enemy.Role) > Now()) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "The enemy is under protection");
+                    return;
+                }
+                long turns = Num(role["PROP_GAME"]["PROP_TURN"]);
+                if (turns < AttackTurns) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not enough turns");
+                    return;
+                }
+                var first = deployed[0];
+                var defence = Defence(enemy.Role);
+                int[] defender = defence.Values.First();
+                int attackers = first.Value[PackTroopParams._DEPLOYED_NUMBER], defenders = defender[PackTroopParams._DEPLOYED_NUMBER];
+                bool win = attackers > defenders;
+                int lost = win ? defenders / 2 : attackers / 2, killed = win ? defenders : attackers / 2;
+
+                // The attacker's soldiers, turns and glory.
+                var soldiers = role["PROP_GAME"]["PROP_SOLDIERS"].AsArray().Select(Num).ToArray();
+                soldiers[first.Value[PackTroopParams._SOLDIER_ID]] -= lost;
+                long glory = Num(role["PROP_INDEX"]["_GLORY"]) + (win ? GloryWon : 0);
+                long enemyGlory = Math.Max(0, Num(enemy.Role["PROP_INDEX"]["_GLORY"]) - (win ? GloryWon : 0));
+                blocks.AddRange(Change(role, "PROP_GAME", new JsonObject {
+                    ["PROP_TURN"] = turns - AttackTurns, ["PROP_GLORY"] = glory,
+                    ["PROP_SOLDIERS"] = new JsonArray(soldiers.Select(x => (JsonNode)x).ToArray()) }));
+                blocks.AddRange(Change(role, "PROP_INDEX", new JsonObject { ["_GLORY"] = glory }));
+                Change(enemy.Role, "PROP_INDEX", new JsonObject { ["_GLORY"] = enemyGlory });
+                Change(enemy.Role, "PROP_GAME", new JsonObject { ["PROP_GLORY"] = enemyGlory });
+
+                int id = nextScriptId++;
+                script = PvPScript(id, role, enemy.Role, troops, defence, first.Key, win, killed, lost);
+                fightScripts[id] = script;
+                var report = new JsonObject {
+                    ["_ID"] = id, ["_ATTACKER_ID"] = c.Account.UserId, ["_ATTACKER_NAME"] = c.Account.RoleName, ["_IS_WIN"] = win,
+                    ["_CREATE_AT"] = Now(), ["_DEFENDER_ID"] = enemy.UserId, ["_DEFENDER_NAME"] = enemy.RoleName, ["_TYPE"] = 1, ["_REVENGED"] = 0 };
+                var battle = new JsonObject { ["_COMBAT_REPORTS"] = new JsonObject { [id.ToString()] = report } };
+                if (revenge > 0) {
+                    battle["_COMBAT_REPORTS"][revenge.ToString()] = new JsonObject { ["_REVENGED"] = 1 };
+                }
+                blocks.AddRange(Change(role, "PROP_BATTLE", battle));
+                Change(enemy.Role, "PROP_BATTLE", new JsonObject { ["_COMBAT_REPORTS"] = new JsonObject { [id.ToString()] = report.DeepClone() } });
+            }
+            c.Send(Wire.Reply(req)
+                .Child(PvPResponse._SCRIPT, ModelWriter.Encode(typeof(FightingScript), script))
+                .Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+            host.Log(string.Format("game -> pvp {0} against {1}: {2}", c.Account.UserId, enemyId, script["_IS_WIN"]));
+        }
+
+        // PullFightingScriptRequest keys 0 script id, 1 attacker id: the kept fight script; for a
+        // report of the state file (no script kept), the script of the two roles' defences as the
+        // report's result says.
+        [Cmd(26)]
+        void PullFightingScript(GameConnection c, Req req) {
+            int id = req.Data.getInt(0);
+            JsonObject script;
+            lock (world.Lock) {
+                if (!fightScripts.TryGetValue(id, out script) && c.Account != null && c.Account.Role != null) {
+                    var battle = c.Account.Role["PROP_BATTLE"];
+                    var report = battle == null || battle["_COMBAT_REPORTS"] == null ? null : battle["_COMBAT_REPORTS"][id.ToString()];
+                    var attacker = report == null ? null : world.FindUserId((string)report["_ATTACKER_ID"]);
+                    var defender = report == null ? null : world.FindUserId((string)report["_DEFENDER_ID"]);
+                    if (attacker != null && defender != null && attacker.Role != null && defender.Role != null) {
+                        var atk = Defence(attacker.Role);
+                        var def = Defence(defender.Role);
+                        bool win = (bool)report["_IS_WIN"];
+                        int[] a = atk.Values.First(), d = def.Values.First();
+                        int killed = win ? d[PackTroopParams._DEPLOYED_NUMBER] : a[PackTroopParams._DEPLOYED_NUMBER] / 2;
+                        int lost = win ? d[PackTroopParams._DEPLOYED_NUMBER] / 2 : a[PackTroopParams._DEPLOYED_NUMBER] / 2;
+                        script = PvPScript(id, attacker.Role, defender.Role, atk, def, atk.Keys.First(), win, killed, lost);
+                        fightScripts[id] = script;
+                    }
+                }
+            }
+            if (script == null) {
+                Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such battle " + id);
+                return;
+            }
+            c.Send(Wire.Reply(req).Child(PvPResponse._SCRIPT, ModelWriter.Encode(typeof(FightingScript), script)));
+        }
+
+        /// <summary>The troop arrays a request sends under keys 0.. (up to the first key it lacks).</summary>
+        static SortedDictionary<int, int[]> Troops(Req req, int limit) {
+            var troops = new SortedDictionary<int, int[]>();
+            for (int i = 0; i < limit; i++) {
+                int[] troop = req.Data.getArrayInt((byte)i);
+                if (troop == null) break;
+                troops[i] = troop;
+            }
+            return troops;
+        }
+
+        /// <summary>Null when the role has every hero and enough of every soldier type the troops name; else the error.</summary>
+        static string CheckTroops(JsonObject role, SortedDictionary<int, int[]> troops) {
+            var heroes = role["PROP_HEROES"]["_HEROES"].AsObject();
+            var soldiers = role["PROP_GAME"]["PROP_SOLDIERS"].AsArray().Select(Num).ToArray();
+            var used = troops.Values.Where(t => t.Length > PackTroopParams._DEPLOYED_NUMBER && t[PackTroopParams._HERO_ID] > 0).ToList();
+            foreach (int[] t in used) {
+                if (!heroes.ContainsKey(t[PackTroopParams._HERO_ID].ToString())) return "Unknown hero " + t[PackTroopParams._HERO_ID];
+            }
+            foreach (var group in used.GroupBy(t => t[PackTroopParams._SOLDIER_ID])) {
+                if (group.Key >= soldiers.Length || soldiers[group.Key] < group.Sum(t => (long)t[PackTroopParams._DEPLOYED_NUMBER])) return "Not enough soldiers";
+            }
+            return null;
+        }
+
+        static long ShieldedUntil(JsonObject role) {
+            var shield = role["PROP_INDEX"]["_SHIELD_TO"];
+            return shield == null ? 0 : shield.GetValueKind() == System.Text.Json.JsonValueKind.String ? ModelWriter.Now(shield.GetValue<string>()) : Num(shield);
+        }
+
+        /// <summary>The role's defending troops: its _DEFENSIVE_INFO where a troop is deployed, else its warlord with infantry.</summary>
+        static SortedDictionary<int, int[]> Defence(JsonObject role) {
+            var force = new SortedDictionary<int, int[]>();
+            var info = role["PROP_BATTLE"] == null ? null : role["PROP_BATTLE"]["_DEFENSIVE_INFO"] as JsonObject;
+            if (info != null) {
+                foreach (var t in info) {
+                    int[] troop = t.Value.AsArray().Select(x => (int)Num(x)).ToArray();
+                    if (troop[PackTroopParams._HERO_ID] > 0 && troop[PackTroopParams._DEPLOYED_NUMBER] > 0) force[int.Parse(t.Key)] = troop;
+                }
+            }
+            if (force.Count == 0) {
+                int warlord = (int)Num(role["PROP_HEROES"]["_WARLORD"]);
+                var troop = new int[PackTroopParams.COUNT];
+                troop[PackTroopParams._HERO_ID] = warlord;
+                troop[PackTroopParams._CHIENPHAP_ID] = NpcTactic;
+                troop[PackTroopParams._SOLDIER_ID] = DefaultDefenderType;
+                troop[PackTroopParams._DEPLOYED_NUMBER] = DefaultDefenders;
+                force[0] = troop;
+            }
+            return force;
+        }
+
+        /// <summary>
+        /// The fight script of a PvP battle on the defender's kingdom map, as the campaign's: the
+        /// attacker's first troop against the defender's first in one round of two turns, each side's
+        /// tactic striking once.
+        /// </summary>
+        static JsonObject PvPScript(int id, JsonObject attacker, JsonObject defender, SortedDictionary<int, int[]> atk,
+            SortedDictionary<int, int[]> def, int atkIdx, bool win, int killed, int lost) {
+            Func<JsonObject, SortedDictionary<int, int[]>, JsonArray> heroesOf = (role, troops) => {
+                var list = new JsonArray();
+                foreach (int heroId in troops.Values.Where(t => t.Length > PackTroopParams._DEPLOYED_NUMBER && t[PackTroopParams._HERO_ID] > 0)
+                    .Select(t => t[PackTroopParams._HERO_ID]).Distinct()) {
+                    var hero = role["PROP_HEROES"]["_HEROES"][heroId.ToString()].DeepClone().AsObject();
+                    hero["_ID"] = heroId;
+                    list.Add(hero);
+                }
+                return list;
+            };
+            Func<SortedDictionary<int, int[]>, JsonObject> forcesOf = troops => {
+                var forces = new JsonObject();
+                for (int i = 0; i < 6; i++) {
+                    int[] t;
+                    forces[i.ToString()] = new JsonArray((troops.TryGetValue(i, out t) ? t : new int[PackTroopParams.COUNT]).Select(v => (JsonNode)v).ToArray());
+                }
+                return forces;
+            };
+            int[] a = atk[atkIdx];
+            int defIdx = def.Keys.First();
+            int[] d = def[defIdx];
+            var turns = new JsonObject {
+                ["0"] = new JsonArray(0, 1, 1, a[PackTroopParams._CHIENPHAP_ID], 2, a[PackTroopParams._HERO_ID], 3, d[PackTroopParams._HERO_ID],
+                    4, d[PackTroopParams._SOLDIER_ID], 5, killed, 36, 1),
+                ["1"] = new JsonArray(0, 1, 1, d[PackTroopParams._CHIENPHAP_ID], 2, d[PackTroopParams._HERO_ID], 3, a[PackTroopParams._HERO_ID],
+                    4, a[PackTroopParams._SOLDIER_ID], 5, lost, 36, 0),
+            };
+            int kingdom = (int)Num(defender["PROP_INDEX"]["_KINGDOM_ID"]);
+            KingdomInfo info;
+            int map = KingdomInfo.mapInfo != null && KingdomInfo.mapInfo.TryGetValue(kingdom, out info) ? info.Map : 1;
+            return new JsonObject {
+                ["_CREATE_AT"] = "$now",
+                ["_ATTACKER_INFO"] = attacker["PROP_INDEX"].DeepClone(),
+                ["_DEFENDER_INFO"] = defender["PROP_INDEX"].DeepClone(),
+                ["_ATT_HEROES"] = heroesOf(attacker, atk),
+                ["_DEF_HEROES"] = heroesOf(defender, def),
+                ["_ATT_ARMY_FORCE"] = forcesOf(atk),
+                ["_DEF_ARMY_FORCE"] = forcesOf(def),
+                ["_IS_WIN"] = win,
+                ["_IS_ATTACKER"] = true,
+                ["_MAP_ID"] = map,
+                ["_ID"] = id,
+                ["_NUM_OF_DEFENDERS_BASE"] = def.Count,
+                ["_ROUNDS"] = new JsonArray {
+                    new JsonObject { ["_ATTACK_TROOP_ID"] = atkIdx, ["_DEFEND_TROOP_ID"] = defIdx, ["_ATTACKER_WIN"] = win, ["_TURNS"] = turns }
+                },
+            };
+        }
+
         // ---- shop and sale-off ----
 
         // BuyCommomShopRequest keys 0 shop id, 1 count, 2 cash: count times the ShopInfo reward.
@@ -87,6 +407,141 @@ namespace GameServer {
                 bought.Add(saleId);
                 return ("PROP_ACTIVITY", new JsonObject { [group] = new JsonObject { ["_BOUGHT_LIST"] = bought.DeepClone() } });
             }, body => body.Child(BuySaleOffResponse._REWARD, GiftBody(gift)));
+        }
+
+        // ---- market ----
+
+        // The market: every other role's PROP_TRADE _TRADE_RECORDS (TradeRecord by id).
+        IEnumerable<(Account owner, JsonObject record)> MarketRecords(Account buyer) {
+            foreach (var a in world.Accounts) {
+                if (a == buyer || a.Role == null || a.Role["PROP_TRADE"] == null) continue;
+                var records = a.Role["PROP_TRADE"]["_TRADE_RECORDS"] as JsonObject;
+                if (records == null) continue;
+                foreach (var r in records) {
+                    if (r.Value != null) yield return (a, r.Value.AsObject());
+                }
+            }
+        }
+
+        // FetchFromMarketRequest keys 1 kind (0: all), 2 type (the equipment slot), 4 page, 5 page
+        // size: that page of the records of the type (and kind), oldest first; the counts by kind
+        // (0: all) of the type, the number of records, the counts by type of the kind.
+        [Cmd(63)]
+        void FetchMarket(GameConnection c, Req req) {
+            int kind = req.Data.getInt(FetchFromMarketRequest._GROUP);
+            int type = req.Data.getInt(FetchFromMarketRequest._BOARD);
+            int page = req.Data.getInt(FetchFromMarketRequest._PAGE_NUM);
+            int size = Math.Max(1, req.Data.getInt(FetchFromMarketRequest._PAGE_SIZE));
+            List<Body> records;
+            int[] byKind = new int[10], byType = new int[(int)ItemType.TYPE_MAX_COMMON_ITEM + 1];
+            int count;
+            lock (world.Lock) {
+                var all = MarketRecords(c.Account).Select(r => r.record).ToList();
+                foreach (var r in all) {
+                    int rType = (int)Num(r["_BOARD"]), rKind = (int)Num(r["_GROUP_BOARD"]);
+                    if (rType == type) {
+                        byKind[0]++;
+                        if (rKind < byKind.Length) byKind[rKind]++;
+                    }
+                    if ((kind == 0 || rKind == kind) && rType < byType.Length) byType[rType]++;
+                }
+                var shown = all.Where(r => (int)Num(r["_BOARD"]) == type && (kind == 0 || (int)Num(r["_GROUP_BOARD"]) == kind))
+                    .OrderBy(r => Num(r["_ID"])).ToList();
+                count = shown.Count;
+                records = shown.Skip(page * size).Take(size).Select(r => ModelWriter.Encode(typeof(TradeRecord), r)).ToList();
+            }
+            c.Send(Wire.Reply(req)
+                .Children(FetchFromMarketResponse._LIST_RECORD, records)
+                .Ints(FetchFromMarketResponse._SUMMARY, byKind)
+                .Int(FetchFromMarketResponse._BOARD_SIZE, count)
+                .Ints(FetchFromMarketResponse._SUMMARY_2, byType));
+        }
+
+        // BuyFromMarketRequest keys 0 record id, 1 owner id, 2 cash, 3 created at: the record's
+        // equipment and its attributes go into the buyer's PROP_INVENTORY (a new id), its price from the
+        // buyer's cash to the owner's; the record leaves the market.
+        [Cmd(62)]
+        void BuyFromMarket(GameConnection c, Req req) {
+            int recordId = req.Data.getInt(BuyFromMarketRequest._RECORD_ID);
+            string ownerId = req.Data.getString(BuyFromMarketRequest._OWNER_ID);
+            int cash = req.Data.getInt(BuyFromMarketRequest._CASH);
+            var blocks = new List<Body>();
+            lock (world.Lock) {
+                var role = c.Account == null ? null : c.Account.Role;
+                var found = MarketRecords(c.Account).FirstOrDefault(r => Num(r.record["_ID"]) == recordId && r.owner.UserId == ownerId);
+                if (role == null || found.record == null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "This item is no longer on sale");
+                    return;
+                }
+                int price = (int)Num(found.record["_PRICE"]);
+                long have = Num(role["PROP_GAME"]["PROP_CASH"]);
+                if (cash != price) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, string.Format("The price is {0}, not {1}", price, cash));
+                    return;
+                }
+                if (have < price) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not enough cash");
+                    return;
+                }
+                if (role["PROP_INVENTORY"]["_CLOTHES"] == null) role["PROP_INVENTORY"]["_CLOTHES"] = new JsonObject();
+                var clothes = role["PROP_INVENTORY"]["_CLOTHES"].AsObject();
+                int id = clothes.Select(p => int.Parse(p.Key)).DefaultIfEmpty(0).Max() + 1;
+                var equipment = found.record["_CLOTHES"].AsArray().Select(x => (JsonNode)(int)Num(x)).ToArray();
+                equipment[Equipment._ID] = id;
+                blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_CASH"] = have - price }));
+                blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject {
+                    ["_CLOTHES"] = new JsonObject { [id.ToString()] = new JsonArray(equipment) },
+                    ["_ATTRIBUTES"] = new JsonObject { [id.ToString()] = found.record["_CLOTHES_ATTRIBUTES"].DeepClone() } }));
+                found.owner.Role["PROP_TRADE"]["_TRADE_RECORDS"].AsObject().Remove(recordId.ToString());
+                Change(found.owner.Role, "PROP_GAME", new JsonObject { ["PROP_CASH"] = Num(found.owner.Role["PROP_GAME"]["PROP_CASH"]) + price });
+            }
+            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+
+        // At most this many of a role's items are on sale at once (ShopTabMerchant shows n/5).
+        const int MaxOnSale = 5;
+
+        // AddToMarketRequest keys 0 equipment id, 1 price: the equipment leaves the seller's
+        // PROP_INVENTORY _CLOTHES (an empty entry removes it on the client) for a TradeRecord in the
+        // seller's PROP_TRADE.
+        [Cmd(61)]
+        void AddToMarket(GameConnection c, Req req) {
+            int equipId = req.Data.getInt(AddToMarketRequest._CLOTHES_ID);
+            int price = req.Data.getInt(AddToMarketRequest._PRICE);
+            var blocks = new List<Body>();
+            lock (world.Lock) {
+                var role = c.Account == null ? null : c.Account.Role;
+                var clothes = role == null ? null : role["PROP_INVENTORY"]["_CLOTHES"] as JsonObject;
+                if (clothes == null || clothes[equipId.ToString()] == null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such equipment " + equipId);
+                    return;
+                }
+                var trade = role["PROP_TRADE"] == null ? null : role["PROP_TRADE"]["_TRADE_RECORDS"] as JsonObject;
+                if (trade != null && trade.Count >= MaxOnSale) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No more than " + MaxOnSale + " items can be on sale");
+                    return;
+                }
+                if (price <= 0) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "The price must be above 0");
+                    return;
+                }
+                var equipment = clothes[equipId.ToString()].AsArray().Select(x => (int)Num(x)).ToArray();
+                ClothesInfo info;
+                ClientTable("ClothesInfo", ClothesInfo.ReadAll, () => ClothesInfo.mapInfo, t => ClothesInfo.mapInfo = t).TryGetValue(equipment[Equipment._ITEM_TYPE], out info);
+                var attributes = role["PROP_INVENTORY"]["_ATTRIBUTES"] as JsonObject;
+                var attrs = attributes != null && attributes[equipId.ToString()] != null ? attributes[equipId.ToString()].DeepClone() : new JsonArray(new int[19].Select(v => (JsonNode)v).ToArray());
+                int id = world.Accounts.Where(a => a.Role != null && a.Role["PROP_TRADE"] != null && a.Role["PROP_TRADE"]["_TRADE_RECORDS"] is JsonObject)
+                    .SelectMany(a => a.Role["PROP_TRADE"]["_TRADE_RECORDS"].AsObject().Select(r => int.Parse(r.Key))).DefaultIfEmpty(0).Max() + 1;
+                var record = new JsonObject {
+                    ["_ID"] = id, ["_OWNER_ID"] = c.Account.UserId, ["_OWNER_NAME"] = c.Account.RoleName, ["_CREATE_AT"] = Now(), ["_PRICE"] = price,
+                    ["_RESOURCE_TYPE"] = ResourceType.RES_CASH, ["_BOARD"] = info != null ? info.Type : 0, ["_GROUP_BOARD"] = info != null ? info.Kind : 0,
+                    ["_CLOTHES"] = new JsonArray(equipment.Select(v => (JsonNode)v).ToArray()), ["_CLOTHES_ATTRIBUTES"] = attrs };
+                blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_CLOTHES"] = new JsonObject { [equipId.ToString()] = new JsonArray() } }));
+                clothes.Remove(equipId.ToString());
+                if (attributes != null) attributes.Remove(equipId.ToString());
+                blocks.AddRange(Change(role, "PROP_TRADE", new JsonObject { ["_TRADE_RECORDS"] = new JsonObject { [id.ToString()] = record } }));
+            }
+            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
         }
 
         // ---- VIP ----
@@ -358,21 +813,22 @@ namespace GameServer {
 
         static Dictionary<int, ShopInfo> Shop() {
             lock (tableLock) {
-                if (shopTable == null) shopTable = ReadTable("ShopInfo", ShopInfo.ReadAll, () => ShopInfo.mapInfo, d => ShopInfo.mapInfo = d);
+                if (shopTable == null || shopTable.Count == 0) shopTable = ClientTable("ShopInfo", ShopInfo.ReadAll, () => ShopInfo.mapInfo, d => ShopInfo.mapInfo = d);
                 return shopTable;
             }
         }
 
         static Dictionary<int, SaleOffInfo> SaleOff() {
             lock (tableLock) {
-                if (saleOffTable == null) saleOffTable = ReadTable("SaleOffInfo", SaleOffInfo.ReadAll, () => SaleOffInfo.mapInfo, d => SaleOffInfo.mapInfo = d);
+                if (saleOffTable == null || saleOffTable.Count == 0) saleOffTable = ClientTable("SaleOffInfo", SaleOffInfo.ReadAll, () => SaleOffInfo.mapInfo, d => SaleOffInfo.mapInfo = d);
                 return saleOffTable;
             }
         }
 
         /// <summary>
         /// A design table read with the client's own reader from src/Resources/Excels, kept apart
-        /// from the client's copy (the reader fills the class's static map, which is put back).
+        /// from the client's copy (the reader fills the class's static map, which is put back);
+        /// without the folder, the client's copy when one is loaded.
         /// </summary>
         static Dictionary<int, T> ReadTable<T>(string name, Action<WagBinaryReader> read, Func<Dictionary<int, T>> get, Action<Dictionary<int, T>> set) {
             foreach (string folder in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
@@ -386,7 +842,9 @@ namespace GameServer {
                     return table;
                 }
             }
-            return new Dictionary<int, T>();
+            // In-process (the tests), beside no source tree: the client's own copy.
+            return get() ?? new Dictionary<int, T>();
         }
+
     }
 }

@@ -27,7 +27,7 @@ namespace GameServer {
         }
 
         /// <summary>A design table the client reads, loaded with its own reader when not loaded yet.</summary>
-        static void LoadTable(string name, Func<bool> loaded, Action<WagBinaryReader> read) {
+        static void LoadGuildTable(string name, Func<bool> loaded, Action<WagBinaryReader> read) {
             if (loaded()) return;
             foreach (string folder in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
                 for (var d = new DirectoryInfo(folder); d != null; d = d.Parent) {
@@ -40,7 +40,7 @@ namespace GameServer {
             }
         }
 
-        static JsonObject Part(JsonObject role, string property) {
+        static JsonObject RolePart(JsonObject role, string property) {
             var part = role[property] as JsonObject;
             if (part == null) {
                 part = new JsonObject();
@@ -74,33 +74,49 @@ namespace GameServer {
             };
         }
 
-        static void Log(JsonObject guild, string line) {
+        /// <summary>A guild log line as the client reads it: "unix time;text".</summary>
+        static void GuildLog(JsonObject guild, string line) {
             var logs = guild["_LOGS"] as JsonArray;
             if (logs == null) {
                 logs = new JsonArray();
                 guild["_LOGS"] = logs;
             }
-            logs.Add(line);
+            logs.Add(Now() + ";" + line);
         }
 
         /// <summary>Counts the members and moves the data version on, after a change.</summary>
-        static void Touch(JsonObject guild) {
+        static void TouchGuild(JsonObject guild) {
             guild["_NUM_OF_MEMBER"] = ((JsonObject)guild["_MEMBERS"]).Count;
             guild["_DATA_VERSION"] = (guild["_DATA_VERSION"] == null ? 0 : (int)guild["_DATA_VERSION"]) + 1;
         }
 
+        /// <summary>
+        /// The guild's fields; its member and request maps go whole, a CLEAR entry first, so that
+        /// the client's copy drops the members and requests that are gone.
+        /// </summary>
         static Body EncodeGuild(JsonObject guild) {
-            return ModelWriter.Encode(typeof(GuildModel), guild);
+            var fields = guild.DeepClone().AsObject();
+            fields.Remove("_MEMBERS");
+            fields.Remove("_JOIN_REQUESTS");
+            var body = ModelWriter.Encode(typeof(GuildModel), fields);
+            foreach (var (key, name) in new[] { (GuildModel._MEMBERS, "_MEMBERS"), (GuildModel._JOIN_REQUESTS, "_JOIN_REQUESTS") }) {
+                var entries = new List<Body> { new Body().Int(SyncMapModel<GuildMember>.PROP_HEADER_ID, 0).Int(SyncMapModel<GuildMember>.PROP_HEADER_SYNC_STATE, SyncMapModel<GuildMember>.CLEAR) };
+                foreach (var pair in (JsonObject)guild[name]) {
+                    entries.Add(ModelWriter.MapEntry(typeof(GuildMember), int.Parse(pair.Key), (JsonObject)pair.Value));
+                }
+                body.Children(key, entries);
+            }
+            return body;
         }
 
         /// <summary>
         /// Applies changes to top-level parts of the role (property name to change) and returns
         /// their sync blocks.
         /// </summary>
-        static List<Body> Change(Account account, params (string property, JsonObject change)[] changes) {
+        static List<Body> ChangeRole(Account account, params (string property, JsonObject change)[] changes) {
             var blocks = new List<Body>();
             foreach (var (property, change) in changes) {
-                World.Merge(Part(account.Role, property), change);
+                World.Merge(RolePart(account.Role, property), change);
                 blocks.AddRange(ModelWriter.SyncBlocks(property, change));
             }
             return blocks;
@@ -110,7 +126,7 @@ namespace GameServer {
             c.Send(Wire.Push(Command.FETCH_MY_GUILD).Child(FetchMyGuildResponse._GUILD, EncodeGuild(guild)));
         }
 
-        bool LoggedIn(GameConnection c, Req req) {
+        bool InRole(GameConnection c, Req req) {
             if (c.Account != null && c.Account.Role != null) return true;
             Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
             return false;
@@ -134,7 +150,7 @@ namespace GameServer {
         // FetchMyGuildRequest key 0 data version: the player's guild.
         [Cmd(93)]
         void FetchMyGuild(GameConnection c, Req req) {
-            if (!LoggedIn(c, req)) return;
+            if (!InRole(c, req)) return;
             Body guild;
             lock (world.Lock) {
                 var g = GuildOf(c.Account);
@@ -151,7 +167,7 @@ namespace GameServer {
         // role's own (PROP_PRICES 12), paid in cash.
         [Cmd(91)]
         void CreateGuild(GameConnection c, Req req) {
-            if (!LoggedIn(c, req)) return;
+            if (!InRole(c, req)) return;
             string name = req.Data.getString(0);
             int icon = req.Data.getInt(1);
             var account = c.Account;
@@ -187,13 +203,13 @@ namespace GameServer {
                     ["_VICE_PRESIDENTS"] = new JsonArray(),
                     ["_JOIN_REQUESTS"] = new JsonObject(),
                     ["_LOGS"] = new JsonArray(),
-                    ["_RESEARCH_LEVEL"] = new JsonObject { ["1"] = 1 },
+                    ["_RESEARCH_LEVEL"] = new JsonObject(Enumerable.Range(1, 11).Select(t => KeyValuePair.Create(t.ToString(), (JsonNode)1))),
                     ["_RESEARCH_EXP"] = new JsonObject(),
                 };
-                Log(guild, account.RoleName + " founded the guild");
-                Touch(guild);
+                GuildLog(guild, account.RoleName + " founded the guild");
+                TouchGuild(guild);
                 Guilds[id.ToString()] = guild;
-                blocks = Change(account,
+                blocks = ChangeRole(account,
                     ("PROP_GAME", new JsonObject { ["PROP_CASH"] = cash - price }),
                     ("PROP_COMMUNICATION", new JsonObject { ["_GUILD_ID"] = id, ["_JOIN_GUILD_REQUESTS"] = new JsonArray() }));
             }
@@ -203,7 +219,7 @@ namespace GameServer {
         // JoinGuildRequest key 0 guild id: a join request, kept on the guild and on the player.
         [Cmd(95)]
         void JoinGuild(GameConnection c, Req req) {
-            if (!LoggedIn(c, req)) return;
+            if (!InRole(c, req)) return;
             int id = req.Data.getInt(0);
             List<Body> blocks;
             lock (world.Lock) {
@@ -217,8 +233,8 @@ namespace GameServer {
                     return;
                 }
                 ((JsonObject)guild["_JOIN_REQUESTS"])[c.Account.UserId] = MemberOf(c.Account);
-                Touch(guild);
-                blocks = Change(c.Account, ("PROP_COMMUNICATION", new JsonObject { ["_JOIN_GUILD_REQUESTS"] = new JsonArray(Requests(c.Account).Append(id).Distinct().Select(x => (JsonNode)x).ToArray()) }));
+                TouchGuild(guild);
+                blocks = ChangeRole(c.Account, ("PROP_COMMUNICATION", new JsonObject { ["_JOIN_GUILD_REQUESTS"] = new JsonArray(Requests(c.Account).Append(id).Distinct().Select(x => (JsonNode)x).ToArray()) }));
             }
             c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
         }
@@ -226,7 +242,7 @@ namespace GameServer {
         // CancelJoinGRequest key 0 guild id.
         [Cmd(102)]
         void CancelJoinGuild(GameConnection c, Req req) {
-            if (!LoggedIn(c, req)) return;
+            if (!InRole(c, req)) return;
             int id = req.Data.getInt(0);
             List<Body> blocks;
             lock (world.Lock) {
@@ -237,9 +253,9 @@ namespace GameServer {
                 var guild = Guilds[id.ToString()] as JsonObject;
                 if (guild != null) {
                     ((JsonObject)guild["_JOIN_REQUESTS"]).Remove(c.Account.UserId);
-                    Touch(guild);
+                    TouchGuild(guild);
                 }
-                blocks = Change(c.Account, ("PROP_COMMUNICATION", new JsonObject { ["_JOIN_GUILD_REQUESTS"] = new JsonArray(Requests(c.Account).Where(x => x != id).Select(x => (JsonNode)x).ToArray()) }));
+                blocks = ChangeRole(c.Account, ("PROP_COMMUNICATION", new JsonObject { ["_JOIN_GUILD_REQUESTS"] = new JsonArray(Requests(c.Account).Where(x => x != id).Select(x => (JsonNode)x).ToArray()) }));
             }
             c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
         }
@@ -268,7 +284,7 @@ namespace GameServer {
         // ApproveJoinGuildRequest keys 0 user id, 1 approved.
         [Cmd(96)]
         void ApproveJoinGuild(GameConnection c, Req req) {
-            if (!LoggedIn(c, req)) return;
+            if (!InRole(c, req)) return;
             string user = req.Data.getString(0);
             bool approved = req.Data.getBoolean(1);
             JsonObject guild;
@@ -289,13 +305,13 @@ namespace GameServer {
                 requests.Remove(user);
                 if (approved) {
                     members[user] = member.DeepClone();
-                    Log(guild, (string)member["_USER_NAME"] + " joined the guild");
+                    GuildLog(guild, (string)member["_USER_NAME"] + " joined the guild");
                     var account = world.FindUserId(user);
                     if (account != null && account.Role != null) {
-                        Change(account, ("PROP_COMMUNICATION", new JsonObject { ["_GUILD_ID"] = (int)guild["_ID"], ["_JOIN_GUILD_REQUESTS"] = new JsonArray() }));
+                        ChangeRole(account, ("PROP_COMMUNICATION", new JsonObject { ["_GUILD_ID"] = (int)guild["_ID"], ["_JOIN_GUILD_REQUESTS"] = new JsonArray() }));
                     }
                 }
-                Touch(guild);
+                TouchGuild(guild);
             }
             c.Send(Wire.Reply(req));
             PushGuild(c, guild);
@@ -305,7 +321,7 @@ namespace GameServer {
         // member, 2 vice president, 3 president).
         [Cmd(97)]
         void EditGuildFunc(GameConnection c, Req req) {
-            if (!LoggedIn(c, req)) return;
+            if (!InRole(c, req)) return;
             string user = req.Data.getString(0);
             int func = req.Data.getInt(1);
             JsonObject guild;
@@ -324,16 +340,16 @@ namespace GameServer {
                 guild["_VICE_PRESIDENTS"] = new JsonArray(kept.Select(x => (JsonNode)x).ToArray());
                 if (func == GuildFuncId.GUILD_PRESIDENT) {
                     guild["_PRESIDENT"] = user;
-                    Log(guild, (string)member["_USER_NAME"] + " leads the guild");
+                    GuildLog(guild, (string)member["_USER_NAME"] + " leads the guild");
                 } else if (func == GuildFuncId.GUILD_NOT_A_MEMBER) {
                     members.Remove(user);
-                    Log(guild, (string)member["_USER_NAME"] + " left the guild");
+                    GuildLog(guild, (string)member["_USER_NAME"] + " left the guild");
                     var account = world.FindUserId(user);
                     if (account != null && account.Role != null) {
-                        Change(account, ("PROP_COMMUNICATION", new JsonObject { ["_GUILD_ID"] = 0 }));
+                        ChangeRole(account, ("PROP_COMMUNICATION", new JsonObject { ["_GUILD_ID"] = 0 }));
                     }
                 }
-                Touch(guild);
+                TouchGuild(guild);
             }
             c.Send(Wire.Reply(req));
             PushGuild(c, guild);
@@ -342,13 +358,13 @@ namespace GameServer {
         // EditOfficialStatusRequest key 0 the announcement.
         [Cmd(99)]
         void EditAnnouncement(GameConnection c, Req req) {
-            if (!LoggedIn(c, req)) return;
+            if (!InRole(c, req)) return;
             JsonObject guild;
             lock (world.Lock) {
                 guild = GuildAsOfficer(c, req, true);
                 if (guild == null) return;
                 guild["_OFFICIAL_MESSAGE"] = req.Data.getString(0) ?? "";
-                Touch(guild);
+                TouchGuild(guild);
             }
             c.Send(Wire.Reply(req));
             PushGuild(c, guild);
@@ -358,7 +374,7 @@ namespace GameServer {
         // and the last member's leaving ends the guild.
         [Cmd(98)]
         void QuitGuild(GameConnection c, Req req) {
-            if (!LoggedIn(c, req)) return;
+            if (!InRole(c, req)) return;
             List<Body> blocks;
             lock (world.Lock) {
                 var guild = GuildOf(c.Account);
@@ -374,12 +390,145 @@ namespace GameServer {
                     if ((string)guild["_PRESIDENT"] == c.Account.UserId) {
                         guild["_PRESIDENT"] = (string)members.First().Value["_USER_ID"];
                     }
-                    Log(guild, c.Account.RoleName + " left the guild");
-                    Touch(guild);
+                    GuildLog(guild, c.Account.RoleName + " left the guild");
+                    TouchGuild(guild);
                 }
-                blocks = Change(c.Account, ("PROP_COMMUNICATION", new JsonObject { ["_GUILD_ID"] = 0 }));
+                blocks = ChangeRole(c.Account, ("PROP_COMMUNICATION", new JsonObject { ["_GUILD_ID"] = 0 }));
             }
             c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+        /// <summary>The player's guild points (DiemLienMinh: 0 points, 1 coins, 3 donated today, 5 total).</summary>
+        static int[] GuildPoints(Account account) {
+            var list = account.Role["PROP_COMMUNICATION"] == null ? null : account.Role["PROP_COMMUNICATION"]["_DIEM_LM"] as JsonArray;
+            var points = new int[DiemLienMinh.COUNT];
+            for (int i = 0; list != null && i < list.Count && i < points.Length; i++) points[i] = (int)list[i];
+            return points;
+        }
+
+        static JsonArray Ints(int[] values) {
+            return new JsonArray(values.Select(v => (JsonNode)v).ToArray());
+        }
+
+        // DonationRequest key 0 donation id (LMDonationInfo): pays its cash or gold, gains its
+        // guild points.
+        [Cmd(228)]
+        void GuildDonate(GameConnection c, Req req) {
+            if (!InRole(c, req)) return;
+            LoadGuildTable("LMDonationInfo", () => LMDonationInfo.mapInfo != null, LMDonationInfo.ReadAll);
+            LMDonationInfo info;
+            if (!LMDonationInfo.mapInfo.TryGetValue(req.Data.getInt(DonationRequest._DONATION_ID), out info)) {
+                Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such donation");
+                return;
+            }
+            List<Body> blocks;
+            lock (world.Lock) {
+                if (GuildOf(c.Account) == null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "You are not in a guild");
+                    return;
+                }
+                var game = c.Account.Role["PROP_GAME"];
+                long cash = (long)game["PROP_CASH"], gold = (long)game["PROP_GOLD"];
+                if (cash < info.NeedCash || gold < info.NeedGold) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not enough resources");
+                    return;
+                }
+                int[] points = GuildPoints(c.Account);
+                points[DiemLienMinh._DIEM_LM] += info.DiemLM;
+                points[DiemLienMinh._DAILY_DONATE] += info.DiemLM;
+                points[DiemLienMinh._TOTAL_DIEM_LM] += info.DiemLM;
+                blocks = ChangeRole(c.Account,
+                    ("PROP_GAME", new JsonObject { ["PROP_CASH"] = cash - info.NeedCash, ["PROP_GOLD"] = gold - info.NeedGold }),
+                    ("PROP_COMMUNICATION", new JsonObject { ["_DIEM_LM"] = Ints(points) }));
+            }
+            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+
+        // LmResearchRequest keys 0 research type, 1 exp: the player's guild points go into the
+        // guild's research (one point one exp, and one guild coin back); the level follows the exp
+        // (LMResearchInfo), up to 10 for research 1 and up to research 1's level for the others.
+        [Cmd(230)]
+        void GuildResearch(GameConnection c, Req req) {
+            if (!InRole(c, req)) return;
+            LoadGuildTable("LMResearchInfo", () => LMResearchInfo.mapInfo != null, r => { LMResearchInfo.ReadAll(r); DataHelper.LoadLMRExpTree(); });
+            int type = req.Data.getInt(LmResearchRequest._LM_RESEARCH_TYPE);
+            int exp = req.Data.getInt(LmResearchRequest._INCREASE_EXP);
+            List<Body> blocks;
+            JsonObject guild;
+            lock (world.Lock) {
+                guild = GuildOf(c.Account);
+                if (guild == null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "You are not in a guild");
+                    return;
+                }
+                var levels = (JsonObject)guild["_RESEARCH_LEVEL"];
+                var exps = (JsonObject)guild["_RESEARCH_EXP"];
+                int[] points = GuildPoints(c.Account);
+                int level = levels[type.ToString()] == null ? 0 : (int)levels[type.ToString()];
+                int max = type == 1 ? 10 : (int)levels["1"];
+                if (type < 1 || type > 11 || exp <= 0) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such research");
+                    return;
+                }
+                if (level >= max) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "This research is at its highest level");
+                    return;
+                }
+                if (points[DiemLienMinh._DIEM_LM] < exp) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not enough guild points");
+                    return;
+                }
+                int total = (exps[type.ToString()] == null ? 0 : (int)exps[type.ToString()]) + exp;
+                int[] needs = DataHelper.FindLMRExpTree(type);
+                while (level < max && level + 1 < needs.Length && total >= needs[level + 1]) level++;
+                exps[type.ToString()] = total;
+                levels[type.ToString()] = level;
+                TouchGuild(guild);
+                points[DiemLienMinh._DIEM_LM] -= exp;
+                points[DiemLienMinh._XU_LM] += exp;
+                blocks = ChangeRole(c.Account, ("PROP_COMMUNICATION", new JsonObject { ["_DIEM_LM"] = Ints(points) }));
+            }
+            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+            PushGuild(c, guild);
+        }
+
+        // ShoppingRequest keys 0 shop id (LMShopInfo), 1 quantity: paid in guild coins, within the
+        // daily limit; the reward items go to the inventory.
+        [Cmd(229)]
+        void GuildShopBuy(GameConnection c, Req req) {
+            if (!InRole(c, req)) return;
+            LoadGuildTable("LMShopInfo", () => LMShopInfo.mapInfo != null, LMShopInfo.ReadAll);
+            LMShopInfo info;
+            int count = req.Data.getInt(ShoppingRequest._QUANTITY);
+            if (!LMShopInfo.mapInfo.TryGetValue(req.Data.getInt(ShoppingRequest._SHOP_ID), out info) || count <= 0) {
+                Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such item");
+                return;
+            }
+            List<Body> blocks;
+            Body gift;
+            lock (world.Lock) {
+                var comm = RolePart(c.Account.Role, "PROP_COMMUNICATION");
+                var bought = comm["_DAILY_LM_BOUGHT_ITEMS"] as JsonObject;
+                int already = bought == null || bought[info.id.ToString()] == null ? 0 : (int)bought[info.id.ToString()];
+                int[] points = GuildPoints(c.Account);
+                if (already + count > info.DailyLimit) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "Today's limit is reached");
+                    return;
+                }
+                if (points[DiemLienMinh._XU_LM] < info.NeedXu * count) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not enough guild coins");
+                    return;
+                }
+                points[DiemLienMinh._XU_LM] -= info.NeedXu * count;
+                // Reward [kind, id, amount]: kind 2 is an item.
+                int item = info.Reward[1], amount = info.Reward[2] * count;
+                var items = c.Account.Role["PROP_INVENTORY"]["_ITEMS"];
+                int owned = items[item.ToString()] == null ? 0 : (int)items[item.ToString()];
+                blocks = ChangeRole(c.Account,
+                    ("PROP_COMMUNICATION", new JsonObject { ["_DIEM_LM"] = Ints(points), ["_DAILY_LM_BOUGHT_ITEMS"] = new JsonObject { [info.id.ToString()] = already + count } }),
+                    ("PROP_INVENTORY", new JsonObject { ["_ITEMS"] = new JsonObject { [item.ToString()] = owned + amount } }));
+                gift = ModelWriter.Encode(typeof(GiftPack), new JsonObject { ["_ITEMS"] = new JsonObject { ["1"] = new JsonArray(item, amount, 0) } });
+            }
+            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks).Child(ShoppingResponse._REWARD, gift));
         }
     }
 }

@@ -30,44 +30,53 @@ namespace GameServer {
         static Dictionary<int, SkillOfHeroExpInfo> skillExpTable;
         static Dictionary<int, SkillOfHeroInfo> skillTable;
 
+        /// <summary>
+        /// A design table from src/Resources/Excels (ReadTable); where the server runs apart from
+        /// the tree (a test's output folder) the table the client in the same process has loaded.
+        /// </summary>
+        static Dictionary<int, T> Table<T>(string name, Action<WagBinaryReader> read, Func<Dictionary<int, T>> get, Action<Dictionary<int, T>> set) {
+            var table = ReadTable(name, read, get, set);
+            return table.Count == 0 && get() != null ? get() : table;
+        }
+
         static Dictionary<int, SkillOfHeroExpInfo> SkillExps() {
             lock (tableLock) {
-                if (skillExpTable == null) skillExpTable = ReadTable("SkillOfHeroExpInfo", SkillOfHeroExpInfo.ReadAll, () => SkillOfHeroExpInfo.mapInfo, d => SkillOfHeroExpInfo.mapInfo = d);
+                if (skillExpTable == null) skillExpTable = Table("SkillOfHeroExpInfo", SkillOfHeroExpInfo.ReadAll, () => SkillOfHeroExpInfo.mapInfo, d => SkillOfHeroExpInfo.mapInfo = d);
                 return skillExpTable;
             }
         }
 
         static Dictionary<int, SkillOfHeroInfo> Skills() {
             lock (tableLock) {
-                if (skillTable == null) skillTable = ReadTable("SkillOfHeroInfo", SkillOfHeroInfo.ReadAll, () => SkillOfHeroInfo.mapInfo, d => SkillOfHeroInfo.mapInfo = d);
+                if (skillTable == null) skillTable = Table("SkillOfHeroInfo", SkillOfHeroInfo.ReadAll, () => SkillOfHeroInfo.mapInfo, d => SkillOfHeroInfo.mapInfo = d);
                 return skillTable;
             }
         }
 
         static Dictionary<int, HeroInfo> Heroes() {
             lock (tableLock) {
-                if (heroTable == null) heroTable = ReadTable("HeroInfo", HeroInfo.ReadAll, () => HeroInfo.mapInfo, d => HeroInfo.mapInfo = d);
+                if (heroTable == null) heroTable = Table("HeroInfo", HeroInfo.ReadAll, () => HeroInfo.mapInfo, d => HeroInfo.mapInfo = d);
                 return heroTable;
             }
         }
 
         static Dictionary<int, ClothesInfo> Clothes() {
             lock (tableLock) {
-                if (clothesTable == null) clothesTable = ReadTable("ClothesInfo", ClothesInfo.ReadAll, () => ClothesInfo.mapInfo, d => ClothesInfo.mapInfo = d);
+                if (clothesTable == null) clothesTable = Table("ClothesInfo", ClothesInfo.ReadAll, () => ClothesInfo.mapInfo, d => ClothesInfo.mapInfo = d);
                 return clothesTable;
             }
         }
 
         static Dictionary<int, ClothesLevelInfo> ClothesLevels() {
             lock (tableLock) {
-                if (clothesLevelTable == null) clothesLevelTable = ReadTable("ClothesLevelInfo", ClothesLevelInfo.ReadAll, () => ClothesLevelInfo.mapInfo, d => ClothesLevelInfo.mapInfo = d);
+                if (clothesLevelTable == null) clothesLevelTable = Table("ClothesLevelInfo", ClothesLevelInfo.ReadAll, () => ClothesLevelInfo.mapInfo, d => ClothesLevelInfo.mapInfo = d);
                 return clothesLevelTable;
             }
         }
 
         static Dictionary<int, QualityInfo> Qualities() {
             lock (tableLock) {
-                if (qualityTable == null) qualityTable = ReadTable("QualityInfo", QualityInfo.ReadAll, () => QualityInfo.mapInfo, d => QualityInfo.mapInfo = d);
+                if (qualityTable == null) qualityTable = Table("QualityInfo", QualityInfo.ReadAll, () => QualityInfo.mapInfo, d => QualityInfo.mapInfo = d);
                 return qualityTable;
             }
         }

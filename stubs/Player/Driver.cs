@@ -31,6 +31,8 @@ namespace Player {
         private double nextFrameAt;
 
         private static readonly string[] DialogFields = { "loadingUI", "netErrorUI", "serverErrorUI", "exitGameUI", "messageActionUI" };
+        /// <summary>GameFlow's overlays the player sees over the screens: the tutorial's talk and the newbie guide's pointer.</summary>
+        private static readonly string[] OverlayFields = { "tutorialStepUI", "newbieStepUI" };
 
         /// <summary>
         /// The first scene, as Unity loads it: GameUI and GameFlow with their inspector fields filled (blank children), the
@@ -217,12 +219,18 @@ namespace Player {
             return list;
         }
 
-        /// <summary>Active UIControllers and shown popups, with labels: a popup by its GameUI field, a screen by its class; the broadcast ticker while its banner shows.</summary>
+        /// <summary>Active UIControllers and shown popups, with labels: a popup by its GameUI field, a screen by its class; the broadcast ticker while its banner shows; the reward panel while it shows.</summary>
         private List<(Component, string)> Panels() {
             var dialogs = new Dictionary<Component, string>();
             if (UI != null) {
                 foreach (string field in DialogFields) {
                     var c = (Component)typeof(GameUI).GetField(field).GetValue(UI);
+                    if (c != null) dialogs[c] = field;
+                }
+            }
+            if (Flow != null) {
+                foreach (string field in OverlayFields) {
+                    var c = (Component)typeof(GameFlow).GetField(field).GetValue(Flow);
                     if (c != null) dialogs[c] = field;
                 }
             }
@@ -232,6 +240,7 @@ namespace Player {
                     if (dialogs.TryGetValue(c, out string field)) result.Add((c, field));
                     else if (c is UIController) result.Add((c, c.GetType().Name));
                     else if (c is BroadcastMessageUI b && b.groupBroadcast.alpha > 0) result.Add((c, c.GetType().Name));
+                    else if (c is GiftCodeRewardsUI) result.Add((c, c.GetType().Name));
                 }
             }
             return result;
@@ -239,7 +248,7 @@ namespace Player {
 
         private void Describe(StringBuilder output) {
             foreach ((Component panel, string label) in Panels()) {
-                bool isDialog = DialogFields.Contains(label);
+                bool isDialog = DialogFields.Contains(label) || OverlayFields.Contains(label);
                 output.Append(isDialog ? "dialog " : "screen ").Append(label);
                 if (isDialog) output.Append(" (").Append(panel.GetType().Name).Append(')');
                 output.Append('\n');
@@ -287,11 +296,10 @@ namespace Player {
             }
         }
 
-        /// <summary>The active subtree of go; with owner set, subtrees of other panels (their own lines) are left out.</summary>
+        /// <summary>The active subtree of go; with owner set, subtrees of other panels (their own lines) and faded-out groups are left out.</summary>
         private static IEnumerable<GameObject> Walk(GameObject go, Component owner) {
             if (!go.activeInHierarchy) yield break;
             if (owner != null && go != owner.gameObject && (go.GetComponent<UIController>() != null || go.GetComponent<LoadingUI>() != null)) yield break;
-            // A group faded out (UIGroup hides a tab this way) shows nothing.
             if (owner != null && go.GetComponent<CanvasGroup>() is CanvasGroup faded && faded.alpha <= 0f) yield break;
             yield return go;
             foreach (Transform child in go.transform) {
@@ -359,6 +367,10 @@ namespace Player {
         private void Set(string spec, string value) {
             (string target, string memberName) = SplitMember(spec);
             object instance = FindTarget(target, out Type type);
+            // "field[i]": the i-th control of a list or array field.
+            int bracket = memberName.IndexOf('[');
+            int slot = bracket < 0 ? -1 : int.Parse(memberName.Substring(bracket + 1).TrimEnd(']'), CultureInfo.InvariantCulture);
+            if (bracket >= 0) memberName = memberName.Substring(0, bracket);
             MemberInfo member = null;
             for (Type t = type; t != null && member == null; t = t.BaseType) {
                 member = (MemberInfo)t.GetField(memberName, AnyMember | BindingFlags.DeclaredOnly) ?? t.GetProperty(memberName, AnyMember | BindingFlags.DeclaredOnly);
@@ -366,6 +378,7 @@ namespace Player {
             if (member == null) throw new MissingMemberException(type.Name, memberName);
             Type memberType = member is FieldInfo fi ? fi.FieldType : ((PropertyInfo)member).PropertyType;
             object current = member is FieldInfo f2 ? f2.GetValue(instance) : ((PropertyInfo)member).GetValue(instance);
+            if (slot >= 0) current = ((IList)current)[slot];
 
             Component control = current as Component;
             if (current is GameObject go) {

@@ -14,7 +14,8 @@ namespace UnityEngine {
     /// Load(path) reads Root/path: a .bytes/.txt/.json/.csv/.xml file is a TextAsset; a .json file whose name (or the
     /// asked type) is a ScriptableObject class is that object with its fields read from the JSON; a name that is a
     /// MonoBehaviour class (a language suffix such as _EN stripped) is a prefab made for that class (one in a UI
-    /// folder is a screen, so its root also carries a Canvas and a GraphicRaycaster); sprites,
+    /// folder is a screen, so its root also carries a Canvas and a GraphicRaycaster), and then takes the designer's
+    /// inspector values from Root/path.values.json when there is one (Prefabs.ApplyValues); sprites,
     /// textures, audio and materials are blank placeholders.
     /// </summary>
     public static class Resources {
@@ -337,6 +338,9 @@ namespace UnityEngine {
         /// slot in order, the list first growing to the array's length with blank slots made as the builder makes them.
         /// "$components": ["Class", ...] in an object adds those components (engine or game classes) to that object's
         /// GameObject where it has none, for code that finds them by GetComponent through another object.
+        /// A field holding a component takes a string for the designer's reference to another object of the prefab: "$root"
+        /// (the prefab's root) or a field of the root component; the field gets that object's component of its type, and
+        /// the blank one built for it is dropped.
         /// "$parent": "Name" (or {"name": "Name", "$components": [...]}) in a component's object puts a blank GameObject of
         /// that name between the component's object and its parent, for code that reaches `x.transform.parent` (a panel
         /// that holds a label) and would otherwise get the screen itself.
@@ -345,7 +349,8 @@ namespace UnityEngine {
         /// length: slots past it are dropped (a row prefab's cells, as many as the code fills). A GameObject field, or a
         /// list/array of GameObjects, takes objects with these "$" keys the same way. "$component": {"Class": {...}} applies
         /// values to the object's component of that class (added when missing), one that no field holds (an Animator that
-        /// the code finds by GetComponent).
+        /// the code finds by GetComponent). On the prefab's root object that component is a part beside the root (a
+        /// building's own panel): the "$calls", "argField", "target" and "$group" inside it name that component's fields.
         /// </summary>
         internal const string ValuesExtension = ".values.json";
 
@@ -376,6 +381,11 @@ namespace UnityEngine {
                     AddCalls(target, p.Value);
                     continue;
                 }
+                if (p.Name == "$active") {
+                    // The object's own active state in the prefab (a tab the screen shows when it needs it).
+                    host.SetActive(p.Value.GetBoolean());
+                    continue;
+                }
                 if (p.Name == "$components") {
                     AddComponents(host, p.Value, depth, stack);
                     continue;
@@ -394,7 +404,10 @@ namespace UnityEngine {
                     foreach (JsonProperty cp in p.Value.EnumerateObject()) {
                         AddComponents(host, JsonDocument.Parse("[\"" + cp.Name + "\"]").RootElement, depth, stack);
                         Component on = host.GetComponent(Resources.FindType(cp.Name, typeof(Component)));
+                        Component root = s_ValuesRoot;
+                        if (host == root.gameObject) s_ValuesRoot = on;
                         ApplyValues(on, host, cp.Value, depth + 1, stack);
+                        s_ValuesRoot = root;
                     }
                     continue;
                 }
@@ -428,7 +441,16 @@ namespace UnityEngine {
                 Type t = f.FieldType;
                 object v = f.GetValue(target);
                 Type e = ElementType(t);
-                if (v is Component comp && p.Value.ValueKind == JsonValueKind.Object) {
+                if (typeof(Component).IsAssignableFrom(t) && p.Value.ValueKind == JsonValueKind.String) {
+                    Object to = p.Value.GetString() == "$root" ? s_ValuesRoot : RootField(p.Value.GetString());
+                    Component referenced = (to is GameObject tg ? tg : ((Component)to).gameObject).GetComponent(t);
+                    if (v is Component blank && blank != referenced && blank.transform.m_Parent != null) {
+                        blank.transform.m_Parent.m_Children.Remove(blank.transform);
+                        blank.transform.m_Parent = null;
+                        blank.gameObject.m_IsPrefabAsset = true;
+                    }
+                    f.SetValue(target, referenced);
+                } else if (v is Component comp && p.Value.ValueKind == JsonValueKind.Object) {
                     ApplyValues(comp, comp.gameObject, p.Value, depth + 1, stack);
                 } else if (v is GameObject go && p.Value.ValueKind == JsonValueKind.Object) {
                     ApplyValues(null, go, p.Value, depth + 1, stack);
@@ -455,6 +477,10 @@ namespace UnityEngine {
                     }
                 } else {
                     f.SetValue(target, Serialization.FromJson(p.Value, t, v));
+                    // Slots of a [Serializable] class that the designer filled get their objects built as the builder does.
+                    if (t.IsArray && !t.GetElementType().IsPrimitive && t.GetElementType() != typeof(string) && f.GetValue(target) is Array slots) {
+                        foreach (object slot in slots) if (slot != null && !slot.GetType().IsValueType) FillFields(slot, host, depth, stack, 1);
+                    }
                 }
             }
         }
@@ -512,12 +538,18 @@ namespace UnityEngine {
             }
         }
 
-        /// <summary>A field of the prefab's own component by name, "name[i]" for a slot of a list or array.</summary>
+        /// <summary>
+        /// A field of the prefab's own component by name, "name[i]" for a slot of a list or array, "a.b" for a field of
+        /// the component in field a.
+        /// </summary>
         private static Object RootField(string name) {
-            int bracket = name.IndexOf('[');
-            string field = bracket < 0 ? name : name.Substring(0, bracket);
-            object v = Serialization.SerializedFields(s_ValuesRoot.GetType()).First(x => x.Name == field).GetValue(s_ValuesRoot);
-            if (bracket >= 0) v = ((System.Collections.IList)v)[int.Parse(name.Substring(bracket + 1).TrimEnd(']'), CultureInfo.InvariantCulture)];
+            object v = s_ValuesRoot;
+            foreach (string part in name.Split('.')) {
+                int bracket = part.IndexOf('[');
+                string field = bracket < 0 ? part : part.Substring(0, bracket);
+                v = Serialization.SerializedFields(v.GetType()).First(x => x.Name == field).GetValue(v);
+                if (bracket >= 0) v = ((System.Collections.IList)v)[int.Parse(part.Substring(bracket + 1).TrimEnd(']'), CultureInfo.InvariantCulture)];
+            }
             return (Object)v;
         }
 

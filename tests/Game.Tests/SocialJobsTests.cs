@@ -1,25 +1,370 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Text.RegularExpressions;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// Jobs J43-J48 (mail, news, chat, blacklist, friends and teacher/student, the broadcast ticker), each driven
+/// from Home as the player does it: the screen's own methods through `call`, typing and tabs through `set`.
+/// </summary>
 [Collection("Engine")]
 public class SocialJobsTests {
-    /// <summary>
-    /// "Class.field" of an active screen as the driver names a scene object, "Type#n" (what a tap on that
-    /// control hands to its editor-wired method).
-    /// </summary>
-    static string Ref(string spec) {
-        int dot = spec.LastIndexOf('.');
-        string cls = spec.Substring(0, dot), field = spec.Substring(dot + 1);
-        var owner = Active().SelectMany(g => g.GetComponents<Component>()).First(c => c.GetType().Name == cls);
-        var value = (Component)owner.GetType().GetField(field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        var same = Active().SelectMany(g => g.GetComponents<Component>()).Where(c => c.GetType() == value.GetType()).ToList();
-        return value.GetType().Name + "#" + same.IndexOf(value);
+    // ---- J43 mail ----
+
+    [Fact]
+    public void J43_MailRewardsAreTakenAndDeletedAndAMessageIsAnswered() {
+        using (var s = GameSession.AtHome()) {
+            s.Run("call HomeUI.ShowMailBox");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("Season reward")));
+            string inbox = Screen(s);
+            Assert.Contains("text totalMails: \"2/50\"", inbox);
+            Assert.Contains("Maintenance notice", inbox);
+
+            // A mail with rewards: read it, take them, delete it.
+            s.Run("call MailTabInbox.ShowMail " + Cell<MailCell>(c => c.title.text == "Season reward"));
+            Assert.True(s.WaitForScreen("MailInboxDetailUI"));
+            string detail = Screen(s);
+            Assert.Contains("text resourceName: \"Gold:\"", detail);
+            Assert.Contains("text amount: \"5,000\"", detail);
+            s.Run("call MailInboxDetailUI.Receive");
+            Assert.True(s.WaitFor(() => !s.Has("MailInboxDetailUI")));
+            ClientModel model = s.Driver.Flow.ClientModel;
+            Assert.Equal(55000, model.GameModel.Gold);
+            Assert.Equal(52000, model.GameModel.Food);
+            Assert.Equal(8, model.Inventory.Items[2]);
+            Assert.True(model.MailInbox.Inbox[1].GotAt > 0);
+
+            s.Run("call MailTabInbox.SelectMail " + Cell<MailCell>(c => c.title.text == "Season reward"));
+            s.Run("call MailBoxUI.DeleteSelectedMails");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text totalMails: \"1/50\"")));
+            Assert.DoesNotContain("Season reward", Screen(s));
+
+            // The second mail: only read, it is no longer new.
+            s.Run("call MailTabInbox.ShowMail " + Cell<MailCell>(c => c.title.text == "Maintenance notice"));
+            Assert.True(s.WaitFor(() => Screen(s).Contains("The server restarts tonight.")));
+            Assert.False(model.MailInbox.Inbox[2].IsNew);
+            s.Run("call MailInboxDetailUI.Close");
+
+            // A player's message answered from the message tab: the answer lands in the sender's mail.
+            s.Run("set MailBoxUI.toggleMessage on");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("From: Master")));
+            s.Run("call MailTabInbox#1.ShowMail " + Cell<MailCell>(c => c.title.text == "Lessons"));
+            Assert.True(s.WaitFor(() => Screen(s).Contains("I can teach you.")));
+            s.Run("call MailInboxDetailUI.Reply");
+            Assert.True(s.WaitForScreen("MailSendMessageUI"));
+            Assert.Contains("100004(Master)", Screen(s));
+            s.Run("set MailSendMessageUI.inputContent \"Yes, please teach me\"");
+            s.Run("call MailSendMessageUI.Send");
+            Assert.True(s.WaitFor(() => !s.Has("MailSendMessageUI")));
+            JsonObject answer = Mails(s, "100004", "PROP_MSG").Last();
+            Assert.Equal("Yes, please teach me", (string)answer["_DESCRIPTION"]);
+            Assert.Equal("DemoLord", (string)answer["_SENDER_NAME"]);
+        }
+    }
+
+    [Fact]
+    public void J43_SendingChecksTheReceiverAndTheBody() {
+        using (var s = GameSession.AtHome()) {
+            // With the cheat flag off (a player's build), an empty body is the code's own message.
+            s.Run("set CaldaRenSettings.CheatEnable off");
+            s.Run("call HomeUI.ShowMailBox");
+            Assert.True(s.WaitForScreen("MailBoxUI"));
+            s.Run("call MailBoxUI.NewMessage");
+            Assert.True(s.WaitForScreen("MailSendMessageUI"));
+
+            s.Run("call MailSendMessageUI.Send");
+            Assert.True(s.WaitForScreen("MessageUI"));
+            Assert.Contains(TextData.getClientText(153), Screen(s));
+            s.Run("call MessageUI.Confirm");
+
+            s.Run("set MailSendMessageUI.inputReceiver 100003");
+            s.Run("call MailSendMessageUI.Send");
+            Assert.True(s.WaitForScreen("MessageUI"));
+            Assert.Contains(TextData.getClientText(134), Screen(s));
+            s.Run("call MessageUI.Confirm");
+
+            // A receiver that does not exist: the server refuses and its error shows.
+            s.Run("set MailSendMessageUI.inputReceiver 999999");
+            s.Run("set MailSendMessageUI.inputContent hello");
+            s.Run("call MailSendMessageUI.Send");
+            Assert.True(s.WaitForScreen("serverErrorUI"));
+            Assert.Contains("The receiver does not exist (77)", Screen(s));
+            Assert.True(s.Has("MailSendMessageUI"));
+
+            // To oneself: the message comes back into the message tab, its bad word masked.
+            s.Run("call MessageUI.Confirm");
+            s.Run("set MailSendMessageUI.inputReceiver 100001");
+            s.Run("set MailSendMessageUI.inputTitle \"Note to self\"");
+            s.Run("set MailSendMessageUI.inputContent \"do not be stupid\"");
+            s.Run("call MailSendMessageUI.Send");
+            Assert.True(s.WaitFor(() => !s.Has("MailSendMessageUI")));
+            GiftPack note = s.Driver.Flow.ClientModel.MailMsg.Inbox.Dictionary.Values.Single(m => m.Title == "Note to self");
+            Assert.Equal("do not be ******", note.Description);
+            Assert.True(note.IsNew);
+        }
+    }
+
+    // ---- J44 news ----
+
+    [Fact]
+    public void J44_NewsTabShowsTheServerNewsAndMarksThemRead() {
+        using (var s = GameSession.AtHome()) {
+            Assert.True(s.Driver.Flow.IsNotifyNews());
+            s.Run("call HomeUI.ShowMailBox");
+            Assert.True(s.WaitForScreen("MailBoxUI"));
+            s.Run("set MailBoxUI.toggleNews on");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("Welcome to the local test server.")));
+            string news = Screen(s);
+            // Newest first.
+            Assert.True(news.IndexOf("text title: \"Maintenance\"") < news.IndexOf("text title: \"Welcome\""));
+            Assert.Contains("No maintenance is planned.", news);
+            Assert.DoesNotContain("Season reward", news);
+            Assert.False(s.Driver.Flow.IsNotifyNews());
+            Assert.Equal(2, PlayerPrefs.GetInt(GameFlow.KEY_READ_NEWS));
+        }
+    }
+
+    // ---- J45 chat ----
+
+    [Fact]
+    public void J45_ChatShowsHistoryAndWorldAndPrivateLinesWithBadWordsMasked() {
+        using (var s = GameSession.AtHome()) {
+            s.Run("call HomeUI.ShowChat");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("Lac Viet is recruiting.")));
+            Assert.Contains("Anyone up for a fight?", Screen(s));
+
+            s.Run("set ChatUI.inputChat \"hello you idiot\"");
+            s.Run("call ChatUI.SubmitChat");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("DemoLord</color></link></b>: hello you *****")));
+
+            s.Server.Chat.Say("100003", "Who wants to trade?");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("GuildLord</color></link></b>: Who wants to trade?")));
+
+            // A private line from another player opens its channel; the answer goes back in it.
+            s.Server.Chat.Say("100005", "Want lessons?", "100001");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text userName: \"Pupil\"")));
+            s.Run("call ChatUI.SelectPrivateChat ChatPrivateRow#0");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("Pupil</color></link></b>: Want lessons?")));
+            s.Run("set ChatUI.inputChat sure");
+            s.Run("call ChatUI.SubmitChat");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("DemoLord</color></link></b>: sure")));
+            Assert.DoesNotContain("Who wants to trade?", Screen(s));
+        }
+    }
+
+    [Fact]
+    public void J45_GuildChatReachesTheGuildAndIsRefusedOutsideOne() {
+        using (var s = new GameSession()) {
+            s.LogIn("lord", "lord123");
+            s.Run("call HomeUI.ShowChat");
+            Assert.True(s.WaitForScreen("ChatUI"));
+            s.Run("call ChatUI.SelectCommonChat ChatCommonChannelRow#1");
+            s.Run("set ChatUI.inputChat \"Rally at dawn\"");
+            s.Run("call ChatUI.SubmitChat");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("GuildLord</color></link></b>: Rally at dawn")));
+            Assert.Single(s.Driver.Flow.GuildChatHistory);
+        }
+        using (var s = GameSession.AtHome()) {
+            s.Run("call HomeUI.ShowChat");
+            Assert.True(s.WaitForScreen("ChatUI"));
+            s.Run("call ChatUI.SelectCommonChat ChatCommonChannelRow#1");
+            s.Run("set ChatUI.inputChat \"anyone here\"");
+            s.Run("call ChatUI.SubmitChat");
+            Assert.True(s.WaitForScreen("serverErrorUI"));
+            Assert.Contains("You are not in a guild (1)", Screen(s));
+            Assert.Empty(s.Driver.Flow.GuildChatHistory);
+        }
+    }
+
+    // ---- J46 blacklist ----
+
+    [Fact]
+    public void J46_ABlacklistedPlayersLinesAreDroppedUntilHeIsRemoved() {
+        using (var s = GameSession.AtHome()) {
+            s.Run("call HomeUI.ShowChat");
+            Assert.True(s.WaitForScreen("ChatUI"));
+            s.Run("call ChatUI.ShowBlacklist");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text currentCount: \"0/20\"")));
+
+            s.Run("set BlacklistUI.inputNewUser 100005");
+            s.Run("call BlacklistUI.AddBlacklist");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("<b><color=#BBB4A1FF>Pupil</color></b> (100005)")));
+            Assert.Contains("text currentCount: \"1/20\"", Screen(s));
+
+            Escape(s, "BlacklistUI");
+            Assert.Contains("text blacklistCount: \"1/20\"", Screen(s));
+            s.Server.Chat.Say("100005", "Buy gold cheap");
+            s.Server.Chat.Say("100003", "Guild meeting now!");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("Guild meeting now!")));
+            Assert.DoesNotContain("Buy gold cheap", Screen(s));
+
+            s.Run("call ChatUI.ShowBlacklist");
+            Assert.True(s.WaitForScreen("BlacklistUI"));
+            s.Run("call BlacklistUI.RemoveBlacklist BlacklistRow#0");
+            Assert.True(s.WaitForScreen("MessageActionUI"));
+            s.Run("call MessageActionUI.OnAction 0");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text currentCount: \"0/20\"")));
+            Assert.DoesNotContain("(100005)", Screen(s));
+            Escape(s, "BlacklistUI");
+            s.Server.Chat.Say("100005", "Sorry about that");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("Sorry about that")));
+        }
+    }
+
+    [Fact]
+    public void J46_BlacklistRefusesOneselfAndUnknownPlayers() {
+        using (var s = GameSession.AtHome()) {
+            s.Run("call HomeUI.ShowChat");
+            Assert.True(s.WaitForScreen("ChatUI"));
+            s.Run("call ChatUI.ShowBlacklist");
+            Assert.True(s.WaitForScreen("BlacklistUI"));
+
+            s.Run("set BlacklistUI.inputNewUser 100001");
+            s.Run("call BlacklistUI.AddBlacklist");
+            Assert.True(s.WaitForScreen("MessageUI"));
+            Assert.Contains(TextData.getClientText((int)TextID.MyBlacklistErrText), Screen(s));
+            s.Run("call MessageUI.Confirm");
+
+            s.Run("set BlacklistUI.inputNewUser 999999");
+            s.Run("call BlacklistUI.AddBlacklist");
+            Assert.True(s.WaitForScreen("serverErrorUI"));
+            Assert.Contains("This player does not exist (98)", Screen(s));
+            Assert.Equal(0, s.Driver.Flow.ClientModel.CommunicationData.Blacklist.Count);
+        }
+    }
+
+    // ---- J47 friends, teacher and student ----
+
+    [Fact]
+    public void J47_RequestsAreAcceptedIntoFriendsAndTeacherAndAFriendIsRemoved() {
+        using (var s = GameSession.AtHome()) {
+            s.Run("call HomeUI.ShowFriends");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text numMembers: \"0/1\"")));
+
+            s.Run("set FriendsUI.toggleRequest on");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text numRequests: \"2/30\"")));
+            // The teacher's invitation, then the friend request.
+            s.Run("call FriendsUI.AcceptRequest " + Cell<FriendRequestRow>(r => r.friendName.text == "Master"));
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text numRequests: \"1/30\"")));
+            s.Run("call FriendsUI.AcceptRequest " + Cell<FriendRequestRow>(r => r.friendName.text == "Pupil"));
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text numRequests: \"0/30\"")));
+
+            s.Run("set FriendsUI.toggleMaster on");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text numMembers: \"1/1\"")));
+            Assert.Contains("text friendName: \"Master\"", Screen(s));
+            Assert.Contains("\"100001\"", Account(s, "100004")["PROP_COMMUNICATION"]["_STUDENTS"].ToJsonString());
+
+            s.Run("set FriendsUI.toggleFriend on");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text numMembers: \"2/30\"")));
+            Assert.Contains("text friendName: \"Pupil\"", Screen(s));
+
+            s.Run("call FriendsUI.DeleteFriend " + Cell<FriendRow>(r => r.friendName.text == "GuildLord"));
+            Assert.True(s.WaitForScreen("MessageActionUI"));
+            s.Run("call MessageActionUI.OnAction 0");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text numMembers: \"1/30\"")));
+            Assert.DoesNotContain("GuildLord", Screen(s));
+            Assert.Null(Account(s, "100003")["PROP_COMMUNICATION"]["_FRIENDS"]?["100001"]);
+        }
+    }
+
+    [Fact]
+    public void J47_InvitingChecksTheIdAndTheServerRefusesAFriendTwice() {
+        using (var s = GameSession.AtHome()) {
+            s.Run("call HomeUI.ShowFriends");
+            Assert.True(s.WaitForScreen("FriendsUI"));
+            s.Run("set FriendsUI.toggleFriend on");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text friendName: \"GuildLord\"")));
+            s.Run("call FriendsUI.AddFriend");
+            Assert.True(s.WaitForScreen("AddNewChatPrivateUI"));
+
+            s.Run("set AddNewChatPrivateUI.inputUserId 100001");
+            s.Run("call AddNewChatPrivateUI.Confirm");
+            Assert.True(s.WaitForScreen("MessageUI"));
+            Assert.Contains(TextData.getClientText(104), Screen(s));
+            s.Run("call MessageUI.Confirm");
+
+            s.Run("set AddNewChatPrivateUI.inputUserId 100003");
+            s.Run("call AddNewChatPrivateUI.Confirm");
+            Assert.True(s.WaitForScreen("serverErrorUI"));
+            Assert.Contains("You are already friends (192)", Screen(s));
+            s.Run("call MessageUI.Confirm");
+
+            s.Run("set AddNewChatPrivateUI.inputUserId 100004");
+            s.Run("call AddNewChatPrivateUI.Confirm");
+            Assert.True(s.WaitFor(() => !s.Has("AddNewChatPrivateUI")));
+            Assert.NotNull(Account(s, "100004")["PROP_COMMUNICATION"]["_REQUESTS"]["100001"]);
+
+            // The rules the rows and the teacher/student actions rest on (glory titles from the loaded table).
+            Assert.Equal(1, DataHelper.GloryLevel(999));
+            Assert.Equal(2, DataHelper.GloryLevel(1000));
+            Assert.Equal(10, DataHelper.GloryLevel(9000));
+            Assert.True(DataHelper.IsStudent(7) && !DataHelper.IsTeacher(7));
+            Assert.True(DataHelper.IsTeacher(8) && !DataHelper.IsStudent(8));
+        }
+    }
+
+    [Fact]
+    public void J47_ATeachersGiftGoesToTheStudentOnceADay() {
+        using (var s = new GameSession()) {
+            s.LogIn("master", "master123");
+            s.Run("call HomeUI.ShowFriends");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text friendName: \"Pupil\"")));
+            Assert.Contains("text cashBenefit: \"0\"", Screen(s));
+
+            s.Run("call FriendsUI.SendGift FriendRowCash#0");
+            s.Run("call FriendsUI.SendGiftType 0");
+            Assert.True(s.WaitForScreen("MessageActionUI"));
+            Assert.Contains("Send 1,000 Gold to Pupil?", Screen(s));
+            s.Run("call MessageActionUI.OnAction 0");
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text cashBenefit: \"1,000\"")));
+            Assert.Equal(49000, s.Driver.Flow.ClientModel.GameModel.Gold);
+            Assert.Equal(51000, (long)Account(s, "100005")["PROP_GAME"]["PROP_GOLD"]);
+
+            s.Run("call FriendsUI.SendGift FriendRowCash#0");
+            s.Run("call FriendsUI.SendGiftType 1");
+            s.Run("call MessageActionUI.OnAction 0");
+            Assert.True(s.WaitForScreen("serverErrorUI"));
+            Assert.Contains("You already sent this student a gift today (199)", Screen(s));
+            Assert.Equal(50000, s.Driver.Flow.ClientModel.GameModel.Food);
+        }
+    }
+
+    // ---- J48 broadcast ticker ----
+
+    [Fact]
+    public void J48_TheTickerRunsTheServersNoticesAndThenHides() {
+        using (var s = GameSession.AtHome()) {
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text messageRunner: \"Welcome to the local test server.\"")));
+            Assert.True(s.WaitFor(() => !s.Has("BroadcastMessageUI"), 20f));
+
+            s.Server.Chat.Notify("Castle siege at 20:00", TopBarNotificationData.COLOR_RED, 2);
+            Assert.True(s.WaitFor(() => Screen(s).Contains("text messageRunner: \"Castle siege at 20:00\"")));
+            Assert.True(s.WaitFor(() => !s.Has("BroadcastMessageUI"), 20f));
+        }
+    }
+
+    // ---- helpers ----
+
+    /// <summary>Escape closes the dialog on top; it takes the key only once the request before it has fully settled.</summary>
+    static void Escape(GameSession s, string dialog) {
+        Assert.True(s.WaitFor(() => {
+            s.Run("key Escape");
+            return !s.Has(dialog);
+        }));
+    }
+
+    static string Screen(GameSession s) {
+        return s.Run("screen");
+    }
+
+    /// <summary>The driver's name ("Type#n", active objects in hierarchy order) of the first cell that matches.</summary>
+    static string Cell<T>(Func<T, bool> match) where T : Component {
+        List<T> all = Active().SelectMany(g => g.GetComponents<T>()).ToList();
+        int n = all.FindIndex(c => match(c));
+        if (n < 0) throw new InvalidOperationException("no such " + typeof(T).Name);
+        return typeof(T).Name + "#" + n;
     }
 
     static IEnumerable<GameObject> Active() {
@@ -36,59 +381,13 @@ public class SocialJobsTests {
         }
     }
 
-    static string Expand(string line) {
-        return Regex.Replace(line, @"@([A-Za-z_]+\.[A-Za-z_]+)", m => Ref(m.Groups[1].Value));
-    }
-
-    static void Dump(GameObject go, int depth, System.Text.StringBuilder log) {
-        log.Append(new string(' ', depth * 2)).Append(go.name).Append(go.activeSelf ? "" : " (off)").Append(" [")
-            .Append(string.Join(",", go.GetComponents<Component>().Select(c => c.GetType().Name))).Append("]\n");
-        foreach (Transform child in go.transform) Dump(child.gameObject, depth + 1, log);
-    }
-
-    static readonly List<string> serverLog = new List<string>();
-
-    [Fact]
-    public void Scratch() {
-        if (!File.Exists("/tmp/jobG/cmds.txt")) return;
-        var lines = File.ReadAllLines("/tmp/jobG/cmds.txt");
-        var session = new GameSession();
-        session.Server.Log = l => { lock (serverLog) serverLog.Add(l); };
-        var log = new System.Text.StringBuilder();
-        try {
-            session.LogIn(lines[0].Split(' ')[0], lines[0].Split(' ')[1]);
-            foreach (string raw in lines.Skip(1)) {
-                if (raw.Trim().Length == 0 || raw.StartsWith("#")) continue;
-                string line = Expand(raw);
-                log.Append("> ").Append(line).Append('\n');
-                if (line.StartsWith("waitscreen ")) {
-                    log.Append(session.WaitForScreen(line.Substring(11)) ? "ok\n" : "TIMEOUT\n");
-                    continue;
-                }
-                if (line.StartsWith("dump ")) {
-                    var root = Engine.AllGameObjects.First(g => g.name.StartsWith(line.Substring(5)) && g.transform.parent != null && g.activeInHierarchy);
-                    Dump(root, 0, log);
-                    continue;
-                }
-                if (line.StartsWith("say ")) {
-                    var w = Player.Driver.Split(line);
-                    session.Server.Chat.Say(w[1], w[2], w.Count > 3 ? w[3] : null);
-                    continue;
-                }
-                if (line.StartsWith("notify ")) {
-                    var w = Player.Driver.Split(line);
-                    session.Server.Chat.Notify(w[1], int.Parse(w[2]), int.Parse(w[3]));
-                    continue;
-                }
-                log.Append(session.Run(line));
-            }
-        } catch (Exception e) {
-            log.Append("FAILED: ").Append(e).Append('\n');
-        } finally {
-            foreach (var e in Engine.Exceptions) log.Append("EXC: ").Append(e.GetType().Name + ": " + e.Message + "\n   " + string.Join("\n   ", e.StackTrace.Split('\n').Take(6))).Append('\n');
-            lock (serverLog) foreach (var l in serverLog) log.Append("SRV: ").Append(l).Append('\n');
-            File.WriteAllText("/tmp/jobG/out.txt", log.ToString());
-            session.Dispose();
+    static JsonObject Account(GameSession s, string userId) {
+        lock (s.Server.World.Lock) {
+            return s.Server.World.FindUserId(userId).Role;
         }
+    }
+
+    static List<JsonObject> Mails(GameSession s, string userId, string part) {
+        return Account(s, userId)[part]["_INBOX"].AsObject().Select(p => p.Value.AsObject()).ToList();
     }
 }
