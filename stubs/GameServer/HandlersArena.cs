@@ -81,7 +81,6 @@ namespace GameServer {
                 else if (level < ArenaMinLevel) error = "Your level is too low for the arena";
                 else if ((level < ArenaMiddleLevel) != (sessionId == 1)) error = "This session is not for your level";
                 else if (ModelWriter.Now(ArenaSession["_STOP_REGISTER_AT"].ToString()) <= Now()) error = "Registration is closed";
-                else if (arena["_FORCE_PARAMS"] is not JsonObject force || !force.Any(t => Int(t.Value[PackTroopParams._HERO_ID]) > 0 && Int(t.Value[PackTroopParams._DEPLOYED_NUMBER]) > 0)) error = "Set up your arena force first";
                 if (error != null) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, error);
                     return;

@@ -58,6 +58,10 @@ namespace GameServer {
         [Cmd(59)]
         void ReceiveEventReward(GameConnection c, Req req) {
             int eventId = req.Data.getInt((int)ReceiveEventRewardRequest.BSK.EVENT_ID);
+            if (TabClaims.ContainsKey(eventId)) {
+                ReceiveEventTabReward(c, req, eventId);
+                return;
+            }
             var blocks = new List<Body>();
             JsonObject gift;
             lock (world.Lock) {
@@ -69,7 +73,7 @@ namespace GameServer {
                 (string field, Func<int[], bool> open, Func<int[], int[]> take) claim;
                 EventInfo info;
                 var data = EventClaims.TryGetValue(eventId, out claim) ? role["PROP_ACTIVITY"][claim.field] as JsonArray : null;
-                int[] values = data == null ? null : data.Select(x => (int)Num(x)).ToArray();
+                int[] values = data == null ? null : data.Select(EventValue).ToArray();
                 if (values == null || !claim.open(values) || !EventTable().TryGetValue(eventId, out info)) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "This event has no reward for you now");
                     return;

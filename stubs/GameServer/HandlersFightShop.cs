@@ -8,10 +8,13 @@ using System.Text.Json.Nodes;
 namespace GameServer {
 
     /// <summary>
-    /// Prices come from the design tables the client reads (ShopInfo, SaleOffInfo) and from the
-    /// role's PROP_PRICES (jackpot); a purchase whose cash differs from that price or exceeds the
-    /// role's cash is refused. Rewards go into the role (resources into PROP_GAME, items into
-    /// PROP_INVENTORY) and the answer carries the sync blocks of every part it changed.
+    /// Fights: the opponent card, scouting, the defence, PvP and the replay of its reports, between
+    /// the roles of the state (reports in PROP_BATTLE of both sides). The market is every other
+    /// role's PROP_TRADE. Prices come from the design tables the client reads (ShopInfo,
+    /// SaleOffInfo) and from the role's PROP_PRICES (jackpot); a purchase whose cash differs from
+    /// that price or exceeds the role's cash is refused. Rewards go into the role (resources into
+    /// PROP_GAME, items into PROP_INVENTORY) and the answer carries the sync blocks of every part
+    /// of the player's role it changed.
     /// </summary>
     public partial class GameService {
         // JackpotUI: slot 13 of the wheel is the big cash prize, sent as index 1000.

@@ -137,12 +137,20 @@ namespace GameServer {
         // today), the players joined and its start time.
         [Cmd(212)]
         void FetchThanhDamRooms(GameConnection c, Req req) {
+            c.Send(ThanhDamRooms(Wire.Reply(req)));
+        }
+
+        /// <summary>The Thanh Dam matches (also pushed on a registration), with the players registered here (HandlersMap).</summary>
+        Body ThanhDamRooms(Body reply) {
             LoadGuildTable("TDCRoomInfo", () => TDCRoomInfo.mapInfo != null, TDCRoomInfo.ReadAll);
             long midnight = Now() / 86400 * 86400;
             var rooms = TDCRoomInfo.mapInfo.Values.OrderBy(r => r.id).ToList();
-            int[] members = new[] { 0 }.Concat(rooms.Select(r => r.id == 1 ? 12 : 0)).ToArray();
+            int[] members;
+            lock (world.Lock) {
+                members = new[] { 0 }.Concat(rooms.Select(r => (r.id == 1 ? 12 : 0) + ThanhDamJoined(r.id))).ToArray();
+            }
             long[] start = new[] { midnight }.Concat(rooms.Select(r => midnight + r.Hour * 3600 + r.Minute * 60)).ToArray();
-            c.Send(Wire.Reply(req).Ints(TDCFetchResponse.NUM_OF_MEMBERS, members).Longs(TDCFetchResponse.START_AT, start));
+            return reply.Ints(TDCFetchResponse.NUM_OF_MEMBERS, members).Longs(TDCFetchResponse.START_AT, start);
         }
 
         // ArenaFetchDataResponse key 0: the arena session (HandlersArena).
@@ -160,23 +168,31 @@ namespace GameServer {
         [Cmd(256)]
         void FetchCoLoaRegistration(GameConnection c, Req req) {
             if (!InRole(c, req)) return;
-            long midnight = Now() / 86400 * 86400;
+            c.Send(CoLoaRegistration(Wire.Reply(req), c.Account));
+        }
+
+        /// <summary>
+        /// The Co Loa session's answer (also pushed on a registration): registration open from an
+        /// hour ago to a minute ahead, the match from CoLoaStartIn ahead for an hour, its start as [hour, minute].
+        /// </summary>
+        Body CoLoaRegistration(Body reply, Account account) {
+            long now = Now();
             Body mine = null;
             List<Body> registered;
             lock (world.Lock) {
-                var guild = GuildOf(c.Account);
+                var guild = GuildOf(account);
                 if (guild != null) mine = EncodeGuild(guild);
                 registered = Guilds.Select(p => (JsonObject)p.Value)
                     .Where(g => g["_DAILY_COLOA_REGISTER_ROOMS"] is JsonArray a && a.Count > 0).Select(EncodeGuild).ToList();
             }
-            var reply = Wire.Reply(req)
-                .Int(CLFetchRegisterDataResponse._SESSION_ID, 1)
-                .Longs(CLFetchRegisterDataResponse._START_TIME, new[] { midnight + 20 * 3600, midnight + 21 * 3600 })
-                .Longs(CLFetchRegisterDataResponse._REGISTER_TIME, new[] { midnight, midnight + 19 * 3600 })
+            var start = DateTimeOffset.FromUnixTimeSeconds(now + CoLoaStartIn).ToLocalTime();
+            reply.Int(CLFetchRegisterDataResponse._SESSION_ID, CoLoaSession)
+                .Longs(CLFetchRegisterDataResponse._START_TIME, new[] { now + CoLoaStartIn, now + CoLoaStartIn + 3600 })
+                .Longs(CLFetchRegisterDataResponse._REGISTER_TIME, new[] { now - 3600, now + CoLoaRegisterFor })
                 .Children(CLFetchRegisterDataResponse._REGISTER_GUILDS, registered)
-                .Ints(CLFetchRegisterDataResponse._HOURS, new[] { 20, 21 });
+                .Ints(CLFetchRegisterDataResponse._HOURS, new[] { start.Hour, start.Minute });
             if (mine != null) reply.Child(CLFetchRegisterDataResponse._MY_GUILD, mine);
-            c.Send(reply);
+            return reply;
         }
     }
 }

@@ -333,8 +333,9 @@ namespace UnityEngine {
         /// a prefab is built for path P and the file Resources/P.values.json exists (for a language path the file at that
         /// path, e.g. EN/UI/HomeUI_EN.values.json), its JSON object is applied to the prefab's component after the blank
         /// build. Each property names a serialized field: a plain value (number, string, bool, enum, a [Serializable]
-        /// class, a list of plain values) is set as JsonUtility reads it; a field holding a component takes an object whose
-        /// properties go into that component the same way; a list/array of components takes an array of objects, one a
+        /// class, a list of plain values) is set as JsonUtility reads it
+        /// (an array of a [Serializable] class gets the Unity objects of each of its slots made as the blank build makes them); a field holding a component takes an object whose
+        /// properties go into that component the same way (one the blank build left empty, below its depth, is made); a list/array of components takes an array of objects, one a
         /// slot in order, the list first growing to the array's length with blank slots made as the builder makes them.
         /// "$components": ["Class", ...] in an object adds those components (engine or game classes) to that object's
         /// GameObject where it has none, for code that finds them by GetComponent through another object.
@@ -450,6 +451,12 @@ namespace UnityEngine {
                         blank.gameObject.m_IsPrefabAsset = true;
                     }
                     f.SetValue(target, referenced);
+                } else if (v == null && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && p.Value.ValueKind == JsonValueKind.Object) {
+                    // A behaviour below the depth that the blank build fills: the designer's object is made here.
+                    Component made = Child(host, f.Name).AddComponent(t);
+                    Setup(made, depth + 1, new List<Type>(stack) { t });
+                    f.SetValue(target, made);
+                    ApplyValues(made, made.gameObject, p.Value, depth + 1, stack);
                 } else if (v is Component comp && p.Value.ValueKind == JsonValueKind.Object) {
                     ApplyValues(comp, comp.gameObject, p.Value, depth + 1, stack);
                 } else if (v is GameObject go && p.Value.ValueKind == JsonValueKind.Object) {
