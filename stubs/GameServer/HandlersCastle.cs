@@ -21,30 +21,16 @@ namespace GameServer {
 
         static Dictionary<int, CastleInfo> Castles() {
             lock (castleTableLock) {
-                if (castleTable == null) castleTable = ClientTable("CastleInfo", CastleInfo.ReadAll, () => CastleInfo.mapInfo, t => CastleInfo.mapInfo = t);
+                if (castleTable == null) castleTable = ReadTable("CastleInfo", CastleInfo.ReadAll, () => CastleInfo.mapInfo, t => CastleInfo.mapInfo = t);
                 return castleTable;
             }
         }
 
         static Dictionary<int, PveForceInfo> PveForces() {
             lock (castleTableLock) {
-                if (pveForceTable == null) pveForceTable = ClientTable("PveForceInfo", PveForceInfo.ReadAll, () => PveForceInfo.mapInfo, t => PveForceInfo.mapInfo = t);
+                if (pveForceTable == null) pveForceTable = ReadTable("PveForceInfo", PveForceInfo.ReadAll, () => PveForceInfo.mapInfo, t => PveForceInfo.mapInfo = t);
                 return pveForceTable;
             }
-        }
-
-        /// <summary>
-        /// A design table read with the client's own reader from the client's Resources folder (the
-        /// player's, or the nearest src/Resources); the class's static map is put back afterwards.
-        /// </summary>
-        static Dictionary<int, T> ClientTable<T>(string name, Action<WagBinaryReader> read, Func<Dictionary<int, T>> get, Action<Dictionary<int, T>> set) {
-            string path = Path.Combine(UnityEngine.Resources.Root, "Excels", name + ".bytes");
-            if (!File.Exists(path)) return new Dictionary<int, T>();
-            var client = get();
-            read(new WagBinaryReader(new MemoryStream(File.ReadAllBytes(path))));
-            var table = get();
-            set(client);
-            return table;
         }
 
         /// <summary>

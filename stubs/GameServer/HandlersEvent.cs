@@ -13,21 +13,21 @@ namespace GameServer {
 
         static Dictionary<int, EventInfo> EventTable() {
             lock (tableLock) {
-                if (eventTable == null) eventTable = ReadClientTable("EventInfo", EventInfo.ReadAll, () => EventInfo.mapInfo, d => EventInfo.mapInfo = d);
+                if (eventTable == null) eventTable = ReadTable("EventInfo", EventInfo.ReadAll, () => EventInfo.mapInfo, d => EventInfo.mapInfo = d);
                 return eventTable;
             }
         }
 
         static Dictionary<int, EventRewardInfo> EventRewards() {
             lock (tableLock) {
-                if (eventRewardTable == null) eventRewardTable = ReadClientTable("EventRewardInfo", EventRewardInfo.ReadAll, () => EventRewardInfo.mapInfo, d => EventRewardInfo.mapInfo = d);
+                if (eventRewardTable == null) eventRewardTable = ReadTable("EventRewardInfo", EventRewardInfo.ReadAll, () => EventRewardInfo.mapInfo, d => EventRewardInfo.mapInfo = d);
                 return eventRewardTable;
             }
         }
 
         static Dictionary<int, TFlowerTimeLineReward> FlowerTimeLine() {
             lock (tableLock) {
-                if (flowerTimeLineTable == null) flowerTimeLineTable = ReadClientTable("TFlowerTimeLineReward", TFlowerTimeLineReward.ReadAll, () => TFlowerTimeLineReward.mapInfo, d => TFlowerTimeLineReward.mapInfo = d);
+                if (flowerTimeLineTable == null) flowerTimeLineTable = ReadTable("TFlowerTimeLineReward", TFlowerTimeLineReward.ReadAll, () => TFlowerTimeLineReward.mapInfo, d => TFlowerTimeLineReward.mapInfo = d);
                 return flowerTimeLineTable;
             }
         }

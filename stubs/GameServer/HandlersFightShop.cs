@@ -530,7 +530,7 @@ namespace GameServer {
                 }
                 var equipment = clothes[equipId.ToString()].AsArray().Select(x => (int)Num(x)).ToArray();
                 ClothesInfo info;
-                ClientTable("ClothesInfo", ClothesInfo.ReadAll, () => ClothesInfo.mapInfo, t => ClothesInfo.mapInfo = t).TryGetValue(equipment[Equipment._ITEM_TYPE], out info);
+                ReadTable("ClothesInfo", ClothesInfo.ReadAll, () => ClothesInfo.mapInfo, t => ClothesInfo.mapInfo = t).TryGetValue(equipment[Equipment._ITEM_TYPE], out info);
                 var attributes = role["PROP_INVENTORY"]["_ATTRIBUTES"] as JsonObject;
                 var attrs = attributes != null && attributes[equipId.ToString()] != null ? attributes[equipId.ToString()].DeepClone() : new JsonArray(new int[19].Select(v => (JsonNode)v).ToArray());
                 int id = world.Accounts.Where(a => a.Role != null && a.Role["PROP_TRADE"] != null && a.Role["PROP_TRADE"]["_TRADE_RECORDS"] is JsonObject)
@@ -816,34 +816,37 @@ namespace GameServer {
 
         static Dictionary<int, ShopInfo> Shop() {
             lock (tableLock) {
-                if (shopTable == null || shopTable.Count == 0) shopTable = ClientTable("ShopInfo", ShopInfo.ReadAll, () => ShopInfo.mapInfo, d => ShopInfo.mapInfo = d);
+                if (shopTable == null || shopTable.Count == 0) shopTable = ReadTable("ShopInfo", ShopInfo.ReadAll, () => ShopInfo.mapInfo, d => ShopInfo.mapInfo = d);
                 return shopTable;
             }
         }
 
         static Dictionary<int, SaleOffInfo> SaleOff() {
             lock (tableLock) {
-                if (saleOffTable == null || saleOffTable.Count == 0) saleOffTable = ClientTable("SaleOffInfo", SaleOffInfo.ReadAll, () => SaleOffInfo.mapInfo, d => SaleOffInfo.mapInfo = d);
+                if (saleOffTable == null || saleOffTable.Count == 0) saleOffTable = ReadTable("SaleOffInfo", SaleOffInfo.ReadAll, () => SaleOffInfo.mapInfo, d => SaleOffInfo.mapInfo = d);
                 return saleOffTable;
             }
         }
 
         /// <summary>
-        /// A design table read with the client's own reader from src/Resources/Excels, kept apart
+        /// A design table read with the client's own reader from the client's Resources folder
+        /// (UnityEngine.Resources.Root), else from src/Resources/Excels found upwards, kept apart
         /// from the client's copy (the reader fills the class's static map, which is put back);
-        /// without the folder, the client's copy when one is loaded.
+        /// without either, the client's copy when one is loaded.
         /// </summary>
         static Dictionary<int, T> ReadTable<T>(string name, Action<WagBinaryReader> read, Func<Dictionary<int, T>> get, Action<Dictionary<int, T>> set) {
+            var roots = new List<string> { UnityEngine.Resources.Root };
             foreach (string folder in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
-                for (var d = new DirectoryInfo(folder); d != null; d = d.Parent) {
-                    string path = Path.Combine(d.FullName, "src", "Resources", "Excels", name + ".bytes");
-                    if (!File.Exists(path)) continue;
-                    var client = get();
-                    read(new WagBinaryReader(new MemoryStream(File.ReadAllBytes(path))));
-                    var table = get();
-                    set(client);
-                    return table;
-                }
+                for (var d = new DirectoryInfo(folder); d != null; d = d.Parent) roots.Add(Path.Combine(d.FullName, "src", "Resources"));
+            }
+            foreach (string root in roots) {
+                string path = Path.Combine(root, "Excels", name + ".bytes");
+                if (!File.Exists(path)) continue;
+                var client = get();
+                read(new WagBinaryReader(new MemoryStream(File.ReadAllBytes(path))));
+                var table = get();
+                set(client);
+                return table;
             }
             // In-process (the tests), beside no source tree: the client's own copy.
             return get() ?? new Dictionary<int, T>();

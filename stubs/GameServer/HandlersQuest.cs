@@ -12,23 +12,9 @@ namespace GameServer {
 
         static Dictionary<int, QuestInfo> Quests() {
             lock (tableLock) {
-                if (questTable == null) questTable = ReadClientTable("QuestInfo", QuestInfo.ReadAll, () => QuestInfo.mapInfo, d => QuestInfo.mapInfo = d);
+                if (questTable == null) questTable = ReadTable("QuestInfo", QuestInfo.ReadAll, () => QuestInfo.mapInfo, d => QuestInfo.mapInfo = d);
                 return questTable;
             }
-        }
-
-        /// <summary>
-        /// A design table from the folder the client loads its resources from (UnityEngine.Resources.Root: the
-        /// tree's src/Resources), read with the client's own reader and kept apart from the client's copy.
-        /// </summary>
-        static Dictionary<int, T> ReadClientTable<T>(string name, Action<WagBinaryReader> read, Func<Dictionary<int, T>> get, Action<Dictionary<int, T>> set) {
-            string path = Path.Combine(UnityEngine.Resources.Root, "Excels", name + ".bytes");
-            if (!File.Exists(path)) return ReadTable(name, read, get, set);
-            var client = get();
-            read(new WagBinaryReader(new MemoryStream(File.ReadAllBytes(path))));
-            var table = get();
-            set(client);
-            return table;
         }
 
         /// <summary>The entry of a state map whose key (a number or a "Class.CONST" name) is id, or null.</summary>
