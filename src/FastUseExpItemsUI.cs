@@ -58,8 +58,8 @@ public class FastUseExpItemsUI : MonoBehaviour {
         // A batch is capped at the items still owned.
         int countNeed = Mathf.Min(count, useItemDelegate.GetItemCount(itemId));
         if (countNeed > 0) {
-            int countReturn = RefreshHold(countNeed, useItemDelegate.ExpPerItem(itemId));
-            useItemDelegate.RefreshUsed(itemId, countReturn);
+            countNeed = RefreshHold(countNeed, useItemDelegate.ExpPerItem(itemId));
+            useItemDelegate.RefreshUsed(itemId, countNeed);
         }
         return countNeed;
     }

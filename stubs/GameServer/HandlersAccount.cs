@@ -232,9 +232,8 @@ namespace GameServer {
 
         /// <summary>The GiftPack fields of a CommomGiftInfo row: its rows [type, id, amount], 1 a resource, 2 an item.</summary>
         static JsonObject CommonGift(int id) {
-            AccountTable(() => CommomGiftInfo.mapInfo != null, "CommomGiftInfo", CommomGiftInfo.ReadAll);
             var gift = new JsonObject();
-            foreach (int[] row in CommomGiftInfo.mapInfo[id].Gift) {
+            foreach (int[] row in Design<CommomGiftInfo>()[id].Gift) {
                 string part = row[0] == 1 ? "_RESOURCES" : row[0] == 2 ? "_ITEMS" : null;
                 if (part == null) continue;
                 var into = gift[part] as JsonObject;
@@ -246,14 +245,7 @@ namespace GameServer {
 
         /// <summary>The item that is used as a rename card (ItemInfo.UseHandler is Item_Rename_Card).</summary>
         static int RenameCardId() {
-            AccountTable(() => ItemInfo.mapInfo != null, "ItemInfo", ItemInfo.ReadAll);
-            return ItemInfo.mapInfo.Values.First(i => i.UseHandler == ItemUserHandlerId.Item_Rename_Card).id;
-        }
-
-        /// <summary>A design table the client reads, read with its own reader from the client's resources when not loaded yet.</summary>
-        static void AccountTable(Func<bool> loaded, string name, Action<WagBinaryReader> read) {
-            if (loaded()) return;
-            read(new WagBinaryReader(new MemoryStream(File.ReadAllBytes(Path.Combine(UnityEngine.Resources.Root, "Excels", name + ".bytes")))));
+            return Design<ItemInfo>().Values.First(i => i.UseHandler == ItemUserHandlerId.Item_Rename_Card).id;
         }
 
         static int AccountPrice(JsonObject role, int id) {

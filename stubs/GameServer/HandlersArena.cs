@@ -188,7 +188,7 @@ namespace GameServer {
         [Cmd(242)]
         void ArenaBuyItem(GameConnection c, Req req) {
             if (!InRole(c, req)) return;
-            LoadGuildTable("ArenaShopInfo", () => ArenaShopInfo.mapInfo != null, ArenaShopInfo.ReadAll);
+            ClientTable("ArenaShopInfo", () => ArenaShopInfo.mapInfo != null, ArenaShopInfo.ReadAll);
             ArenaShopInfo info;
             int count = req.Data.getInt(ArenaBuyItemRequest._QUANTITY);
             if (!ArenaShopInfo.mapInfo.TryGetValue(req.Data.getInt(ArenaBuyItemRequest._SHOP_ID), out info) || count <= 0) {

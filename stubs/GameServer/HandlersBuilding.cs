@@ -21,30 +21,11 @@ namespace GameServer {
             typeof(BarracksInfo), typeof(LapInfo), typeof(WarehouseInfo), typeof(SpyCenterInfo), typeof(ShieldFactoryInfo),
             typeof(BowFactoryInfo), typeof(ElephantFactoryInfo), typeof(HorseFactoryInfo), typeof(ShipFactoryInfo),
         };
-        static readonly Dictionary<Type, System.Collections.IDictionary> designTables = new Dictionary<Type, System.Collections.IDictionary>();
         static readonly List<Timer> finishTimers = new List<Timer>();
 
-        /// <summary>
-        /// A design table read with the client's own reader from the client's Resources/Excels; the class's
-        /// static map that the reader fills is put back, so the client's copy stays its own.
-        /// </summary>
+        /// <summary>The row of a design table (DesignTable), or null.</summary>
         static object DesignRow(Type table, int id) {
-            System.Collections.IDictionary rows;
-            lock (designTables) {
-                if (!designTables.TryGetValue(table, out rows)) {
-                    FieldInfo map = table.GetField("mapInfo");
-                    rows = new Dictionary<int, object>();
-                    // The client's Resources folder: the one the player uses, or the nearest src/Resources.
-                    string path = Path.Combine(UnityEngine.Resources.Root, "Excels", table.Name + ".bytes");
-                    if (File.Exists(path)) {
-                        object client = map.GetValue(null);
-                        table.GetMethod("ReadAll").Invoke(null, new object[] { new WagBinaryReader(new MemoryStream(File.ReadAllBytes(path))) });
-                        rows = (System.Collections.IDictionary)map.GetValue(null);
-                        map.SetValue(null, client);
-                    }
-                    designTables[table] = rows;
-                }
-            }
+            System.Collections.IDictionary rows = DesignTable(table);
             return rows.Contains(id) ? rows[id] : null;
         }
 

@@ -8,10 +8,7 @@ using System.Text.Json.Nodes;
 namespace GameServer {
 
     public partial class GameService {
-        static Dictionary<int, CastleInfo> castleTable;
-        static Dictionary<int, PveForceInfo> pveForceTable;
         static int nextScriptId = 1;
-        static readonly object castleTableLock = new object();
 
         // The defenders of a castle's force: its lord (CastleInfo.CampNPC) leads this many soldiers of
         // type 2 (infantry), a force further in more.
@@ -19,19 +16,7 @@ namespace GameServer {
         const int NpcSoldiersPerForce = 50;
         const int NpcTactic = 12;
 
-        static Dictionary<int, CastleInfo> Castles() {
-            lock (castleTableLock) {
-                if (castleTable == null) castleTable = ReadTable("CastleInfo", CastleInfo.ReadAll, () => CastleInfo.mapInfo, t => CastleInfo.mapInfo = t);
-                return castleTable;
-            }
-        }
 
-        static Dictionary<int, PveForceInfo> PveForces() {
-            lock (castleTableLock) {
-                if (pveForceTable == null) pveForceTable = ReadTable("PveForceInfo", PveForceInfo.ReadAll, () => PveForceInfo.mapInfo, t => PveForceInfo.mapInfo = t);
-                return pveForceTable;
-            }
-        }
 
         /// <summary>
         /// PvECampaignRequest (cmd 30): keys 50 castle, 51 force index, 0..n-1 the troops
@@ -60,7 +45,7 @@ namespace GameServer {
                 troops[i] = troop;
             }
             CastleInfo castle;
-            Castles().TryGetValue(castleId, out castle);
+            Design<CastleInfo>().TryGetValue(castleId, out castle);
             var replies = new List<Body>();
             JsonObject script;
             lock (world.Lock) {
@@ -123,7 +108,7 @@ namespace GameServer {
                 }
 
                 PveForceInfo force;
-                PveForces().TryGetValue(castle.CampForces[forceIdx], out force);
+                Design<PveForceInfo>().TryGetValue(castle.CampForces[forceIdx], out force);
                 script = FightScript(role, troops, deployed.Select(t => t.Value[PackTroopParams._HERO_ID]).ToList(), castle, force,
                     npcSoldiers, win, first, lost);
             }

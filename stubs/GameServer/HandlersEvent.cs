@@ -7,30 +7,9 @@ using System.Text.Json.Nodes;
 namespace GameServer {
 
     public partial class GameService {
-        static Dictionary<int, EventInfo> eventTable;
-        static Dictionary<int, EventRewardInfo> eventRewardTable;
-        static Dictionary<int, TFlowerTimeLineReward> flowerTimeLineTable;
 
-        static Dictionary<int, EventInfo> EventTable() {
-            lock (tableLock) {
-                if (eventTable == null) eventTable = ReadTable("EventInfo", EventInfo.ReadAll, () => EventInfo.mapInfo, d => EventInfo.mapInfo = d);
-                return eventTable;
-            }
-        }
 
-        static Dictionary<int, EventRewardInfo> EventRewards() {
-            lock (tableLock) {
-                if (eventRewardTable == null) eventRewardTable = ReadTable("EventRewardInfo", EventRewardInfo.ReadAll, () => EventRewardInfo.mapInfo, d => EventRewardInfo.mapInfo = d);
-                return eventRewardTable;
-            }
-        }
 
-        static Dictionary<int, TFlowerTimeLineReward> FlowerTimeLine() {
-            lock (tableLock) {
-                if (flowerTimeLineTable == null) flowerTimeLineTable = ReadTable("TFlowerTimeLineReward", TFlowerTimeLineReward.ReadAll, () => TFlowerTimeLineReward.mapInfo, d => TFlowerTimeLineReward.mapInfo = d);
-                return flowerTimeLineTable;
-            }
-        }
 
         /// <summary>
         /// The events whose reward this stand-in hands out: the field of the event's data in PROP_ACTIVITY, whether it
@@ -74,11 +53,11 @@ namespace GameServer {
                 EventInfo info;
                 var data = EventClaims.TryGetValue(eventId, out claim) ? role["PROP_ACTIVITY"][claim.field] as JsonArray : null;
                 int[] values = data == null ? null : data.Select(EventValue).ToArray();
-                if (values == null || !claim.open(values) || !EventTable().TryGetValue(eventId, out info)) {
+                if (values == null || !claim.open(values) || !Design<EventInfo>().TryGetValue(eventId, out info)) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "This event has no reward for you now");
                     return;
                 }
-                gift = Gift(EventRewards()[info.Rewards[0]].Reward, 1);
+                gift = Gift(Design<EventRewardInfo>()[info.Rewards[0]].Reward, 1);
                 var game = new JsonObject();
                 var items = new JsonObject();
                 Give(role, gift, game, items);
@@ -136,7 +115,7 @@ namespace GameServer {
                 }
                 TFlowerTimeLineReward info;
                 var got = role["PROP_ACTIVITY"]["_TET_FLOWER_GOT_REWARDS"] as JsonArray ?? new JsonArray();
-                if (!FlowerTimeLine().TryGetValue(id, out info) || got.Any(x => Num(x) == id)) {
+                if (!Design<TFlowerTimeLineReward>().TryGetValue(id, out info) || got.Any(x => Num(x) == id)) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such gift");
                     return;
                 }

@@ -1,5 +1,6 @@
-// Stand-in for the game server: the rewards of the event tabs (top-up, smooth start, Tet offer, monthly top-up, lucky money,
-// spring fortune and the purchase-tier events kept in PROP_ACTIVITY._EVENTS).
+// Stand-in for the game server: the rewards of the event tabs (top-up, heroes gather, smooth start, battle gift, weekend hero,
+// golden gear, daily gems, Tet offer, monthly top-up, lucky money, spring fortune, 30/4 and the purchase-tier events kept in
+// PROP_ACTIVITY._EVENTS).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,6 +21,20 @@ namespace GameServer {
                     (d, t) => EventSet(EventSet(d, 0, d[0] + 1), 2, (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 86400)) },
                 // EventNapCardLan1Data: 0 total, 1 enabled, 3 purchased.
                 { EventId.EVENT_NAP_TIEN_LAN_DAU, ("_EVENT_NAP_CARD_LAN_1", (d, now) => d[1] > 0 && d[3] > 0 ? 0 : -1, (d, t) => EventSet(EventSet(d, 0, d[0] + 1), 3, 0)) },
+                // EventAnhHaoHoiTuuData: 0 total, 1 taken today, 2 max, 3 expires.
+                { EventId.EVENT_ANH_HUNG_HOI_TUU, ("_EVENT_ANH_HUNG_HAO_TUU", (d, now) => d.Length > 3 && d[1] == 0 && d[0] < d[2] && now < d[3] ? 0 : -1,
+                    (d, t) => EventSet(EventSet(d, 0, d[0] + 1), 1, 1)) },
+                // EventQuaChienDauData: the attack, defence and second attack tiers (got 1/2/8, wins 3/5/3 of 4/6/9).
+                { EventId.EVENT_QUA_CHIEN_DAU, ("_EVENT_QUA_CHIEN_DAU", Wins, (d, t) => EventSet(d, WinGot[t], 1)) },
+                // EventFreeHeroWeekendData: 1 can take, 4 taken, 5 hidden.
+                { EventId.EVENT_FREE_HERO_WEEKEND, ("_EVENT_FREE_HERO_WEEKEND", (d, now) => Tier(d, 5, 1, 1), (d, t) => Taken(d, 1, 4, t)) },
+                // EventGoldenClothesData: 2-4 can take, 5-7 taken, 9 hidden.
+                { EventId.EVENT_TRANG_BI_HOANG_KIM, ("_EVENT_TRANG_BI_HOANG_KIM", (d, now) => Tier(d, 9, 2, 3), (d, t) => Taken(d, 2, 5, t)) },
+                // EventBaoNgocHangNgayData: 1 hidden, free 3 given/4 taken, bought 5 given/6 taken.
+                { EventId.EVENT_BAO_NGOC_HANG_NGAY, ("_EVENT_BAO_NGOC_HANG_NGAY", (d, now) => d.Length < 7 || d[1] > 0 ? -1 : d[3] > d[4] ? 0 : d[5] > d[6] ? 1 : -1,
+                    (d, t) => EventSet(d, 4 + 2 * t, d[4 + 2 * t] + 1)) },
+                // Event3004Data: 1-4 can take, 5-8 taken, 10 hidden.
+                { EventId.EVENT_30_04, ("_EVENT_30_04", (d, now) => Tier(d, 10, 1, 4), (d, t) => Taken(d, 1, 5, t)) },
                 // EventKhoiSuThuanLoiData: 0 total, 1 max, 2 taken today, 3 expires.
                 { EventId.EVENT_KHOI_SU_THUAN_LOI, ("_EVENT_KHOI_SU_THUAN_LOI", (d, now) => d[0] < d[1] && d[2] == 0 && (d[3] == 0 || now < d[3]) ? 0 : -1, (d, t) => EventSet(EventSet(d, 0, d[0] + 1), 2, 1)) },
                 // EventQuaNapNgayData: 1/2 can take, 3/4 taken, 6 hidden.
@@ -60,6 +75,16 @@ namespace GameServer {
             return -1;
         }
 
+        static readonly int[] WinGot = { 1, 2, 8 };
+
+        static int Wins(int[] d, long now) {
+            int[] reach = { 3, 5, 3 }, need = { 4, 6, 9 };
+            for (int i = 0; d.Length > 9 && i < 3; i++) {
+                if (d[WinGot[i]] == 0 && d[reach[i]] >= d[need[i]]) return i;
+            }
+            return -1;
+        }
+
         static int[] Taken(int[] d, int canFirst, int gotFirst, int tier) {
             return EventSet(EventSet(d, canFirst + tier, 0), gotFirst + tier, 1);
         }
@@ -90,11 +115,11 @@ namespace GameServer {
                 int[] values = node is JsonArray data ? data.Select(EventValue).ToArray() : null;
                 int tier = values == null ? -1 : claim.tier(values, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
                 EventInfo info;
-                if (tier < 0 || !EventTable().TryGetValue(eventId, out info)) {
+                if (tier < 0 || !Design<EventInfo>().TryGetValue(eventId, out info)) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "This event has no reward for you now");
                     return;
                 }
-                gift = Gift(EventRewards()[info.Rewards[tier]].Reward, 1);
+                gift = Gift(Design<EventRewardInfo>()[info.Rewards[tier]].Reward, 1);
                 var game = new JsonObject();
                 var items = new JsonObject();
                 Give(role, gift, game, items);

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 
 namespace GameServer {
@@ -27,9 +28,6 @@ namespace GameServer {
         // VIP exp items (Shop_Vip_100_Exp .. Shop_Vip_20K_Exp).
         static readonly Dictionary<int, int> VipExp = new Dictionary<int, int> { { 2, 100 }, { 3, 500 }, { 4, 3000 }, { 5, 20000 } };
 
-        static Dictionary<int, ShopInfo> shopTable;
-        static Dictionary<int, SaleOffInfo> saleOffTable;
-        static readonly object tableLock = new object();
 
         // ---- opponents and scouting ----
 
@@ -360,7 +358,7 @@ namespace GameServer {
             int count = Math.Max(1, req.Data.getInt(BuyCommomShopRequest._QUANTITY));
             int cash = req.Data.getInt(BuyCommomShopRequest._CASH);
             ShopInfo info;
-            if (!Shop().TryGetValue(shopId, out info)) {
+            if (!Design<ShopInfo>().TryGetValue(shopId, out info)) {
                 Fail(c, req, ErrorMsg.INVALID_REQUEST, "Unknown shop item " + shopId);
                 return;
             }
@@ -375,7 +373,7 @@ namespace GameServer {
             int saleId = req.Data.getInt(BuySaleOffRequest._SHOP_ID);
             int cash = req.Data.getInt(BuySaleOffRequest._CASH);
             SaleOffInfo info;
-            if (!SaleOff().TryGetValue(saleId, out info)) {
+            if (!Design<SaleOffInfo>().TryGetValue(saleId, out info)) {
                 Fail(c, req, ErrorMsg.INVALID_REQUEST, "Unknown offer " + saleId);
                 return;
             }
@@ -530,7 +528,7 @@ namespace GameServer {
                 }
                 var equipment = clothes[equipId.ToString()].AsArray().Select(x => (int)Num(x)).ToArray();
                 ClothesInfo info;
-                ReadTable("ClothesInfo", ClothesInfo.ReadAll, () => ClothesInfo.mapInfo, t => ClothesInfo.mapInfo = t).TryGetValue(equipment[Equipment._ITEM_TYPE], out info);
+                Design<ClothesInfo>().TryGetValue(equipment[Equipment._ITEM_TYPE], out info);
                 var attributes = role["PROP_INVENTORY"]["_ATTRIBUTES"] as JsonObject;
                 var attrs = attributes != null && attributes[equipId.ToString()] != null ? attributes[equipId.ToString()].DeepClone() : new JsonArray(new int[19].Select(v => (JsonNode)v).ToArray());
                 int id = world.Accounts.Where(a => a.Role != null && a.Role["PROP_TRADE"] != null && a.Role["PROP_TRADE"]["_TRADE_RECORDS"] is JsonObject)
@@ -555,7 +553,7 @@ namespace GameServer {
             int shopId = req.Data.getInt(BuyVipItemRequest._SHOP_ID);
             int cash = req.Data.getInt(BuyVipItemRequest._CASH);
             ShopInfo info;
-            if (!Shop().TryGetValue(shopId, out info) || info.Reward[0][0] != 2 || !IsVipItem(info.Reward[0][1])) {
+            if (!Design<ShopInfo>().TryGetValue(shopId, out info) || info.Reward[0][0] != 2 || !IsVipItem(info.Reward[0][1])) {
                 Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not a VIP item: " + shopId);
                 return;
             }
@@ -563,12 +561,13 @@ namespace GameServer {
             Buy(c, req, info.Cash, cash, null, role => ("PROP_GAME", UseVip(role, item)), null);
         }
 
-        // UseItemRequest keys 0 item id, 2 count: one of the role's items used up; a VIP item
-        // adds VIP time or exp.
+        // UseItemRequest keys 0 item id, 1 option (a hero and a slot), 2 count: one of the role's
+        // items used up; a VIP item adds VIP time or exp, an item used on a hero gives it exp or skills.
         [Cmd(57)]
         void UseItem(GameConnection c, Req req) {
             int item = req.Data.getInt(UseItemRequest._ITEM_ID);
             int count = Math.Max(1, req.Data.getInt(UseItemRequest._QUANTITY));
+            int[] onHero = req.Data.getArrayInt(UseItemRequest._OPTION);
             var blocks = new List<Body>();
             lock (world.Lock) {
                 var role = c.Account == null ? null : c.Account.Role;
@@ -582,7 +581,16 @@ namespace GameServer {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not enough items");
                     return;
                 }
+                IEnumerable<Body> used = null;
+                if (onHero != null && onHero.Length > 0) {
+                    used = UseExpItem(role, item, count, onHero) ?? UseSkillItem(role, item, count, onHero);
+                    if (used == null) {
+                        Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not an item for a hero: " + item);
+                        return;
+                    }
+                }
                 blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_ITEMS"] = new JsonObject { [item.ToString()] = have - count } }));
+                if (used != null) blocks.AddRange(used);
                 if (IsVipItem(item)) {
                     for (int i = 0; i < count; i++) {
                         blocks.AddRange(Change(role, "PROP_GAME", UseVip(role, item)));
@@ -814,42 +822,42 @@ namespace GameServer {
             return prices != null && prices.ContainsKey(id.ToString()) ? (int)Num(prices[id.ToString()]) : 0;
         }
 
-        static Dictionary<int, ShopInfo> Shop() {
-            lock (tableLock) {
-                if (shopTable == null || shopTable.Count == 0) shopTable = ReadTable("ShopInfo", ShopInfo.ReadAll, () => ShopInfo.mapInfo, d => ShopInfo.mapInfo = d);
-                return shopTable;
-            }
-        }
 
-        static Dictionary<int, SaleOffInfo> SaleOff() {
-            lock (tableLock) {
-                if (saleOffTable == null || saleOffTable.Count == 0) saleOffTable = ReadTable("SaleOffInfo", SaleOffInfo.ReadAll, () => SaleOffInfo.mapInfo, d => SaleOffInfo.mapInfo = d);
-                return saleOffTable;
-            }
+
+        static readonly object tableLock = new object();
+        static readonly Dictionary<Type, System.Collections.IDictionary> designTables = new Dictionary<Type, System.Collections.IDictionary>();
+
+        static Dictionary<int, T> Design<T>() {
+            return (Dictionary<int, T>)DesignTable(typeof(T));
         }
 
         /// <summary>
-        /// A design table read with the client's own reader from the client's Resources folder
-        /// (UnityEngine.Resources.Root), else from src/Resources/Excels found upwards, kept apart
-        /// from the client's copy (the reader fills the class's static map, which is put back);
+        /// A design table read once with the client's own reader (the class's ReadAll) from the client's
+        /// Resources folder (UnityEngine.Resources.Root), else from src/Resources/Excels found upwards, kept
+        /// apart from the client's copy (the reader fills the class's static map, which is put back);
         /// without either, the client's copy when one is loaded.
         /// </summary>
-        static Dictionary<int, T> ReadTable<T>(string name, Action<WagBinaryReader> read, Func<Dictionary<int, T>> get, Action<Dictionary<int, T>> set) {
-            var roots = new List<string> { UnityEngine.Resources.Root };
-            foreach (string folder in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
-                for (var d = new DirectoryInfo(folder); d != null; d = d.Parent) roots.Add(Path.Combine(d.FullName, "src", "Resources"));
+        static System.Collections.IDictionary DesignTable(Type table) {
+            lock (tableLock) {
+                System.Collections.IDictionary rows;
+                if (designTables.TryGetValue(table, out rows)) return rows;
+                FieldInfo map = table.GetField("mapInfo");
+                var roots = new List<string> { UnityEngine.Resources.Root };
+                foreach (string folder in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
+                    for (var d = new DirectoryInfo(folder); d != null; d = d.Parent) roots.Add(Path.Combine(d.FullName, "src", "Resources"));
+                }
+                foreach (string root in roots) {
+                    string path = Path.Combine(root, "Excels", table.Name + ".bytes");
+                    if (!File.Exists(path)) continue;
+                    object client = map.GetValue(null);
+                    table.GetMethod("ReadAll").Invoke(null, new object[] { new WagBinaryReader(new MemoryStream(File.ReadAllBytes(path))) });
+                    rows = (System.Collections.IDictionary)map.GetValue(null);
+                    map.SetValue(null, client);
+                    return designTables[table] = rows;
+                }
+                // In-process (the tests), beside no source tree: the client's own copy.
+                return (System.Collections.IDictionary)map.GetValue(null) ?? (System.Collections.IDictionary)Activator.CreateInstance(map.FieldType);
             }
-            foreach (string root in roots) {
-                string path = Path.Combine(root, "Excels", name + ".bytes");
-                if (!File.Exists(path)) continue;
-                var client = get();
-                read(new WagBinaryReader(new MemoryStream(File.ReadAllBytes(path))));
-                var table = get();
-                set(client);
-                return table;
-            }
-            // In-process (the tests), beside no source tree: the client's own copy.
-            return get() ?? new Dictionary<int, T>();
         }
 
     }

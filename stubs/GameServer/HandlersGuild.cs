@@ -26,8 +26,8 @@ namespace GameServer {
             }
         }
 
-        /// <summary>A design table the client reads, loaded with its own reader when not loaded yet.</summary>
-        static void LoadGuildTable(string name, Func<bool> loaded, Action<WagBinaryReader> read) {
+        /// <summary>A design table the client reads, loaded into the client's own map with its reader when not loaded yet (DataHelper reads it there).</summary>
+        static void ClientTable(string name, Func<bool> loaded, Action<WagBinaryReader> read) {
             if (loaded()) return;
             foreach (string folder in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
                 for (var d = new DirectoryInfo(folder); d != null; d = d.Parent) {
@@ -414,7 +414,7 @@ namespace GameServer {
         [Cmd(228)]
         void GuildDonate(GameConnection c, Req req) {
             if (!InRole(c, req)) return;
-            LoadGuildTable("LMDonationInfo", () => LMDonationInfo.mapInfo != null, LMDonationInfo.ReadAll);
+            ClientTable("LMDonationInfo", () => LMDonationInfo.mapInfo != null, LMDonationInfo.ReadAll);
             LMDonationInfo info;
             if (!LMDonationInfo.mapInfo.TryGetValue(req.Data.getInt(DonationRequest._DONATION_ID), out info)) {
                 Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such donation");
@@ -449,7 +449,7 @@ namespace GameServer {
         [Cmd(230)]
         void GuildResearch(GameConnection c, Req req) {
             if (!InRole(c, req)) return;
-            LoadGuildTable("LMResearchInfo", () => LMResearchInfo.mapInfo != null, r => { LMResearchInfo.ReadAll(r); DataHelper.LoadLMRExpTree(); });
+            ClientTable("LMResearchInfo", () => LMResearchInfo.mapInfo != null, r => { LMResearchInfo.ReadAll(r); DataHelper.LoadLMRExpTree(); });
             int type = req.Data.getInt(LmResearchRequest._LM_RESEARCH_TYPE);
             int exp = req.Data.getInt(LmResearchRequest._INCREASE_EXP);
             List<Body> blocks;
@@ -496,7 +496,7 @@ namespace GameServer {
         [Cmd(229)]
         void GuildShopBuy(GameConnection c, Req req) {
             if (!InRole(c, req)) return;
-            LoadGuildTable("LMShopInfo", () => LMShopInfo.mapInfo != null, LMShopInfo.ReadAll);
+            ClientTable("LMShopInfo", () => LMShopInfo.mapInfo != null, LMShopInfo.ReadAll);
             LMShopInfo info;
             int count = req.Data.getInt(ShoppingRequest._QUANTITY);
             if (!LMShopInfo.mapInfo.TryGetValue(req.Data.getInt(ShoppingRequest._SHOP_ID), out info) || count <= 0) {

@@ -23,63 +23,12 @@ namespace GameServer {
         const int DeleteEquipment = 35, DeleteGem = 37;
         const int PatrolCooldown = 1800, PatrolGold = 1000;
 
-        static Dictionary<int, HeroInfo> heroTable;
-        static Dictionary<int, ClothesInfo> clothesTable;
-        static Dictionary<int, ClothesLevelInfo> clothesLevelTable;
-        static Dictionary<int, QualityInfo> qualityTable;
-        static Dictionary<int, SkillOfHeroExpInfo> skillExpTable;
-        static Dictionary<int, SkillOfHeroInfo> skillTable;
 
-        /// <summary>
-        /// A design table from src/Resources/Excels (ReadTable); where the server runs apart from
-        /// the tree (a test's output folder) the table the client in the same process has loaded.
-        /// </summary>
-        static Dictionary<int, T> Table<T>(string name, Action<WagBinaryReader> read, Func<Dictionary<int, T>> get, Action<Dictionary<int, T>> set) {
-            var table = ReadTable(name, read, get, set);
-            return table.Count == 0 && get() != null ? get() : table;
-        }
 
-        static Dictionary<int, SkillOfHeroExpInfo> SkillExps() {
-            lock (tableLock) {
-                if (skillExpTable == null) skillExpTable = Table("SkillOfHeroExpInfo", SkillOfHeroExpInfo.ReadAll, () => SkillOfHeroExpInfo.mapInfo, d => SkillOfHeroExpInfo.mapInfo = d);
-                return skillExpTable;
-            }
-        }
 
-        static Dictionary<int, SkillOfHeroInfo> Skills() {
-            lock (tableLock) {
-                if (skillTable == null) skillTable = Table("SkillOfHeroInfo", SkillOfHeroInfo.ReadAll, () => SkillOfHeroInfo.mapInfo, d => SkillOfHeroInfo.mapInfo = d);
-                return skillTable;
-            }
-        }
 
-        static Dictionary<int, HeroInfo> Heroes() {
-            lock (tableLock) {
-                if (heroTable == null) heroTable = Table("HeroInfo", HeroInfo.ReadAll, () => HeroInfo.mapInfo, d => HeroInfo.mapInfo = d);
-                return heroTable;
-            }
-        }
 
-        static Dictionary<int, ClothesInfo> Clothes() {
-            lock (tableLock) {
-                if (clothesTable == null) clothesTable = Table("ClothesInfo", ClothesInfo.ReadAll, () => ClothesInfo.mapInfo, d => ClothesInfo.mapInfo = d);
-                return clothesTable;
-            }
-        }
 
-        static Dictionary<int, ClothesLevelInfo> ClothesLevels() {
-            lock (tableLock) {
-                if (clothesLevelTable == null) clothesLevelTable = Table("ClothesLevelInfo", ClothesLevelInfo.ReadAll, () => ClothesLevelInfo.mapInfo, d => ClothesLevelInfo.mapInfo = d);
-                return clothesLevelTable;
-            }
-        }
-
-        static Dictionary<int, QualityInfo> Qualities() {
-            lock (tableLock) {
-                if (qualityTable == null) qualityTable = Table("QualityInfo", QualityInfo.ReadAll, () => QualityInfo.mapInfo, d => QualityInfo.mapInfo = d);
-                return qualityTable;
-            }
-        }
 
         /// <summary>
         /// Runs a change of the role under the lock: change returns an error text to refuse, or
@@ -141,7 +90,7 @@ namespace GameServer {
         /// <summary>The sync blocks that put a changed piece back where it is.</summary>
         static List<Body> PieceChange(JsonObject role, JsonArray piece, int heroId) {
             if (heroId > 0) {
-                string slot = SlotFields[Clothes()[(int)piece[Equipment._ITEM_TYPE]].Type];
+                string slot = SlotFields[Design<ClothesInfo>()[(int)piece[Equipment._ITEM_TYPE]].Type];
                 return HeroChange(role, heroId, new JsonObject { [slot] = piece.DeepClone() });
             }
             return Change(role, "PROP_INVENTORY", new JsonObject { ["_CLOTHES"] = new JsonObject { [((int)piece[Equipment._ID]).ToString()] = piece.DeepClone() } });
@@ -192,7 +141,7 @@ namespace GameServer {
                     if (free <= 0) return "No free skill change";
                     blocks.AddRange(ItemChange(role, ItemFreeSkillChange, free - 1));
                 }
-                skill[0] = skill[0] % Skills().Count + 1;
+                skill[0] = skill[0] % Design<SkillOfHeroInfo>().Count + 1;
                 blocks.AddRange(HeroChange(role, heroId, new JsonObject { ["_KY_NANG"] = new JsonArray(skill.Select(x => (JsonNode)x).ToArray()) }));
                 body.Int(ChangeHeroSkillResponse._NEW_SKILL, skill[0]);
                 return null;
@@ -210,7 +159,7 @@ namespace GameServer {
                 if (hero == null) return "No such hero";
                 var piece = remove ? PieceOf(role, pieceId, heroId) : PieceOf(role, pieceId, 0);
                 if (piece == null || piece.Count == 0) return "No such equipment";
-                string slot = SlotFields[Clothes()[(int)piece[Equipment._ITEM_TYPE]].Type];
+                string slot = SlotFields[Design<ClothesInfo>()[(int)piece[Equipment._ITEM_TYPE]].Type];
                 var clothes = new JsonObject();
                 var attributes = new JsonObject();
                 var worn = hero[slot] as JsonArray;
@@ -241,9 +190,9 @@ namespace GameServer {
                 var piece = PieceOf(role, pieceId, heroId);
                 if (piece == null || piece.Count == 0) return "No such equipment";
                 int level = (int)piece[Equipment._LEVEL];
-                if (toLevel <= level || toLevel > Qualities()[(int)piece[Equipment._QUALITY]].MaxLevel) return "The equipment cannot reach level " + toLevel;
+                if (toLevel <= level || toLevel > Design<QualityInfo>()[(int)piece[Equipment._QUALITY]].MaxLevel) return "The equipment cannot reach level " + toLevel;
                 long gold = 0;
-                for (int l = level + 1; l <= toLevel; l++) gold += ClothesLevels()[l].NeedGold;
+                for (int l = level + 1; l <= toLevel; l++) gold += Design<ClothesLevelInfo>()[l].NeedGold;
                 if (GameValue(role, "PROP_GOLD") < gold) return "Not enough gold";
                 blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_GOLD"] = GameValue(role, "PROP_GOLD") - gold }));
                 piece = (JsonArray)piece.DeepClone();
@@ -261,7 +210,7 @@ namespace GameServer {
             int cash = req.Data.getInt(ChangeKingdomRequest._CASH);
             RoleChange(c, req, (role, blocks, body) => {
                 var seal = PieceOf(role, sealId, heroId);
-                if (seal == null || seal.Count == 0 || Clothes()[(int)seal[Equipment._ITEM_TYPE]].Type != ClothesInfo.SEAL) return "No such seal";
+                if (seal == null || seal.Count == 0 || Design<ClothesInfo>()[(int)seal[Equipment._ITEM_TYPE]].Type != ClothesInfo.SEAL) return "No such seal";
                 if (cash != Price(role, PriceSealKingdom)) return "The price is " + Price(role, PriceSealKingdom);
                 if (GameValue(role, "PROP_CASH") < cash) return "Not enough cash";
                 blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_CASH"] = GameValue(role, "PROP_CASH") - cash }));
@@ -304,7 +253,7 @@ namespace GameServer {
                 ["_REBORN_COUNT"] = 0, ["_POWER"] = info.Strength + info.Intelligence + info.Agility, ["_TITLE"] = 0,
                 ["_ACTIVE_LIEN_HOP"] = false, ["_ACTIVE_LIEN_KET"] = false,
                 ["_ATTRIBUTES"] = new JsonArray(0, info.Strength, info.Agility, info.Intelligence, info.Soldiers, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0),
-                ["_KY_NANG"] = new JsonArray(info.Skill, SkillExps()[1].Exp, 1, 1), ["_CHIEN_PHAP"] = new JsonArray(), ["_MUU_LUOC"] = new JsonArray(),
+                ["_KY_NANG"] = new JsonArray(info.Skill, Design<SkillOfHeroExpInfo>()[1].Exp, 1, 1), ["_CHIEN_PHAP"] = new JsonArray(), ["_MUU_LUOC"] = new JsonArray(),
                 ["_JOB"] = new JsonArray(), ["_FUNC"] = new JsonArray(),
             };
         }
@@ -333,7 +282,7 @@ namespace GameServer {
                     blocks.AddRange(ItemChange(role, item, ItemCount(role, item) - 1));
                 }
                 var owned = role["PROP_HEROES"]["_HEROES"].AsObject();
-                var info = Heroes().Values.OrderBy(h => h.id).FirstOrDefault(h => !owned.ContainsKey(h.id.ToString()));
+                var info = Design<HeroInfo>().Values.OrderBy(h => h.id).FirstOrDefault(h => !owned.ContainsKey(h.id.ToString()));
                 if (info == null) return "Every hero is recruited";
                 body.Child(RecruitResponse._REWARD, GiftBody(GiveHero(role, info, blocks)));
                 return null;
@@ -347,7 +296,7 @@ namespace GameServer {
             int heroId = req.Data.getInt(SummonRequest._HERO_ID), tickets = req.Data.getInt(SummonRequest._NEED_SUMMON_TICKET);
             RoleChange(c, req, (role, blocks, body) => {
                 HeroInfo info;
-                if (!Heroes().TryGetValue(heroId, out info) || info.Kingdom != (int)role["PROP_INDEX"]["_KINGDOM_ID"]) return "This hero cannot be summoned";
+                if (!Design<HeroInfo>().TryGetValue(heroId, out info) || info.Kingdom != (int)role["PROP_INDEX"]["_KINGDOM_ID"]) return "This hero cannot be summoned";
                 if (HeroOf(role, heroId) != null) return "The hero is already yours";
                 var summon = role["PROP_ACTIVITY"]["_SUMMON"].AsArray().Select(x => (int)x).ToArray();
                 int cost = DataHelper.CostSummonHero(info);

@@ -29,7 +29,7 @@ namespace GameServer {
         void ThanhDamRegister(GameConnection c, Req req) {
             if (!InRole(c, req)) return;
             int match = req.Data.getInt(TDCRegisterRequest.ROOM_ID);
-            LoadGuildTable("TDCRoomInfo", () => TDCRoomInfo.mapInfo != null, TDCRoomInfo.ReadAll);
+            ClientTable("TDCRoomInfo", () => TDCRoomInfo.mapInfo != null, TDCRoomInfo.ReadAll);
             List<Body> blocks;
             lock (world.Lock) {
                 var tdc = RolePart(RolePart(c.Account.Role, "PROP_BATTLE"), "_THANH_DAM_CHIEN");

@@ -8,14 +8,7 @@ using System.Text.Json.Nodes;
 namespace GameServer {
 
     public partial class GameService {
-        static Dictionary<int, QuestInfo> questTable;
 
-        static Dictionary<int, QuestInfo> Quests() {
-            lock (tableLock) {
-                if (questTable == null) questTable = ReadTable("QuestInfo", QuestInfo.ReadAll, () => QuestInfo.mapInfo, d => QuestInfo.mapInfo = d);
-                return questTable;
-            }
-        }
 
         /// <summary>The entry of a state map whose key (a number or a "Class.CONST" name) is id, or null.</summary>
         static KeyValuePair<string, JsonNode>? QuestEntry(JsonObject map, int id) {
@@ -46,7 +39,7 @@ namespace GameServer {
             groups.Remove(groupKey);
             change[ModelWriter.MapKey(groupKey).ToString()] = new JsonArray();
             QuestInfo next;
-            if (info.Next > 0 && Quests().TryGetValue(info.Next, out next)) {
+            if (info.Next > 0 && Design<QuestInfo>().TryGetValue(info.Next, out next)) {
                 var quest = new JsonArray(next.id, 0, next.Need, 0, 0);
                 groups[next.Group.ToString()] = quest;
                 change[next.Group.ToString()] = quest.DeepClone();
@@ -70,7 +63,7 @@ namespace GameServer {
                 var groups = questLine == null ? null : questLine["_ACTIVE_GROUPS"] as JsonObject;
                 var entry = groups == null ? null : QuestEntry(groups, group);
                 QuestInfo info;
-                if (entry == null || (int)Num(entry.Value.Value[0]) != id || !Quests().TryGetValue(id, out info)) {
+                if (entry == null || (int)Num(entry.Value.Value[0]) != id || !Design<QuestInfo>().TryGetValue(id, out info)) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such quest");
                     return;
                 }
@@ -213,7 +206,7 @@ namespace GameServer {
                 // The new set: every time-limited quest of the line's table rows, none done yet.
                 var groups = new JsonObject();
                 var rewards = new JsonObject();
-                foreach (var info in Quests().Values.Where(q => q.Line == line)) {
+                foreach (var info in Design<QuestInfo>().Values.Where(q => q.Line == line)) {
                     groups[info.Group.ToString()] = new JsonArray(info.id, 0, info.Need, 3, 1800);
                     rewards[info.id.ToString()] = Gift(info.Reward, 1);
                 }

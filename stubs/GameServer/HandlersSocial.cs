@@ -363,7 +363,7 @@ namespace GameServer {
         void GiftToStudent(GameConnection c, Req req) {
             string userId = req.Data.getString(GiftToStudentRequest.STUDENT);
             int giftId = req.Data.getInt(GiftToStudentRequest.GIFT_ID);
-            if (TeacherGiftInfo.mapInfo == null) SocialTable("TeacherGiftInfo", TeacherGiftInfo.ReadAll);
+            ClientTable("TeacherGiftInfo", () => TeacherGiftInfo.mapInfo != null, TeacherGiftInfo.ReadAll);
             var changes = new Dictionary<string, JsonObject>();
             lock (world.Lock) {
                 var me = c.Account;
@@ -450,19 +450,6 @@ namespace GameServer {
                     account.Role["PROP_COMMUNICATION"]?["_REQUESTS"] }.OfType<JsonObject>()) {
                     foreach (string key in map.Where(p => p.Value == null).Select(p => p.Key).ToList()) {
                         map.Remove(key);
-                    }
-                }
-            }
-        }
-
-        /// <summary>A design table the client reads, read with its own reader from src/Resources/Excels above this program.</summary>
-        static void SocialTable(string name, Action<WagBinaryReader> read) {
-            foreach (string folder in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
-                for (var d = new DirectoryInfo(folder); d != null; d = d.Parent) {
-                    string path = Path.Combine(d.FullName, "src", "Resources", "Excels", name + ".bytes");
-                    if (File.Exists(path)) {
-                        read(new WagBinaryReader(new MemoryStream(File.ReadAllBytes(path))));
-                        return;
                     }
                 }
             }

@@ -133,6 +133,20 @@ namespace GameServer {
             c.Send(Wire.Reply(req));
         }
 
+        // SetupLmcForceRequest keys 0..5 (command 107): the troops of the role's guild war force (PROP_BATTLE _LMC_FORCE).
+        [Cmd(107)]
+        void GuildWarSetupForce(GameConnection c, Req req) {
+            if (!InRole(c, req)) return;
+            var force = new JsonObject();
+            foreach (var t in Troops(req, 6)) force[t.Key.ToString()] = new JsonArray(t.Value.Select(v => (JsonNode)v).ToArray());
+            List<Body> blocks;
+            lock (world.Lock) {
+                RolePart(c.Account.Role, "PROP_BATTLE").Remove("_LMC_FORCE");
+                blocks = ChangeRole(c.Account, ("PROP_BATTLE", new JsonObject { ["_LMC_FORCE"] = force }));
+            }
+            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+
         // TDCFetchResponse: for each Thanh Dam match (0 unused, then one a TDCRoomInfo time of
         // today), the players joined and its start time.
         [Cmd(212)]
@@ -142,7 +156,7 @@ namespace GameServer {
 
         /// <summary>The Thanh Dam matches (also pushed on a registration), with the players registered here (HandlersMap).</summary>
         Body ThanhDamRooms(Body reply) {
-            LoadGuildTable("TDCRoomInfo", () => TDCRoomInfo.mapInfo != null, TDCRoomInfo.ReadAll);
+            ClientTable("TDCRoomInfo", () => TDCRoomInfo.mapInfo != null, TDCRoomInfo.ReadAll);
             long midnight = Now() / 86400 * 86400;
             var rooms = TDCRoomInfo.mapInfo.Values.OrderBy(r => r.id).ToList();
             int[] members;

@@ -290,7 +290,7 @@ namespace Player {
         }
 
         /// <summary>Active objects of the scene, depth first in sibling order (the drawing order).</summary>
-        private static IEnumerable<GameObject> HierarchyOrder() {
+        public static IEnumerable<GameObject> HierarchyOrder() {
             foreach (GameObject root in Engine.RootGameObjects) {
                 foreach (GameObject go in Walk(root, null)) yield return go;
             }

@@ -3,7 +3,8 @@ using Xunit;
 
 /// <summary>
 /// Jobs J11 (buildings), J12 (HQ relief) and J15 (speed-ups), driven from a castle's view as the
-/// player taps them, against the server stand-in, with the account "builder" (2,500 gold, time items).
+/// player taps them, against the server stand-in, with the account "builder" (2,500 gold, time items); the
+/// income breakdown with "surveyor" (heroes in the headquarters and the farm, half the farm's workers).
 /// </summary>
 [Collection("Engine")]
 public class BuildingJobsTests {
@@ -160,6 +161,35 @@ public class BuildingJobsTests {
             Assert.Contains("toggle toggleGold: on", session.Run("screen"));
             session.Run("call HomeUI.ShowFoodInfo");
             Assert.True(session.WaitFor(() => session.Run("screen").Contains("toggle toggleFood: on")), session.Run("screen"));
+        }
+    }
+
+    [Fact]
+    public void J11_TheInfoOfTheFarmAndTheWorkshopBreaksDownTheirIncome() {
+        using (var session = new GameSession()) {
+            session.LogIn("surveyor", "survey123");
+            Open(session, "HomeUI.SelectCastle MapCastleUnit#0", "CastleUI");
+            OpenBuilding(session, 2);
+            Open(session, "BuildingUI.ShowInfoDetail", "BuildingInfoDetailUI");
+            // Base 32 (20 land); the governor's 4% and the steward's 3% of it; the farm's level 1 adds 100%.
+            // With 80% popularity and half the workers: (32 + 1 + 0 + 32) * 0.8 * 0.5 = 26 an hour.
+            string info = session.Run("screen");
+            Assert.Contains("text tTongTran: \"<color=#E8D18EFF>Tran Minh</color>\"\n  text bonusTongTran: \"+1 (4%)\"", info);
+            Assert.Contains("text tHero: \"<color=#E8D18EFF>Le Hoa</color>\"\n  text bonusHero: \"+0 (3%)\"", info);
+            Assert.Contains("text buildingLevel: \"Lv.1\"\n  text bonusBuilding: \"+32 (100%)\"\n  text workerEffect: \"50%\"", info);
+            Assert.Contains("text valTotal: \"26\"", info);
+
+            session.Run("call BuildingInfoDetailUI.Close");
+            session.Run("call BuildingUI.Close");
+            Assert.True(session.WaitFor(() => !session.Has("BuildingUI") && !session.Has("BuildingInfoDetailUI")), session.Run("screen"));
+            // The workshop has no steward and no workers: nothing comes in, whatever its bonuses.
+            OpenBuilding(session, 3);
+            Open(session, "BuildingUI.ShowInfoDetail", "BuildingInfoDetailUI");
+            info = session.Run("screen");
+            Assert.Contains("text tHero: \"No function\"", info);
+            Assert.Contains("text bonusOther: \"+16 (50%)\"", info);
+            Assert.Contains("text workerEffect: \"0%\"", info);
+            Assert.Contains("text valTotal: \"0\"", info);
         }
     }
 }

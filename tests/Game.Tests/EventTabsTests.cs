@@ -8,7 +8,9 @@ using Xunit;
 /// its second day, two online boxes, two lucky-money rewards, the spring fortune, the Tet offer's free tier and the
 /// monthly top-up to take, hot summer, fortune returns and mid-autumn with their first tier reached, hero banners and the
 /// seal event with two tiers reached, November 2017 expired, December 2017 with two of three gifts left and the enchant
-/// seal offer running. "demo" has no event data.
+/// seal offer running. "bellman" holds the daily and tier events: heroes gather on day 2, the attack wins reached, the
+/// weekend hero to take, the daily top-up, golden gear and 30/4 tiers, a free and a bought daily gem, and summer, Women's day,
+/// January, Lunar new year and March 2018 with a tier or gifts left. "demo" has no event data.
 /// </summary>
 [Collection("Engine")]
 public class EventTabsTests {
@@ -208,6 +210,70 @@ public class EventTabsTests {
         using (var session = OpenEvents("demo", "demo123")) {
             Assert.Contains("text status: \"" + Text(218) + "\"", Select(session, "Enchant seal"));
             Assert.False(UnityEngine.Object.FindObjectsOfType<EventTabEnchantSeal>()[0].objtBtnBuy.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void J59_DailyTabsGiveTheirRewardsAndSayWhatIsStillMissing() {
+        using (var session = OpenEvents("bellman", "bellman123")) {
+            var activity = Model(session).Activity;
+            long gold = Model(session).GameModel.Gold;
+            Assert.Contains("text daysCount: \"" + string.Format(Text(206), 2) + "\"", Select(session, "Heroes gather"));
+            Take(session, () => activity.EventAnhHungHoiTuData.IsRewardTaken());
+            Assert.Contains("text receiveStatus: \"" + Text(207) + "\"", Events(session));
+
+            // The attack wins are reached, the defence wins and the second attack tier are not: the tab says so.
+            Assert.Contains("text atkGift: \"1,000\"", Select(session, "Battle gift"));
+            Take(session, () => activity.EventQuaChienDauData.GotAttWin);
+            Assert.Contains("text receiveStatus: \"" + Text(214) + "\"", Events(session));
+
+            Select(session, "Weekend hero");
+            Take(session, () => activity.EventFreeHeroWeekendData.IsGot);
+            Assert.Contains("text statusReward: \"" + Text(TDConstKey.Received) + "\"", Events(session));
+
+            Assert.Contains("text statusEvent: \"" + string.Format(Text(209), 150) + "\"", Select(session, "Daily top-up"));
+            Take(session, () => activity.EventQuaNapNgayData.IsGot1);
+            Assert.Contains("text statusReward: \"" + Text(217) + "\"", Events(session));
+
+            // Daily gems: the free gem first, then the bought one.
+            Select(session, "Daily gems");
+            Take(session, () => activity.EventBaoNgocHangNgayData.FreeGot == 1);
+            Take(session, () => activity.EventBaoNgocHangNgayData.PurchasGot == 2);
+            Assert.Contains("text numPurchases: \"" + string.Format(Text(210), 0, 2) + "\"", Events(session));
+            Assert.Contains("text statusReward: \"" + Text(211) + "\"", Events(session));
+            Assert.Equal(gold + 200 * 3 + 1000 * 2 + 300, Model(session).GameModel.Gold);
+        }
+    }
+
+    [Fact]
+    public void J59_PurchaseTierTabsGiveTheTiersAndGifts() {
+        using (var session = OpenEvents("bellman", "bellman123")) {
+            var activity = Model(session).Activity;
+            long gold = Model(session).GameModel.Gold;
+            Assert.Contains("text statusEvent: \"2\"", Select(session, "Golden gear"));
+            Take(session, () => activity.EventGoldenClothesData.IsGot1);
+            Take(session, () => activity.EventGoldenClothesData.IsGot2);
+            Assert.True(UnityEngine.Object.FindObjectsOfType<EventTabHeroSpecialEquip>()[0].objGot2.activeSelf);
+            Assert.Contains("text statusReward: \"" + Text(217) + "\"", Events(session));
+
+            // 30/4: the first and the fourth tier; with the last one taken the offer is done.
+            Select(session, "April 30 offer");
+            Take(session, () => activity.Event3004Data.IsGot1);
+            Take(session, () => activity.Event3004Data.IsGot4);
+            Assert.Contains("text status: \"" + Text(387) + "\"", Events(session));
+
+            foreach (var e in new[] { (23, "Summer"), (32, "Women's day 2018") }) {
+                Select(session, e.Item2);
+                Take(session, () => activity.GetEvent<EventHotSummerData>(e.Item1).IsGot1);
+            }
+            foreach (var e in new[] { (28, "January 2018"), (29, "Lunar new year 2018"), (31, "March 2018") }) {
+                Select(session, e.Item2);
+                Take(session, () => !activity.GetEvent<EventDec2017Model>(e.Item1).CanGetReward());
+            }
+            Assert.Contains("text numOfGifts: \"0/3\"", Events(session));
+            Assert.Contains("text status: \"" + Text(447) + "\"", Events(session));
+            Assert.Equal(gold + 200 + 300 + 100 + 400 + 200 * 5, Model(session).GameModel.Gold);
+            Assert.Empty(UnityEngine.Engine.Exceptions);
         }
     }
 }

@@ -78,6 +78,25 @@ public sealed class GameSession : IDisposable {
         return Driver.WaitFor(condition, seconds);
     }
 
+    /// <summary>Runs the commands; fails on a command error.</summary>
+    public void Play(params string[] commands) {
+        foreach (string command in commands) {
+            string output = Run(command);
+            Xunit.Assert.False(output.StartsWith("error:"), command + " -> " + output);
+        }
+    }
+
+    /// <summary>Runs the command and fails unless the screen then shows.</summary>
+    public void Open(string command, string screen) {
+        Play(command);
+        Xunit.Assert.True(WaitForScreen(screen), command + "\n" + Run("screen"));
+    }
+
+    /// <summary>Fails unless the condition comes true in 10 seconds, with what was waited for and the screen.</summary>
+    public void WaitUntil(Func<bool> condition, string what) {
+        Xunit.Assert.True(WaitFor(condition, 10f), what + "\n" + Run("screen"));
+    }
+
     /// <summary>Waits for a screen to be shown; false when it does not come in time.</summary>
     public bool WaitForScreen(string screen, float seconds = 10f) {
         return WaitFor(() => Has(screen), seconds);

@@ -7,7 +7,8 @@ using Xunit;
 /// <summary>
 /// Jobs J49-J58 (guild, guild war, Thanh Dam war, arena, Co Loa war), each driven from Home as the player
 /// does it: the screen's own methods through `call`, typing through `set`. The guild jobs play the state's
-/// guild leader (lord, president of the guild Lac Viet); guild list and creation play demo, who is in no guild.
+/// guild leader (lord, president of the guild Lac Viet); guild list and creation play demo, who is in no guild
+/// (J53's new guild: warchief).
 /// </summary>
 [Collection("Engine")]
 public class GuildWarJobsTests {
@@ -219,6 +220,58 @@ public class GuildWarJobsTests {
             s.Run("call RegisterGuildWarUI.Register");
             Assert.True(s.WaitForScreen("serverErrorUI"));
             Assert.Contains("Your guild already has a room", Screen(s));
+        }
+    }
+
+    [Fact]
+    public void J53_ANewGuildOpensARoomAndItsLeaderKeepsAGuildWarForce() {
+        using (var s = new GameSession()) {
+            s.LogIn("warchief", "warchief123");
+            s.Run("call HomeUI.ShowGuild");
+            WaitForText(s, "《Lac Viet》");
+            s.Run("call GuildListUI.CreateNew");
+            Assert.True(s.WaitForScreen("CreateGuildUI"));
+            s.Run("set CreateGuildUI.inputName \"Au Lac\"");
+            s.Run("call CreateGuildUI.Create");
+            WaitForText(s, "《Au Lac》");
+            s.Run("key Escape");
+            Assert.True(s.WaitFor(() => !s.Has("GuildSceneUI")));
+
+            // The guild has no room: it opens one, which the list shows with its cancel button.
+            s.Run("call HomeUI.ShowActivity");
+            Assert.True(s.WaitForScreen("ActivityUI"));
+            s.Run("call ActivityUI.GuildWar");
+            WaitForText(s, "text guildName: \"Au Lac\"");
+            s.Run("call GuildWarRoomUI.Register");
+            Assert.True(s.WaitForScreen("RegisterGuildWarUI"));
+            s.Run("call RegisterGuildWarUI.Register");
+            WaitForText(s, "text buttonText: \"" + TextData.getClientText(TextID.GUILDWAR_ROOM_CANCEL) + "\"");
+            Assert.False(s.Has("RegisterGuildWarUI"));
+
+            // The force: camps 1 and 2 get the two heroes; camp 3 is locked.
+            s.Run("call GuildWarRoomUI.ShowGuildWarForce");
+            Assert.True(s.WaitForScreen("SetupGuildWarUI"));
+            s.Run("call FightingMap.SetupBase FightingBase#2");
+            WaitForText(s, TextData.getClientText(373));
+            s.Run("call MessageActionUI.Cancel");
+            foreach (int camp in new[] { 0, 1 }) {
+                s.Run("call FightingMap.SetupBase FightingBase#" + camp);
+                Assert.True(s.WaitForScreen("SetupFightingBaseUI"));
+                s.Run("call SetupFightingBaseUI.SelectHeroCell " + Cell<HeroSelectCell>(c => c.Index == camp + 1));
+                s.Run("call FightingBasePageUI.ShowSelectSoldier");
+                Assert.True(s.WaitForScreen("FightingSelectSoldierUI"));
+                s.Run("call FightingSelectSoldierUI.SelectSoldier FightingSelectSoldierCell#0");
+                Assert.True(s.WaitFor(() => !s.Has("FightingSelectSoldierUI")));
+                s.Run("call SetupFightingBaseUI.Confirm");
+                Assert.True(s.WaitFor(() => !s.Has("SetupFightingBaseUI")));
+            }
+            WaitForText(s, "text numHeroes: \"2/2\"");
+            s.Run("call SetupGuildWarUI.Confirm");
+            Assert.True(s.WaitFor(() => !s.Has("SetupGuildWarUI")));
+
+            s.Run("call GuildWarRoomUI.ShowGuildWarForce");
+            WaitForText(s, "text numHeroes: \"2/2\"");
+            Assert.Equal(new[] { 1, 2 }, new[] { 0, 1 }.Select(i => Model(s).BattleData.GuildWarForce.GetTroop(i).HeroId));
         }
     }
 

@@ -1,0 +1,296 @@
+// Stand-in for the game server: the battle maps of the guild war and of the Thanh Dam war.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+namespace GameServer {
+
+    /// <summary>
+    /// A battle map a room (GuildWarMapModel), made from TileInfo when first asked for and kept in
+    /// memory: the bases held by their teams, castles and bosses by their rows' NPC forces, a player
+    /// one force on the tile he stands on. The player's own war data is in PROP_BATTLE: the guild
+    /// war's _LMC_* fields (team A is the room's host guild), Thanh Dam's _THANH_DAM_CHIEN part (team
+    /// _TEMP_GUILD_ID). A battle runs an hour from its start.
+    /// </summary>
+    public partial class GameService {
+        class WarMap {
+            public int TeamA, TeamB, IconA, IconB, PointsA, PointsB, Version = 1;
+            public long StartAt;
+            public readonly Dictionary<int, int[]> Tiles = new Dictionary<int, int[]>();
+            public readonly JsonObject Logs = new JsonObject();
+        }
+
+        /// <summary>What tells the two wars apart: their map push, boss reward push and the role's fields.</summary>
+        class War {
+            public int MapCmd, BossCmd;
+            public bool Tdc;
+            public string F(string name) { return (Tdc ? "_" : "_LMC_") + name; }
+        }
+
+        static readonly War Lmc = new War { MapCmd = Command.GET_LMC_MAP, BossCmd = Command.LMC_BOSS_REWARD };
+        static readonly War Tdc = new War { MapCmd = Command.TDC_GET_MAP, BossCmd = Command.TDC_BOSS_REWARD, Tdc = true };
+        readonly Dictionary<(bool, int), WarMap> warMaps = new Dictionary<(bool, int), WarMap>();
+
+        static JsonObject WarPart(JsonObject role, War war) {
+            var battle = RolePart(role, "PROP_BATTLE");
+            return war.Tdc ? RolePart(battle, "_THANH_DAM_CHIEN") : battle;
+        }
+
+        static List<Body> WarChange(Account account, War war, JsonObject change) {
+            return ChangeRole(account, ("PROP_BATTLE", war.Tdc ? new JsonObject { ["_THANH_DAM_CHIEN"] = change } : change));
+        }
+
+        /// <summary>The player's team id as his data source reads it: the guild, or the Thanh Dam team.</summary>
+        static int TeamOf(Account account, War war) {
+            return war.Tdc ? Int(WarPart(account.Role, war)["_TEMP_GUILD_ID"]) : GuildIdOf(account);
+        }
+
+        static long TimeOf(JsonNode node) {
+            return node.GetValueKind() == JsonValueKind.String ? ModelWriter.Now(node.GetValue<string>()) : Num(node);
+        }
+
+        WarMap MapOf(War war, int roomId, Account account) {
+            WarMap map;
+            if (warMaps.TryGetValue((war.Tdc, roomId), out map)) return map;
+            ClientTable("TileInfo", () => TileInfo.mapInfo != null, TileInfo.ReadAll);
+            ClientTable("TileTypeInfo", () => TileTypeInfo.mapInfo != null, TileTypeInfo.ReadAll);
+            if (war.Tdc) {
+                map = new WarMap { TeamA = 1, TeamB = 2, StartAt = Now() - 60 };
+            } else {
+                var room = WarRooms.FirstOrDefault(r => (int)r["_ID"] == roomId);
+                if (room == null || Int(room["_CLIENT_ID"]) == 0) return null;
+                map = new WarMap { TeamA = Int(room["_HOST_ID"]), TeamB = Int(room["_CLIENT_ID"]), IconA = Int(room["_HOST_ICON"]),
+                    IconB = Int(room["_CLIENT_ICON"]), StartAt = TimeOf(room["_START_AT"]) };
+            }
+            for (int i = 0; i < 91; i++) {
+                var info = TileInfo.mapInfo[i];
+                int owner = info.Type == TileType.TT_Base_A ? 1 : info.Type == TileType.TT_Base_B ? 2 : 0;
+                map.Tiles[i] = new[] { i, owner, 0, owner == 0 ? info.NumOfForces : 0, 0, 0 };
+            }
+            int pos = Int(WarPart(account.Role, war)[war.F("POSITION")]);
+            if (map.Tiles.ContainsKey(pos)) map.Tiles[pos][GuildWarMapTileBrief._NUM_OF_FORCES]++;
+            warMaps[(war.Tdc, roomId)] = map;
+            return map;
+        }
+
+        /// <summary>The map's fields; only the given tiles and logs (all of them when null).</summary>
+        static Body EncodeMap(WarMap map, IEnumerable<int> tiles, JsonObject logs) {
+            var tileJson = new JsonObject();
+            foreach (int id in tiles ?? map.Tiles.Keys) {
+                tileJson[id.ToString()] = new JsonArray(map.Tiles[id].Select(v => (JsonNode)v).ToArray());
+            }
+            return ModelWriter.Encode(typeof(GuildWarMapModel), new JsonObject {
+                ["_TEAM_A"] = map.TeamA, ["_TEAM_B"] = map.TeamB, ["_TEAM_A_ICON"] = map.IconA, ["_TEAM_B_ICON"] = map.IconB,
+                ["_START_AT"] = map.StartAt, ["_STOP_AT"] = map.StartAt + 3600, ["_DATA_VERSION"] = map.Version,
+                ["_TEAM_A_CONG_HUAN"] = map.PointsA, ["_TEAM_B_CONG_HUAN"] = map.PointsB,
+                ["_TILES"] = tileJson, ["_LOGS"] = (logs ?? map.Logs).DeepClone(),
+            });
+        }
+
+        // GetMapRequest keys 0 version, 1 room: the whole map.
+        [Cmd(Command.GET_LMC_MAP)]
+        void LmcGetMap(GameConnection c, Req req) { GetWarMap(c, req, Lmc); }
+
+        [Cmd(Command.TDC_GET_MAP)]
+        void TdcGetMap(GameConnection c, Req req) { GetWarMap(c, req, Tdc); }
+
+        void GetWarMap(GameConnection c, Req req, War war) {
+            if (!InRole(c, req)) return;
+            Body body;
+            lock (world.Lock) {
+                var map = MapOf(war, req.Data.getInt(1), c.Account);
+                if (map == null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "This battle has not begun");
+                    return;
+                }
+                body = EncodeMap(map, null, null);
+            }
+            c.Send(Wire.Reply(req).Child(GetMapResponse._MAP, body));
+        }
+
+        // GetTileRequest keys 0 version, 1 room, 2 tile: the tile with its NPC forces.
+        [Cmd(Command.GET_LMC_TILE)]
+        void LmcGetTile(GameConnection c, Req req) { GetWarTile(c, req, Lmc); }
+
+        [Cmd(Command.TDC_GET_TILE)]
+        void TdcGetTile(GameConnection c, Req req) { GetWarTile(c, req, Tdc); }
+
+        void GetWarTile(GameConnection c, Req req, War war) {
+            if (!InRole(c, req)) return;
+            int id = req.Data.getInt(GetTileRequest._TILE_ID);
+            int[] t;
+            lock (world.Lock) {
+                var map = MapOf(war, req.Data.getInt(GetTileRequest._ROOM_ID), c.Account);
+                if (map == null || !map.Tiles.TryGetValue(id, out t)) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such tile");
+                    return;
+                }
+            }
+            var info = TileInfo.mapInfo[id];
+            c.Send(Wire.Reply(req).Child(GetTileResponse._MAP, ModelWriter.Encode(typeof(GuildWarMapTileModel), new JsonObject {
+                ["_ID"] = id, ["_EXCEL_ID"] = id, ["_OWNER"] = t[1], ["_MISSION_A"] = t[2], ["_NUM_OF_FORCES"] = t[3], ["_BOSS_RETURN_AT"] = t[4],
+                ["_MISSION_B"] = t[5], ["_NPC_LEVEL"] = info.Level, ["_MAX_NPC_STRONG"] = info.Strong,
+                ["_CUR_NPC_STRONG"] = t[1] == 0 && t[3] > 0 ? info.Strong : 0,
+            })));
+        }
+
+        // LMCMoveRequest keys 0 room, 1 tile, 2 skip, 3 skip cash: a step to a tile next to the
+        // player's. A tile held by NPC or enemy forces is fought for and taken (a log line and the
+        // tile's profit in merit); a boss is beaten where it stands and gives its personal reward
+        // (pushed); the changed tiles are pushed as the map.
+        [Cmd(Command.LMC_MOVE)]
+        void LmcMove(GameConnection c, Req req) { WarMove(c, req, Lmc); }
+
+        [Cmd(Command.TDC_MOVE)]
+        void TdcMove(GameConnection c, Req req) { WarMove(c, req, Tdc); }
+
+        void WarMove(GameConnection c, Req req, War war) {
+            if (!InRole(c, req)) return;
+            int to = req.Data.getInt(LMCMoveRequest._TILE_ID);
+            bool skip = req.Data.getBoolean(LMCMoveRequest._IS_SKIP);
+            long now = Now();
+            var blocks = new List<Body>();
+            Body push, reward = null;
+            lock (world.Lock) {
+                var role = c.Account.Role;
+                var map = MapOf(war, req.Data.getInt(LMCMoveRequest._ROOM_ID), c.Account);
+                var part = WarPart(role, war);
+                int from = Int(part[war.F("POSITION")]);
+                if (map == null || now < map.StartAt || now >= map.StartAt + 3600) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "The battle is not running");
+                    return;
+                }
+                TileInfo info;
+                if (!TileInfo.mapInfo.TryGetValue(to, out info) || info.Type <= TileType.TT_Base_B || Math.Abs(to / 13 - from / 13) > 1 || Math.Abs(to % 13 - from % 13) > 1) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "You can only move to a tile next to yours");
+                    return;
+                }
+                if (!skip && part[war.F("LOCK_TO")] != null && Num(part[war.F("LOCK_TO")]) > now) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "You are still waiting to move");
+                    return;
+                }
+                int side = TeamOf(c.Account, war) == map.TeamA ? 1 : 2;
+                int[] target = map.Tiles[to];
+                bool fight = target[1] != side && target[3] > 0;
+                bool boss = info.Type == TileType.TT_Big_Boss || info.Type == TileType.TT_Small_Boss;
+                int merit = Int(part[war.F("CONG_HUAN")]);
+                var change = new JsonObject { [war.F("LAST_ACTION")] = 1, [war.F("LOCK_TO")] = info.Delay > 0 ? now + info.Delay : 0 };
+                var changed = new List<int> { to };
+                var logs = new JsonObject();
+                if (fight) {
+                    merit += info.Profit;
+                    change[war.F("CONG_HUAN")] = merit;
+                    change[war.F("PEAK_CONG_HUAN")] = Int(part[war.F("PEAK_CONG_HUAN")]) + info.Profit;
+                    if (side == 1) map.PointsA += info.Profit; else map.PointsB += info.Profit;
+                    string log = (map.Logs.Count + 1).ToString();
+                    map.Logs[log] = new JsonObject {
+                        ["_POS"] = to, ["_ATTACK_GUILD"] = TeamOf(c.Account, war), ["_ATTACK_TITLE"] = LMCTitleId.TUONG,
+                        ["_ATTACK_NAME"] = c.Account.RoleName, ["_DEFEND_TITLE"] = LMCTitleId.TUONG, ["_DEFEND_NAME"] = TileTypeInfo.mapInfo[info.Type].Name,
+                        ["_ATT_CONG_HUAN"] = info.Profit, ["_ATTACK_TEXT"] = 1, ["_DEFEND_TEXT"] = 3,
+                    };
+                    logs[log] = map.Logs[log].DeepClone();
+                }
+                if (fight && boss) {
+                    target[3] = 0;
+                    target[4] = (int)(now + 600);
+                    var gift = new JsonObject();
+                    foreach (var row in BossRewards(war).Where(r => r.Item1 == (info.Type == TileType.TT_Big_Boss ? 1 : 3))) {
+                        AddGift(gift, Gift(new[] { row.Item2 }, 1));
+                    }
+                    var game = new JsonObject();
+                    var items = new JsonObject();
+                    Give(role, gift, game, items);
+                    blocks.AddRange(Change(role, "PROP_GAME", game));
+                    if (items.Count > 0) blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_ITEMS"] = items }));
+                    reward = Wire.Push(war.BossCmd).Child(LMCBossRewardResponse._REWARD, GiftBody(gift));
+                } else {
+                    map.Tiles[from][3] = Math.Max(0, map.Tiles[from][3] - 1);
+                    changed.Add(from);
+                    if (!boss) target[1] = side;
+                    target[3] = fight ? 1 : target[3] + 1;
+                    change[war.F("POSITION")] = to;
+                    if (fight) change[war.F("LAST_ACTION")] = 2;
+                }
+                map.Version++;
+                blocks.AddRange(WarChange(c.Account, war, change));
+                push = Wire.Push(war.MapCmd).Child(GetMapResponse._MAP, EncodeMap(map, changed, logs));
+            }
+            c.Send(push);
+            if (reward != null) c.Send(reward);
+            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+
+        static IEnumerable<(int, int[])> BossRewards(War war) {
+            if (war.Tdc) {
+                ClientTable("TDCBossRewardInfo", () => TDCBossRewardInfo.mapInfo != null, TDCBossRewardInfo.ReadAll);
+                return TDCBossRewardInfo.mapInfo.Values.Select(r => (r.Type, r.Reward));
+            }
+            ClientTable("LMCBossRewardInfo", () => LMCBossRewardInfo.mapInfo != null, LMCBossRewardInfo.ReadAll);
+            return LMCBossRewardInfo.mapInfo.Values.Select(r => (r.Type, r.Reward));
+        }
+
+        // BuyLMCItemRequest keys 0 shop id, 1 count, 2 cash: an LMCShopInfo row for merit (the
+        // price of the times bought before, up to Max a day) or for its cash price; the items go
+        // to the inventory (Thanh Dam: to the war's own items).
+        [Cmd(Command.LMC_BUY_ITEM)]
+        void LmcBuyItem(GameConnection c, Req req) { WarBuyItem(c, req, Lmc); }
+
+        [Cmd(Command.TDC_BUY_ITEM)]
+        void TdcBuyItem(GameConnection c, Req req) { WarBuyItem(c, req, Tdc); }
+
+        void WarBuyItem(GameConnection c, Req req, War war) {
+            if (!InRole(c, req)) return;
+            int shopId = req.Data.getInt(BuyLMCItemRequest._SHOP_ID), count = Math.Max(1, req.Data.getInt(BuyLMCItemRequest._QUANTITY));
+            int cash = req.Data.getInt(BuyLMCItemRequest._CASH);
+            ClientTable("LMCShopInfo", () => LMCShopInfo.mapInfo != null, LMCShopInfo.ReadAll);
+            LMCShopInfo info;
+            if (!LMCShopInfo.mapInfo.TryGetValue(shopId, out info)) {
+                Fail(c, req, ErrorMsg.INVALID_REQUEST, "Unknown shop item " + shopId);
+                return;
+            }
+            JsonObject gift = Gift(new[] { info.Reward }, count);
+            var blocks = new List<Body>();
+            lock (world.Lock) {
+                var role = c.Account.Role;
+                var part = WarPart(role, war);
+                string key = war.F(cash > 0 ? "BOUGHT_ITEMS_WITH_CASH" : "BOUGHT_ITEMS");
+                int bought = part[key] is JsonObject b ? Int(b[shopId.ToString()]) : 0;
+                int[] prices = cash > 0 ? info.CashPrice : info.NeedResQuantity;
+                int price = prices[Math.Min(bought, prices.Length - 1)] * count;
+                var change = new JsonObject { [key] = new JsonObject { [shopId.ToString()] = bought + count } };
+                var game = new JsonObject();
+                if (cash > 0) {
+                    if (cash != price || Num(role["PROP_GAME"]["PROP_CASH"]) < price) {
+                        Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not enough cash");
+                        return;
+                    }
+                    game["PROP_CASH"] = Num(role["PROP_GAME"]["PROP_CASH"]) - price;
+                } else {
+                    if (info.Max > 0 && bought + count > info.Max) {
+                        Fail(c, req, ErrorMsg.INVALID_REQUEST, "No more of this today");
+                        return;
+                    }
+                    if (Int(part[war.F("CONG_HUAN")]) < price) {
+                        Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not enough merit");
+                        return;
+                    }
+                    change[war.F("CONG_HUAN")] = Int(part[war.F("CONG_HUAN")]) - price;
+                }
+                var items = new JsonObject();
+                Give(role, gift, game, items);
+                if (war.Tdc) {
+                    var own = part["_ITEMS"] as JsonObject;
+                    change["_ITEMS"] = new JsonObject(((JsonObject)gift["_ITEMS"] ?? new JsonObject()).Select(p => KeyValuePair.Create(
+                        Num(p.Value[0]).ToString(), (JsonNode)(Int(own?[Num(p.Value[0]).ToString()]) + (int)Num(p.Value[1])))));
+                } else if (items.Count > 0) {
+                    blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_ITEMS"] = items }));
+                }
+                if (game.Count > 0) blocks.AddRange(Change(role, "PROP_GAME", game));
+                blocks.AddRange(WarChange(c.Account, war, change));
+            }
+            c.Send(Wire.Reply(req).Child(BuyLMCItemResponse._REWARD, GiftBody(gift)).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+    }
+}

@@ -1,0 +1,111 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>
+/// Job J58 (the Co Loa battle), driven as the player does it: coloa, a deputy of the guild Van Lang, registers it and
+/// enters the battle under way for the castle of Lac Viet, sends a warrior out of lane A's reserve, who walks the lane
+/// beating its two defenders and hits the castle; the rank lists and the logs show it. In lane B a stronger defender
+/// beats it, and it revives at once for the price shown.
+/// </summary>
+[Collection("Engine")]
+public class CoLoaBattleJobsTests {
+    static string Screen(GameSession s) {
+        return s.Run("screen");
+    }
+
+    static void WaitForText(GameSession s, string text, float seconds = 10f) {
+        Assert.True(s.WaitFor(() => Screen(s).Contains(text), seconds), "not shown: " + text + "\n" + Screen(s));
+    }
+
+    static TDCModel Warrior(GameSession s) {
+        return s.Driver.Flow.ClientModel.BattleData.CoLoaData;
+    }
+
+    /// <summary>From the Home screen: the Co Loa registration, the guild registered, and Play into the battle.</summary>
+    static GameSession InBattle() {
+        var s = new GameSession();
+        s.LogIn("coloa", "coloa123");
+        s.Run("call HomeUI.ShowActivity");
+        Assert.True(s.WaitForScreen("ActivityUI"));
+        s.Run("call ActivityUI.ColoaWar");
+        WaitForText(s, "text guildName: \"《Van Lang》\"");
+        s.Run("call ColoaWarRegisterUI.Register");
+        var register = UnityEngine.Object.FindObjectsOfType<ColoaWarRegisterUI>().Single();
+        Assert.True(s.WaitFor(() => register.objBtnPlay.activeSelf), Screen(s));
+        s.Run("call ColoaWarRegisterUI.Play");
+        Assert.True(s.WaitForScreen("CoLoaWarBattleUI"), Screen(s));
+        WaitForText(s, "text defHP: \"5,000\"");
+        return s;
+    }
+
+    [Fact]
+    public void J58_AWarriorSentOutBeatsTwoDefendersHitsTheCastleAndIsRanked() {
+        using (var s = InBattle()) {
+            Assert.Contains("text playerName: \"Ly Bi\"", Screen(s));
+
+            // Out of lane A's reserve (a tap on the defenders' reserve does nothing): the ready list, then out.
+            s.Run("call CoLoaWarBattleUI.Go 18");
+            Assert.False(s.WaitForScreen("CoLoaWarPlayerReadyUI", 1f));
+            s.Run("call CoLoaWarBattleUI.Go 0");
+            Assert.True(s.WaitForScreen("CoLoaWarPlayerReadyUI"), Screen(s));
+            WaitForText(s, "text numOfPlayers: \"Players ready: 0\"");
+            s.Run("call CoLoaWarPlayerReadyUI.Go");
+            Assert.True(s.WaitFor(() => !s.Has("CoLoaWarPlayerReadyUI")), Screen(s));
+
+            // Out of home, the force cannot be changed.
+            s.Run("call CoLoaWarBattleUI.SetupForces");
+            WaitForText(s, TextData.getClientText(138));
+            s.Run("call MessageUI.Confirm");
+
+            WaitForText(s, "CoLoaLord attacked Ly Bi", 15f);
+            s.Run("call CoLoaWarBattleUI.ShowLog");
+            Assert.True(s.WaitForScreen("GuildWarLogsUI"), Screen(s));
+            WaitForText(s, "CoLoaLord attacked Ba Trieu");
+            s.Run("key Escape");
+
+            s.Run("call CoLoaWarBattleUI.ShowRank");
+            Assert.True(s.WaitForScreen("CoLoaWarRankUI"), Screen(s));
+            WaitForText(s, "text guildName: \"《Van Lang》\"\n  text glory: \"1\"\n  text numMembers: \"200\"");
+            s.Run("set CoLoaWarRankUI.toggleTopMemberAtk true");
+            WaitForText(s, "text memberName: \"CoLoaLord\\n(100131)\"");
+            s.Run("set CoLoaWarRankUI.toggleTopMemberDef true");
+            WaitForText(s, "text memberName: \"Ba Trieu\\n(200001)\"");
+            s.Run("key Escape");
+
+            // At the castle: 500 of its 5,000 lost, the warrior home with 300 points.
+            WaitForText(s, "text defHP: \"4,500\"", 20f);
+            WaitForText(s, "text battlePoints: \"300/300\"");
+            Assert.Equal(-1, Warrior(s).Position);
+            Assert.True(s.WaitFor(() => !Screen(s).Contains("text playerName: \"CoLoaLord\"")), Screen(s));
+        }
+    }
+
+    [Fact]
+    public void J58_ABeatenWarriorRevivesForGemsNotForGoldItLacks() {
+        using (var s = InBattle()) {
+            s.Run("call CoLoaWarBattleUI.Go 19");
+            Assert.True(s.WaitForScreen("CoLoaWarPlayerReadyUI"), Screen(s));
+            s.Run("call CoLoaWarPlayerReadyUI.Go");
+            // Beaten by GuildLord, who is stronger: a lost fight (red) in the log, home and reviving.
+            WaitForText(s, "text logText: \"<color=#FE3106FF>");
+            Assert.True(s.WaitFor(() => Warrior(s).Position == -1 && Warrior(s).LockTo > ClientModel.ServerNow), Screen(s));
+
+            // Reviving: the price in gems goes by the seconds from the battle's start to the death.
+            s.Run("call CoLoaWarBattleUI.Go 19");
+            Assert.True(s.WaitForScreen("CoLoaWarPlayerReadyUI"), Screen(s));
+            WaitForText(s, "text timerReborn: \"Revive in");
+            var price = Regex.Match(Screen(s), "text timerRebornCost: \"(\\d+)\"");
+            Assert.True(price.Success, Screen(s));
+            s.Run("call CoLoaWarPlayerReadyUI.RebornGold");
+            Assert.True(s.WaitForScreen("serverErrorUI"), Screen(s));
+            Assert.Contains("Not enough gold", Screen(s));
+            s.Run("call MessageUI.Confirm");
+            long gems = s.Driver.Flow.ClientModel.GameModel.Cash;
+            s.Run("call CoLoaWarPlayerReadyUI.RebornCash");
+            Assert.True(s.WaitFor(() => !s.Has("CoLoaWarPlayerReadyUI")), Screen(s));
+            Assert.True(s.WaitFor(() => Warrior(s).LockTo == 0 && Warrior(s).Position >= 19), Screen(s));
+            Assert.Equal(gems - int.Parse(price.Groups[1].Value), s.Driver.Flow.ClientModel.GameModel.Cash);
+        }
+    }
+}
