@@ -46,23 +46,7 @@ namespace GameServer {
         // ArenaSetupForceRequest keys 0..5: the troops of the role's arena force (PROP_BATTLE _ARENA _FORCE_PARAMS).
         [Cmd(239)]
         void ArenaSetupForce(GameConnection c, Req req) {
-            if (!InRole(c, req)) return;
-            var troops = Troops(req, 6);
-            List<Body> blocks;
-            lock (world.Lock) {
-                var role = c.Account.Role;
-                var heroes = role["PROP_HEROES"]["_HEROES"].AsObject();
-                var unknown = troops.Values.FirstOrDefault(t => t[PackTroopParams._HERO_ID] > 0 && !heroes.ContainsKey(t[PackTroopParams._HERO_ID].ToString()));
-                if (unknown != null) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "Unknown hero " + unknown[PackTroopParams._HERO_ID]);
-                    return;
-                }
-                var force = new JsonObject();
-                foreach (var t in troops) force[t.Key.ToString()] = new JsonArray(t.Value.Select(v => (JsonNode)v).ToArray());
-                ArenaOf(role).Remove("_FORCE_PARAMS");
-                blocks = ChangeRole(c.Account, ("PROP_BATTLE", new JsonObject { ["_ARENA"] = new JsonObject { ["_FORCE_PARAMS"] = force } }));
-            }
-            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+            SetupWarForce(c, req, "_ARENA", "_FORCE_PARAMS");
         }
 
         // Request 240: the role joins the session as a warrior.

@@ -67,25 +67,9 @@ namespace GameServer {
             return ((ItemInfo)DesignRow(typeof(ItemInfo), item)).Params[0];
         }
 
-        /// <summary>
-        /// Runs a change of the role under the lock: change returns an error text to refuse, or null
-        /// after adding the sync blocks of what it changed.
-        /// </summary>
+        /// <summary>A change of the role (RoleChange) whose answer carries only the sync blocks.</summary>
         void BuildingRequest(GameConnection c, Req req, Func<JsonObject, List<Body>, string> change) {
-            var blocks = new List<Body>();
-            lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
-                string error = change(role, blocks);
-                if (error != null) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, error);
-                    return;
-                }
-            }
-            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+            RoleChange(c, req, (role, blocks, body) => change(role, blocks));
         }
 
         /// <summary>At the given unix time, the change (null when nothing is left to do) is pushed as sync blocks.</summary>

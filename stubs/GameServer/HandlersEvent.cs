@@ -44,11 +44,8 @@ namespace GameServer {
             var blocks = new List<Body>();
             JsonObject gift;
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 (string field, Func<int[], bool> open, Func<int[], int[]> take) claim;
                 EventInfo info;
                 var data = EventClaims.TryGetValue(eventId, out claim) ? role["PROP_ACTIVITY"][claim.field] as JsonArray : null;
@@ -81,11 +78,8 @@ namespace GameServer {
             var blocks = new List<Body>();
             JsonObject gift;
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 int flowers = EventItemCount(role, 88);
                 if (flowers < 25) {
                     Fail(c, req, ErrorMsg.MATERIAL_NOT_ENOUGH, "Collect 25 flowers first");
@@ -108,11 +102,8 @@ namespace GameServer {
             var blocks = new List<Body>();
             JsonObject gift;
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 TFlowerTimeLineReward info;
                 var got = role["PROP_ACTIVITY"]["_TET_FLOWER_GOT_REWARDS"] as JsonArray ?? new JsonArray();
                 if (!Design<TFlowerTimeLineReward>().TryGetValue(id, out info) || got.Any(x => Num(x) == id)) {
@@ -148,11 +139,8 @@ namespace GameServer {
             }
             var blocks = new List<Body>();
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { [field] = Num(role["PROP_GAME"][field]) + amount }));
             }
             c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));

@@ -104,11 +104,8 @@ namespace GameServer {
             var blocks = new List<Body>();
             JsonObject gift;
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 var activity = role["PROP_ACTIVITY"] as JsonObject;
                 JsonNode node = activity == null ? null : activity[claim.field];
                 if (node != null && claim.field == "_EVENTS") node = node[eventId.ToString()];

@@ -113,11 +113,8 @@ namespace GameServer {
             var troops = Troops(req, BoPhongRequestMaxTroops);
             List<Body> blocks;
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 string error = CheckTroops(role, troops);
                 if (error != null) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, error);
@@ -570,11 +567,8 @@ namespace GameServer {
             int[] onHero = req.Data.getArrayInt(UseItemRequest._OPTION);
             var blocks = new List<Body>();
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 var items = role["PROP_INVENTORY"]["_ITEMS"].AsObject();
                 int have = items.ContainsKey(item.ToString()) ? (int)Num(items[item.ToString()]) : 0;
                 if (have < count) {
@@ -715,11 +709,8 @@ namespace GameServer {
         void Buy(GameConnection c, Req req, int price, int cash, JsonObject gift, Func<JsonObject, (string, JsonObject)> extra, Action<Body> fields) {
             var blocks = new List<Body>();
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 if (cash != price) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, string.Format("The price is {0}, not {1}", price, cash));
                     return;

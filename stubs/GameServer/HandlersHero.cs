@@ -38,11 +38,8 @@ namespace GameServer {
             var blocks = new List<Body>();
             var body = Wire.Reply(req);
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 string error = change(role, blocks, body);
                 if (error != null) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, error);

@@ -54,11 +54,8 @@ namespace GameServer {
             var blocks = new List<Body>();
             JsonObject gift;
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 var questLine = QuestLine(role, line);
                 var groups = questLine == null ? null : questLine["_ACTIVE_GROUPS"] as JsonObject;
                 var entry = groups == null ? null : QuestEntry(groups, group);
@@ -97,11 +94,8 @@ namespace GameServer {
             var blocks = new List<Body>();
             JsonObject gift;
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 if (chest != 1 && chest != 2) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such chest");
                     return;
@@ -136,11 +130,8 @@ namespace GameServer {
             var blocks = new List<Body>();
             JsonObject gift;
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 var questLine = QuestLine(role, line);
                 var groups = questLine == null ? null : questLine["_ACTIVE_GROUPS"] as JsonObject;
                 var entry = groups == null ? null : QuestEntry(groups, group);
@@ -260,11 +251,8 @@ namespace GameServer {
             bool passed = req.Data.getBoolean((int)GetTutorialRewardRequest.BSK.PASSED);
             var blocks = new List<Body>();
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 var index = role["PROP_INDEX"].AsObject();
                 if (index["_GOT_TUTORIAL_REWARD"] != null && (bool)index["_GOT_TUTORIAL_REWARD"]) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "The tutorial reward is already taken");
