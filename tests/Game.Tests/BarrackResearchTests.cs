@@ -15,28 +15,11 @@ public class BarrackResearchTests {
     static GameSession AtBuilding(string account, string password, int type) {
         var session = new GameSession();
         session.LogIn(account, password);
-        Play(session, "call HomeUI.SelectCastle MapCastleUnit#0");
+        session.Play("call HomeUI.SelectCastle MapCastleUnit#0");
         if (!session.WaitForScreen("CastleUI")) throw new TimeoutException("no castle view: " + session.Run("screen"));
-        Play(session, "call CastleBuildingsDetail.ClickBuildingDetail " + type);
+        session.Play("call CastleBuildingsDetail.ClickBuildingDetail " + type);
         if (!session.WaitForScreen("BuildingUI")) throw new TimeoutException("no building screen: " + session.Run("screen"));
         return session;
-    }
-
-    /// <summary>Runs the commands; fails on a command error.</summary>
-    static void Play(GameSession s, params string[] commands) {
-        foreach (string command in commands) {
-            string output = s.Run(command);
-            Assert.False(output.StartsWith("error:"), command + " -> " + output);
-        }
-    }
-
-    static void Open(GameSession s, string call, string screen) {
-        Play(s, "call " + call);
-        Assert.True(s.WaitForScreen(screen), s.Run("screen"));
-    }
-
-    static void WaitUntil(GameSession s, Func<bool> condition, string what) {
-        Assert.True(s.WaitFor(condition, 10f), what + "\n" + s.Run("screen"));
     }
 
     // ---- J13 barracks ----
@@ -48,48 +31,48 @@ public class BarrackResearchTests {
             long cash = Model.GameModel.Cash;
 
             // 50 infantry without a hero: a turn a tenth of the barracks' 400 (popularity 80 of 500), a food each.
-            Open(s, "BarrackUI.ChieuMo 2", "BarrackRecruitSoldierUI");
-            Play(s, "set BarrackRecruitSoldierUI.inputLand 50");
+            s.Open("call BarrackUI.ChieuMo 2", "BarrackRecruitSoldierUI");
+            s.Play("set BarrackRecruitSoldierUI.inputLand 50");
             string dialog = s.Run("screen");
             Assert.Contains("text maxSoldiers: \"+400\"", dialog);
             Assert.Contains("text costTime: \"<color=#E8D18EFF>2</color>\"", dialog);
             Assert.Contains("text foodCost: \"<color=#E8D18EFF>50</color>\"", dialog);
-            Play(s, "call BarrackRecruitSoldierUI.Confirm");
-            WaitUntil(s, () => Model.GameModel.SoldiersPack[2] == 550, "50 infantry are recruited");
+            s.Play("call BarrackRecruitSoldierUI.Confirm");
+            s.WaitUntil(() => Model.GameModel.SoldiersPack[2] == 550, "50 infantry are recruited");
             Assert.Equal(50, Model.GameModel.Shield);
             Assert.Equal(20000 - 50, Model.GameModel.Food);
             Assert.Equal(298, Model.GameModel.Turn);
-            WaitUntil(s, () => s.Run("screen").Contains("text recruitTimer: \"0:"), "the recruiting countdown shows");
+            s.WaitUntil(() => s.Run("screen").Contains("text recruitTimer: \"0:"), "the recruiting countdown shows");
 
             // Skipping the 30 minutes costs a gem a started 5 minutes.
-            Open(s, "BarrackRecruitSoldierUI.SkipMobinh", "ConfirmCashUI");
+            s.Open("call BarrackRecruitSoldierUI.SkipMobinh", "ConfirmCashUI");
             Assert.Contains("text textCash: \"6\"", s.Run("screen"));
-            Play(s, "call ConfirmCashUI.Confirm");
-            WaitUntil(s, () => Model.GameModel.MoBinhPack[2] == 0 && !s.Has("ConfirmCashUI"), "the wait is skipped");
+            s.Play("call ConfirmCashUI.Confirm");
+            s.WaitUntil(() => Model.GameModel.MoBinhPack[2] == 0 && !s.Has("ConfirmCashUI"), "the wait is skipped");
             Assert.Equal(cash - 6, Model.GameModel.Cash);
             Assert.DoesNotContain("recruitTimer", s.Run("screen"));
-            Play(s, "call BarrackRecruitSoldierUI.Close");
-            WaitUntil(s, () => !s.Has("BarrackRecruitSoldierUI"), "the dialog closes");
+            s.Play("call BarrackRecruitSoldierUI.Close");
+            s.WaitUntil(() => !s.Has("BarrackRecruitSoldierUI"), "the dialog closes");
 
             // 30 archers led by a hero, who is then busy recruiting.
-            Open(s, "BarrackUI.ChieuMo 3", "BarrackRecruitSoldierUI");
+            s.Open("call BarrackUI.ChieuMo 3", "BarrackRecruitSoldierUI");
             Assert.Contains("Recruit soldiers ARCHERS", s.Run("screen"));
-            Play(s, "call BarrackRecruitSoldierUI.SelectHeroCell HeroSelectCell#0", "set BarrackRecruitSoldierUI.inputLand 30");
-            Play(s, "call BarrackRecruitSoldierUI.Confirm");
-            WaitUntil(s, () => Model.GameModel.SoldiersPack[3] == 330, "30 archers are recruited");
+            s.Play("call BarrackRecruitSoldierUI.SelectHeroCell HeroSelectCell#0", "set BarrackRecruitSoldierUI.inputLand 30");
+            s.Play("call BarrackRecruitSoldierUI.Confirm");
+            s.WaitUntil(() => Model.GameModel.SoldiersPack[3] == 330, "30 archers are recruited");
             Assert.Equal(70, Model.GameModel.Bows);
             Assert.Contains(Model.UserHeroes.Heroes.Dictionary.Values, h => h.Job.Id == 2);
-            Play(s, "call BarrackRecruitSoldierUI.Close");
-            WaitUntil(s, () => !s.Has("BarrackRecruitSoldierUI"), "the dialog closes");
+            s.Play("call BarrackRecruitSoldierUI.Close");
+            s.WaitUntil(() => !s.Has("BarrackRecruitSoldierUI"), "the dialog closes");
             Assert.Contains("text soldierNum: \"330\"", s.Run("screen"));
 
             // Training: a free hero raises morale by the barracks' 8 for ten turns.
-            Play(s, "call BarrackUI.ShowTabLuyenBinh");
-            Open(s, "BarrackUI.LuyenBinh", "BarrackIncreaseMoraleUI");
-            Play(s, "call BarrackIncreaseMoraleUI.SelectHeroCell HeroSelectCell#0");
+            s.Play("call BarrackUI.ShowTabLuyenBinh");
+            s.Open("call BarrackUI.LuyenBinh", "BarrackIncreaseMoraleUI");
+            s.Play("call BarrackIncreaseMoraleUI.SelectHeroCell HeroSelectCell#0");
             Assert.Contains("text costTime: \"<color=#E8D18EFF>10</color>\"", s.Run("screen"));
-            Play(s, "call BarrackIncreaseMoraleUI.Confirm");
-            WaitUntil(s, () => Model.GameModel.NhietHuyet == 8 && !s.Has("BarrackIncreaseMoraleUI"), "morale rises");
+            s.Play("call BarrackIncreaseMoraleUI.Confirm");
+            s.WaitUntil(() => Model.GameModel.NhietHuyet == 8 && !s.Has("BarrackIncreaseMoraleUI"), "morale rises");
             Assert.Contains("text nhiethuyet: \"8\"", s.Run("screen"));
             // 300 turns less 2 (infantry), 1 (archers) and 10 (morale).
             Assert.Equal(287, Model.GameModel.Turn);
@@ -99,10 +82,10 @@ public class BarrackResearchTests {
     [Fact]
     public void J13_ALockedSoldierTypeAsksForItsResearchAndOpensTheArmyResearch() {
         using (var s = AtBuilding("keeper", "keeper123", 6)) {
-            Open(s, "BarrackUI.ChieuMo 2", "MessageActionUI");
+            s.Open("call BarrackUI.ChieuMo 2", "MessageActionUI");
             Assert.Contains(TextData.getClientText(369), s.Run("screen"));
             Assert.False(s.Has("BarrackRecruitSoldierUI"));
-            Open(s, "MessageActionUI.OnAction 0", "ResearchCategoriesUI");
+            s.Open("call MessageActionUI.OnAction 0", "ResearchCategoriesUI");
             Assert.Contains("text title: \"" + TextData.getClientText(268) + "\"", s.Run("screen"));
             Assert.Contains("toggle toggleArmy: on", s.Run("screen"));
         }
@@ -116,40 +99,40 @@ public class BarrackResearchTests {
     [Fact]
     public void J14_StartAResearchAndSkipItThenFinishAnotherWithATimeItem() {
         using (var s = AtBuilding("builder", "builder123", 7)) {
-            Open(s, "ResearchUI.OnArmy", "ResearchCategoriesUI");
+            s.Open("call ResearchUI.OnArmy", "ResearchCategoriesUI");
             Assert.Contains("text researchName: \"Research 1\"", s.Run("screen"));
 
-            Open(s, ArmyTab + "2", "ResearchUpgradeDetailUI");
+            s.Open("call " + ArmyTab + "2", "ResearchUpgradeDetailUI");
             Assert.Contains("text title: \"RESEARCH 1\"", s.Run("screen"));
             Assert.Contains("text costGold: \"<color=#E8D18EFF>1,000</color>\"", s.Run("screen"));
-            Play(s, "call ResearchUpgradeDetailUI.DoResearch");
-            WaitUntil(s, () => Model.IsResearching(1) && !s.Has("ResearchUpgradeDetailUI"), "research 1 runs");
+            s.Play("call ResearchUpgradeDetailUI.DoResearch");
+            s.WaitUntil(() => Model.IsResearching(1) && !s.Has("ResearchUpgradeDetailUI"), "research 1 runs");
             Assert.Equal(1500, Model.GameModel.Gold);
 
             // The running research: its progress dialog, then the skip for gems.
-            Open(s, ArmyTab + "2", "ResearchUpgradeProgressUI");
-            Open(s, "ResearchUpgradeProgressUI.DoResearch", "SkipTimeItemUI");
-            Open(s, "SkipTimeItemUI.FinishNow", "ConfirmCashUI");
-            Play(s, "call ConfirmCashUI.Confirm");
-            WaitUntil(s, () => Model.IsReseached(1) && !s.Has("SkipTimeItemUI"), "research 1 is done");
+            s.Open("call " + ArmyTab + "2", "ResearchUpgradeProgressUI");
+            s.Open("call ResearchUpgradeProgressUI.DoResearch", "SkipTimeItemUI");
+            s.Open("call SkipTimeItemUI.FinishNow", "ConfirmCashUI");
+            s.Play("call ConfirmCashUI.Confirm");
+            s.WaitUntil(() => Model.IsReseached(1) && !s.Has("SkipTimeItemUI"), "research 1 is done");
             Assert.Equal(1, Model.ResearchLevel(1));
-            WaitUntil(s, () => s.Run("screen").Contains("text progress: \"1/3\""), "the cell shows level 1");
+            s.WaitUntil(() => s.Run("screen").Contains("text progress: \"1/3\""), "the cell shows level 1");
 
             // Position 2: ten minutes of a time item end its five.
-            Open(s, ArmyTab + "3", "ResearchUpgradeDetailUI");
-            Play(s, "call ResearchUpgradeDetailUI.DoResearch");
-            WaitUntil(s, () => Model.IsResearching(4) && !s.Has("ResearchUpgradeDetailUI"), "research 4 runs");
-            Open(s, ArmyTab + "3", "ResearchUpgradeProgressUI");
-            Open(s, "ResearchUpgradeProgressUI.DoResearch", "SkipTimeItemUI");
-            Play(s, "call FastUseTimeItemsUI.UseStart SkipTimeItemRow#0", "call FastUseTimeItemsUI.UseEnd");
-            WaitUntil(s, () => Model.IsReseached(4), "research 4 is done");
+            s.Open("call " + ArmyTab + "3", "ResearchUpgradeDetailUI");
+            s.Play("call ResearchUpgradeDetailUI.DoResearch");
+            s.WaitUntil(() => Model.IsResearching(4) && !s.Has("ResearchUpgradeDetailUI"), "research 4 runs");
+            s.Open("call " + ArmyTab + "3", "ResearchUpgradeProgressUI");
+            s.Open("call ResearchUpgradeProgressUI.DoResearch", "SkipTimeItemUI");
+            s.Play("call FastUseTimeItemsUI.UseStart SkipTimeItemRow#0", "call FastUseTimeItemsUI.UseEnd");
+            s.WaitUntil(() => Model.IsReseached(4), "research 4 is done");
             Assert.Equal(2, Model.Inventory.Items[53]);
             Assert.Equal(500, Model.GameModel.Gold);
 
             // Level 2 of position 1 costs 2,000 gold: the client's own check stops it.
-            Open(s, ArmyTab + "2", "ResearchUpgradeDetailUI");
+            s.Open("call " + ArmyTab + "2", "ResearchUpgradeDetailUI");
             Assert.Contains("text costGold: \"<color=#FF0000FF>2,000</color>\"", s.Run("screen"));
-            Open(s, "ResearchUpgradeDetailUI.DoResearch", "MessageUI");
+            s.Open("call ResearchUpgradeDetailUI.DoResearch", "MessageUI");
             Assert.Contains(string.Format(TextData.getClientText(333), "Gold"), s.Run("screen"));
             Assert.False(Model.IsResearching(2));
         }
@@ -158,14 +141,14 @@ public class BarrackResearchTests {
     [Fact]
     public void J14_ASecondResearchWhileTheOnlySlotIsBusyIsRefused() {
         using (var s = AtBuilding("builder", "builder123", 7)) {
-            Open(s, "ResearchUI.OnArmy", "ResearchCategoriesUI");
-            Open(s, ArmyTab + "2", "ResearchUpgradeDetailUI");
-            Play(s, "call ResearchUpgradeDetailUI.DoResearch");
-            WaitUntil(s, () => Model.IsResearching(1) && !s.Has("ResearchUpgradeDetailUI"), "research 1 runs");
+            s.Open("call ResearchUI.OnArmy", "ResearchCategoriesUI");
+            s.Open("call " + ArmyTab + "2", "ResearchUpgradeDetailUI");
+            s.Play("call ResearchUpgradeDetailUI.DoResearch");
+            s.WaitUntil(() => Model.IsResearching(1) && !s.Has("ResearchUpgradeDetailUI"), "research 1 runs");
 
-            Open(s, ArmyTab + "3", "ResearchUpgradeDetailUI");
-            Play(s, "call ResearchUpgradeDetailUI.DoResearch");
-            WaitUntil(s, () => s.Run("screen").Contains("No research slot is free"), "the server refuses");
+            s.Open("call " + ArmyTab + "3", "ResearchUpgradeDetailUI");
+            s.Play("call ResearchUpgradeDetailUI.DoResearch");
+            s.WaitUntil(() => s.Run("screen").Contains("No research slot is free"), "the server refuses");
             Assert.False(Model.IsResearching(4));
             Assert.Equal(1500, Model.GameModel.Gold);
         }
@@ -177,28 +160,28 @@ public class BarrackResearchTests {
     public void J16_GoldFoodAndArmyShowARowACastle_AndACastleOpensItsWorkshop() {
         using (var s = new GameSession()) {
             s.LogIn("builder", "builder123");
-            Open(s, "HomeUI.ShowGoldInfo", "ResourcesDetailUI");
-            WaitUntil(s, () => s.Run("screen").Contains("text castleName: \"Tam Dai\""), "the gold rows show");
+            s.Open("call HomeUI.ShowGoldInfo", "ResourcesDetailUI");
+            s.WaitUntil(() => s.Run("screen").Contains("text castleName: \"Tam Dai\""), "the gold rows show");
             string gold = s.Run("screen");
             Assert.Contains("text totalGold: \"2,500\"", gold);
             Assert.Contains("text castleName: \"Phong Chau\"", gold);
             Assert.Contains("text workers: \"(0/200)\"", gold);
 
-            Play(s, "call HomeUI.ShowFoodInfo");
-            WaitUntil(s, () => s.Run("screen").Contains("text totalFood: \"20k\""), "the food tab shows");
+            s.Play("call HomeUI.ShowFoodInfo");
+            s.WaitUntil(() => s.Run("screen").Contains("text totalFood: \"20k\""), "the food tab shows");
             Assert.Contains("text foodInc: \"+0/h\"", s.Run("screen"));
 
-            Play(s, "call HomeUI.ShowSoldiersInfo");
-            WaitUntil(s, () => s.Run("screen").Contains("text peasantsTotal: \"1,000\""), "the army tab shows");
+            s.Play("call HomeUI.ShowSoldiersInfo");
+            s.WaitUntil(() => s.Run("screen").Contains("text peasantsTotal: \"1,000\""), "the army tab shows");
             string army = s.Run("screen");
             Assert.Contains("text soldierName: \"Archers (1):\"", army);
             Assert.Contains("text soldierAmount: \"300\"", army);
             Assert.Contains("text totalSoldiers: \"2,000\"", army);
             Assert.Contains("text castleName: \"Tam Dai\"", army);
 
-            Play(s, "call HomeUI.ShowGoldInfo");
-            WaitUntil(s, () => s.Run("screen").Contains("text totalGold:"), "the gold tab shows");
-            Open(s, "GoldDetailUI.ShowCastleWorkshop GoldCastleCell#1", "BuildingUI");
+            s.Play("call HomeUI.ShowGoldInfo");
+            s.WaitUntil(() => s.Run("screen").Contains("text totalGold:"), "the gold tab shows");
+            s.Open("call GoldDetailUI.ShowCastleWorkshop GoldCastleCell#1", "BuildingUI");
             Assert.Contains("text buildingName: \"Workshop\"", s.Run("screen"));
         }
     }

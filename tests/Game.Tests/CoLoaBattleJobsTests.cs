@@ -10,14 +10,6 @@ using Xunit;
 /// </summary>
 [Collection("Engine")]
 public class CoLoaBattleJobsTests {
-    static string Screen(GameSession s) {
-        return s.Run("screen");
-    }
-
-    static void WaitForText(GameSession s, string text, float seconds = 10f) {
-        Assert.True(s.WaitFor(() => Screen(s).Contains(text), seconds), "not shown: " + text + "\n" + Screen(s));
-    }
-
     static TDCModel Warrior(GameSession s) {
         return s.Driver.Flow.ClientModel.BattleData.CoLoaData;
     }
@@ -29,55 +21,55 @@ public class CoLoaBattleJobsTests {
         s.Run("call HomeUI.ShowActivity");
         Assert.True(s.WaitForScreen("ActivityUI"));
         s.Run("call ActivityUI.ColoaWar");
-        WaitForText(s, "text guildName: \"《Van Lang》\"");
+        s.WaitForText("text guildName: \"《Van Lang》\"");
         s.Run("call ColoaWarRegisterUI.Register");
         var register = UnityEngine.Object.FindObjectsOfType<ColoaWarRegisterUI>().Single();
-        Assert.True(s.WaitFor(() => register.objBtnPlay.activeSelf), Screen(s));
+        Assert.True(s.WaitFor(() => register.objBtnPlay.activeSelf), s.Screen());
         s.Run("call ColoaWarRegisterUI.Play");
-        Assert.True(s.WaitForScreen("CoLoaWarBattleUI"), Screen(s));
-        WaitForText(s, "text defHP: \"5,000\"");
+        Assert.True(s.WaitForScreen("CoLoaWarBattleUI"), s.Screen());
+        s.WaitForText("text defHP: \"5,000\"");
         return s;
     }
 
     [Fact]
     public void J58_AWarriorSentOutBeatsTwoDefendersHitsTheCastleAndIsRanked() {
         using (var s = InBattle()) {
-            Assert.Contains("text playerName: \"Ly Bi\"", Screen(s));
+            Assert.Contains("text playerName: \"Ly Bi\"", s.Screen());
 
             // Out of lane A's reserve (a tap on the defenders' reserve does nothing): the ready list, then out.
             s.Run("call CoLoaWarBattleUI.Go 18");
             Assert.False(s.WaitForScreen("CoLoaWarPlayerReadyUI", 1f));
             s.Run("call CoLoaWarBattleUI.Go 0");
-            Assert.True(s.WaitForScreen("CoLoaWarPlayerReadyUI"), Screen(s));
-            WaitForText(s, "text numOfPlayers: \"Players ready: 0\"");
+            Assert.True(s.WaitForScreen("CoLoaWarPlayerReadyUI"), s.Screen());
+            s.WaitForText("text numOfPlayers: \"Players ready: 0\"");
             s.Run("call CoLoaWarPlayerReadyUI.Go");
-            Assert.True(s.WaitFor(() => !s.Has("CoLoaWarPlayerReadyUI")), Screen(s));
+            Assert.True(s.WaitFor(() => !s.Has("CoLoaWarPlayerReadyUI")), s.Screen());
 
             // Out of home, the force cannot be changed.
             s.Run("call CoLoaWarBattleUI.SetupForces");
-            WaitForText(s, TextData.getClientText(138));
+            s.WaitForText(TextData.getClientText(138));
             s.Run("call MessageUI.Confirm");
 
-            WaitForText(s, "CoLoaLord attacked Ly Bi", 15f);
+            s.WaitForText("CoLoaLord attacked Ly Bi", 15f);
             s.Run("call CoLoaWarBattleUI.ShowLog");
-            Assert.True(s.WaitForScreen("GuildWarLogsUI"), Screen(s));
-            WaitForText(s, "CoLoaLord attacked Ba Trieu");
+            Assert.True(s.WaitForScreen("GuildWarLogsUI"), s.Screen());
+            s.WaitForText("CoLoaLord attacked Ba Trieu");
             s.Run("key Escape");
 
             s.Run("call CoLoaWarBattleUI.ShowRank");
-            Assert.True(s.WaitForScreen("CoLoaWarRankUI"), Screen(s));
-            WaitForText(s, "text guildName: \"《Van Lang》\"\n  text glory: \"1\"\n  text numMembers: \"200\"");
+            Assert.True(s.WaitForScreen("CoLoaWarRankUI"), s.Screen());
+            s.WaitForText("text guildName: \"《Van Lang》\"\n  text glory: \"1\"\n  text numMembers: \"200\"");
             s.Run("set CoLoaWarRankUI.toggleTopMemberAtk true");
-            WaitForText(s, "text memberName: \"CoLoaLord\\n(100131)\"");
+            s.WaitForText("text memberName: \"CoLoaLord\\n(100131)\"");
             s.Run("set CoLoaWarRankUI.toggleTopMemberDef true");
-            WaitForText(s, "text memberName: \"Ba Trieu\\n(200001)\"");
+            s.WaitForText("text memberName: \"Ba Trieu\\n(200001)\"");
             s.Run("key Escape");
 
             // At the castle: 500 of its 5,000 lost, the warrior home with 300 points.
-            WaitForText(s, "text defHP: \"4,500\"", 20f);
-            WaitForText(s, "text battlePoints: \"300/300\"");
+            s.WaitForText("text defHP: \"4,500\"", 20f);
+            s.WaitForText("text battlePoints: \"300/300\"");
             Assert.Equal(-1, Warrior(s).Position);
-            Assert.True(s.WaitFor(() => !Screen(s).Contains("text playerName: \"CoLoaLord\"")), Screen(s));
+            Assert.True(s.WaitFor(() => !s.Screen().Contains("text playerName: \"CoLoaLord\"")), s.Screen());
         }
     }
 
@@ -85,26 +77,26 @@ public class CoLoaBattleJobsTests {
     public void J58_ABeatenWarriorRevivesForGemsNotForGoldItLacks() {
         using (var s = InBattle()) {
             s.Run("call CoLoaWarBattleUI.Go 19");
-            Assert.True(s.WaitForScreen("CoLoaWarPlayerReadyUI"), Screen(s));
+            Assert.True(s.WaitForScreen("CoLoaWarPlayerReadyUI"), s.Screen());
             s.Run("call CoLoaWarPlayerReadyUI.Go");
             // Beaten by GuildLord, who is stronger: a lost fight (red) in the log, home and reviving.
-            WaitForText(s, "text logText: \"<color=#FE3106FF>");
-            Assert.True(s.WaitFor(() => Warrior(s).Position == -1 && Warrior(s).LockTo > ClientModel.ServerNow), Screen(s));
+            s.WaitForText("text logText: \"<color=#FE3106FF>");
+            Assert.True(s.WaitFor(() => Warrior(s).Position == -1 && Warrior(s).LockTo > ClientModel.ServerNow), s.Screen());
 
             // Reviving: the price in gems goes by the seconds from the battle's start to the death.
             s.Run("call CoLoaWarBattleUI.Go 19");
-            Assert.True(s.WaitForScreen("CoLoaWarPlayerReadyUI"), Screen(s));
-            WaitForText(s, "text timerReborn: \"Revive in");
-            var price = Regex.Match(Screen(s), "text timerRebornCost: \"(\\d+)\"");
-            Assert.True(price.Success, Screen(s));
+            Assert.True(s.WaitForScreen("CoLoaWarPlayerReadyUI"), s.Screen());
+            s.WaitForText("text timerReborn: \"Revive in");
+            var price = Regex.Match(s.Screen(), "text timerRebornCost: \"(\\d+)\"");
+            Assert.True(price.Success, s.Screen());
             s.Run("call CoLoaWarPlayerReadyUI.RebornGold");
-            Assert.True(s.WaitForScreen("serverErrorUI"), Screen(s));
-            Assert.Contains("Not enough gold", Screen(s));
+            Assert.True(s.WaitForScreen("serverErrorUI"), s.Screen());
+            Assert.Contains("Not enough gold", s.Screen());
             s.Run("call MessageUI.Confirm");
             long gems = s.Driver.Flow.ClientModel.GameModel.Cash;
             s.Run("call CoLoaWarPlayerReadyUI.RebornCash");
-            Assert.True(s.WaitFor(() => !s.Has("CoLoaWarPlayerReadyUI")), Screen(s));
-            Assert.True(s.WaitFor(() => Warrior(s).LockTo == 0 && Warrior(s).Position >= 19), Screen(s));
+            Assert.True(s.WaitFor(() => !s.Has("CoLoaWarPlayerReadyUI")), s.Screen());
+            Assert.True(s.WaitFor(() => Warrior(s).LockTo == 0 && Warrior(s).Position >= 19), s.Screen());
             Assert.Equal(gems - int.Parse(price.Groups[1].Value), s.Driver.Flow.ClientModel.GameModel.Cash);
         }
     }

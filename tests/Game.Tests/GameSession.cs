@@ -92,6 +92,15 @@ public sealed class GameSession : IDisposable {
         Xunit.Assert.True(WaitForScreen(screen), command + "\n" + Run("screen"));
     }
 
+    public string Screen() {
+        return Run("screen");
+    }
+
+    /// <summary>Fails unless the screen shows the text in time.</summary>
+    public void WaitForText(string text, float seconds = 10f) {
+        Xunit.Assert.True(WaitFor(() => Screen().Contains(text), seconds), "not shown: " + text + "\n" + Screen());
+    }
+
     /// <summary>Fails unless the condition comes true in 10 seconds, with what was waited for and the screen.</summary>
     public void WaitUntil(Func<bool> condition, string what) {
         Xunit.Assert.True(WaitFor(condition, 10f), what + "\n" + Run("screen"));

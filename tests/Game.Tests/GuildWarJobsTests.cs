@@ -18,14 +18,6 @@ public class GuildWarJobsTests {
         return session;
     }
 
-    static string Screen(GameSession s) {
-        return s.Run("screen");
-    }
-
-    static void WaitForText(GameSession s, string text) {
-        Assert.True(s.WaitFor(() => Screen(s).Contains(text)), "not shown: " + text + "\n" + Screen(s));
-    }
-
     static GuildModel MyGuild(GameSession s) {
         return s.Driver.Flow.GuildData;
     }
@@ -40,30 +32,30 @@ public class GuildWarJobsTests {
     public void J49_TheGuildListIsJoinedAndLeftAndANewGuildIsFoundedForItsPrice() {
         using (var s = GameSession.AtHome()) {
             s.Run("call HomeUI.ShowGuild");
-            WaitForText(s, "《Van Lang》");
-            Assert.Contains("《Lac Viet》", Screen(s));
+            s.WaitForText("《Van Lang》");
+            Assert.Contains("《Lac Viet》", s.Screen());
 
             // A join request to the second guild, then taken back.
             s.Run("call GuildListUI.JoinGuild GuildRow#1");
-            WaitForText(s, "Waiting for approval");
+            s.WaitForText("Waiting for approval");
             Assert.True(Model(s).CommunicationData.IsSentRequest(2));
             s.Run("call GuildListUI.JoinGuild GuildRow#1");
             Assert.True(s.WaitFor(() => !Model(s).CommunicationData.IsSentRequest(2)));
-            Assert.DoesNotContain("Waiting for approval", Screen(s));
+            Assert.DoesNotContain("Waiting for approval", s.Screen());
 
             // A new guild: the name is checked before anything is sent.
             s.Run("call GuildListUI.CreateNew");
             Assert.True(s.WaitForScreen("CreateGuildUI"));
-            Assert.Contains("text cost: \"100\"", Screen(s));
+            Assert.Contains("text cost: \"100\"", s.Screen());
             s.Run("set CreateGuildUI.inputName ab");
             s.Run("call CreateGuildUI.Create");
-            WaitForText(s, TextData.getClientText(126));
+            s.WaitForText(TextData.getClientText(126));
             s.Run("call MessageUI.Confirm");
 
             s.Run("set CreateGuildUI.inputName \"Hong Bang\"");
             s.Run("call CreateGuildUI.Create");
-            WaitForText(s, "《Hong Bang》");
-            Assert.Contains("Leader: DemoLord", Screen(s));
+            s.WaitForText("《Hong Bang》");
+            Assert.Contains("Leader: DemoLord", s.Screen());
             Assert.Equal(900, Model(s).GameModel.Cash);
             Assert.Equal(3, Model(s).CommunicationData.GuildId);
         }
@@ -73,20 +65,20 @@ public class GuildWarJobsTests {
     public void J49_AGuildNameTakenOrTooShortIsRefused() {
         using (var s = GameSession.AtHome()) {
             s.Run("call HomeUI.ShowGuild");
-            WaitForText(s, "《Lac Viet》");
+            s.WaitForText("《Lac Viet》");
             s.Run("call GuildListUI.CreateNew");
             Assert.True(s.WaitForScreen("CreateGuildUI"));
 
             s.Run("set CreateGuildUI.inputName \"\"");
             s.Run("call CreateGuildUI.Create");
-            WaitForText(s, TextData.getClientText(125));
+            s.WaitForText(TextData.getClientText(125));
             s.Run("call MessageUI.Confirm");
 
             // The server refuses a name another guild has; nothing is paid.
             s.Run("set CreateGuildUI.inputName \"Lac Viet\"");
             s.Run("call CreateGuildUI.Create");
             Assert.True(s.WaitForScreen("serverErrorUI"));
-            Assert.Contains("This guild name is already taken", Screen(s));
+            Assert.Contains("This guild name is already taken", s.Screen());
             Assert.True(s.Has("CreateGuildUI"));
             Assert.Equal(1000, Model(s).GameModel.Cash);
             Assert.Equal(0, Model(s).CommunicationData.GuildId);
@@ -99,26 +91,26 @@ public class GuildWarJobsTests {
     public void J50_TheLeaderPromotesApprovesAnnouncesReadsTheLogAndLeaves() {
         using (var s = AsLord()) {
             s.Run("call HomeUI.ShowGuild");
-            WaitForText(s, "Gather at the capital.");
-            Assert.Contains("Leader: GuildLord", Screen(s));
-            Assert.Contains("Members: 3/30", Screen(s));
+            s.WaitForText("Gather at the capital.");
+            Assert.Contains("Leader: GuildLord", s.Screen());
+            Assert.Contains("Members: 3/30", s.Screen());
 
             // Members: Ly Bi becomes a deputy.
             s.Run("call GuildUI.ShowMembers");
-            WaitForText(s, "Ly Bi");
+            s.WaitForText("Ly Bi");
             s.Run("call GuildMemberListUI.EditMemberFunc GuildMemberRow#2");
             s.Run("call GuildMemberListUI.SetMemberFunc 2");
             Assert.True(s.WaitFor(() => MyGuild(s).GetFuncOfMember("200002") == 2));
-            Assert.True(s.WaitFor(() => RowOf(Screen(s), "Ly Bi").Contains("Deputy")));
+            Assert.True(s.WaitFor(() => RowOf(s.Screen(), "Ly Bi").Contains("Deputy")));
             s.Run("key Escape");
 
             // Requests: one approved, one rejected.
             s.Run("call GuildUI.ViewJoinRequests");
-            WaitForText(s, "Mai Hac De");
+            s.WaitForText("Mai Hac De");
             s.Run("call GuildApproveRequestsUI.ApproveRequest " + Cell<GuildRequestRow>(r => r.memberName.text.StartsWith("Mai Hac De")));
             Assert.True(s.WaitFor(() => MyGuild(s).GetMember("200003") != null));
             s.Run("call GuildApproveRequestsUI.RejectRequest " + Cell<GuildRequestRow>(r => r.memberName.text.StartsWith("Phung Hung")));
-            WaitForText(s, "<color=#00ff00>0</color>/50");
+            s.WaitForText("<color=#00ff00>0</color>/50");
             Assert.Null(MyGuild(s).GetMember("200004"));
             s.Run("key Escape");
 
@@ -127,23 +119,23 @@ public class GuildWarJobsTests {
             Assert.True(s.WaitForScreen("GuildEditAnnouncementUI"));
             s.Run("set InputWSAWrapper.input \"\"");
             s.Run("call GuildEditAnnouncementUI.Send");
-            WaitForText(s, TextData.getClientText(134));
+            s.WaitForText(TextData.getClientText(134));
             s.Run("call MessageUI.Confirm");
             s.Run("set InputWSAWrapper.input \"War at dawn\"");
             s.Run("call GuildEditAnnouncementUI.Send");
-            WaitForText(s, "text guildAnnouncement: \"War at dawn\"");
-            Assert.Contains("Members: 4/30", Screen(s));
+            s.WaitForText("text guildAnnouncement: \"War at dawn\"");
+            Assert.Contains("Members: 4/30", s.Screen());
 
             s.Run("call GuildUI.ShowLogs");
-            WaitForText(s, "Mai Hac De joined the guild");
-            Assert.Contains("GuildLord founded the guild", Screen(s));
+            s.WaitForText("Mai Hac De joined the guild");
+            Assert.Contains("GuildLord founded the guild", s.Screen());
             s.Run("key Escape");
 
             // Leaving: the guild list comes back.
             s.Run("call GuildUI.ExitGuild");
             Assert.True(s.WaitForScreen("MessageActionUI"));
             s.Run("call MessageActionUI.OnAction 0");
-            WaitForText(s, "text joinStatus: \"Join\"");
+            s.WaitForText("text joinStatus: \"Join\"");
             Assert.Equal(0, Model(s).CommunicationData.GuildId);
         }
     }
@@ -157,13 +149,13 @@ public class GuildWarJobsTests {
             Assert.True(s.WaitForScreen("ActivityUI"));
 
             s.Run("call ActivityUI.ThanhDamWar");
-            WaitForText(s, "text numMembers: \"12\"");
-            Assert.Contains("text actionName: \"Register\"", Screen(s));
+            s.WaitForText("text numMembers: \"12\"");
+            Assert.Contains("text actionName: \"Register\"", s.Screen());
             s.Run("key Escape");
             Assert.True(s.WaitFor(() => !s.Has("ThanhDamWarUI")));
 
             s.Run("call ActivityUI.ColoaWar");
-            WaitForText(s, "text guildName: \"《Lac Viet》\"");
+            s.WaitForText("text guildName: \"《Lac Viet》\"");
             Assert.True(s.Has("ColoaWarRegisterUI"));
             s.Run("key Escape");
             Assert.True(s.WaitFor(() => !s.Has("ColoaWarRegisterUI")));
@@ -179,11 +171,11 @@ public class GuildWarJobsTests {
             s.Run("call HomeUI.ShowActivity");
             Assert.True(s.WaitForScreen("ActivityUI"));
             s.Run("call ActivityUI.GuildWar");
-            WaitForText(s, TextData.getClientText(158));
+            s.WaitForText(TextData.getClientText(158));
             Assert.False(s.Has("GuildWarRoomUI"));
             s.Run("call MessageUI.Confirm");
             s.Run("call ActivityUI.ThanhDamWar");
-            WaitForText(s, TextData.getClientText(158));
+            s.WaitForText(TextData.getClientText(158));
             Assert.False(s.Has("ThanhDamWarUI"));
         }
     }
@@ -195,23 +187,23 @@ public class GuildWarJobsTests {
         using (var s = AsLord()) {
             // The guild's data is at hand once its screen has been opened.
             s.Run("call HomeUI.ShowGuild");
-            WaitForText(s, "Gather at the capital.");
+            s.WaitForText("Gather at the capital.");
             s.Run("key Escape");
             Assert.True(s.WaitFor(() => !s.Has("GuildSceneUI")));
 
             s.Run("call HomeUI.ShowActivity");
             Assert.True(s.WaitForScreen("ActivityUI"));
             s.Run("call ActivityUI.GuildWar");
-            WaitForText(s, "text buttonText: \"Accept guild war\"");
-            Assert.Contains("text guildName: \"Van Lang\"", Screen(s));
+            s.WaitForText("text buttonText: \"Accept guild war\"");
+            Assert.Contains("text guildName: \"Van Lang\"", s.Screen());
 
             s.Run("call GuildWarRoomUI.ActionRoom GuildWarRoomIdleCell#0");
             Assert.True(s.WaitForScreen("AcceptGuildWarRequestUI"));
-            Assert.Contains("text myGuildPower: \"2,200\"", Screen(s));
-            Assert.Contains("text enemyGuildName: \"Van Lang\"", Screen(s));
+            Assert.Contains("text myGuildPower: \"2,200\"", s.Screen());
+            Assert.Contains("text enemyGuildName: \"Van Lang\"", s.Screen());
             s.Run("call AcceptGuildWarRequestUI.Register");
-            WaitForText(s, "text clientName: \"Lac Viet\"");
-            Assert.Contains("text hostName: \"Van Lang\"", Screen(s));
+            s.WaitForText("text clientName: \"Lac Viet\"");
+            Assert.Contains("text hostName: \"Van Lang\"", s.Screen());
             Assert.Equal(1, Model(s).BattleData.LMC_RoomId);
 
             // A guild already in a room opens no other: the server refuses.
@@ -219,7 +211,7 @@ public class GuildWarJobsTests {
             Assert.True(s.WaitForScreen("RegisterGuildWarUI"));
             s.Run("call RegisterGuildWarUI.Register");
             Assert.True(s.WaitForScreen("serverErrorUI"));
-            Assert.Contains("Your guild already has a room", Screen(s));
+            Assert.Contains("Your guild already has a room", s.Screen());
         }
     }
 
@@ -228,12 +220,12 @@ public class GuildWarJobsTests {
         using (var s = new GameSession()) {
             s.LogIn("warchief", "warchief123");
             s.Run("call HomeUI.ShowGuild");
-            WaitForText(s, "《Lac Viet》");
+            s.WaitForText("《Lac Viet》");
             s.Run("call GuildListUI.CreateNew");
             Assert.True(s.WaitForScreen("CreateGuildUI"));
             s.Run("set CreateGuildUI.inputName \"Au Lac\"");
             s.Run("call CreateGuildUI.Create");
-            WaitForText(s, "《Au Lac》");
+            s.WaitForText("《Au Lac》");
             s.Run("key Escape");
             Assert.True(s.WaitFor(() => !s.Has("GuildSceneUI")));
 
@@ -241,18 +233,18 @@ public class GuildWarJobsTests {
             s.Run("call HomeUI.ShowActivity");
             Assert.True(s.WaitForScreen("ActivityUI"));
             s.Run("call ActivityUI.GuildWar");
-            WaitForText(s, "text guildName: \"Au Lac\"");
+            s.WaitForText("text guildName: \"Au Lac\"");
             s.Run("call GuildWarRoomUI.Register");
             Assert.True(s.WaitForScreen("RegisterGuildWarUI"));
             s.Run("call RegisterGuildWarUI.Register");
-            WaitForText(s, "text buttonText: \"" + TextData.getClientText(TextID.GUILDWAR_ROOM_CANCEL) + "\"");
+            s.WaitForText("text buttonText: \"" + TextData.getClientText(TextID.GUILDWAR_ROOM_CANCEL) + "\"");
             Assert.False(s.Has("RegisterGuildWarUI"));
 
             // The force: camps 1 and 2 get the two heroes; camp 3 is locked.
             s.Run("call GuildWarRoomUI.ShowGuildWarForce");
             Assert.True(s.WaitForScreen("SetupGuildWarUI"));
             s.Run("call FightingMap.SetupBase FightingBase#2");
-            WaitForText(s, TextData.getClientText(373));
+            s.WaitForText(TextData.getClientText(373));
             s.Run("call MessageActionUI.Cancel");
             foreach (int camp in new[] { 0, 1 }) {
                 s.Run("call FightingMap.SetupBase FightingBase#" + camp);
@@ -265,12 +257,12 @@ public class GuildWarJobsTests {
                 s.Run("call SetupFightingBaseUI.Confirm");
                 Assert.True(s.WaitFor(() => !s.Has("SetupFightingBaseUI")));
             }
-            WaitForText(s, "text numHeroes: \"2/2\"");
+            s.WaitForText("text numHeroes: \"2/2\"");
             s.Run("call SetupGuildWarUI.Confirm");
             Assert.True(s.WaitFor(() => !s.Has("SetupGuildWarUI")));
 
             s.Run("call GuildWarRoomUI.ShowGuildWarForce");
-            WaitForText(s, "text numHeroes: \"2/2\"");
+            s.WaitForText("text numHeroes: \"2/2\"");
             Assert.Equal(new[] { 1, 2 }, new[] { 0, 1 }.Select(i => Model(s).BattleData.GuildWarForce.GetTroop(i).HeroId));
         }
     }
@@ -285,7 +277,7 @@ public class GuildWarJobsTests {
             s.Run("call ActivityUI.ThanhDamWar");
             Assert.True(s.WaitForScreen("ThanhDamWarUI"));
             s.Run("call ThanhDamWarUI.ShowRegister");
-            WaitForText(s, TextData.getClientText(163));
+            s.WaitForText(TextData.getClientText(163));
             Assert.False(s.Has("TDCRegisterRoomUI"));
         }
     }
@@ -326,25 +318,25 @@ public class GuildWarJobsTests {
     public void J51_DonationsResearchAndTheGuildShopSpendWhatTheTablesSay() {
         using (var s = AsLord()) {
             s.Run("call HomeUI.ShowGuild");
-            WaitForText(s, "Gather at the capital.");
+            s.WaitForText("Gather at the capital.");
 
             // Donations: 10,000 gold for 10 points, then 10 gems for 20 (asked to confirm).
             s.Run("call GuildUI.ShowContribute");
-            WaitForText(s, "Guild points: 50");
+            s.WaitForText("Guild points: 50");
             s.Run("call GuildDonateUI.Donate LMDonateItem#0");
-            WaitForText(s, "Guild points: 60");
+            s.WaitForText("Guild points: 60");
             Assert.Equal(40000, Model(s).GameModel.Gold);
             s.Run("call GuildDonateUI.Donate LMDonateItem#1");
             Assert.True(s.WaitForScreen("ConfirmCash2UI"));
             s.Run("call ConfirmCash2UI.Confirm");
-            WaitForText(s, "Guild points: 80");
-            Assert.Contains("Today's points: 30", Screen(s));
+            s.WaitForText("Guild points: 80");
+            Assert.Contains("Today's points: 30", s.Screen());
             Assert.Equal(990, Model(s).GameModel.Cash);
             s.Run("key Escape");
 
             // Research: points go into research 2, then research 3 (a press and a release of each row's button).
             s.Run("call GuildUI.ShowResearch");
-            WaitForText(s, "Guild research 2");
+            s.WaitForText("Guild research 2");
             foreach (int row in new[] { 1, 2 }) {
                 s.Run("call FastUseExpItemsUI#" + row + ".UseStart null");
                 s.Run("call FastUseExpItemsUI#" + row + ".UseEnd");
@@ -358,8 +350,8 @@ public class GuildWarJobsTests {
             // The shop: two of the first supply (10 coins each), one of the second (20).
             int coins = Model(s).CommunicationData.GuildPoints.Coins;
             s.Run("call GuildUI.ShowGuildShop");
-            WaitForText(s, "text coins: \"" + coins + "\"");
-            Assert.Contains("Can buy: 5", Screen(s));
+            s.WaitForText("text coins: \"" + coins + "\"");
+            Assert.Contains("Can buy: 5", s.Screen());
             s.Run("call LMShopUI.ShowBuyItem ArenaShopCell#0");
             Assert.True(s.WaitForScreen("BuyShopItemUI"));
             s.Run("call BuyShopItemUI.Increase");
@@ -373,7 +365,7 @@ public class GuildWarJobsTests {
             Assert.Equal(coins - 40, Model(s).CommunicationData.GuildPoints.Coins);
             Assert.Equal(7, Model(s).Inventory.Items[1]);
             Assert.Equal(6, Model(s).Inventory.Items[2]);
-            WaitForText(s, "Can buy: 3");
+            s.WaitForText("Can buy: 3");
         }
     }
 }

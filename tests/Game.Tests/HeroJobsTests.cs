@@ -25,25 +25,14 @@ public class HeroJobsTests {
     }
 
     /// <summary>Runs the commands; fails on a command error or a new exception of the game's code.</summary>
-    static void Play(GameSession s, params string[] commands) {
-        foreach (string command in commands) {
-            string output = s.Run(command);
-            Assert.False(output.StartsWith("error:"), command + " -> " + output);
-        }
-    }
-
-    static void WaitUntil(GameSession s, Func<bool> condition, string what) {
-        Assert.True(s.WaitFor(condition, 10f), what + "\n" + s.Run("screen"));
-    }
-
     // Hero list sorted by power: cell 0 hero 1 (500), cell 1 hero 2 (300), cell 2 hero 3 (100).
     static void OpenHeroList(GameSession s) {
-        Play(s, "call HomeUI.ShowListHeroes");
+        s.Play("call HomeUI.ShowListHeroes");
         Assert.True(s.WaitForScreen("HeroListUI"), s.Run("screen"));
     }
 
     static void OpenHeroDetail(GameSession s, int cell) {
-        Play(s, "call HeroListUI.ShowHeroDetail HeroListCell#" + cell);
+        s.Play("call HeroListUI.ShowHeroDetail HeroListCell#" + cell);
         Assert.True(s.WaitForScreen("HeroDetailUI"), s.Run("screen"));
     }
 
@@ -56,18 +45,18 @@ public class HeroJobsTests {
             Assert.Contains("Tran Minh", detail);
             Assert.Contains("text loyal: \"90\"", detail);
             Assert.Contains("text age: \"25\"", detail);
-            Play(s, "call HeroDetailTabHero.ShowIncLoyal");
+            s.Play("call HeroDetailTabHero.ShowIncLoyal");
             Assert.True(s.WaitForScreen("HeroIncLoyalUI"));
-            Play(s, "call HeroIncLoyalUI.ConfirmFood");
-            WaitUntil(s, () => Hero(1).Loyal == 100, "hero 1's loyalty is raised");
+            s.Play("call HeroIncLoyalUI.ConfirmFood");
+            s.WaitUntil(() => Hero(1).Loyal == 100, "hero 1's loyalty is raised");
             Assert.Contains("text loyal: \"100\"", s.Run("screen"));
-            Play(s, "key Escape");
+            s.Play("key Escape");
             Assert.True(s.WaitFor(() => !s.Has("HeroDetailUI")));
 
-            Play(s, "call HeroListUI.IncHeroLoyal HeroListCell#1");
+            s.Play("call HeroListUI.IncHeroLoyal HeroListCell#1");
             Assert.True(s.WaitForScreen("HeroIncLoyalUI"));
-            Play(s, "call HeroIncLoyalUI.ConfirmFood");
-            WaitUntil(s, () => Hero(2).Loyal == 100, "hero 2's loyalty is raised");
+            s.Play("call HeroIncLoyalUI.ConfirmFood");
+            s.WaitUntil(() => Hero(2).Loyal == 100, "hero 2's loyalty is raised");
             // DataHelper.CostGoldIncHeroLoyal: (100 - 90) * 1000 + (100 - 95) * 1000.
             Assert.Equal(50000 - 15000, Model.GameModel.Gold);
         }
@@ -77,7 +66,7 @@ public class HeroJobsTests {
     public void J19_LoyaltyAtItsTopShowsTheCodesMessageAndSendsNothing() {
         using (var s = Keeper()) {
             OpenHeroList(s);
-            Play(s, "call HeroListUI.IncHeroLoyal HeroListCell#2");
+            s.Play("call HeroListUI.IncHeroLoyal HeroListCell#2");
             Assert.True(s.WaitForScreen("MessageUI"));
             Assert.Contains("Loyalty is already at its maximum.", s.Run("screen"));
             Assert.False(s.Has("HeroIncLoyalUI"));
@@ -94,14 +83,14 @@ public class HeroJobsTests {
                 int before = Hero(heroId).KyNang.Id;
                 long cash = Model.GameModel.Cash;
                 OpenHeroDetail(s, cell);
-                Play(s, "set HeroDetailUI.tabSkill on", "call HeroDetailTabSkill.ChangeSkill");
+                s.Play("set HeroDetailUI.tabSkill on", "call HeroDetailTabSkill.ChangeSkill");
                 Assert.True(s.WaitForScreen("HeroChangeSkillUI"));
-                Play(s, "call HeroChangeSkillUI.Change");
-                if (s.WaitForScreen("ConfirmCash2UI", 2f)) Play(s, "call ConfirmCash2UI.Confirm");
-                WaitUntil(s, () => Hero(heroId).KyNang.Id == before + 1, "the skill is changed");
+                s.Play("call HeroChangeSkillUI.Change");
+                if (s.WaitForScreen("ConfirmCash2UI", 2f)) s.Play("call ConfirmCash2UI.Confirm");
+                s.WaitUntil(() => Hero(heroId).KyNang.Id == before + 1, "the skill is changed");
                 // PROP_PRICES 8 (change a hero's skill) is 20 cash.
                 Assert.Equal(cash - 20, Model.GameModel.Cash);
-                Play(s, "key Escape", "key Escape");
+                s.Play("key Escape", "key Escape");
                 Assert.True(s.WaitFor(() => !s.Has("HeroDetailUI")), s.Run("screen"));
             }
         }
@@ -113,26 +102,26 @@ public class HeroJobsTests {
             OpenHeroList(s);
             OpenHeroDetail(s, 0);
             // Slot 0 (helmet) is empty: the grid of helmets (101, 102) opens.
-            Play(s, "call HeroDetailTabHero.ChangeEquipment 0");
+            s.Play("call HeroDetailTabHero.ChangeEquipment 0");
             Assert.True(s.WaitForScreen("InventoryGridEquipmentUI"));
-            Play(s, "call InventoryGridEquipmentUI.ShowSelectedEquip InventoryCell#0");
-            WaitUntil(s, () => !Hero(1).Helmet.IsEmpty, "hero 1 wears a helmet");
+            s.Play("call InventoryGridEquipmentUI.ShowSelectedEquip InventoryCell#0");
+            s.WaitUntil(() => !Hero(1).Helmet.IsEmpty, "hero 1 wears a helmet");
             int helmet = Hero(1).Helmet.Id;
             Assert.False(Model.Inventory.Equipments.Dictionary.ContainsKey(helmet));
-            Play(s, "key Escape");
+            s.Play("key Escape");
             Assert.True(s.WaitFor(() => !s.Has("HeroDetailUI")), s.Run("screen"));
 
             OpenHeroDetail(s, 1);
-            Play(s, "call HeroDetailTabHero.ChangeEquipment 1");
+            s.Play("call HeroDetailTabHero.ChangeEquipment 1");
             Assert.True(s.WaitForScreen("InventoryGridEquipmentUI"));
-            Play(s, "call InventoryGridEquipmentUI.ShowSelectedEquip InventoryCell#0");
-            WaitUntil(s, () => Hero(2).Armor.Id == 103, "hero 2 wears the armour 103");
+            s.Play("call InventoryGridEquipmentUI.ShowSelectedEquip InventoryCell#0");
+            s.WaitUntil(() => Hero(2).Armor.Id == 103, "hero 2 wears the armour 103");
             Assert.False(Model.Inventory.Equipments.Dictionary.ContainsKey(103));
         }
     }
 
     static void OpenInventoryPiece(GameSession s, int pieceId) {
-        Play(s, "call HomeUI.ShowInventory");
+        s.Play("call HomeUI.ShowInventory");
         Assert.True(s.WaitForScreen("InventoryUI"), s.Run("screen"));
         int cell = Enumerable.Range(0, 30).First(i => {
             string shown = s.Run("call InventoryGridEquipmentUI.ShowSelectedEquip InventoryCell#" + i);
@@ -150,15 +139,15 @@ public class HeroJobsTests {
             foreach (int piece in new[] { 101, 103 }) {
                 OpenInventoryPiece(s, piece);
                 long gold = Model.GameModel.Gold;
-                Play(s, "call InventoryTabEquipment.ShowItemDetail");
+                s.Play("call InventoryTabEquipment.ShowItemDetail");
                 Assert.True(s.WaitForScreen("EquipmentViewUI"), s.Run("screen"));
-                Play(s, "call EquipmentDetailUI.ShowUpgradeLevel");
+                s.Play("call EquipmentDetailUI.ShowUpgradeLevel");
                 Assert.True(s.WaitForScreen("EquipmentUpgradeUI"), s.Run("screen"));
-                Play(s, "call EquipmentUpgradeUI.OnConfirm1");
-                WaitUntil(s, () => Model.Inventory.Equipments[piece].Level == 2, "piece " + piece + " is at level 2");
+                s.Play("call EquipmentUpgradeUI.OnConfirm1");
+                s.WaitUntil(() => Model.Inventory.Equipments[piece].Level == 2, "piece " + piece + " is at level 2");
                 // ClothesLevelInfo level 2: 200 gold.
                 Assert.Equal(gold - 200, Model.GameModel.Gold);
-                Play(s, "key Escape", "key Escape", "key Escape");
+                s.Play("key Escape", "key Escape", "key Escape");
                 Assert.True(s.WaitFor(() => !s.Has("InventoryUI")), s.Run("screen"));
             }
         }
@@ -169,9 +158,9 @@ public class HeroJobsTests {
         using (var s = Keeper()) {
             // 104 is of quality 2 (QualityInfo.MaxLevel 20) and at level 20.
             OpenInventoryPiece(s, 104);
-            Play(s, "call InventoryTabEquipment.ShowItemDetail");
+            s.Play("call InventoryTabEquipment.ShowItemDetail");
             Assert.True(s.WaitForScreen("EquipmentViewUI"));
-            Play(s, "call EquipmentDetailUI.ShowUpgradeLevel");
+            s.Play("call EquipmentDetailUI.ShowUpgradeLevel");
             Assert.True(s.WaitForScreen("MessageUI"), s.Run("screen"));
             Assert.Contains(TextData.getClientText(132), s.Run("screen"));
             Assert.False(s.Has("EquipmentUpgradeUI"));
@@ -184,16 +173,16 @@ public class HeroJobsTests {
             foreach (int seal in new[] { 107, 114 }) {
                 int kingdom = Model.Inventory.Equipments[seal].SealKingdom;
                 OpenInventoryPiece(s, seal);
-                Play(s, "call InventoryTabEquipment.ShowItemDetail");
+                s.Play("call InventoryTabEquipment.ShowItemDetail");
                 Assert.True(s.WaitForScreen("SealViewUI"), s.Run("screen"));
-                Play(s, "call SealViewUI.ChangeKingdom");
+                s.Play("call SealViewUI.ChangeKingdom");
                 Assert.True(s.WaitForScreen("SealChangeKingdomUI"), s.Run("screen"));
                 long cash = Model.GameModel.Cash;
-                Play(s, "call SealChangeKingdomUI.ConfirmChange");
-                WaitUntil(s, () => Model.Inventory.Equipments[seal].SealKingdom == kingdom % 5 + 1, "seal " + seal + " changes kingdom");
+                s.Play("call SealChangeKingdomUI.ConfirmChange");
+                s.WaitUntil(() => Model.Inventory.Equipments[seal].SealKingdom == kingdom % 5 + 1, "seal " + seal + " changes kingdom");
                 // PROP_PRICES 21 (change a seal's kingdom) is 50 cash.
                 Assert.Equal(cash - 50, Model.GameModel.Cash);
-                Play(s, "key Escape", "key Escape", "key Escape");
+                s.Play("key Escape", "key Escape", "key Escape");
                 Assert.True(s.WaitFor(() => !s.Has("InventoryUI")), s.Run("screen"));
             }
         }
@@ -204,31 +193,31 @@ public class HeroJobsTests {
         using (var s = Keeper()) {
             OpenInventoryPiece(s, 102);
             Assert.Contains("text numSlots: \"6/100\"", s.Run("screen"));
-            Play(s, "call InventoryTabEquipment.Delete");
+            s.Play("call InventoryTabEquipment.Delete");
             Assert.True(s.WaitForScreen("MessageActionUI"), s.Run("screen"));
-            Play(s, "call MessageActionUI.OnAction 0");
-            WaitUntil(s, () => !Model.Inventory.Equipments.Dictionary.ContainsKey(102), "piece 102 is deleted");
+            s.Play("call MessageActionUI.OnAction 0");
+            s.WaitUntil(() => !Model.Inventory.Equipments.Dictionary.ContainsKey(102), "piece 102 is deleted");
             Assert.Contains("text numSlots: \"5/100\"", s.Run("screen"));
         }
     }
 
     static void OpenRecruit(GameSession s, string tab) {
-        Play(s, "call HomeUI.ShowRecruitHero");
+        s.Play("call HomeUI.ShowRecruitHero");
         Assert.True(s.WaitForScreen("RecruitHeroUI"), s.Run("screen"));
-        if (tab != null) Play(s, "set RecruitHeroUI." + tab + " on");
+        if (tab != null) s.Play("set RecruitHeroUI." + tab + " on");
     }
 
     [Fact]
     public void J25_RecruitWithTheTicketThenForCash() {
         using (var s = Keeper()) {
             OpenRecruit(s, null);
-            Play(s, "call RecruitHeroTabRecruit.Normalx1");
-            WaitUntil(s, () => Hero(4) != null, "hero 4 is recruited");
+            s.Play("call RecruitHeroTabRecruit.Normalx1");
+            s.WaitUntil(() => Hero(4) != null, "hero 4 is recruited");
             Assert.Equal(0, Model.Inventory.GetItemCount(57));
             long cash = Model.GameModel.Cash;
-            Play(s, "call RecruitHeroTabRecruit.Normalx1");
-            if (s.WaitForScreen("ConfirmCash2UI", 2f)) Play(s, "call ConfirmCash2UI.Confirm");
-            WaitUntil(s, () => Hero(5) != null, "hero 5 is recruited");
+            s.Play("call RecruitHeroTabRecruit.Normalx1");
+            if (s.WaitForScreen("ConfirmCash2UI", 2f)) s.Play("call ConfirmCash2UI.Confirm");
+            s.WaitUntil(() => Hero(5) != null, "hero 5 is recruited");
             // PROP_PRICES 3 (recruit x1) is 10 cash.
             Assert.Equal(cash - 10, Model.GameModel.Cash);
         }
@@ -239,14 +228,14 @@ public class HeroJobsTests {
         using (var s = Keeper()) {
             OpenRecruit(s, "toggleSummon");
             // Kingdom 1's heroes by stats: Tran Minh (owned), Ly Binh (7), Cao Lo (9).
-            Play(s, "call RecruitHeroTabSummon.ShowSelectedCell SummonHeroSelectCell#1");
-            Play(s, "call RecruitHeroTabSummon.SummonHero");
-            WaitUntil(s, () => Hero(7) != null, "Ly Binh is summoned");
+            s.Play("call RecruitHeroTabSummon.ShowSelectedCell SummonHeroSelectCell#1");
+            s.Play("call RecruitHeroTabSummon.SummonHero");
+            s.WaitUntil(() => Hero(7) != null, "Ly Binh is summoned");
             // DataHelper.CostSummonHero: 399, a fifth of it (80) for the first summon.
             Assert.Equal(500 - 80, Model.Inventory.GetItemCount(59));
-            Play(s, "call RecruitHeroTabSummon.ShowSelectedCell SummonHeroSelectCell#2");
-            Play(s, "call RecruitHeroTabSummon.SummonHero");
-            WaitUntil(s, () => Hero(9) != null, "Cao Lo is summoned");
+            s.Play("call RecruitHeroTabSummon.ShowSelectedCell SummonHeroSelectCell#2");
+            s.Play("call RecruitHeroTabSummon.SummonHero");
+            s.WaitUntil(() => Hero(9) != null, "Cao Lo is summoned");
             Assert.Equal(500 - 80 - 399, Model.Inventory.GetItemCount(59));
         }
     }
@@ -256,14 +245,14 @@ public class HeroJobsTests {
         using (var s = Keeper()) {
             OpenRecruit(s, "toggleExplore");
             long gold = Model.GameModel.Gold;
-            Play(s, "call RecruitHeroTabExplore.DoPatrol");
+            s.Play("call RecruitHeroTabExplore.DoPatrol");
             Assert.True(s.WaitForScreen("PatrolAssignHeroUI"), s.Run("screen"));
-            Play(s, "call PatrolAssignHeroUI.SelectHeroCell HeroSelectCell#0", "call PatrolAssignHeroUI.Confirm");
-            WaitUntil(s, () => Model.Activity.SummonData.PatrolDailyCount == 1, "the patrol is done");
+            s.Play("call PatrolAssignHeroUI.SelectHeroCell HeroSelectCell#0", "call PatrolAssignHeroUI.Confirm");
+            s.WaitUntil(() => Model.Activity.SummonData.PatrolDailyCount == 1, "the patrol is done");
             Assert.Equal(gold + 1000, Model.GameModel.Gold);
             Assert.True(s.WaitFor(() => !s.Has("PatrolAssignHeroUI")));
 
-            Play(s, "call RecruitHeroTabExplore.DoPatrol");
+            s.Play("call RecruitHeroTabExplore.DoPatrol");
             Assert.True(s.WaitForScreen("MessageUI"), s.Run("screen"));
             Assert.Contains(TextData.getClientText(156), s.Run("screen"));
             Assert.False(s.Has("PatrolAssignHeroUI"));
@@ -273,25 +262,25 @@ public class HeroJobsTests {
     [Fact]
     public void J28_GiveTwoGeneralTitlesAndALockedTitleShowsTheCodesMessage() {
         using (var s = Keeper()) {
-            Play(s, "call HomeUI.ShowManagement");
+            s.Play("call HomeUI.ShowManagement");
             Assert.True(s.WaitForScreen("GeneralTitleUI"), s.Run("screen"));
             // Titles 1 and 2 are researched; the hero picker lists the heroes but the warlord (1).
-            Play(s, "call GeneralTitleUI.ChangeHero GeneralTitleCell#0");
+            s.Play("call GeneralTitleUI.ChangeHero GeneralTitleCell#0");
             Assert.True(s.WaitForScreen("HeroListUI"), s.Run("screen"));
-            Play(s, "call HeroListUI.ShowHeroDetail HeroListCell#0");
-            WaitUntil(s, () => Model.UserHeroes.Titles[1] > 0, "title 1 is given");
+            s.Play("call HeroListUI.ShowHeroDetail HeroListCell#0");
+            s.WaitUntil(() => Model.UserHeroes.Titles[1] > 0, "title 1 is given");
             int first = Model.UserHeroes.Titles[1];
             Assert.Equal(1, Hero(first).Title);
             Assert.True(s.WaitFor(() => !s.Has("HeroListUI")), s.Run("screen"));
 
-            Play(s, "call GeneralTitleUI.ChangeHero GeneralTitleCell#1");
+            s.Play("call GeneralTitleUI.ChangeHero GeneralTitleCell#1");
             Assert.True(s.WaitForScreen("HeroListUI"), s.Run("screen"));
-            Play(s, "call HeroListUI.ShowHeroDetail HeroListCell#1");
-            WaitUntil(s, () => Model.UserHeroes.Titles[2] > 0, "title 2 is given");
+            s.Play("call HeroListUI.ShowHeroDetail HeroListCell#1");
+            s.WaitUntil(() => Model.UserHeroes.Titles[2] > 0, "title 2 is given");
             Assert.NotEqual(first, Model.UserHeroes.Titles[2]);
             Assert.True(s.WaitFor(() => !s.Has("HeroListUI")), s.Run("screen"));
 
-            Play(s, "call GeneralTitleUI.ChangeHero GeneralTitleCell#2");
+            s.Play("call GeneralTitleUI.ChangeHero GeneralTitleCell#2");
             Assert.True(s.WaitForScreen("MessageActionUI"), s.Run("screen"));
             Assert.Contains(TextData.getClientText(374), s.Run("screen"));
         }

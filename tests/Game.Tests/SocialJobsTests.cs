@@ -17,15 +17,15 @@ public class SocialJobsTests {
     public void J43_MailRewardsAreTakenAndDeletedAndAMessageIsAnswered() {
         using (var s = GameSession.AtHome()) {
             s.Run("call HomeUI.ShowMailBox");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("Season reward")));
-            string inbox = Screen(s);
+            Assert.True(s.WaitFor(() => s.Screen().Contains("Season reward")));
+            string inbox = s.Screen();
             Assert.Contains("text totalMails: \"2/50\"", inbox);
             Assert.Contains("Maintenance notice", inbox);
 
             // A mail with rewards: read it, take them, delete it.
             s.Run("call MailTabInbox.ShowMail " + Cell<MailCell>(c => c.title.text == "Season reward"));
             Assert.True(s.WaitForScreen("MailInboxDetailUI"));
-            string detail = Screen(s);
+            string detail = s.Screen();
             Assert.Contains("text resourceName: \"Gold:\"", detail);
             Assert.Contains("text amount: \"5,000\"", detail);
             s.Run("call MailInboxDetailUI.Receive");
@@ -38,23 +38,23 @@ public class SocialJobsTests {
 
             s.Run("call MailTabInbox.SelectMail " + Cell<MailCell>(c => c.title.text == "Season reward"));
             s.Run("call MailBoxUI.DeleteSelectedMails");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text totalMails: \"1/50\"")));
-            Assert.DoesNotContain("Season reward", Screen(s));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text totalMails: \"1/50\"")));
+            Assert.DoesNotContain("Season reward", s.Screen());
 
             // The second mail: only read, it is no longer new.
             s.Run("call MailTabInbox.ShowMail " + Cell<MailCell>(c => c.title.text == "Maintenance notice"));
-            Assert.True(s.WaitFor(() => Screen(s).Contains("The server restarts tonight.")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("The server restarts tonight.")));
             Assert.False(model.MailInbox.Inbox[2].IsNew);
             s.Run("call MailInboxDetailUI.Close");
 
             // A player's message answered from the message tab: the answer lands in the sender's mail.
             s.Run("set MailBoxUI.toggleMessage on");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("From: Master")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("From: Master")));
             s.Run("call MailTabInbox#1.ShowMail " + Cell<MailCell>(c => c.title.text == "Lessons"));
-            Assert.True(s.WaitFor(() => Screen(s).Contains("I can teach you.")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("I can teach you.")));
             s.Run("call MailInboxDetailUI.Reply");
             Assert.True(s.WaitForScreen("MailSendMessageUI"));
-            Assert.Contains("100004(Master)", Screen(s));
+            Assert.Contains("100004(Master)", s.Screen());
             s.Run("set MailSendMessageUI.inputContent \"Yes, please teach me\"");
             s.Run("call MailSendMessageUI.Send");
             Assert.True(s.WaitFor(() => !s.Has("MailSendMessageUI")));
@@ -76,13 +76,13 @@ public class SocialJobsTests {
 
             s.Run("call MailSendMessageUI.Send");
             Assert.True(s.WaitForScreen("MessageUI"));
-            Assert.Contains(TextData.getClientText(153), Screen(s));
+            Assert.Contains(TextData.getClientText(153), s.Screen());
             s.Run("call MessageUI.Confirm");
 
             s.Run("set MailSendMessageUI.inputReceiver 100003");
             s.Run("call MailSendMessageUI.Send");
             Assert.True(s.WaitForScreen("MessageUI"));
-            Assert.Contains(TextData.getClientText(134), Screen(s));
+            Assert.Contains(TextData.getClientText(134), s.Screen());
             s.Run("call MessageUI.Confirm");
 
             // A receiver that does not exist: the server refuses and its error shows.
@@ -90,7 +90,7 @@ public class SocialJobsTests {
             s.Run("set MailSendMessageUI.inputContent hello");
             s.Run("call MailSendMessageUI.Send");
             Assert.True(s.WaitForScreen("serverErrorUI"));
-            Assert.Contains("The receiver does not exist (77)", Screen(s));
+            Assert.Contains("The receiver does not exist (77)", s.Screen());
             Assert.True(s.Has("MailSendMessageUI"));
 
             // To oneself: the message comes back into the message tab, its bad word masked.
@@ -115,8 +115,8 @@ public class SocialJobsTests {
             s.Run("call HomeUI.ShowMailBox");
             Assert.True(s.WaitForScreen("MailBoxUI"));
             s.Run("set MailBoxUI.toggleNews on");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("Welcome to the local test server.")));
-            string news = Screen(s);
+            Assert.True(s.WaitFor(() => s.Screen().Contains("Welcome to the local test server.")));
+            string news = s.Screen();
             // Newest first.
             Assert.True(news.IndexOf("text title: \"Maintenance\"") < news.IndexOf("text title: \"Welcome\""));
             Assert.Contains("No maintenance is planned.", news);
@@ -132,25 +132,25 @@ public class SocialJobsTests {
     public void J45_ChatShowsHistoryAndWorldAndPrivateLinesWithBadWordsMasked() {
         using (var s = GameSession.AtHome()) {
             s.Run("call HomeUI.ShowChat");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("Lac Viet is recruiting.")));
-            Assert.Contains("Anyone up for a fight?", Screen(s));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("Lac Viet is recruiting.")));
+            Assert.Contains("Anyone up for a fight?", s.Screen());
 
             s.Run("set ChatUI.inputChat \"hello you idiot\"");
             s.Run("call ChatUI.SubmitChat");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("DemoLord</color></link></b>: hello you *****")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("DemoLord</color></link></b>: hello you *****")));
 
             s.Server.Chat.Say("100003", "Who wants to trade?");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("GuildLord</color></link></b>: Who wants to trade?")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("GuildLord</color></link></b>: Who wants to trade?")));
 
             // A private line from another player opens its channel; the answer goes back in it.
             s.Server.Chat.Say("100005", "Want lessons?", "100001");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text userName: \"Pupil\"")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text userName: \"Pupil\"")));
             s.Run("call ChatUI.SelectPrivateChat ChatPrivateRow#0");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("Pupil</color></link></b>: Want lessons?")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("Pupil</color></link></b>: Want lessons?")));
             s.Run("set ChatUI.inputChat sure");
             s.Run("call ChatUI.SubmitChat");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("DemoLord</color></link></b>: sure")));
-            Assert.DoesNotContain("Who wants to trade?", Screen(s));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("DemoLord</color></link></b>: sure")));
+            Assert.DoesNotContain("Who wants to trade?", s.Screen());
         }
     }
 
@@ -163,7 +163,7 @@ public class SocialJobsTests {
             s.Run("call ChatUI.SelectCommonChat ChatCommonChannelRow#1");
             s.Run("set ChatUI.inputChat \"Rally at dawn\"");
             s.Run("call ChatUI.SubmitChat");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("GuildLord</color></link></b>: Rally at dawn")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("GuildLord</color></link></b>: Rally at dawn")));
             Assert.Single(s.Driver.Flow.GuildChatHistory);
         }
         using (var s = GameSession.AtHome()) {
@@ -173,7 +173,7 @@ public class SocialJobsTests {
             s.Run("set ChatUI.inputChat \"anyone here\"");
             s.Run("call ChatUI.SubmitChat");
             Assert.True(s.WaitForScreen("serverErrorUI"));
-            Assert.Contains("You are not in a guild (1)", Screen(s));
+            Assert.Contains("You are not in a guild (1)", s.Screen());
             Assert.Empty(s.Driver.Flow.GuildChatHistory);
         }
     }
@@ -186,30 +186,30 @@ public class SocialJobsTests {
             s.Run("call HomeUI.ShowChat");
             Assert.True(s.WaitForScreen("ChatUI"));
             s.Run("call ChatUI.ShowBlacklist");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text currentCount: \"0/20\"")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text currentCount: \"0/20\"")));
 
             s.Run("set BlacklistUI.inputNewUser 100005");
             s.Run("call BlacklistUI.AddBlacklist");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("<b><color=#BBB4A1FF>Pupil</color></b> (100005)")));
-            Assert.Contains("text currentCount: \"1/20\"", Screen(s));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("<b><color=#BBB4A1FF>Pupil</color></b> (100005)")));
+            Assert.Contains("text currentCount: \"1/20\"", s.Screen());
 
             Escape(s, "BlacklistUI");
-            Assert.Contains("text blacklistCount: \"1/20\"", Screen(s));
+            Assert.Contains("text blacklistCount: \"1/20\"", s.Screen());
             s.Server.Chat.Say("100005", "Buy gold cheap");
             s.Server.Chat.Say("100003", "Guild meeting now!");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("Guild meeting now!")));
-            Assert.DoesNotContain("Buy gold cheap", Screen(s));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("Guild meeting now!")));
+            Assert.DoesNotContain("Buy gold cheap", s.Screen());
 
             s.Run("call ChatUI.ShowBlacklist");
             Assert.True(s.WaitForScreen("BlacklistUI"));
             s.Run("call BlacklistUI.RemoveBlacklist BlacklistRow#0");
             Assert.True(s.WaitForScreen("MessageActionUI"));
             s.Run("call MessageActionUI.OnAction 0");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text currentCount: \"0/20\"")));
-            Assert.DoesNotContain("(100005)", Screen(s));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text currentCount: \"0/20\"")));
+            Assert.DoesNotContain("(100005)", s.Screen());
             Escape(s, "BlacklistUI");
             s.Server.Chat.Say("100005", "Sorry about that");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("Sorry about that")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("Sorry about that")));
         }
     }
 
@@ -224,13 +224,13 @@ public class SocialJobsTests {
             s.Run("set BlacklistUI.inputNewUser 100001");
             s.Run("call BlacklistUI.AddBlacklist");
             Assert.True(s.WaitForScreen("MessageUI"));
-            Assert.Contains(TextData.getClientText((int)TextID.MyBlacklistErrText), Screen(s));
+            Assert.Contains(TextData.getClientText((int)TextID.MyBlacklistErrText), s.Screen());
             s.Run("call MessageUI.Confirm");
 
             s.Run("set BlacklistUI.inputNewUser 999999");
             s.Run("call BlacklistUI.AddBlacklist");
             Assert.True(s.WaitForScreen("serverErrorUI"));
-            Assert.Contains("This player does not exist (98)", Screen(s));
+            Assert.Contains("This player does not exist (98)", s.Screen());
             Assert.Equal(0, s.Driver.Flow.ClientModel.CommunicationData.Blacklist.Count);
         }
     }
@@ -241,30 +241,30 @@ public class SocialJobsTests {
     public void J47_RequestsAreAcceptedIntoFriendsAndTeacherAndAFriendIsRemoved() {
         using (var s = GameSession.AtHome()) {
             s.Run("call HomeUI.ShowFriends");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text numMembers: \"0/1\"")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text numMembers: \"0/1\"")));
 
             s.Run("set FriendsUI.toggleRequest on");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text numRequests: \"2/30\"")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text numRequests: \"2/30\"")));
             // The teacher's invitation, then the friend request.
             s.Run("call FriendsUI.AcceptRequest " + Cell<FriendRequestRow>(r => r.friendName.text == "Master"));
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text numRequests: \"1/30\"")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text numRequests: \"1/30\"")));
             s.Run("call FriendsUI.AcceptRequest " + Cell<FriendRequestRow>(r => r.friendName.text == "Pupil"));
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text numRequests: \"0/30\"")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text numRequests: \"0/30\"")));
 
             s.Run("set FriendsUI.toggleMaster on");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text numMembers: \"1/1\"")));
-            Assert.Contains("text friendName: \"Master\"", Screen(s));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text numMembers: \"1/1\"")));
+            Assert.Contains("text friendName: \"Master\"", s.Screen());
             Assert.Contains("\"100001\"", Account(s, "100004")["PROP_COMMUNICATION"]["_STUDENTS"].ToJsonString());
 
             s.Run("set FriendsUI.toggleFriend on");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text numMembers: \"2/30\"")));
-            Assert.Contains("text friendName: \"Pupil\"", Screen(s));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text numMembers: \"2/30\"")));
+            Assert.Contains("text friendName: \"Pupil\"", s.Screen());
 
             s.Run("call FriendsUI.DeleteFriend " + Cell<FriendRow>(r => r.friendName.text == "GuildLord"));
             Assert.True(s.WaitForScreen("MessageActionUI"));
             s.Run("call MessageActionUI.OnAction 0");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text numMembers: \"1/30\"")));
-            Assert.DoesNotContain("GuildLord", Screen(s));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text numMembers: \"1/30\"")));
+            Assert.DoesNotContain("GuildLord", s.Screen());
             Assert.Null(Account(s, "100003")["PROP_COMMUNICATION"]["_FRIENDS"]?["100001"]);
         }
     }
@@ -275,20 +275,20 @@ public class SocialJobsTests {
             s.Run("call HomeUI.ShowFriends");
             Assert.True(s.WaitForScreen("FriendsUI"));
             s.Run("set FriendsUI.toggleFriend on");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text friendName: \"GuildLord\"")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text friendName: \"GuildLord\"")));
             s.Run("call FriendsUI.AddFriend");
             Assert.True(s.WaitForScreen("AddNewChatPrivateUI"));
 
             s.Run("set AddNewChatPrivateUI.inputUserId 100001");
             s.Run("call AddNewChatPrivateUI.Confirm");
             Assert.True(s.WaitForScreen("MessageUI"));
-            Assert.Contains(TextData.getClientText(104), Screen(s));
+            Assert.Contains(TextData.getClientText(104), s.Screen());
             s.Run("call MessageUI.Confirm");
 
             s.Run("set AddNewChatPrivateUI.inputUserId 100003");
             s.Run("call AddNewChatPrivateUI.Confirm");
             Assert.True(s.WaitForScreen("serverErrorUI"));
-            Assert.Contains("You are already friends (192)", Screen(s));
+            Assert.Contains("You are already friends (192)", s.Screen());
             s.Run("call MessageUI.Confirm");
 
             s.Run("set AddNewChatPrivateUI.inputUserId 100004");
@@ -310,15 +310,15 @@ public class SocialJobsTests {
         using (var s = new GameSession()) {
             s.LogIn("master", "master123");
             s.Run("call HomeUI.ShowFriends");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text friendName: \"Pupil\"")));
-            Assert.Contains("text cashBenefit: \"0\"", Screen(s));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text friendName: \"Pupil\"")));
+            Assert.Contains("text cashBenefit: \"0\"", s.Screen());
 
             s.Run("call FriendsUI.SendGift FriendRowCash#0");
             s.Run("call FriendsUI.SendGiftType 0");
             Assert.True(s.WaitForScreen("MessageActionUI"));
-            Assert.Contains("Send 1,000 Gold to Pupil?", Screen(s));
+            Assert.Contains("Send 1,000 Gold to Pupil?", s.Screen());
             s.Run("call MessageActionUI.OnAction 0");
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text cashBenefit: \"1,000\"")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text cashBenefit: \"1,000\"")));
             Assert.Equal(49000, s.Driver.Flow.ClientModel.GameModel.Gold);
             Assert.Equal(51000, (long)Account(s, "100005")["PROP_GAME"]["PROP_GOLD"]);
 
@@ -326,7 +326,7 @@ public class SocialJobsTests {
             s.Run("call FriendsUI.SendGiftType 1");
             s.Run("call MessageActionUI.OnAction 0");
             Assert.True(s.WaitForScreen("serverErrorUI"));
-            Assert.Contains("You already sent this student a gift today (199)", Screen(s));
+            Assert.Contains("You already sent this student a gift today (199)", s.Screen());
             Assert.Equal(50000, s.Driver.Flow.ClientModel.GameModel.Food);
         }
     }
@@ -336,11 +336,11 @@ public class SocialJobsTests {
     [Fact]
     public void J48_TheTickerRunsTheServersNoticesAndThenHides() {
         using (var s = GameSession.AtHome()) {
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text messageRunner: \"Welcome to the local test server.\"")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text messageRunner: \"Welcome to the local test server.\"")));
             Assert.True(s.WaitFor(() => !s.Has("BroadcastMessageUI"), 20f));
 
             s.Server.Chat.Notify("Castle siege at 20:00", TopBarNotificationData.COLOR_RED, 2);
-            Assert.True(s.WaitFor(() => Screen(s).Contains("text messageRunner: \"Castle siege at 20:00\"")));
+            Assert.True(s.WaitFor(() => s.Screen().Contains("text messageRunner: \"Castle siege at 20:00\"")));
             Assert.True(s.WaitFor(() => !s.Has("BroadcastMessageUI"), 20f));
         }
     }
@@ -353,10 +353,6 @@ public class SocialJobsTests {
             s.Run("key Escape");
             return !s.Has(dialog);
         }));
-    }
-
-    static string Screen(GameSession s) {
-        return s.Run("screen");
     }
 
     /// <summary>The driver's name ("Type#n", active objects in hierarchy order) of the first cell that matches.</summary>

@@ -9,14 +9,6 @@ using Xunit;
 /// </summary>
 [Collection("Engine")]
 public class WarMapJobsTests {
-    static string Screen(GameSession s) {
-        return s.Run("screen");
-    }
-
-    static void WaitForText(GameSession s, string text) {
-        Assert.True(s.WaitFor(() => Screen(s).Contains(text)), "not shown: " + text + "\n" + Screen(s));
-    }
-
     /// <summary>A tap on the map at the centre of a tile (13 x 7, tile 45 in the middle): the map's own click handler.</summary>
     static void Tap(GameSession s, int tile) {
         GuildWarBattleUI ui = Object.FindObjectsOfType<GuildWarBattleUI>().Single();
@@ -33,55 +25,55 @@ public class WarMapJobsTests {
             s.Run("call HomeUI.ShowActivity");
             Assert.True(s.WaitForScreen("ActivityUI"));
             s.Run("call ActivityUI.GuildWar");
-            Assert.True(s.WaitForScreen("GuildWarRoomUI"), Screen(s));
+            Assert.True(s.WaitForScreen("GuildWarRoomUI"), s.Screen());
             s.Run("call GuildWarRoomUI.ActionRoom GuildWarRoomPlayingCell#0");
-            Assert.True(s.WaitForScreen("GuildWarBattleUI"), Screen(s));
-            WaitForText(s, "text battlePoints: \"40/40\"");
-            Assert.Contains("text AMembers: \"1\"", Screen(s));
+            Assert.True(s.WaitForScreen("GuildWarBattleUI"), s.Screen());
+            s.WaitForText("text battlePoints: \"40/40\"");
+            Assert.Contains("text AMembers: \"1\"", s.Screen());
 
             // The small boss of tile 40 and its rewards; then, the player picked, a tile two rows off is refused.
             Tap(s, 40);
-            Assert.True(s.WaitForScreen("BattleTileBossUI"), Screen(s));
-            Assert.Contains("BOSS (Lv. 1) (D2)", Screen(s));
+            Assert.True(s.WaitForScreen("BattleTileBossUI"), s.Screen());
+            Assert.Contains("BOSS (Lv. 1) (D2)", s.Screen());
             s.Run("key Escape");
-            Assert.True(s.WaitFor(() => !s.Has("BattleTileBossUI")), Screen(s));
+            Assert.True(s.WaitFor(() => !s.Has("BattleTileBossUI")), s.Screen());
             Tap(s, 66);
             Tap(s, 40);
-            WaitForText(s, TextData.getClientText(141));
+            s.WaitForText(TextData.getClientText(141));
             s.Run("call MessageUI.Confirm");
 
             // A step up to the road, then the small castle of tile 54 is attacked and taken.
             Tap(s, 53);
-            Assert.True(s.WaitFor(() => battle.LMC_Position == 53), Screen(s));
-            WaitForText(s, "text AMembers: \"0\"");
+            Assert.True(s.WaitFor(() => battle.LMC_Position == 53), s.Screen());
+            s.WaitForText("text AMembers: \"0\"");
             Tap(s, 54);
-            Assert.True(s.WaitFor(() => battle.LMC_Position == 54), Screen(s));
-            WaitForText(s, "text battlePoints: \"45/45\"");
-            Assert.Contains("War rank 8 WarLord beat the Small castle (+5 merit)", Screen(s));
+            Assert.True(s.WaitFor(() => battle.LMC_Position == 54), s.Screen());
+            s.WaitForText("text battlePoints: \"45/45\"");
+            Assert.Contains("War rank 8 WarLord beat the Small castle (+5 merit)", s.Screen());
 
             // The boss is beaten from beside it: its personal reward, 3,000 gold.
             long gold = s.Driver.Flow.ClientModel.GameModel.Gold;
             Tap(s, 40);
-            Assert.True(s.WaitForScreen("GiftCodeRewardsUI"), Screen(s));
-            Assert.True(s.WaitFor(() => s.Driver.Flow.ClientModel.GameModel.Gold == gold + 3000), Screen(s));
-            WaitForText(s, "text battlePoints: \"65/65\"");
+            Assert.True(s.WaitForScreen("GiftCodeRewardsUI"), s.Screen());
+            Assert.True(s.WaitFor(() => s.Driver.Flow.ClientModel.GameModel.Gold == gold + 3000), s.Screen());
+            s.WaitForText("text battlePoints: \"65/65\"");
             Assert.Equal(54, battle.LMC_Position);
 
             s.Run("call GuildWarBattleUI.ShowLog");
-            Assert.True(s.WaitForScreen("GuildWarLogsUI"), Screen(s));
-            WaitForText(s, "War rank 8 WarLord beat the Boss (+20 merit)");
+            Assert.True(s.WaitForScreen("GuildWarLogsUI"), s.Screen());
+            s.WaitForText("War rank 8 WarLord beat the Boss (+20 merit)");
 
             // The shop: supplies 1 and 2 for 10 and 20 merit.
             int owned = s.Driver.Flow.ClientModel.Inventory.Items[2];
             s.Run("call GuildWarBattleUI.ShowShop");
-            WaitForText(s, "text point: \"65\"");
+            s.WaitForText("text point: \"65\"");
             foreach (int row in new[] { 0, 1 }) {
                 s.Run("call GuildWarShopUI.BuyShopItemLimit GuildWarShopItem#" + row);
-                Assert.True(s.WaitForScreen("BuyShopItemUI"), Screen(s));
+                Assert.True(s.WaitForScreen("BuyShopItemUI"), s.Screen());
                 s.Run("call BuyShopItemUI.ConfirmBuy");
-                Assert.True(s.WaitFor(() => !s.Has("BuyShopItemUI")), Screen(s));
+                Assert.True(s.WaitFor(() => !s.Has("BuyShopItemUI")), s.Screen());
             }
-            WaitForText(s, "text point: \"35\"");
+            s.WaitForText("text point: \"35\"");
             Assert.Equal(1, battle.GuildWarResBoughtItems[1]);
             Assert.Equal(owned + 1, s.Driver.Flow.ClientModel.Inventory.Items[2]);
         }
@@ -93,22 +85,22 @@ public class WarMapJobsTests {
             s.LogIn("warlord", "warlord123");
             TDCModel tdc = s.Driver.Flow.ClientModel.BattleData.TDCData;
             s.Run("call HomeUI.ShowThanhDamWar");
-            Assert.True(s.WaitForScreen("GuildWarBattleUI"), Screen(s));
-            WaitForText(s, "text battlePoints: \"30/30\"");
+            Assert.True(s.WaitForScreen("GuildWarBattleUI"), s.Screen());
+            s.WaitForText("text battlePoints: \"30/30\"");
             Tap(s, 66);
             Tap(s, 67);
-            Assert.True(s.WaitFor(() => tdc.Position == 67), Screen(s));
+            Assert.True(s.WaitFor(() => tdc.Position == 67), s.Screen());
             Tap(s, 54);
-            WaitForText(s, "text battlePoints: \"35/35\"");
+            s.WaitForText("text battlePoints: \"35/35\"");
             Assert.Equal(54, tdc.Position);
 
             // The Thanh Dam shop keeps what it sells with the war's own items.
             s.Run("call GuildWarBattleUI.ShowShop");
-            WaitForText(s, "text point: \"35\"");
+            s.WaitForText("text point: \"35\"");
             s.Run("call GuildWarShopUI.BuyShopItemLimit GuildWarShopItem#0");
-            Assert.True(s.WaitForScreen("BuyShopItemUI"), Screen(s));
+            Assert.True(s.WaitForScreen("BuyShopItemUI"), s.Screen());
             s.Run("call BuyShopItemUI.ConfirmBuy");
-            WaitForText(s, "text point: \"25\"");
+            s.WaitForText("text point: \"25\"");
             Assert.Equal(1, tdc.Items[1]);
         }
     }
