@@ -206,6 +206,7 @@ namespace GameServer {
             } catch (Exception e) {
                 host.Log("game client: " + e);
             }
+            host.Log("game client disconnected" + (Account != null ? ": " + Account.User : ""));
             Close();
         }
 

@@ -146,7 +146,13 @@ namespace Player {
                 nextFrameAt = Math.Max(nextFrameAt, clock.Elapsed.TotalMilliseconds - 100) + Engine.FrameTime * 1000.0;
             }
             Engine.RunFrame();
-            if (Application.QuitRequested) QuitRequested = true;
+            if (Application.QuitRequested && !QuitRequested) Quit();
+        }
+
+        /// <summary>Quits as the Unity player does: the scene's objects are destroyed (their OnDestroy runs), then the host stops.</summary>
+        public void Quit() {
+            QuitRequested = true;
+            Engine.Quit();
         }
 
         public void Frames(int n) {
@@ -198,7 +204,7 @@ namespace Player {
                         Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                         return output.ToString();
                     case "quit":
-                        QuitRequested = true;
+                        Quit();
                         return output.ToString();
                     default:
                         throw new ArgumentException("unknown command: " + verb);

@@ -42,7 +42,10 @@ namespace Player {
                     driver.Frame();
                 }
             }
+            driver.Quit();
             PlayerPrefs.Save();
+            // The player's process ends on quit, whatever threads the game's code left waiting.
+            Environment.Exit(0);
             return 0;
         }
     }

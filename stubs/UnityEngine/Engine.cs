@@ -11,6 +11,7 @@
 //   Engine.RootGameObjects         the live scene roots (same as SceneManager.GetActiveScene().GetRootGameObjects())
 //   Engine.Exceptions              exceptions thrown by game code (messages, coroutines); each is also logged
 //   Engine.Reset()                 forget every object, coroutine, cached asset and the clock (for tests)
+//   Engine.Quit()                  what the player does when it quits: destroys every scene object (OnDisable, OnDestroy)
 //   Object.FindObjectsOfType<T>()  live components of type T on active GameObjects
 //   Resources.Root                 the folder Resources.Load reads (default: the nearest src/Resources found upwards)
 //   Resources.Load<T>(name) then Object.Instantiate(prefab)   a scene object of MonoBehaviour class T, its inspector
@@ -76,6 +77,10 @@ namespace UnityEngine {
         }
 
         internal static void Register(GameObject go) { s_GameObjects.Add(go); }
+
+        public static void Quit() {
+            foreach (GameObject go in RootGameObjects) DestroyNow(go);
+        }
 
         // ---- the frame ----
         public static void RunFrame() { RunFrame(FrameTime); }

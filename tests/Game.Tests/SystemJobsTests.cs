@@ -363,6 +363,22 @@ public class SystemJobsTests {
     }
 
     [Fact]
+    public void J69_QuitAfterALogInDestroysTheSceneSoTheGameDisconnects() {
+        using (var session = GameSession.AtHome()) {
+            var log = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            session.Server.Log = log.Enqueue;
+            NetTCPClient game = GameFlow.Instance.NetClient;
+            NetUDPClient chat = GameFlow.Instance.NetChatClient;
+            session.Run("quit");
+            Assert.True(session.Driver.QuitRequested);
+            Assert.Empty(Engine.AllGameObjects);
+            Assert.False(game.Connected);
+            Assert.False(chat.Connected);
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => log.Contains("game client disconnected: demo"), 5000));
+        }
+    }
+
+    [Fact]
     public void J69_AnOutdatedClientIsToldToUpdateAndEscapeAsksToQuit() {
         using (var session = new GameSession()) {
             session.Server.Game.MinClientVersion = "9.0.0";
