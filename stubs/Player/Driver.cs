@@ -134,6 +134,17 @@ namespace Player {
             GiftCodeRewardsUI rewards = ui.giftcodeRewardsUI;
             rewards.overlay = rewards.gameObject.GetComponent<Image>() ?? rewards.gameObject.AddComponent<Image>();
             rewards.canvasGroup = rewards.gameObject.GetComponent<CanvasGroup>() ?? rewards.gameObject.AddComponent<CanvasGroup>();
+            // The multi reveal (ten draws) sits in the multi group: its root holds the two rows and the confirm button, which
+            // the code shows when the reveal ends; its reward cells fade in by their CanvasGroup.
+            rewards.objMultiRoot.transform.SetParent(rewards.objGroupMulti.transform, false);
+            foreach (Transform part in new[] { rewards.rootMultiRow1, rewards.rootMultiRow2, rewards.objBtnConfirmMulti.transform }) {
+                part.SetParent(rewards.objMultiRoot.transform, false);
+            }
+            foreach (Component cell in new Component[] { rewards.giftMultiAvatar, rewards.giftMultiResource, rewards.giftMultiItem, rewards.giftMultiGem, rewards.giftMultiEquip }) {
+                cell.gameObject.AddComponent<CanvasGroup>();
+            }
+            // Each reward of the reveal gets a copy of the recruit effect prefab, whose animation reveals the reward.
+            rewards.prefabEffectAnimMulti = Resources.Load<RecruitAnimEffect>("UI/RecruitAnimEffect");
             rewards.gameObject.SetActive(false);
         }
 
