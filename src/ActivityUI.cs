@@ -126,7 +126,7 @@ public class ActivityUI : UIController
                     });
                 });
             }
-        }, showLoading: true);
+        }, init: true);
     }
     
     public void ColoaWar()

@@ -306,11 +306,7 @@ public partial class GameFlow : MonoBehaviour, IBuildingUIDelegate, IBuildingDep
             onResponse(response.Success);
         });
     }
-    /// <summary>
-    /// showLoading is set by the screens that open the arena behind the loading screen; such a
-    /// fetch starts a fresh session model when the server's session differs.
-    /// </summary>
-    public void NET_FetchArena(int version, Action<bool> onResponse, bool showLoading = true)
+    public void NET_FetchArena(int version, Action<bool> onResponse, bool init = true)
     {
         var param = new FBEncode();
         param.addInt(0, version);
@@ -318,11 +314,11 @@ public partial class GameFlow : MonoBehaviour, IBuildingUIDelegate, IBuildingDep
         var hdl = new MessageHandler<ArenaFetchDataResponse>();
         hdl.onSyncModel = SyncClientModel;
         SendRequestWithLoading<ArenaFetchDataResponse>(req, hdl, (response) => {
-            // A new session model is created on the first successful fetch, or when showLoading is
-            // set and the server reports a different session id in field 0, so stale arena state
-            // is dropped; with showLoading false an existing model is kept and refreshed in place
-            // even across sessions.
-            if (response.Success && (_ArenaSessionData == null || (showLoading && _ArenaSessionData.Id != response.Data.getInt(0))))
+            // A new session model is created on the first successful fetch, or when init is set
+            // and the server reports a different session id in field 0, so stale arena state is
+            // dropped; with init false an existing model is kept and refreshed in place even
+            // across sessions.
+            if (response.Success && (_ArenaSessionData == null || (init && _ArenaSessionData.Id != response.Data.getInt(0))))
                 _ArenaSessionData = new ArenaSessionModel();
             SyncArenaData(response);
             onResponse(response.Success);

@@ -70,7 +70,7 @@ public class GuildWarRoomUI : UIController, ITableViewDataSource
 
         // Without guild data, 0 means no guild and 1 means a plain member; only 2 or 3 count as
         // leader below.
-        int auth = (guildId > 0)? 1 : 0;
+        int auth = (guildId > 0)? 0 : 1;
         if (guildId > 0 && GameFlow.Instance.GuildData != null)
         {
             // This local shadows the _guildData field, so the field is not updated here.

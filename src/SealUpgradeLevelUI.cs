@@ -42,7 +42,11 @@ public class SealUpgradeLevelUI : UIController, ITableViewDataSource
         this._onUpgradeLevel = onLimitBreak;
         this.equipment = equip;
         this.heroId = ownerId;
-        heroKingdomId = heroId > 0 ? HeroInfo.mapInfo[heroId].Kingdom : 0;
+        heroKingdomId = 0;
+        if (heroId > 0)
+        {
+            heroKingdomId = HeroInfo.mapInfo[heroId].Kingdom;
+        }
         m_tableView.dataSource = this;
         Refresh();
     }

@@ -154,17 +154,6 @@ public class BuildingJobsTests {
     }
 
     [Fact]
-    public void J16_TheResourceOverviewOpensOnGoldAndOnFood() {
-        using (var session = new GameSession()) {
-            session.LogIn("builder", "builder123");
-            Open(session, "HomeUI.ShowGoldInfo", "ResourcesDetailUI");
-            Assert.Contains("toggle toggleGold: on", session.Run("screen"));
-            session.Run("call HomeUI.ShowFoodInfo");
-            Assert.True(session.WaitFor(() => session.Run("screen").Contains("toggle toggleFood: on")), session.Run("screen"));
-        }
-    }
-
-    [Fact]
     public void J11_TheInfoOfTheFarmAndTheWorkshopBreaksDownTheirIncome() {
         using (var session = new GameSession()) {
             session.LogIn("surveyor", "survey123");

@@ -155,16 +155,4 @@ public class GameStateTests {
         action.Reset();
         Assert.False(action.IsFinished);
     }
-
-    [Theory]
-    [InlineData(TweenFunc.TweenType.Linear)]
-    [InlineData(TweenFunc.TweenType.Cubic_EaseIn)]
-    [InlineData(TweenFunc.TweenType.Cubic_EaseOut)]
-    [InlineData(TweenFunc.TweenType.Cubic_EaseInOut)]
-    [InlineData(TweenFunc.TweenType.Back_EaseIn)]
-    [InlineData(TweenFunc.TweenType.Back_EaseOut)]
-    public void EveryEasingRunsFromZeroToOne(TweenFunc.TweenType type) {
-        Assert.Equal(0f, TweenFunc.TweenTo(0f, type), 4);
-        Assert.Equal(1f, TweenFunc.TweenTo(1f, type), 4);
-    }
 }

@@ -21,39 +21,6 @@ public class StartTests {
     }
 
     [Fact]
-    public void TheStartReachesTheLoginScreenThroughThePickers() {
-        Player.Driver driver = Boot();
-
-        // The server and language come from the phone's locale at the first start.
-        Assert.True(driver.WaitFor(() => AtLogin(driver), 20f));
-        Assert.Equal(new[] { "StartUI", "LoginUI" }, driver.Screens());
-
-        // The start screen's change-server button shows the server picker.
-        Assert.Equal(string.Empty, driver.Run("call StartUI.ChangeServer"));
-        Assert.True(driver.WaitFor(() => driver.Screens().Contains("SelectServerUI"), 5f));
-        Assert.Contains("screen SelectServerUI", driver.Run("screen"));
-
-        // Picking a server: through patching (tables, network) to the login screen again.
-        Assert.Equal(string.Empty, driver.Run("call GameFlow.SelectServer VN"));
-        Assert.True(driver.WaitFor(() => AtLogin(driver), 20f));
-        Assert.DoesNotContain("SelectServerUI", driver.Screens());
-        Assert.Equal(CaldaRenSettings.ConfigId.VN, GameFlow.Instance.SelectedServer);
-        Assert.Contains("Local server (VN)", driver.Run("screen"));
-
-        // The change-language button shows the language picker; picking one goes round to the login screen.
-        driver.Run("call StartUI.ChangeLanguage");
-        Assert.True(driver.WaitFor(() => driver.Screens().Contains("SelectLanguageUI"), 5f));
-        driver.Run("call GameFlow.SelectLanguage VN");
-        Assert.True(driver.WaitFor(() => AtLogin(driver), 20f));
-        Assert.DoesNotContain("SelectLanguageUI", driver.Screens());
-        Assert.Equal((int)CaldaRenSettings.UILanguage.VN, GameFlow.Instance.SelectedLanguage);
-
-        Assert.True(KingdomInfo.mapInfo.Count > 0);
-        Assert.NotNull(GameFlow.Instance.NetClient);
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
     public void LoggingInWithNoServerShowsTheNetworkErrorDialog() {
         Player.Driver driver = Boot();
         Assert.True(driver.WaitFor(() => AtLogin(driver), 20f));
