@@ -8,11 +8,6 @@ using System.Threading;
 
 namespace GameServer {
 
-    /// <summary>
-    /// Answers the game requests. Login, register, session check and role creation change the
-    /// state; the role is then pushed (RoleLoad with the sync blocks, then Trigger). A request with
-    /// no handler of its own gets status 0 with its id and command echoed.
-    /// </summary>
     /// <summary>Marks a GameService method as the handler of a game command.</summary>
     [AttributeUsage(AttributeTargets.Method)]
     public class CmdAttribute : Attribute {
@@ -20,6 +15,11 @@ namespace GameServer {
         public CmdAttribute(int cmd) { Cmd = cmd; }
     }
 
+    /// <summary>
+    /// Answers the game requests. Login, register, session check and role creation change the
+    /// state; the role is then pushed (RoleLoad with the sync blocks, then Trigger). A request with
+    /// no handler of its own is refused (INVALID_REQUEST, naming the request).
+    /// </summary>
     public partial class GameService {
         // MsgDecode.getUnixTime adds this to the times it reads.
         const long UnixTimeBase = 1388509200;
@@ -32,12 +32,7 @@ namespace GameServer {
         public GameService(GameServerHost host) {
             this.host = host;
             world = host.World;
-            handlers[1] = Login;                // LoginRequest
-            handlers[3] = CreateRole;           // RoleCreateRequest
-            handlers[65] = SaveTutorialStep;    // SaveTutorialStepRequest
-            handlers[34] = ChangePassword;      // ChangePasswordRequest
-            handlers[31] = FetchOpponents;      // FetchOpponentsRequest
-            // The handlers of the other jobs stand in the partial files beside this one, marked [Cmd(n)].
+            // The handlers stand in this file and the partial files beside it, marked [Cmd(n)].
             foreach (var method in typeof(GameService).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)) {
                 var cmd = method.GetCustomAttribute<CmdAttribute>();
                 if (cmd != null) {
@@ -72,7 +67,7 @@ namespace GameServer {
             if (handlers.TryGetValue(req.Cmd, out handler)) {
                 handler(c, req);
             } else {
-                c.Send(Wire.Reply(req));
+                Fail(c, req, ErrorMsg.INVALID_REQUEST, NameOf(req.Cmd) + " is not served");
             }
         }
 
@@ -85,10 +80,25 @@ namespace GameServer {
             return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         }
 
-        // LoginRequest keys 0 user id (session check), 1 user, 2 password, 3 facebook id, 6 register,
-        // 9 device id; the session of a check is the request's header 126.
+        // LoginRequest keys 0 user id (session check), 1 user, 2 password, 3 Facebook id, 4 its token,
+        // 6 register, 8 client version, 9 device id; the session of a check is the request's header 126.
+        // A client older than the state's minClientVersion gets the update status with the disconnect
+        // flag, which makes it require an update.
+        [Cmd(1)]
         void Login(GameConnection c, Req req) {
             var d = req.Data;
+            string version = d.getString(LoginRequest.VERSION);
+            if (world.MinClientVersion != null && version != null && Version.Parse(version) < Version.Parse(world.MinClientVersion)) {
+                host.Log(string.Format("game -> {0} status {1}: client {2} is older than {3}", req.Cmd, Command.VersionOutdated, version, world.MinClientVersion));
+                c.Send(new Body()
+                    .Long(NetMessage.PROP_HEADER_ID, req.Id)
+                    .Int(NetMessage.PROP_HEADER_CMD, req.Cmd)
+                    .Int(NetMessage.PROP_HEADER_STATUS, Command.VersionOutdated)
+                    .Bool(NetMessage.PROP_HEADER_IS_DISCONNECT, true)
+                    .Str(NetMessage.PROP_HEADER_IS_ERR_TEXT, "Please update the game to " + world.MinClientVersion));
+                return;
+            }
+            string facebookId = d.getString(LoginRequest.FACEBOOK_ID);
             string userId = d.getString(LoginRequest.USER_ID);
             string user = d.getString(LoginRequest.EMAIL);
             string password = d.getString(LoginRequest.PASSWORD);
@@ -103,9 +113,18 @@ namespace GameServer {
                         return;
                     }
                     session = account.Session;
-                } else if (d.getString(LoginRequest.FACEBOOK_ID) != null) {
-                    Fail(c, req, ErrorMsg.WRONG_FB_ACCESS_TOKEN, "Facebook sign-in is not available");
-                    return;
+                } else if (facebookId != null) {
+                    // The account bound to this Facebook id, or a new one for a new id.
+                    if (facebookId.Length == 0 || string.IsNullOrEmpty(d.getString(LoginRequest.FACEBOOK_TOKEN))) {
+                        Fail(c, req, ErrorMsg.WRONG_FB_ACCESS_TOKEN, "Facebook sign-in failed");
+                        return;
+                    }
+                    account = world.Accounts.FirstOrDefault(a => a.Facebook == facebookId);
+                    if (account == null) {
+                        account = world.Register(null, null);
+                        account.Facebook = facebookId;
+                    }
+                    session = world.NewSession(account);
                 } else if (d.getBoolean(LoginRequest.IS_REGISTER)) {
                     if (string.IsNullOrEmpty(user) && string.IsNullOrEmpty(password)) {
                         // Play now: one guest account per device.
@@ -145,7 +164,7 @@ namespace GameServer {
                 .Str(LoginResponse.SESSION, session)
                 .Long(LoginResponse.LOCK_TO, 0)
                 .Int(LoginResponse.SERVER_VERSION, world.ServerVersion)
-                .Bool(LoginResponse.NEW_VERSION_IS_RELEASED, false)
+                .Bool(LoginResponse.NEW_VERSION_IS_RELEASED, world.NewVersionReleased)
                 .Bool(LoginResponse.BAN_IAP, false));
             host.Log(string.Format("game -> login ok: user {0}, role {1}", account.UserId, account.RoleName ?? "(none)"));
             if (account.Role != null) {
@@ -154,6 +173,7 @@ namespace GameServer {
         }
 
         // RoleCreateRequest keys 0 role name, 1 kingdom.
+        [Cmd(3)]
         void CreateRole(GameConnection c, Req req) {
             string name = req.Data.getString(RoleCreateRequest.ROLE_ID);
             int kingdom = req.Data.getInt(RoleCreateRequest.SU_QUAN_ID);
@@ -189,12 +209,14 @@ namespace GameServer {
         }
 
         // SaveTutorialStepRequest key 0 step: stored on the role and synced back.
+        [Cmd(65)]
         void SaveTutorialStep(GameConnection c, Req req) {
             int step = req.Data.getInt(SaveTutorialStepRequest._STEP);
             ReplySync(c, req, "PROP_INDEX", new JsonObject { ["_TUTORIAL_STEP"] = step });
         }
 
         // ChangePasswordRequest keys 0 old password, 1 new password.
+        [Cmd(34)]
         void ChangePassword(GameConnection c, Req req) {
             string old = req.Data.getString(0), password = req.Data.getString(1);
             lock (world.Lock) {
@@ -215,12 +237,26 @@ namespace GameServer {
             c.Send(Wire.Reply(req));
         }
 
-        // FetchOpponentsResponse key 0: the ladder, one IndexModel per role, by glory.
+        // FetchOpponentsRequest keys 0 pivot (a user id), 3 keep the pivot, 4 how many above it, 5 how many
+        // below it: FetchOpponentsResponse key 0, that part of the ladder (one IndexModel per role, by glory).
+        [Cmd(31)]
         void FetchOpponents(GameConnection c, Req req) {
+            string pivot = req.Data.getString(FetchOpponentsRequest._PIVOT);
+            bool keepPivot = req.Data.getBoolean(FetchOpponentsRequest._KEEP_PIVOT);
+            int higher = req.Data.getInt(FetchOpponentsRequest._HIGHER_SIZE), lower = req.Data.getInt(FetchOpponentsRequest._LOWER_SIZE);
             List<Body> roles;
             lock (world.Lock) {
-                roles = world.Accounts.Where(a => a.Role != null)
-                    .OrderByDescending(a => (long)a.Role["PROP_INDEX"]["_GLORY"])
+                if (!InRole(c, req)) return;
+                var ladder = world.Accounts.Where(a => a.Role != null)
+                    .OrderByDescending(a => (long)a.Role["PROP_INDEX"]["_GLORY"]).ThenBy(a => a.UserId, StringComparer.Ordinal).ToList();
+                int at = ladder.FindIndex(a => a.UserId == pivot);
+                if (at < 0) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such player on the ladder");
+                    return;
+                }
+                int from = Math.Max(0, at - higher);
+                roles = ladder.Skip(from).Take(at - from)
+                    .Concat(ladder.Skip(keepPivot ? at : at + 1).Take(lower + (keepPivot ? 1 : 0)))
                     .Select(a => ModelWriter.Encode(typeof(IndexModel), a.Role["PROP_INDEX"].AsObject()))
                     .ToList();
             }
@@ -232,14 +268,10 @@ namespace GameServer {
         /// blocks of that change.
         /// </summary>
         void ReplySync(GameConnection c, Req req, string property, JsonObject change) {
-            var account = c.Account;
-            if (account == null || account.Role == null) {
-                Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                return;
-            }
             List<Body> blocks;
             lock (world.Lock) {
-                World.Merge(account.Role[property].AsObject(), change);
+                if (!InRole(c, req)) return;
+                World.Merge(c.Account.Role[property].AsObject(), change);
                 blocks = ModelWriter.SyncBlocks(property, change);
             }
             c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));

@@ -172,10 +172,9 @@ namespace GameServer {
         [Cmd(242)]
         void ArenaBuyItem(GameConnection c, Req req) {
             if (!InRole(c, req)) return;
-            ClientTable("ArenaShopInfo", () => ArenaShopInfo.mapInfo != null, ArenaShopInfo.ReadAll);
             ArenaShopInfo info;
             int count = req.Data.getInt(ArenaBuyItemRequest._QUANTITY);
-            if (!ArenaShopInfo.mapInfo.TryGetValue(req.Data.getInt(ArenaBuyItemRequest._SHOP_ID), out info) || count <= 0) {
+            if (!Design<ArenaShopInfo>().TryGetValue(req.Data.getInt(ArenaBuyItemRequest._SHOP_ID), out info) || count <= 0) {
                 Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such item");
                 return;
             }

@@ -25,19 +25,14 @@ namespace GameServer {
         /// it holds. The attack wins when it brings more soldiers than the force (50 a force index
         /// step): the force counts as beaten, and beating the last one (the lord, CampForces' last)
         /// takes the castle. The attacker's first troop loses half the defenders' number when it wins,
-        /// half its own when it loses. Answers PvPResponse key 0 (the fight script) with the sync of
-        /// the changed castles and soldiers.
+        /// half its own when it loses. A win's gold reward goes in the script (BattleRewardUI shows it).
+        /// Answers PvPResponse key 0 (the fight script) with the sync of the changed castles, soldiers and gold.
         /// </summary>
         [Cmd(30)]
         void PvECampaign(GameConnection c, Req req) {
             var d = req.Data;
             int castleId = d.getInt(PvECampaignRequest._CASTLE_ID);
             int forceIdx = d.getInt(PvECampaignRequest._FORCE_INDEX);
-            var account = c.Account;
-            if (account == null || account.Role == null) {
-                Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                return;
-            }
             var troops = new SortedDictionary<int, int[]>();
             for (int i = 0; i < PvECampaignRequest._CASTLE_ID; i++) {
                 int[] troop = d.getArrayInt((byte)i);
@@ -49,7 +44,8 @@ namespace GameServer {
             var replies = new List<Body>();
             JsonObject script;
             lock (world.Lock) {
-                var role = account.Role;
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 var castles = role["PROP_CASTLES"].AsObject();
                 var campaign = castles["_CAMPAIGN"] as JsonObject ?? new JsonObject();
                 var game = role["PROP_GAME"].AsObject();
@@ -95,7 +91,15 @@ namespace GameServer {
                 replies.AddRange(ModelWriter.SyncBlocks("PROP_GAME", new JsonObject { ["PROP_SOLDIERS"] = game["PROP_SOLDIERS"].DeepClone() }));
 
                 var castleChange = new JsonObject();
+                // A win's reward: gold, the beaten force's share of the castle's power (NPCPower, the
+                // enemy power the castle view shows), the lord's force the whole of it.
+                var reward = new JsonObject();
                 if (win) {
+                    reward = Gift(new[] { new[] { 1, ResourceType.RES_GOLD, castle.NPCPower * (forceIdx + 1) / castle.CampForces.Length } }, 1);
+                    var gameChange = new JsonObject();
+                    Give(role, reward, gameChange, new JsonObject());
+                    World.Merge(game, gameChange);
+                    replies.AddRange(ModelWriter.SyncBlocks("PROP_GAME", gameChange));
                     campaign[key] = beaten + 1;
                     castles["_CAMPAIGN"] = campaign;
                     castleChange["_CAMPAIGN"] = new JsonObject { [key] = beaten + 1 };
@@ -111,6 +115,7 @@ namespace GameServer {
                 Design<PveForceInfo>().TryGetValue(castle.CampForces[forceIdx], out force);
                 script = FightScript(role, troops, deployed.Select(t => t.Value[PackTroopParams._HERO_ID]).ToList(), castle, force,
                     npcSoldiers, win, first, lost);
+                script["_REWARD"] = reward;
             }
             c.Send(Wire.Reply(req)
                 .Child(PvPResponse._SCRIPT, ModelWriter.Encode(typeof(FightingScript), script))

@@ -183,13 +183,19 @@ namespace GameServer {
                             var to = CoLoaCell(id + 1);
                             bool enemy = Int(to["_OWNER"]) == CLDefine.CL_OWNER_DEF && Int(to["_NUM_OF_WARRIOR"]) > 0;
                             if (!enemy && Int(to["_NUM_OF_WARRIOR"]) > 0) continue;
-                            // A defender stronger than the attacker (state "strong", by user id) beats it.
-                            bool beaten = enemy && Int(CoLoaOf(account)["_STRONG"]) < Int(CoLoaBattle["strong"]?[Int(to["_OWNER_ID"]).ToString()]);
+                            // A defender stronger than the attacker (state "strong", by user id) beats it, unless a guard (item 85) holds.
+                            bool beaten = enemy && Int(CoLoaOf(account)["_STRONG"]) < Int(CoLoaBattle["strong"]?[Int(to["_OWNER_ID"]).ToString()])
+                                && Number(CoLoaBattle["_BUFF_BAO_HO"]?[account.UserId]) <= Now();
                             if (enemy) {
+                                // The fight's script, for the attacker's guild and the defenders' to replay.
+                                string defender = Int(to["_OWNER_ID"]).ToString();
+                                int script = KeepWarScript(CoLoa, GuildIdOf(account), account.Role, CoLoaOf(account)["_FORCE"], (string)to["_CUR_WARRIOR"],
+                                    Math.Max(1, Int(CoLoaBattle["defenders"]?[defender]?["_WARLORD_ID"])), Math.Max(1, Int(CoLoaBattle["strong"]?[defender])), !beaten);
                                 var logs = CoLoaBattle["_COMBAT_LOGS"].AsObject();
                                 logs[(logs.Count + 1).ToString()] = new JsonObject { ["_POS"] = id + 1, ["_ATTACK_GUILD"] = GuildIdOf(account),
                                     ["_ATTACK_NAME"] = account.RoleName, ["_DEFEND_NAME"] = (string)to["_CUR_WARRIOR"], ["_ATT_CONG_HUAN"] = beaten ? 0 : CoLoaWinPoints,
-                                    ["_ATTACK_TEXT"] = beaten ? 8 : 7, ["_DEFEND_TEXT"] = beaten ? 9 : 10 };
+                                    ["_ATTACK_TEXT"] = beaten ? 8 : 7, ["_DEFEND_TEXT"] = beaten ? 9 : 10,
+                                    ["_ATTACK_SCRIPT_ID"] = script, ["_DEFEND_SCRIPT_ID"] = ShareWarScript(script, Int(CoLoaBattle["_OWNER_GUILD_ID"])) };
                             }
                             if (!beaten) CoLoaBattle["_CELLS"][(id + 1).ToString()] = from.DeepClone();
                             moves[moves.Count] = new[] { id, id + 1, beaten ? 5 : 2 };

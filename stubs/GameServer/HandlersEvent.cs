@@ -41,20 +41,15 @@ namespace GameServer {
                 ReceiveEventTabReward(c, req, eventId);
                 return;
             }
-            var blocks = new List<Body>();
-            JsonObject gift;
-            lock (world.Lock) {
-                if (!InRole(c, req)) return;
-                var role = c.Account.Role;
+            RoleChange(c, req, (role, blocks, body) => {
                 (string field, Func<int[], bool> open, Func<int[], int[]> take) claim;
                 EventInfo info;
                 var data = EventClaims.TryGetValue(eventId, out claim) ? role["PROP_ACTIVITY"][claim.field] as JsonArray : null;
                 int[] values = data == null ? null : data.Select(EventValue).ToArray();
                 if (values == null || !claim.open(values) || !Design<EventInfo>().TryGetValue(eventId, out info)) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "This event has no reward for you now");
-                    return;
+                    return "This event has no reward for you now";
                 }
-                gift = Gift(Design<EventRewardInfo>()[info.Rewards[0]].Reward, 1);
+                var gift = Gift(Design<EventRewardInfo>()[info.Rewards[0]].Reward, 1);
                 var game = new JsonObject();
                 var items = new JsonObject();
                 Give(role, gift, game, items);
@@ -62,8 +57,9 @@ namespace GameServer {
                 if (items.Count > 0) blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_ITEMS"] = items }));
                 var taken = new JsonArray(claim.take(values).Select(v => (JsonNode)v).ToArray());
                 blocks.AddRange(Change(role, "PROP_ACTIVITY", new JsonObject { [claim.field] = taken }));
-            }
-            c.Send(Wire.Reply(req).Child(ReceiveEventRewardResponse._REWARD, GiftBody(gift)).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+                body.Child(ReceiveEventRewardResponse._REWARD, GiftBody(gift));
+                return null;
+            });
         }
 
         static int EventItemCount(JsonObject role, int item) {
@@ -72,7 +68,7 @@ namespace GameServer {
             return entry == null ? 0 : (int)Num(entry.Value.Value);
         }
 
-        // TFlowerOpenGiftRequest: 25 flowers (item 88) open a gift.
+        // TFlowerOpenGiftRequest: 25 flowers (item 88) open a gift, one TFlowerRandomReward row drawn by its Rate.
         [Cmd(261)]
         void TFlowerOpenGift(GameConnection c, Req req) {
             var blocks = new List<Body>();
@@ -85,7 +81,10 @@ namespace GameServer {
                     Fail(c, req, ErrorMsg.MATERIAL_NOT_ENOUGH, "Collect 25 flowers first");
                     return;
                 }
-                gift = Gift(new[] { new[] { 1, ResourceType.RES_GOLD, 5000 } }, 1);
+                var rows = Design<TFlowerRandomReward>().Values.OrderBy(r => r.id).ToList();
+                int draw = Random.Shared.Next(rows.Sum(r => r.Rate));
+                var row = rows.First(r => (draw -= r.Rate) < 0);
+                gift = Gift(row.Reward, 1);
                 var game = new JsonObject();
                 var items = new JsonObject { ["88"] = flowers - 25 };
                 Give(role, gift, game, items);
@@ -137,13 +136,10 @@ namespace GameServer {
                 Fail(c, req, ErrorMsg.INVALID_REQUEST, "Unknown cheat");
                 return;
             }
-            var blocks = new List<Body>();
-            lock (world.Lock) {
-                if (!InRole(c, req)) return;
-                var role = c.Account.Role;
+            RoleChange(c, req, (role, blocks, body) => {
                 blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { [field] = Num(role["PROP_GAME"][field]) + amount }));
-            }
-            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+                return null;
+            });
         }
     }
 }

@@ -101,11 +101,7 @@ namespace GameServer {
         // ReceiveEventRewardRequest key 0 event, for an event tab: the reward of the tier that can be taken.
         void ReceiveEventTabReward(GameConnection c, Req req, int eventId) {
             var claim = TabClaims[eventId];
-            var blocks = new List<Body>();
-            JsonObject gift;
-            lock (world.Lock) {
-                if (!InRole(c, req)) return;
-                var role = c.Account.Role;
+            RoleChange(c, req, (role, blocks, body) => {
                 var activity = role["PROP_ACTIVITY"] as JsonObject;
                 JsonNode node = activity == null ? null : activity[claim.field];
                 if (node != null && claim.field == "_EVENTS") node = node[eventId.ToString()];
@@ -113,10 +109,9 @@ namespace GameServer {
                 int tier = values == null ? -1 : claim.tier(values, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
                 EventInfo info;
                 if (tier < 0 || !Design<EventInfo>().TryGetValue(eventId, out info)) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "This event has no reward for you now");
-                    return;
+                    return "This event has no reward for you now";
                 }
-                gift = Gift(Design<EventRewardInfo>()[info.Rewards[tier]].Reward, 1);
+                var gift = Gift(Design<EventRewardInfo>()[info.Rewards[tier]].Reward, 1);
                 var game = new JsonObject();
                 var items = new JsonObject();
                 Give(role, gift, game, items);
@@ -125,8 +120,9 @@ namespace GameServer {
                 JsonNode taken = new JsonArray(claim.take(values, tier).Select(v => (JsonNode)v).ToArray());
                 if (claim.field == "_EVENTS") taken = new JsonObject { [eventId.ToString()] = taken };
                 blocks.AddRange(Change(role, "PROP_ACTIVITY", new JsonObject { [claim.field] = taken }));
-            }
-            c.Send(Wire.Reply(req).Child(ReceiveEventRewardResponse._REWARD, GiftBody(gift)).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+                body.Child(ReceiveEventRewardResponse._REWARD, GiftBody(gift));
+                return null;
+            });
         }
     }
 }

@@ -56,9 +56,10 @@ namespace GameServer {
             var blocks = new List<Body>();
             int id;
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 var enemy = world.FindUserId(enemyId);
-                if (role == null || enemy == null || enemy.Role == null || enemy == c.Account) {
+                if (enemy == null || enemy.Role == null || enemy == c.Account) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "No player to scout");
                     return;
                 }
@@ -111,21 +112,17 @@ namespace GameServer {
         [Cmd(25)]
         void SetDefence(GameConnection c, Req req) {
             var troops = Troops(req, BoPhongRequestMaxTroops);
-            List<Body> blocks;
-            lock (world.Lock) {
-                if (!InRole(c, req)) return;
-                var role = c.Account.Role;
+            RoleChange(c, req, (role, blocks, body) => {
                 string error = CheckTroops(role, troops);
                 if (error != null) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, error);
-                    return;
+                    return error;
                 }
                 var force = new JsonObject();
                 foreach (var t in troops) force[t.Key.ToString()] = new JsonArray(t.Value.Select(v => (JsonNode)v).ToArray());
                 if (role["PROP_BATTLE"] is JsonObject battle) battle.Remove("_DEFENSIVE_INFO");
-                blocks = Change(role, "PROP_BATTLE", new JsonObject { ["_DEFENSIVE_INFO"] = force });
-            }
-            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+                blocks.AddRange(Change(role, "PROP_BATTLE", new JsonObject { ["_DEFENSIVE_INFO"] = force }));
+                return null;
+            });
         }
 
         const int BoPhongRequestMaxTroops = 50;
@@ -142,9 +139,10 @@ namespace GameServer {
             var blocks = new List<Body>();
             JsonObject script;
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 var enemy = world.FindUserId(enemyId);
-                if (role == null || enemy == null || enemy.Role == null || enemy == c.Account) {
+                if (enemy == null || enemy.Role == null || enemy == c.Account) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "No player to attack");
                     return;
                 }
@@ -364,7 +362,8 @@ namespace GameServer {
         }
 
         // BuySaleOffRequest keys 0 sale id, 2 cash: an offer of the role's hourly, daily or weekly
-        // lists, once each.
+        // lists, once each. The request names no list: the offer the player picked is the one not yet
+        // bought whose price (an hourly slot's own, else the table's, as ShopUI shows it) is the cash sent.
         [Cmd(81)]
         void BuySaleOff(GameConnection c, Req req) {
             int saleId = req.Data.getInt(BuySaleOffRequest._SHOP_ID);
@@ -374,33 +373,29 @@ namespace GameServer {
                 Fail(c, req, ErrorMsg.INVALID_REQUEST, "Unknown offer " + saleId);
                 return;
             }
-            string group = null;
-            int price = info.RealCash;
+            var offers = new List<(string group, int price)>();
             lock (world.Lock) {
-                var activity = Part(c, "PROP_ACTIVITY");
-                if (activity == null) {
-                    Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
-                    return;
-                }
+                if (!InRole(c, req)) return;
+                var activity = c.Account.Role["PROP_ACTIVITY"] as JsonObject;
                 foreach (string name in new[] { "_HOURLY_SALE_OFF", "_DAILY_SALE_OFF", "_WEEKLY_SALE_OFF" }) {
-                    var list = activity[name] as JsonObject;
+                    var list = activity == null ? null : activity[name] as JsonObject;
                     if (list == null) continue;
                     var ids = (list["_SALE_OFF_LIST_IDS"] ?? list["_SALE_OFF_LIST"]).AsArray().Select(x => (int)Num(x)).ToList();
                     int slot = ids.IndexOf(saleId);
                     if (slot < 0 || list["_BOUGHT_LIST"].AsArray().Any(x => Num(x) == saleId)) continue;
-                    group = name;
-                    // An hourly slot may carry its own price (0: the table's).
                     var prices = list["_SALE_OFF_LIST_PRICES"] as JsonArray;
-                    if (prices != null && Num(prices[slot]) > 0) price = (int)Num(prices[slot]);
-                    break;
+                    int cost = prices != null && Num(prices[slot]) > 0 ? (int)Num(prices[slot]) : Math.Max(info.RealCash, 1);
+                    offers.Add((name, cost));
                 }
             }
-            if (group == null) {
+            if (offers.Count == 0) {
                 Fail(c, req, ErrorMsg.INVALID_REQUEST, "This offer is not on sale or was already bought");
                 return;
             }
+            var (group, price) = offers.FirstOrDefault(o => o.price == cash);
+            if (group == null) (group, price) = offers[0];
             var gift = Gift(info.Reward, 1);
-            Buy(c, req, Math.Max(price, 1), cash, gift, role => {
+            Buy(c, req, price, cash, gift, role => {
                 var bought = role["PROP_ACTIVITY"][group]["_BOUGHT_LIST"].AsArray();
                 bought.Add(saleId);
                 return ("PROP_ACTIVITY", new JsonObject { [group] = new JsonObject { ["_BOUGHT_LIST"] = bought.DeepClone() } });
@@ -465,9 +460,10 @@ namespace GameServer {
             int cash = req.Data.getInt(BuyFromMarketRequest._CASH);
             var blocks = new List<Body>();
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
                 var found = MarketRecords(c.Account).FirstOrDefault(r => Num(r.record["_ID"]) == recordId && r.owner.UserId == ownerId);
-                if (role == null || found.record == null) {
+                if (found.record == null) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "This item is no longer on sale");
                     return;
                 }
@@ -508,8 +504,9 @@ namespace GameServer {
             int price = req.Data.getInt(AddToMarketRequest._PRICE);
             var blocks = new List<Body>();
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                var clothes = role == null ? null : role["PROP_INVENTORY"]["_CLOTHES"] as JsonObject;
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
+                var clothes = role["PROP_INVENTORY"]["_CLOTHES"] as JsonObject;
                 if (clothes == null || clothes[equipId.ToString()] == null) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such equipment " + equipId);
                     return;
@@ -565,22 +562,17 @@ namespace GameServer {
             int item = req.Data.getInt(UseItemRequest._ITEM_ID);
             int count = Math.Max(1, req.Data.getInt(UseItemRequest._QUANTITY));
             int[] onHero = req.Data.getArrayInt(UseItemRequest._OPTION);
-            var blocks = new List<Body>();
-            lock (world.Lock) {
-                if (!InRole(c, req)) return;
-                var role = c.Account.Role;
+            RoleChange(c, req, (role, blocks, body) => {
                 var items = role["PROP_INVENTORY"]["_ITEMS"].AsObject();
                 int have = items.ContainsKey(item.ToString()) ? (int)Num(items[item.ToString()]) : 0;
                 if (have < count) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not enough items");
-                    return;
+                    return "Not enough items";
                 }
                 IEnumerable<Body> used = null;
                 if (onHero != null && onHero.Length > 0) {
                     used = UseExpItem(role, item, count, onHero) ?? UseSkillItem(role, item, count, onHero);
                     if (used == null) {
-                        Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not an item for a hero: " + item);
-                        return;
+                        return "Not an item for a hero: " + item;
                     }
                 }
                 blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_ITEMS"] = new JsonObject { [item.ToString()] = have - count } }));
@@ -590,8 +582,8 @@ namespace GameServer {
                         blocks.AddRange(Change(role, "PROP_GAME", UseVip(role, item)));
                     }
                 }
-            }
-            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+                return null;
+            });
         }
 
         static bool IsVipItem(int item) {
@@ -621,7 +613,8 @@ namespace GameServer {
         void FetchJackpot(GameConnection c, Req req) {
             List<Body> blocks;
             lock (world.Lock) {
-                var activity = Part(c, "PROP_ACTIVITY");
+                if (!InRole(c, req)) return;
+                var activity = c.Account.Role["PROP_ACTIVITY"] as JsonObject;
                 if (activity == null || activity["_JACKPOT"] == null) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "The jackpot is closed");
                     return;
@@ -647,8 +640,9 @@ namespace GameServer {
             bool free = false;
             int price;
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                var jackpot = role == null ? null : role["PROP_ACTIVITY"]["_JACKPOT"] as JsonObject;
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
+                var jackpot = role["PROP_ACTIVITY"]["_JACKPOT"] as JsonObject;
                 if (jackpot == null) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "The jackpot is closed");
                     return;
@@ -684,8 +678,9 @@ namespace GameServer {
             int cash = req.Data.getInt(RefreshJackpotRequest._CASH);
             int price;
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                if (role == null || role["PROP_ACTIVITY"]["_JACKPOT"] == null) {
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
+                if (role["PROP_ACTIVITY"]["_JACKPOT"] == null) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "The jackpot is closed");
                     return;
                 }
@@ -797,10 +792,6 @@ namespace GameServer {
             if (role[property] == null) role[property] = new JsonObject();
             World.Merge(role[property].AsObject(), change);
             return ModelWriter.SyncBlocks(property, change);
-        }
-
-        JsonObject Part(GameConnection c, string property) {
-            return c.Account == null || c.Account.Role == null ? null : c.Account.Role[property] as JsonObject;
         }
 
         /// <summary>A number of the state, whichever numeric type it was stored with.</summary>

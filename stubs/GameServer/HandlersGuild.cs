@@ -26,20 +26,6 @@ namespace GameServer {
             }
         }
 
-        /// <summary>A design table the client reads, loaded into the client's own map with its reader when not loaded yet (DataHelper reads it there).</summary>
-        static void ClientTable(string name, Func<bool> loaded, Action<WagBinaryReader> read) {
-            if (loaded()) return;
-            foreach (string folder in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
-                for (var d = new DirectoryInfo(folder); d != null; d = d.Parent) {
-                    string path = Path.Combine(d.FullName, "src", "Resources", "Excels", name + ".bytes");
-                    if (File.Exists(path)) {
-                        read(new WagBinaryReader(new MemoryStream(File.ReadAllBytes(path))));
-                        return;
-                    }
-                }
-            }
-        }
-
         static JsonObject RolePart(JsonObject role, string property) {
             var part = role[property] as JsonObject;
             if (part == null) {
@@ -130,6 +116,15 @@ namespace GameServer {
             if (c.Account != null && c.Account.Role != null) return true;
             Fail(c, req, ErrorMsg.WRONG_SESSION, "Not logged in");
             return false;
+        }
+
+        // ListenGuildRequest key n (a screen, _UI_GUILD .. _UI_COLOA_REGISTER) true or false: the client
+        // opens or leaves a screen whose updates it wants. This stand-in sends each update to the
+        // connection that made the change, so the flag needs no keeping; the client resends until answered.
+        [Cmd(100)]
+        void ListenGuild(GameConnection c, Req req) {
+            if (!InRole(c, req)) return;
+            c.Send(Wire.Reply(req));
         }
 
         // FetchListGuildRequest keys 4 page, 5 page size: guilds by glory.
@@ -414,9 +409,8 @@ namespace GameServer {
         [Cmd(228)]
         void GuildDonate(GameConnection c, Req req) {
             if (!InRole(c, req)) return;
-            ClientTable("LMDonationInfo", () => LMDonationInfo.mapInfo != null, LMDonationInfo.ReadAll);
             LMDonationInfo info;
-            if (!LMDonationInfo.mapInfo.TryGetValue(req.Data.getInt(DonationRequest._DONATION_ID), out info)) {
+            if (!Design<LMDonationInfo>().TryGetValue(req.Data.getInt(DonationRequest._DONATION_ID), out info)) {
                 Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such donation");
                 return;
             }
@@ -449,7 +443,6 @@ namespace GameServer {
         [Cmd(230)]
         void GuildResearch(GameConnection c, Req req) {
             if (!InRole(c, req)) return;
-            ClientTable("LMResearchInfo", () => LMResearchInfo.mapInfo != null, r => { LMResearchInfo.ReadAll(r); DataHelper.LoadLMRExpTree(); });
             int type = req.Data.getInt(LmResearchRequest._LM_RESEARCH_TYPE);
             int exp = req.Data.getInt(LmResearchRequest._INCREASE_EXP);
             List<Body> blocks;
@@ -478,7 +471,9 @@ namespace GameServer {
                     return;
                 }
                 int total = (exps[type.ToString()] == null ? 0 : (int)exps[type.ToString()]) + exp;
-                int[] needs = DataHelper.FindLMRExpTree(type);
+                // The total exp each level of this research needs (LMResearchInfo, as DataHelper.LoadLMRExpTree reads it).
+                var needs = new int[11];
+                foreach (var row in Design<LMResearchInfo>().Values.Where(r => r.Type == type && r.Level < needs.Length)) needs[row.Level] = row.TotalExp;
                 while (level < max && level + 1 < needs.Length && total >= needs[level + 1]) level++;
                 exps[type.ToString()] = total;
                 levels[type.ToString()] = level;
@@ -496,10 +491,9 @@ namespace GameServer {
         [Cmd(229)]
         void GuildShopBuy(GameConnection c, Req req) {
             if (!InRole(c, req)) return;
-            ClientTable("LMShopInfo", () => LMShopInfo.mapInfo != null, LMShopInfo.ReadAll);
             LMShopInfo info;
             int count = req.Data.getInt(ShoppingRequest._QUANTITY);
-            if (!LMShopInfo.mapInfo.TryGetValue(req.Data.getInt(ShoppingRequest._SHOP_ID), out info) || count <= 0) {
+            if (!Design<LMShopInfo>().TryGetValue(req.Data.getInt(ShoppingRequest._SHOP_ID), out info) || count <= 0) {
                 Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such item");
                 return;
             }

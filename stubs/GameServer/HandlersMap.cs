@@ -8,14 +8,12 @@ namespace GameServer {
 
     /// <summary>
     /// Thanh Dam: a role registers for one match of the day (PROP_BATTLE _THANH_DAM_CHIEN _ROOM_ID);
-    /// the players registered here are counted a match.
+    /// a match counts the roles registered for it.
     /// </summary>
     public partial class GameService {
-        readonly Dictionary<int, int> thanhDamJoined = new Dictionary<int, int>();
-
+        /// <summary>The roles registered for a Thanh Dam match (their PROP_BATTLE _THANH_DAM_CHIEN _ROOM_ID).</summary>
         int ThanhDamJoined(int match) {
-            int n;
-            return thanhDamJoined.TryGetValue(match, out n) ? n : 0;
+            return world.Accounts.Count(a => a.Role != null && Int(a.Role["PROP_BATTLE"]?["_THANH_DAM_CHIEN"]?["_ROOM_ID"]) == match);
         }
 
         // SetupLmcForceRequest keys 0..5 (command 133): the troops of the role's Thanh Dam force.
@@ -29,11 +27,10 @@ namespace GameServer {
         void ThanhDamRegister(GameConnection c, Req req) {
             if (!InRole(c, req)) return;
             int match = req.Data.getInt(TDCRegisterRequest.ROOM_ID);
-            ClientTable("TDCRoomInfo", () => TDCRoomInfo.mapInfo != null, TDCRoomInfo.ReadAll);
             List<Body> blocks;
             lock (world.Lock) {
                 var tdc = RolePart(RolePart(c.Account.Role, "PROP_BATTLE"), "_THANH_DAM_CHIEN");
-                if (!TDCRoomInfo.mapInfo.ContainsKey(match)) {
+                if (!Design<TDCRoomInfo>().ContainsKey(match)) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such match");
                     return;
                 }
@@ -41,7 +38,6 @@ namespace GameServer {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "You are already registered for a match");
                     return;
                 }
-                thanhDamJoined[match] = ThanhDamJoined(match) + 1;
                 blocks = ChangeRole(c.Account, ("PROP_BATTLE", new JsonObject { ["_THANH_DAM_CHIEN"] = new JsonObject { ["_ROOM_ID"] = match } }));
             }
             c.Send(ThanhDamRooms(Wire.Push(Command.TDCFetchRoomData)));

@@ -51,24 +51,18 @@ namespace GameServer {
         [Cmd(46)]
         void GetQuestReward(GameConnection c, Req req) {
             int line = req.Data.getInt(0), group = req.Data.getInt(1), id = req.Data.getInt(2);
-            var blocks = new List<Body>();
-            JsonObject gift;
-            lock (world.Lock) {
-                if (!InRole(c, req)) return;
-                var role = c.Account.Role;
+            RoleChange(c, req, (role, blocks, body) => {
                 var questLine = QuestLine(role, line);
                 var groups = questLine == null ? null : questLine["_ACTIVE_GROUPS"] as JsonObject;
                 var entry = groups == null ? null : QuestEntry(groups, group);
                 QuestInfo info;
                 if (entry == null || (int)Num(entry.Value.Value[0]) != id || !Design<QuestInfo>().TryGetValue(id, out info)) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such quest");
-                    return;
+                    return "No such quest";
                 }
                 if (Num(entry.Value.Value[1]) < Num(entry.Value.Value[2])) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "The quest is not finished yet");
-                    return;
+                    return "The quest is not finished yet";
                 }
-                gift = Gift(info.Reward, 1);
+                var gift = Gift(info.Reward, 1);
                 var game = new JsonObject();
                 var items = new JsonObject();
                 Give(role, gift, game, items);
@@ -83,43 +77,38 @@ namespace GameServer {
                 }
                 // The line's state is changed above; only the sync blocks of the change are sent.
                 blocks.AddRange(ModelWriter.SyncBlocks("PROP_ACTIVITY", activity));
-            }
-            c.Send(Wire.Reply(req).Child(GetQuestRewardResponse._GIFT, GiftBody(gift)).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+                body.Child(GetQuestRewardResponse._GIFT, GiftBody(gift));
+                return null;
+            });
         }
 
         // GetDailyQuestLargeReward key 0 chest: chest 1 (30 turns) needs 5 finished daily quests, chest 2 (50 turns) 10.
         [Cmd(47)]
         void GetDailyQuestLargeReward(GameConnection c, Req req) {
             int chest = req.Data.getInt(0);
-            var blocks = new List<Body>();
-            JsonObject gift;
-            lock (world.Lock) {
-                if (!InRole(c, req)) return;
-                var role = c.Account.Role;
+            RoleChange(c, req, (role, blocks, body) => {
                 if (chest != 1 && chest != 2) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such chest");
-                    return;
+                    return "No such chest";
                 }
                 var activity = role["PROP_ACTIVITY"].AsObject();
                 var finished = activity["_FINISHED_DAILY_QUEST"] as JsonArray ?? new JsonArray();
                 var got = activity["_GOT_LARGE_DAILY_QUEST_REWARD"] as JsonArray ?? new JsonArray();
                 if (got.Any(x => Num(x) == chest)) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "This chest is already open");
-                    return;
+                    return "This chest is already open";
                 }
                 int need = chest == 1 ? 5 : 10;
                 if (finished.Select(x => Num(x)).Distinct().Count() < need) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, string.Format("Finish {0} daily quests first", need));
-                    return;
+                    return string.Format("Finish {0} daily quests first", need);
                 }
-                gift = Gift(new[] { new[] { 1, ResourceType.RES_TURN, chest == 1 ? 30 : 50 } }, 1);
+                var gift = Gift(new[] { new[] { 1, ResourceType.RES_TURN, chest == 1 ? 30 : 50 } }, 1);
                 var game = new JsonObject();
                 Give(role, gift, game, new JsonObject());
                 blocks.AddRange(Change(role, "PROP_GAME", game));
                 got.Add(chest);
                 blocks.AddRange(Change(role, "PROP_ACTIVITY", new JsonObject { ["_GOT_LARGE_DAILY_QUEST_REWARD"] = got.DeepClone() }));
-            }
-            c.Send(Wire.Reply(req).Child(GetDQLargeRewardResponse._GIFT, GiftBody(gift)).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+                body.Child(GetDQLargeRewardResponse._GIFT, GiftBody(gift));
+                return null;
+            });
         }
 
         // DoDelayQuestRequest keys 0 hero, 1 group, 2 line: the hero goes on the quest; its reward is
@@ -127,32 +116,25 @@ namespace GameServer {
         [Cmd(48)]
         void DoDelayQuest(GameConnection c, Req req) {
             int hero = req.Data.getInt(0), group = req.Data.getInt(1), line = req.Data.getInt(2);
-            var blocks = new List<Body>();
-            JsonObject gift;
-            lock (world.Lock) {
-                if (!InRole(c, req)) return;
-                var role = c.Account.Role;
+            RoleChange(c, req, (role, blocks, body) => {
                 var questLine = QuestLine(role, line);
                 var groups = questLine == null ? null : questLine["_ACTIVE_GROUPS"] as JsonObject;
                 var entry = groups == null ? null : QuestEntry(groups, group);
                 if (entry == null) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such quest");
-                    return;
+                    return "No such quest";
                 }
                 var heroes = role["PROP_HEROES"]["_HEROES"] as JsonObject;
                 if (heroes == null || QuestEntry(heroes, hero) == null) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "Choose a hero for the quest");
-                    return;
+                    return "Choose a hero for the quest";
                 }
                 long finishedAt = questLine["_FINISHED_DELAY_QUEST_AT"] == null ? 0 : Num(questLine["_FINISHED_DELAY_QUEST_AT"]);
                 if (finishedAt > Now()) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "Another quest is still running");
-                    return;
+                    return "Another quest is still running";
                 }
                 int questId = (int)Num(entry.Value.Value[0]);
                 var rewards = questLine["_REWARDS"] as JsonObject;
                 var reward = rewards == null ? null : QuestEntry(rewards, questId);
-                gift = reward == null ? new JsonObject() : (JsonObject)reward.Value.Value.DeepClone();
+                var gift = reward == null ? new JsonObject() : (JsonObject)reward.Value.Value.DeepClone();
                 var game = new JsonObject();
                 var items = new JsonObject();
                 Give(role, gift, game, items);
@@ -165,8 +147,9 @@ namespace GameServer {
                     ["_FINISHED_DELAY_QUEST_AT"] = until,
                     ["_ACTIVE_GROUPS"] = new JsonObject { [group.ToString()] = new JsonArray() },
                 })));
-            }
-            c.Send(Wire.Reply(req).Child(DoDelayQuestResponse._REWARD, GiftBody(gift)).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+                body.Child(DoDelayQuestResponse._REWARD, GiftBody(gift));
+                return null;
+            });
         }
 
         // RefreshDelayQuestRequest keys 0 cash, 1 line: a reset item (8) or the price's cash buys a new set of quests.
@@ -175,8 +158,9 @@ namespace GameServer {
             int cash = req.Data.getInt(0), line = req.Data.getInt(1);
             var blocks = new List<Body>();
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                var questLine = role == null ? null : QuestLine(role, line);
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
+                var questLine = QuestLine(role, line);
                 if (questLine == null) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such quest line");
                     return;
@@ -221,8 +205,9 @@ namespace GameServer {
             int cash = req.Data.getInt(0), line = req.Data.getInt(1);
             var blocks = new List<Body>();
             lock (world.Lock) {
-                var role = c.Account == null ? null : c.Account.Role;
-                var questLine = role == null ? null : QuestLine(role, line);
+                if (!InRole(c, req)) return;
+                var role = c.Account.Role;
+                var questLine = QuestLine(role, line);
                 if (questLine == null) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "No such quest line");
                     return;
@@ -249,14 +234,10 @@ namespace GameServer {
         [Cmd(67)]
         void GetTutorialReward(GameConnection c, Req req) {
             bool passed = req.Data.getBoolean((int)GetTutorialRewardRequest.BSK.PASSED);
-            var blocks = new List<Body>();
-            lock (world.Lock) {
-                if (!InRole(c, req)) return;
-                var role = c.Account.Role;
+            RoleChange(c, req, (role, blocks, body) => {
                 var index = role["PROP_INDEX"].AsObject();
                 if (index["_GOT_TUTORIAL_REWARD"] != null && (bool)index["_GOT_TUTORIAL_REWARD"]) {
-                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "The tutorial reward is already taken");
-                    return;
+                    return "The tutorial reward is already taken";
                 }
                 if (passed) {
                     var game = new JsonObject();
@@ -264,8 +245,8 @@ namespace GameServer {
                     blocks.AddRange(Change(role, "PROP_GAME", game));
                 }
                 blocks.AddRange(Change(role, "PROP_INDEX", new JsonObject { ["_GOT_TUTORIAL_REWARD"] = true }));
-            }
-            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+                return null;
+            });
         }
     }
 }

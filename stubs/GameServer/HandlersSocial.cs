@@ -363,7 +363,6 @@ namespace GameServer {
         void GiftToStudent(GameConnection c, Req req) {
             string userId = req.Data.getString(GiftToStudentRequest.STUDENT);
             int giftId = req.Data.getInt(GiftToStudentRequest.GIFT_ID);
-            ClientTable("TeacherGiftInfo", () => TeacherGiftInfo.mapInfo != null, TeacherGiftInfo.ReadAll);
             var changes = new Dictionary<string, JsonObject>();
             lock (world.Lock) {
                 var me = c.Account;
@@ -375,7 +374,7 @@ namespace GameServer {
                     return;
                 }
                 TeacherGiftInfo gift;
-                if (!TeacherGiftInfo.mapInfo.TryGetValue(giftId, out gift)) {
+                if (!Design<TeacherGiftInfo>().TryGetValue(giftId, out gift)) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "Unknown gift " + giftId);
                     return;
                 }

@@ -59,6 +59,20 @@ namespace GameServer {
             c.Send(Wire.Reply(req).Child(FetchMyGuildResponse._GUILD, EncodeGuild(guild)));
         }
 
+        // LmcUnlockActionRequest: the player cancels the accept that the power update opened. The
+        // power update here holds no lock, so there is nothing to release beyond the check.
+        [Cmd(122)]
+        void GuildWarUnlockAction(GameConnection c, Req req) {
+            if (!InRole(c, req)) return;
+            lock (world.Lock) {
+                if (GuildOf(c.Account) == null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "You are not in a guild");
+                    return;
+                }
+            }
+            c.Send(Wire.Reply(req));
+        }
+
         // CreateRoomRequest keys 0 strong, 1 start time: a room hosted by the player's guild.
         [Cmd(103)]
         void CreateGuildWarRoom(GameConnection c, Req req) {
@@ -156,12 +170,11 @@ namespace GameServer {
 
         /// <summary>The Thanh Dam matches (also pushed on a registration), with the players registered here (HandlersMap).</summary>
         Body ThanhDamRooms(Body reply) {
-            ClientTable("TDCRoomInfo", () => TDCRoomInfo.mapInfo != null, TDCRoomInfo.ReadAll);
             long midnight = Now() / 86400 * 86400;
-            var rooms = TDCRoomInfo.mapInfo.Values.OrderBy(r => r.id).ToList();
+            var rooms = Design<TDCRoomInfo>().Values.OrderBy(r => r.id).ToList();
             int[] members;
             lock (world.Lock) {
-                members = new[] { 0 }.Concat(rooms.Select(r => (r.id == 1 ? 12 : 0) + ThanhDamJoined(r.id))).ToArray();
+                members = new[] { 0 }.Concat(rooms.Select(r => ThanhDamJoined(r.id))).ToArray();
             }
             long[] start = new[] { midnight }.Concat(rooms.Select(r => midnight + r.Hour * 3600 + r.Minute * 60)).ToArray();
             return reply.Ints(TDCFetchResponse.NUM_OF_MEMBERS, members).Longs(TDCFetchResponse.START_AT, start);

@@ -1,6 +1,7 @@
 // Stand-in for the game server: the battle maps of the guild war and of the Thanh Dam war.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -9,10 +10,11 @@ namespace GameServer {
 
     /// <summary>
     /// A battle map a room (GuildWarMapModel), made from TileInfo when first asked for and kept in
-    /// memory: the bases held by their teams, castles and bosses by their rows' NPC forces, a player
-    /// one force on the tile he stands on. The player's own war data is in PROP_BATTLE: the guild
-    /// war's _LMC_* fields (team A is the room's host guild), Thanh Dam's _THANH_DAM_CHIEN part (team
-    /// _TEMP_GUILD_ID). A battle runs an hour from its start.
+    /// memory: the bases held by their teams, castles and bosses by their rows' NPC forces, each
+    /// player of the room one force on the tile he stands on (a road held for his side), the guild
+    /// war's earlier fights from the state file's "guildWarLogs". The player's own war data is in
+    /// PROP_BATTLE: the guild war's _LMC_* fields (team A is the room's host guild), Thanh Dam's
+    /// _THANH_DAM_CHIEN part (team _TEMP_GUILD_ID). A battle runs an hour from its start.
     /// </summary>
     public partial class GameService {
         class WarMap {
@@ -22,24 +24,33 @@ namespace GameServer {
             public readonly JsonObject Logs = new JsonObject();
         }
 
-        /// <summary>What tells the two wars apart: their map push, boss reward push and the role's fields.</summary>
+        /// <summary>What tells the wars apart: their map push, boss reward push and the role's fields (Part: the
+        /// PROP_BATTLE part that holds them, the guild war's being PROP_BATTLE itself).</summary>
         class War {
             public int MapCmd, BossCmd;
             public bool Tdc;
-            public string F(string name) { return (Tdc ? "_" : "_LMC_") + name; }
+            public string Part;
+            public string F(string name) { return (Part != null ? "_" : "_LMC_") + name; }
         }
 
         static readonly War Lmc = new War { MapCmd = Command.GET_LMC_MAP, BossCmd = Command.LMC_BOSS_REWARD };
-        static readonly War Tdc = new War { MapCmd = Command.TDC_GET_MAP, BossCmd = Command.TDC_BOSS_REWARD, Tdc = true };
+        static readonly War Tdc = new War { MapCmd = Command.TDC_GET_MAP, BossCmd = Command.TDC_BOSS_REWARD, Tdc = true, Part = "_THANH_DAM_CHIEN" };
+        static readonly War CoLoa = new War { Part = "_COLOA" };
         readonly Dictionary<(bool, int), WarMap> warMaps = new Dictionary<(bool, int), WarMap>();
 
         static JsonObject WarPart(JsonObject role, War war) {
             var battle = RolePart(role, "PROP_BATTLE");
-            return war.Tdc ? RolePart(battle, "_THANH_DAM_CHIEN") : battle;
+            return war.Part != null ? RolePart(battle, war.Part) : battle;
+        }
+
+        /// <summary>A war field of the role (see War.F), or null; nothing is added to the role.</summary>
+        static JsonNode WarField(JsonObject role, War war, string name) {
+            var battle = role["PROP_BATTLE"];
+            return war.Part != null ? battle?[war.Part]?[war.F(name)] : battle?[war.F(name)];
         }
 
         static List<Body> WarChange(Account account, War war, JsonObject change) {
-            return ChangeRole(account, ("PROP_BATTLE", war.Tdc ? new JsonObject { ["_THANH_DAM_CHIEN"] = change } : change));
+            return ChangeRole(account, ("PROP_BATTLE", war.Part != null ? new JsonObject { [war.Part] = change } : change));
         }
 
         /// <summary>The player's team id as his data source reads it: the guild, or the Thanh Dam team.</summary>
@@ -54,8 +65,6 @@ namespace GameServer {
         WarMap MapOf(War war, int roomId, Account account) {
             WarMap map;
             if (warMaps.TryGetValue((war.Tdc, roomId), out map)) return map;
-            ClientTable("TileInfo", () => TileInfo.mapInfo != null, TileInfo.ReadAll);
-            ClientTable("TileTypeInfo", () => TileTypeInfo.mapInfo != null, TileTypeInfo.ReadAll);
             if (war.Tdc) {
                 map = new WarMap { TeamA = 1, TeamB = 2, StartAt = Now() - 60 };
             } else {
@@ -63,14 +72,23 @@ namespace GameServer {
                 if (room == null || Int(room["_CLIENT_ID"]) == 0) return null;
                 map = new WarMap { TeamA = Int(room["_HOST_ID"]), TeamB = Int(room["_CLIENT_ID"]), IconA = Int(room["_HOST_ICON"]),
                     IconB = Int(room["_CLIENT_ICON"]), StartAt = TimeOf(room["_START_AT"]) };
+                // The fights logged before (the state file's "guildWarLogs" by room).
+                var root = JsonNode.Parse(File.ReadAllText(host.StatePath ?? Path.Combine(AppContext.BaseDirectory, "state.json")));
+                if (root["guildWarLogs"]?[roomId.ToString()] is JsonObject logs) World.Merge(map.Logs, logs);
             }
             for (int i = 0; i < 91; i++) {
-                var info = TileInfo.mapInfo[i];
+                var info = Design<TileInfo>()[i];
                 int owner = info.Type == TileType.TT_Base_A ? 1 : info.Type == TileType.TT_Base_B ? 2 : 0;
                 map.Tiles[i] = new[] { i, owner, 0, owner == 0 ? info.NumOfForces : 0, 0, 0 };
             }
-            int pos = Int(WarPart(account.Role, war)[war.F("POSITION")]);
-            if (map.Tiles.ContainsKey(pos)) map.Tiles[pos][GuildWarMapTileBrief._NUM_OF_FORCES]++;
+            // The players of the room at their places; one on a road holds it for his side.
+            foreach (var a in world.Accounts.Where(a => a == account || (a.Role != null && Int(WarField(a.Role, war, "ROOM_ID")) == roomId))) {
+                int pos = Int(WarField(a.Role, war, "POSITION")), team = TeamOf(a, war);
+                int[] t;
+                if ((team != map.TeamA && team != map.TeamB) || !map.Tiles.TryGetValue(pos, out t)) continue;
+                t[GuildWarMapTileBrief._NUM_OF_FORCES]++;
+                if (t[1] == 0 && Design<TileInfo>()[pos].Type == TileType.TT_Road) t[1] = team == map.TeamA ? 1 : 2;
+            }
             warMaps[(war.Tdc, roomId)] = map;
             return map;
         }
@@ -90,10 +108,10 @@ namespace GameServer {
         }
 
         // GetMapRequest keys 0 version, 1 room: the whole map.
-        [Cmd(Command.GET_LMC_MAP)]
+        [Cmd(109)] // GetMapRequest
         void LmcGetMap(GameConnection c, Req req) { GetWarMap(c, req, Lmc); }
 
-        [Cmd(Command.TDC_GET_MAP)]
+        [Cmd(213)] // GetMapRequest
         void TdcGetMap(GameConnection c, Req req) { GetWarMap(c, req, Tdc); }
 
         void GetWarMap(GameConnection c, Req req, War war) {
@@ -111,10 +129,10 @@ namespace GameServer {
         }
 
         // GetTileRequest keys 0 version, 1 room, 2 tile: the tile with its NPC forces.
-        [Cmd(Command.GET_LMC_TILE)]
+        [Cmd(110)] // GetTileRequest
         void LmcGetTile(GameConnection c, Req req) { GetWarTile(c, req, Lmc); }
 
-        [Cmd(Command.TDC_GET_TILE)]
+        [Cmd(214)] // GetTileRequest
         void TdcGetTile(GameConnection c, Req req) { GetWarTile(c, req, Tdc); }
 
         void GetWarTile(GameConnection c, Req req, War war) {
@@ -128,7 +146,7 @@ namespace GameServer {
                     return;
                 }
             }
-            var info = TileInfo.mapInfo[id];
+            var info = Design<TileInfo>()[id];
             c.Send(Wire.Reply(req).Child(GetTileResponse._MAP, ModelWriter.Encode(typeof(GuildWarMapTileModel), new JsonObject {
                 ["_ID"] = id, ["_EXCEL_ID"] = id, ["_OWNER"] = t[1], ["_MISSION_A"] = t[2], ["_NUM_OF_FORCES"] = t[3], ["_BOSS_RETURN_AT"] = t[4],
                 ["_MISSION_B"] = t[5], ["_NPC_LEVEL"] = info.Level, ["_MAX_NPC_STRONG"] = info.Strong,
@@ -140,10 +158,10 @@ namespace GameServer {
         // player's. A tile held by NPC or enemy forces is fought for and taken (a log line and the
         // tile's profit in merit); a boss is beaten where it stands and gives its personal reward
         // (pushed); the changed tiles are pushed as the map.
-        [Cmd(Command.LMC_MOVE)]
+        [Cmd(111)] // LMCMoveRequest
         void LmcMove(GameConnection c, Req req) { WarMove(c, req, Lmc); }
 
-        [Cmd(Command.TDC_MOVE)]
+        [Cmd(211)] // LMCMoveRequest
         void TdcMove(GameConnection c, Req req) { WarMove(c, req, Tdc); }
 
         void WarMove(GameConnection c, Req req, War war) {
@@ -163,7 +181,7 @@ namespace GameServer {
                     return;
                 }
                 TileInfo info;
-                if (!TileInfo.mapInfo.TryGetValue(to, out info) || info.Type <= TileType.TT_Base_B || Math.Abs(to / 13 - from / 13) > 1 || Math.Abs(to % 13 - from % 13) > 1) {
+                if (!Design<TileInfo>().TryGetValue(to, out info) || info.Type <= TileType.TT_Base_B || Math.Abs(to / 13 - from / 13) > 1 || Math.Abs(to % 13 - from % 13) > 1) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "You can only move to a tile next to yours");
                     return;
                 }
@@ -187,8 +205,10 @@ namespace GameServer {
                     string log = (map.Logs.Count + 1).ToString();
                     map.Logs[log] = new JsonObject {
                         ["_POS"] = to, ["_ATTACK_GUILD"] = TeamOf(c.Account, war), ["_ATTACK_TITLE"] = LMCTitleId.TUONG,
-                        ["_ATTACK_NAME"] = c.Account.RoleName, ["_DEFEND_TITLE"] = LMCTitleId.TUONG, ["_DEFEND_NAME"] = TileTypeInfo.mapInfo[info.Type].Name,
+                        ["_ATTACK_NAME"] = c.Account.RoleName, ["_DEFEND_TITLE"] = LMCTitleId.TUONG, ["_DEFEND_NAME"] = Design<TileTypeInfo>()[info.Type].Name,
                         ["_ATT_CONG_HUAN"] = info.Profit, ["_ATTACK_TEXT"] = 1, ["_DEFEND_TEXT"] = 3,
+                        ["_ATTACK_SCRIPT_ID"] = KeepWarScript(war, TeamOf(c.Account, war), role, part[war.F("FORCE")], Design<TileTypeInfo>()[info.Type].Name,
+                            info.Npc != null ? info.Npc[0] : 1, Math.Max(1, info.Strong), true),
                     };
                     logs[log] = map.Logs[log].DeepClone();
                 }
@@ -224,29 +244,27 @@ namespace GameServer {
 
         static IEnumerable<(int, int[])> BossRewards(War war) {
             if (war.Tdc) {
-                ClientTable("TDCBossRewardInfo", () => TDCBossRewardInfo.mapInfo != null, TDCBossRewardInfo.ReadAll);
-                return TDCBossRewardInfo.mapInfo.Values.Select(r => (r.Type, r.Reward));
+                return Design<TDCBossRewardInfo>().Values.Select(r => (r.Type, r.Reward));
             }
-            ClientTable("LMCBossRewardInfo", () => LMCBossRewardInfo.mapInfo != null, LMCBossRewardInfo.ReadAll);
-            return LMCBossRewardInfo.mapInfo.Values.Select(r => (r.Type, r.Reward));
+            return Design<LMCBossRewardInfo>().Values.Select(r => (r.Type, r.Reward));
         }
 
         // BuyLMCItemRequest keys 0 shop id, 1 count, 2 cash: an LMCShopInfo row for merit (the
         // price of the times bought before, up to Max a day) or for its cash price; the items go
-        // to the inventory (Thanh Dam: to the war's own items).
-        [Cmd(Command.LMC_BUY_ITEM)]
+        // to the inventory (Thanh Dam, Co Loa: to the war's own items). The Co Loa shop sells the
+        // rows from LMCShopId.Shop_CL_Nhan_Sam on, the other two the rows before them.
+        [Cmd(114)] // BuyLMCItemRequest
         void LmcBuyItem(GameConnection c, Req req) { WarBuyItem(c, req, Lmc); }
 
-        [Cmd(Command.TDC_BUY_ITEM)]
+        [Cmd(209)] // BuyLMCItemRequest
         void TdcBuyItem(GameConnection c, Req req) { WarBuyItem(c, req, Tdc); }
 
         void WarBuyItem(GameConnection c, Req req, War war) {
             if (!InRole(c, req)) return;
             int shopId = req.Data.getInt(BuyLMCItemRequest._SHOP_ID), count = Math.Max(1, req.Data.getInt(BuyLMCItemRequest._QUANTITY));
             int cash = req.Data.getInt(BuyLMCItemRequest._CASH);
-            ClientTable("LMCShopInfo", () => LMCShopInfo.mapInfo != null, LMCShopInfo.ReadAll);
             LMCShopInfo info;
-            if (!LMCShopInfo.mapInfo.TryGetValue(shopId, out info)) {
+            if (!Design<LMCShopInfo>().TryGetValue(shopId, out info) || (war == CoLoa) != (shopId >= LMCShopId.Shop_CL_Nhan_Sam)) {
                 Fail(c, req, ErrorMsg.INVALID_REQUEST, "Unknown shop item " + shopId);
                 return;
             }
@@ -280,7 +298,7 @@ namespace GameServer {
                 }
                 var items = new JsonObject();
                 Give(role, gift, game, items);
-                if (war.Tdc) {
+                if (war.Part != null) {
                     var own = part["_ITEMS"] as JsonObject;
                     change["_ITEMS"] = new JsonObject(((JsonObject)gift["_ITEMS"] ?? new JsonObject()).Select(p => KeyValuePair.Create(
                         Num(p.Value[0]).ToString(), (JsonNode)(Int(own?[Num(p.Value[0]).ToString()]) + (int)Num(p.Value[1])))));

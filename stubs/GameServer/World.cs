@@ -13,6 +13,7 @@ namespace GameServer {
         public string Password;
         public string Session;
         public string Device;
+        public string Facebook;
         /// <summary>The role as a ClientModel tree (see ModelWriter), or null before one is created.</summary>
         public JsonObject Role;
 
@@ -28,6 +29,10 @@ namespace GameServer {
     public class World {
         public readonly object Lock = new object();
         public int ServerVersion;
+        /// <summary>Login tells the client that a newer version is out (the update prompt).</summary>
+        public bool NewVersionReleased;
+        /// <summary>Clients older than this version ("major.minor.build") are told to update at login; null: none.</summary>
+        public string MinClientVersion;
         public string ChatFilter;
         public string News;
         public string PaymentInfo;
@@ -40,6 +45,8 @@ namespace GameServer {
             var world = new World();
             LoadKingdoms(Path.GetDirectoryName(Path.GetFullPath(path)), Directory.GetCurrentDirectory(), AppContext.BaseDirectory);
             world.ServerVersion = (int)root["serverVersion"];
+            world.NewVersionReleased = root["newVersionReleased"] != null && (bool)root["newVersionReleased"];
+            world.MinClientVersion = (string)root["minClientVersion"];
             world.ChatFilter = string.Join("\r\n", root["chatFilter"].AsArray().Select(w => (string)w));
             world.News = root["news"].ToJsonString();
             world.PaymentInfo = new JsonObject { ["native"] = new JsonObject { ["payment_data"] = root["payments"].DeepClone() } }.ToJsonString();
@@ -55,6 +62,7 @@ namespace GameServer {
                 if (role != null) {
                     world.CreateRole(account, (string)role["name"], (int)role["kingdom"]);
                     Merge(account.Role, (JsonObject)role["model"]);
+                    CompleteRole(account.Role);
                 }
                 int id;
                 if (int.TryParse(account.UserId, out id) && id >= world.nextUserId) world.nextUserId = id + 1;
@@ -72,10 +80,6 @@ namespace GameServer {
 
         public Account FindUserId(string userId) {
             return Accounts.FirstOrDefault(a => a.UserId == userId);
-        }
-
-        public Account FindSession(string session) {
-            return string.IsNullOrEmpty(session) ? null : Accounts.FirstOrDefault(a => a.Session == session);
         }
 
         public bool RoleNameTaken(string name) {
@@ -114,7 +118,29 @@ namespace GameServer {
                     castles[capital] = first.Value;
                 }
             }
+            CompleteRole(role);
             account.Role = role;
+        }
+
+        /// <summary>
+        /// What the client reads of any role: its warlord in the player summary (PROP_INDEX _WARLORD,
+        /// the hero PROP_HEROES _WARLORD names), and a defence force and a guild war force (six empty
+        /// troops, ArmyForceParams.MAX_TROOPS_SIZE) when the role has none.
+        /// </summary>
+        static void CompleteRole(JsonObject role) {
+            var index = role["PROP_INDEX"].AsObject();
+            var heroes = role["PROP_HEROES"] as JsonObject;
+            if ((index["_WARLORD"] == null || (int)index["_WARLORD"] == 0) && heroes != null && heroes["_WARLORD"] != null) {
+                index["_WARLORD"] = (int)heroes["_WARLORD"];
+            }
+            var battle = role["PROP_BATTLE"] as JsonObject;
+            if (battle == null) role["PROP_BATTLE"] = battle = new JsonObject();
+            foreach (string force in new[] { "_DEFENSIVE_INFO", "_LMC_FORCE" }) {
+                if (battle[force] is JsonObject) continue;
+                var troops = new JsonObject();
+                for (int i = 0; i < ArmyForceParams.MAX_TROOPS_SIZE; i++) troops[i.ToString()] = new JsonArray(0, 0, 0, 0, 0, 0, 0);
+                battle[force] = troops;
+            }
         }
 
         /// <summary>

@@ -179,6 +179,11 @@ public class BarrackResearchTests {
             Assert.Contains("text totalSoldiers: \"2,000\"", army);
             Assert.Contains("text castleName: \"Tam Dai\"", army);
 
+            // The equipment tab: a row an equipment type, each castle's factory adding its part.
+            s.Play("set ResourcesDetailUI.toggleSoldierEquip on");
+            s.WaitForText("text equipName: \"Amount of Shields\"\n  text equipIncTotal: \"+16/h\"\n  text castleName: \"Phong Chau\"\n  text amount: \"+8/h\"");
+            Assert.Contains("text equipName: \"Amount of Ships\"", s.Run("screen"));
+
             s.Play("call HomeUI.ShowGoldInfo");
             s.WaitUntil(() => s.Run("screen").Contains("text totalGold:"), "the gold tab shows");
             s.Open("call GoldDetailUI.ShowCastleWorkshop GoldCastleCell#1", "BuildingUI");

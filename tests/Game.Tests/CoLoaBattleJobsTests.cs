@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -22,6 +24,9 @@ public class CoLoaBattleJobsTests {
         Assert.True(s.WaitForScreen("ActivityUI"));
         s.Run("call ActivityUI.ColoaWar");
         s.WaitForText("text guildName: \"《Van Lang》\"");
+        s.Open("call ColoaWarRegisterUI.ShowHelp", "UIController");
+        s.Play("key Escape");
+        s.WaitUntil(() => !s.Has("UIController"), "the help closes");
         s.Run("call ColoaWarRegisterUI.Register");
         var register = UnityEngine.Object.FindObjectsOfType<ColoaWarRegisterUI>().Single();
         Assert.True(s.WaitFor(() => register.objBtnPlay.activeSelf), s.Screen());
@@ -54,6 +59,10 @@ public class CoLoaBattleJobsTests {
             s.Run("call CoLoaWarBattleUI.ShowLog");
             Assert.True(s.WaitForScreen("GuildWarLogsUI"), s.Screen());
             s.WaitForText("CoLoaLord attacked Ba Trieu");
+            s.Open("call GuildWarLogsUI.ShowReport GuildWarLogRow#0", "BattleReportUI");
+            Assert.Contains("CoLoaLord", s.Screen());
+            s.Run("key Escape");
+            Assert.True(s.WaitFor(() => !s.Has("BattleReportUI")), s.Screen());
             s.Run("key Escape");
 
             s.Run("call CoLoaWarBattleUI.ShowRank");
@@ -70,6 +79,51 @@ public class CoLoaBattleJobsTests {
             s.WaitForText("text battlePoints: \"300/300\"");
             Assert.Equal(-1, Warrior(s).Position);
             Assert.True(s.WaitFor(() => !s.Screen().Contains("text playerName: \"CoLoaLord\"")), s.Screen());
+        }
+    }
+
+    /// <summary>The driver's name of the warrior on the board with the user id (the n-th active one in hierarchy order).</summary>
+    static string OnBoard(int userId) {
+        var all = new List<CoLoaBattlePlayer>();
+        foreach (GameObject root in Engine.RootGameObjects) Walk(root, all);
+        return "CoLoaBattlePlayer#" + all.FindIndex(p => p.PlayerId == userId);
+    }
+
+    static void Walk(GameObject go, List<CoLoaBattlePlayer> all) {
+        if (!go.activeInHierarchy) return;
+        all.AddRange(go.GetComponents<CoLoaBattlePlayer>());
+        foreach (Transform child in go.transform) Walk(child.gameObject, all);
+    }
+
+    [Fact]
+    public void J58_TheShopSellsTheTwoCoLoaItemsForGemsAndWarItemsAreUsed() {
+        using (var s = InBattle()) {
+            TDCModel warrior = Warrior(s);
+            long gems = s.Driver.Flow.ClientModel.GameModel.Cash;
+            s.Open("call CoLoaWarBattleUI.ShowHelp", "UIController");
+            s.Play("key Escape");
+            s.WaitUntil(() => !s.Has("UIController"), "the help closes");
+            s.Run("call CoLoaWarBattleUI.ShowShop");
+            s.WaitForText("text point: \"0\"");
+            foreach (int row in new[] { 0, 1 }) {
+                s.Open("call GuildWarShopUI.BuyShopItemCash GuildWarShopItem#" + row, "BuyShopItemUI");
+                s.Run("call BuyShopItemUI.ConfirmBuy");
+                Assert.True(s.WaitFor(() => !s.Has("BuyShopItemUI")), s.Screen());
+            }
+            s.WaitUntil(() => warrior.Items[87] == 1 && warrior.Items[86] == 1, "ginseng and war cheer bought");
+            Assert.Equal(gems - 25 - 30, s.Driver.Flow.ClientModel.GameModel.Cash);
+            s.Run("key Escape");
+
+            // War cheer: 20 more strength. An arrow volley at Ba Trieu, a defender on the board.
+            s.Run("call CoLoaWarBattleUI.UseItem 86");
+            s.WaitUntil(() => warrior.Strong == 120, "strength 120");
+            s.Run("call CoLoaWarBattleUI.UseItem 84");
+            s.Run("call CoLoaWarBattleUI.CastItemOnPlayer " + OnBoard(200001));
+            s.WaitUntil(() => warrior.Items[84] == 0, "the arrow volley used");
+            // A guard, which coloa does not hold (the first press puts the volley, still picked, away).
+            s.Run("call CoLoaWarBattleUI.UseItem 85");
+            s.Run("call CoLoaWarBattleUI.UseItem 85");
+            s.WaitForText(TextData.getClientText(137));
         }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// Events (J59), the Tet 2018 flower event (J60) and the cheat mail (J70), driven as a player against the server
@@ -13,21 +14,6 @@ public class EventJobsTests {
         var session = new GameSession();
         session.LogIn("herald", "herald123");
         return session;
-    }
-
-    static ClientModel Model(GameSession session) {
-        return session.Driver.Flow.ClientModel;
-    }
-
-    static string ScreenOf(GameSession session, string screen) {
-        string all = session.Run("screen");
-        int at = all.IndexOf("screen " + screen + "\n", StringComparison.Ordinal);
-        if (at < 0) at = all.IndexOf("dialog " + screen, StringComparison.Ordinal);
-        if (at < 0) return string.Empty;
-        int end = all.IndexOf("\nscreen ", at + 1, StringComparison.Ordinal);
-        int endDialog = all.IndexOf("\ndialog ", at + 1, StringComparison.Ordinal);
-        if (end < 0 || (endDialog >= 0 && endDialog < end)) end = endDialog;
-        return end < 0 ? all.Substring(at) : all.Substring(at, end - at);
     }
 
     /// <summary>The row of the event list that shows the event of this name.</summary>
@@ -93,14 +79,17 @@ public class EventJobsTests {
 
             session.Run("call Tet2018UI.OpenGift");
             Assert.True(session.WaitFor(() => ScreenOf(session, "Tet2018UI").Contains("text numFlowers: \"5/25\""), 10f), session.Run("screen"));
-            Assert.Equal(gold + 5000, Model(session).GameModel.Gold);
+            // The gift is one of TFlowerRandomReward's rows: 3000, 5000 or 8000 gold.
+            long gift = Model(session).GameModel.Gold - gold;
+            Assert.Contains(gift, new long[] { 3000, 5000, 8000 });
+            Assert.Contains("text amount: \"" + Utility.StringHelper.FormatNumber(gift) + "\"", session.Run("screen"));
 
             session.Run("call Tet2018UI.OpenTimeLineGift");
             Assert.True(session.WaitFor(() => ScreenOf(session, "Tet2018UI").Contains("text timeLineNeed: \"120/100\""), 10f), session.Run("screen"));
             session.Run("call Tet2018UI.OpenTimeLineGift");
             Assert.True(session.WaitFor(() => ScreenOf(session, "Tet2018UI").Contains("text timeLineNeed: \"120/150\""), 10f), session.Run("screen"));
             Assert.Equal(new[] { 1, 2 }, Model(session).Activity.TetFlowerGotRewards.CopyValues.OrderBy(x => x).ToArray());
-            Assert.Equal(gold + 5000 + 1000 + 2000, Model(session).GameModel.Gold);
+            Assert.Equal(gold + gift + 1000 + 2000, Model(session).GameModel.Gold);
             // 5 flowers left: the open-gift button is gone, and the server refuses the gift too.
             Assert.False(UnityEngine.Object.FindObjectsOfType<Tet2018UI>()[0].objOpenGift.activeSelf);
             session.Run("call Tet2018UI.OpenGift");

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// The event tabs of the events screen (J59), driven as a player against the server stand-in. The account "crier" holds
@@ -14,10 +15,6 @@ using Xunit;
 /// </summary>
 [Collection("Engine")]
 public class EventTabsTests {
-    static ClientModel Model(GameSession session) {
-        return session.Driver.Flow.ClientModel;
-    }
-
     static string Events(GameSession session) {
         string all = session.Run("screen");
         int at = all.IndexOf("screen EventRewardsUI\n", StringComparison.Ordinal);

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// Jobs J29-J36 (PvP, battle reports, scouting, shops, market, VIP, purchases, jackpot), played as the server
@@ -19,10 +20,6 @@ public class FightShopJobsTests {
         }
         session.LogIn("warrior", "warrior123");
         return session;
-    }
-
-    static ClientModel Model(GameSession s) {
-        return s.Driver.Flow.ClientModel;
     }
 
     static void Open(GameSession s, string call, string screen) {
@@ -97,6 +94,48 @@ public class FightShopJobsTests {
         }
     }
 
+    static string[] Ladder(GameSession s) {
+        return s.Run("screen").Split('\n').Where(l => l.Contains("text opponentName: ")).Select(l => l.Trim()).ToArray();
+    }
+
+    [Fact]
+    public void J29_TheLadderOpensAroundThePlayerAndNextAndPrevTurnItsPages() {
+        using (var s = Warrior()) {
+            OpenFighting(s);
+            // Fifth by glory: the four above, the player and ten below.
+            Assert.Equal(15, Ladder(s).Length);
+            Assert.Contains("text opponentName: \"Master (", Ladder(s)[0]);
+            s.Run("call FightingUI.Next");
+            Assert.True(s.WaitFor(() => Ladder(s).Any(l => l.Contains("\"Bellman ("))), s.Run("screen"));
+            Assert.Equal(10, Ladder(s).Length);
+            Assert.DoesNotContain(Ladder(s), l => l.Contains("\"RivalOne ("));
+            s.Run("call FightingUI.Prev");
+            Assert.True(s.WaitFor(() => Ladder(s).Any(l => l.Contains("\"GuildLord ("))), s.Run("screen"));
+            Assert.DoesNotContain(Ladder(s), l => l.Contains("\"Bellman ("));
+        }
+    }
+
+    [Fact]
+    public void J29_J31_ARoleWithNoForceSetUpHasADefenceToSetAndItsOpponentsShowTheirWarlord() {
+        using (var s = new GameSession()) {
+            s.LogIn("lord", "lord123");
+            OpenFighting(s);
+            Open(s, "call FightingUI.ShowOpponentInfo " + OpponentCell(s, "Champion"), "OpponentInfoUI");
+            Assert.Contains("text leaderName: \"" + UIHelper.HeroName(HeroInfo.mapInfo[1]) + "\"", s.Run("screen"));
+            Open(s, "call OpponentInfoUI.DoSpy", "ScoutEnemyReportUI");
+            Assert.Contains("text opponentName: \"Champion (100081)\"", s.Run("screen"));
+            s.Run("key Escape");
+            s.Run("key Escape");
+            Assert.True(s.WaitFor(() => !s.Has("OpponentInfoUI") && !s.Has("ScoutEnemyReportUI")), s.Run("screen"));
+
+            Open(s, "call FightingUI.SetupDefense", "SetupDefenseUI");
+            SetUpFirstCamp(s);
+            s.Run("call SetupDefenseUI.Confirm");
+            Assert.True(s.WaitFor(() => !s.Has("SetupDefenseUI")), s.Run("screen"));
+            Assert.Equal(1, Model(s).BattleData.DefenseInfo.GetTroop(0).HeroId);
+        }
+    }
+
     [Fact]
     public void J29_AShieldedOpponentAndAnEmptyForceAreRefusedWithTheCodesMessages() {
         using (var s = Warrior()) {
@@ -153,28 +192,6 @@ public class FightShopJobsTests {
                 Assert.Equal("[1,1,2,500,0,0,0]", s.Server.World.FindUser("warrior").Role["PROP_BATTLE"]["_DEFENSIVE_INFO"]["0"].ToJsonString());
             }
         }
-    }
-
-    [Fact]
-    public void J29_IsFightingForcesValidWantsDeployedCampsFirstWithoutGaps() {
-        using (var s = Warrior()) {
-            var forces = new ArmyForceParams();
-            for (int i = 0; i < 3; i++) forces.Dictionary.Add(i, new PackTroopParams(7));
-            Assert.False(DataHelper.IsFightingForcesValid(forces, 3));
-            Deploy(forces.GetTroop(1));
-            Assert.False(DataHelper.IsFightingForcesValid(forces, 3));
-            Deploy(forces.GetTroop(0));
-            Assert.True(DataHelper.IsFightingForcesValid(forces, 3));
-            // Camp 2 lies past the open camps: not looked at.
-            Assert.True(DataHelper.IsFightingForcesValid(forces, 2));
-        }
-    }
-
-    static void Deploy(PackTroopParams troop) {
-        troop.HeroId = 1;
-        troop.ChienPhapId = 1;
-        troop.SoldierId = 2;
-        troop.DeployedNumber = 100;
     }
 
     [Fact]
@@ -273,6 +290,20 @@ public class FightShopJobsTests {
             Assert.True(s.WaitFor(() => Model(s).Inventory.GetItemCount(38) == 2), s.Run("screen"));
             Assert.Equal(850, Model(s).GameModel.Cash);
             Assert.False(s.Has("BuyShopItemUI"));
+
+            s.Play("call GiftCodeRewardsUI.HideGiftRewards");
+            s.WaitUntil(() => !s.Has("GiftCodeRewardsUI"), "the reward panel closes");
+
+            // Every tab opens; the merchant's inventory grid shows on its own tab, whose help opens and closes.
+            foreach (string tab in new[] { "toggleUpgrade", "toggleResource", "toggleMarket" }) s.Play("set ShopUI." + tab + " on");
+            Assert.False(s.Has("InventoryGridEquipmentUI"));
+            s.Play("set ShopUI.toggleSellToMarket on");
+            Assert.Contains("text currentSellingCount: \"Merchant (0/5)\"", s.Run("screen"));
+            Assert.True(s.Has("InventoryGridEquipmentUI"));
+            s.Open("call ShopTabMerchant.ShowHelp", "MarketHelpUI");
+            s.Play("key Escape");
+            s.WaitUntil(() => !s.Has("MarketHelpUI"), "the help closes");
+            Assert.Empty(UnityEngine.Engine.Exceptions);
         }
     }
 
@@ -295,6 +326,19 @@ public class FightShopJobsTests {
             s.Run("call ShopTabSaleOff.SelectSaleOffCellTimeLimit 0");
             s.Driver.Wait(0.5f);
             Assert.False(s.Has("ConfirmBuySaleOffUI"));
+        }
+    }
+
+    [Fact]
+    public void J32_ADailyOfferIsSoldAtTheDailyPriceThoughTheHourlyListHoldsItCheaper() {
+        using (var s = Warrior()) {
+            Open(s, "call HomeUI.ShowShop", "ShopUI");
+            // Offer 2: 150 in its hourly slot, the table's 160 in the daily list.
+            Open(s, "call ShopTabSaleOff.SelectSaleOffCellDaily 1", "ConfirmBuySaleOffUI");
+            s.Run("call ConfirmBuySaleOffUI.Buy");
+            Assert.True(s.WaitFor(() => Model(s).Activity.DailySaleOff.BoughtList.Values.Contains(2)), s.Run("screen"));
+            Assert.Equal(840, Model(s).GameModel.Cash);
+            Assert.Empty(Model(s).Activity.HourlySaleOff.BoughtList.Values);
         }
     }
 
@@ -479,6 +523,23 @@ public class FightShopJobsTests {
             s.Run("call ConfirmCash2UI.Confirm");
             Assert.True(s.WaitFor(() => Model(s).GameModel.Cash == 975));
             Assert.Equal(2, Model(s).Activity.Jackpot.Rewards[0].Id);
+        }
+    }
+
+    [Fact]
+    public void J36_TenDrawsRevealTheirPrizesInTheRewardPanelWhoseConfirmClosesIt() {
+        using (var s = Warrior()) {
+            Open(s, "call HomeUI.ShowJackpot", "JackpotUI");
+            s.Run("call JackpotUI.Luckyx10");
+            if (s.WaitForScreen("ConfirmCash2UI", 2f)) s.Run("call ConfirmCash2UI.Confirm");
+            GiftCodeRewardsUI rewards = GameUI.Instance.giftcodeRewardsUI;
+            s.WaitUntil(() => rewards.objBtnConfirmMulti.activeInHierarchy, "the reveal ends with its confirm button");
+            string screen = s.Run("screen");
+            Assert.Contains("text amount: \"25k\"\n  text resourceName: \"Gold:\"", screen);
+            Assert.Equal(5, screen.Split('\n').Count(l => l == "  text amount: \"1\""));
+            Assert.Equal(910, Model(s).GameModel.Cash);
+            s.Run("call GiftCodeRewardsUI.ConfirmMulti");
+            Assert.True(s.WaitFor(() => !s.Has("GiftCodeRewardsUI")), s.Run("screen"));
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -109,6 +110,44 @@ public sealed class GameSession : IDisposable {
     /// <summary>Waits for a screen to be shown; false when it does not come in time.</summary>
     public bool WaitForScreen(string screen, float seconds = 10f) {
         return WaitFor(() => Has(screen), seconds);
+    }
+
+    public static ClientModel Model(GameSession session) {
+        return session.Driver.Flow.ClientModel;
+    }
+
+    /// <summary>The text lines of one screen or dialog (from its "screen X" line to the next screen or dialog).</summary>
+    public static string ScreenOf(GameSession session, string screen) {
+        string all = session.Run("screen");
+        int at = all.IndexOf("screen " + screen + "\n", StringComparison.Ordinal);
+        if (at < 0) at = all.IndexOf("dialog " + screen, StringComparison.Ordinal);
+        if (at < 0) return string.Empty;
+        int end = all.IndexOf("\nscreen ", at + 1, StringComparison.Ordinal);
+        int endDialog = all.IndexOf("\ndialog ", at + 1, StringComparison.Ordinal);
+        if (end < 0 || (endDialog >= 0 && endDialog < end)) end = endDialog;
+        return end < 0 ? all.Substring(at) : all.Substring(at, end - at);
+    }
+
+    /// <summary>"Class#n" of the first active cell that matches, as `call` takes it (active objects in hierarchy order).</summary>
+    public static string Cell<T>(Func<T, bool> match) where T : Component {
+        List<T> all = Active().SelectMany(g => g.GetComponents<T>()).ToList();
+        int n = all.FindIndex(c => match(c));
+        if (n < 0) throw new InvalidOperationException("no such " + typeof(T).Name);
+        return typeof(T).Name + "#" + n;
+    }
+
+    static IEnumerable<GameObject> Active() {
+        foreach (GameObject root in Engine.RootGameObjects) {
+            foreach (GameObject go in Walk(root)) yield return go;
+        }
+    }
+
+    static IEnumerable<GameObject> Walk(GameObject go) {
+        if (!go.activeInHierarchy) yield break;
+        yield return go;
+        foreach (Transform child in go.transform) {
+            foreach (GameObject g in Walk(child.gameObject)) yield return g;
+        }
     }
 
     public void Dispose() {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// Jobs J49-J58 (guild, guild war, Thanh Dam war, arena, Co Loa war), each driven from Home as the player
@@ -20,10 +21,6 @@ public class GuildWarJobsTests {
 
     static GuildModel MyGuild(GameSession s) {
         return s.Driver.Flow.GuildData;
-    }
-
-    static ClientModel Model(GameSession s) {
-        return s.Driver.Flow.ClientModel;
     }
 
     // ---- J49 guild list, join, create ----
@@ -249,7 +246,8 @@ public class GuildWarJobsTests {
             foreach (int camp in new[] { 0, 1 }) {
                 s.Run("call FightingMap.SetupBase FightingBase#" + camp);
                 Assert.True(s.WaitForScreen("SetupFightingBaseUI"));
-                s.Run("call SetupFightingBaseUI.SelectHeroCell " + Cell<HeroSelectCell>(c => c.Index == camp + 1));
+                // Cell 0 of the hero picker is the "remove" slot; cell 1 the first hero, cell 2 the second.
+                s.Run("call SetupFightingBaseUI.SelectHeroCell HeroSelectCell#" + (camp + 1));
                 s.Run("call FightingBasePageUI.ShowSelectSoldier");
                 Assert.True(s.WaitForScreen("FightingSelectSoldierUI"));
                 s.Run("call FightingSelectSoldierUI.SelectSoldier FightingSelectSoldierCell#0");
@@ -264,6 +262,14 @@ public class GuildWarJobsTests {
             s.Run("call GuildWarRoomUI.ShowGuildWarForce");
             s.WaitForText("text numHeroes: \"2/2\"");
             Assert.Equal(new[] { 1, 2 }, new[] { 0, 1 }.Select(i => Model(s).BattleData.GuildWarForce.GetTroop(i).HeroId));
+
+            // The titles' help opens and closes.
+            s.Run("key Escape");
+            Assert.True(s.WaitFor(() => !s.Has("SetupGuildWarUI")));
+            s.Open("call GuildWarRoomUI.ShowSetupTitle", "GuildWarAssignTitleUI");
+            s.Open("call GuildWarAssignTitleUI.ShowHelp", "UIController");
+            s.Play("key Escape");
+            s.WaitUntil(() => !s.Has("UIController") && s.Has("GuildWarAssignTitleUI"), "the help closes");
         }
     }
 
@@ -288,28 +294,6 @@ public class GuildWarJobsTests {
         if (start < 0) return string.Empty;
         int end = screen.IndexOf("text memberName:", start + 1);
         return end < 0 ? screen.Substring(start) : screen.Substring(start, end - start);
-    }
-
-    /// <summary>"Class#n" of the active cell that matches, as `call` takes it (cells in drawing order).</summary>
-    static string Cell<T>(Func<T, bool> match) where T : Component {
-        List<T> all = Active().SelectMany(g => g.GetComponents<T>()).ToList();
-        int n = all.FindIndex(c => match(c));
-        if (n < 0) throw new InvalidOperationException("no such " + typeof(T).Name);
-        return typeof(T).Name + "#" + n;
-    }
-
-    static IEnumerable<GameObject> Active() {
-        foreach (GameObject root in Engine.RootGameObjects) {
-            foreach (GameObject go in Walk(root)) yield return go;
-        }
-    }
-
-    static IEnumerable<GameObject> Walk(GameObject go) {
-        if (!go.activeInHierarchy) yield break;
-        yield return go;
-        foreach (Transform child in go.transform) {
-            foreach (GameObject g in Walk(child.gameObject)) yield return g;
-        }
     }
 
     // ---- J51 donate, research, shop ----

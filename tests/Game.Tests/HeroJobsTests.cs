@@ -45,6 +45,10 @@ public class HeroJobsTests {
             Assert.Contains("Tran Minh", detail);
             Assert.Contains("text loyal: \"90\"", detail);
             Assert.Contains("text age: \"25\"", detail);
+            // The retirement info opens and closes.
+            s.Open("call HeroDetailTabHero.ShowRetire", "UIController");
+            s.Play("key Escape");
+            s.WaitUntil(() => !s.Has("UIController"), "the retirement info closes");
             s.Play("call HeroDetailTabHero.ShowIncLoyal");
             Assert.True(s.WaitForScreen("HeroIncLoyalUI"));
             s.Play("call HeroIncLoyalUI.ConfirmFood");
@@ -214,6 +218,13 @@ public class HeroJobsTests {
             s.Play("call RecruitHeroTabRecruit.Normalx1");
             s.WaitUntil(() => Hero(4) != null, "hero 4 is recruited");
             Assert.Equal(0, Model.Inventory.GetItemCount(57));
+            // The recruit effect reveals the hero's avatar; tapping it opens the hero.
+            RecruitHeroTabRecruit tab = UnityEngine.Object.FindObjectsOfType<RecruitHeroTabRecruit>().Single();
+            s.WaitUntil(() => tab.giftNormalAvatar.gameObject.activeInHierarchy, "the recruited hero shows");
+            s.Open("call RecruitHeroTabRecruit.ShowHeroNormalx1", "HeroDetailUI");
+            s.WaitForText("text heroName: \"<color=#E8D18EFF>Ngo Lam</color>\"");
+            s.Play("key Escape");
+            s.WaitUntil(() => !s.Has("HeroDetailUI"), "the hero closes");
             long cash = Model.GameModel.Cash;
             s.Play("call RecruitHeroTabRecruit.Normalx1");
             if (s.WaitForScreen("ConfirmCash2UI", 2f)) s.Play("call ConfirmCash2UI.Confirm");

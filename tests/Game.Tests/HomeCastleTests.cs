@@ -35,17 +35,23 @@ public class HomeCastleTests {
 
     /// <summary>The first camp of the attack: the first hero, leading as much infantry (the first type the player has) as he can.</summary>
     static void SetUpFirstCamp(GameSession session) {
-        session.Run("call FightingMap.SetupBase FightingBase#0");
+        SetUpCamp(session, 0, 1, null);
+        Assert.Contains("text numHeroes: \"1/2\"", session.Run("screen"));
+    }
+
+    /// <summary>A camp of the attack: the hero of the picker's cell leading infantry, as many as typed (null: as many as he can).</summary>
+    static void SetUpCamp(GameSession session, int camp, int heroCell, string soldiers) {
+        session.Run("call FightingMap.SetupBase FightingBase#" + camp);
         Assert.True(session.WaitForScreen("SetupFightingBaseUI"), session.Run("screen"));
-        // Cell 0 of the hero picker is the "remove" slot; cell 1 the first hero.
-        session.Run("call SetupFightingBaseUI.SelectHeroCell HeroSelectCell#1");
+        // Cell 0 of the hero picker is the "remove" slot; cell 1 the first hero, cell 2 the second.
+        session.Run("call SetupFightingBaseUI.SelectHeroCell HeroSelectCell#" + heroCell);
         session.Run("call FightingBasePageUI.ShowSelectSoldier");
         Assert.True(session.WaitForScreen("FightingSelectSoldierUI"), session.Run("screen"));
         session.Run("call FightingSelectSoldierUI.SelectSoldier FightingSelectSoldierCell#0");
         Assert.True(session.WaitFor(() => !session.Has("FightingSelectSoldierUI")), session.Run("screen"));
+        if (soldiers != null) session.Run("set FightingBasePageUI.inputSoldiers " + soldiers);
         session.Run("call SetupFightingBaseUI.Confirm");
         Assert.True(session.WaitFor(() => !session.Has("SetupFightingBaseUI")), session.Run("screen"));
-        Assert.Contains("text numHeroes: \"1/2\"", session.Run("screen"));
     }
 
     /// <summary>Waits for the replay to show its last turn, then leaves the battle back to the castle view.</summary>
@@ -115,12 +121,22 @@ public class HomeCastleTests {
             long infantry = Model.GameModel.SoldiersPack[2];
             OpenCastle(session, 3);
             Assert.Contains("text troopName: \"Garrison 1\"", session.Run("screen"));
-            AttackWithFirstHero(session, 0);
+            // Two camps: the second hero leading 120 typed infantry, the first hero as many as he can (380).
+            session.Run("call CastleUI.AttackTroop 0");
+            Assert.True(session.WaitForScreen("SetupAttackUI"), session.Run("screen"));
+            SetUpCamp(session, 0, 2, "120");
+            SetUpCamp(session, 1, 1, null);
+            string setup = session.Run("screen");
+            Assert.Contains("text numHeroes: \"2/2\"", setup);
+            Assert.Contains("text heroName: \"Le Hoa\"\n  text soldiers: \"120/600\"", setup);
+            Assert.Contains("text numSoldiers: \"500/1,400\"", setup);
+            session.Run("call SetupAttackUI.Confirm");
             string battle = WatchBattle(session);
             Assert.Contains("text mapName: \"Battlefield 3\"", battle);
             Assert.Contains("text playerName: \"Campaigner\"", battle);
-            Assert.Contains("Tran Minh", battle);
-            // The first force (50 soldiers) is beaten; the battle cost half the defenders' number of soldiers.
+            Assert.Contains("Le Hoa", battle);
+            // The first force (50 soldiers) is beaten; the battle cost half the defenders' number of soldiers, of the 500 sent.
+            Assert.Contains("text allSoldiers: \"475\"", battle);
             Assert.Equal(1, Model.UserCastles.InProgressCastles[3]);
             Assert.Equal(infantry - 25, Model.GameModel.SoldiersPack[2]);
 
@@ -133,6 +149,21 @@ public class HomeCastleTests {
             Assert.True(Model.UserCastles.OccupiedCastles.Dictionary.ContainsKey(4));
             Assert.True(session.WaitFor(() => session.Run("screen").Contains("text castleName: \"Vu Ninh\"\n  text castleLevel: \"1\"")),
                 session.Run("screen"));
+        }
+    }
+
+    [Fact]
+    public void J10_AWonBattlesResultShowsTheGoldItsForceGives() {
+        using (var session = AtHomeAsCampaigner()) {
+            long gold = Model.GameModel.Gold;
+            OpenCastle(session, 3);
+            AttackWithFirstHero(session, 0);
+            Assert.True(session.WaitForScreen("BattleUI"), session.Run("screen"));
+            session.Run("call BattleUI.ShowResult");
+            Assert.True(session.WaitForScreen("BattleRewardUI"), session.Run("screen"));
+            // Castle 3 (enemy power 3000, five forces): its first force gives a fifth of it.
+            Assert.Contains("text amount: \"+600\"", session.Run("screen"));
+            Assert.Equal(gold + 600, Model.GameModel.Gold);
         }
     }
 

@@ -152,6 +152,21 @@ public class LoginTests {
     }
 
     [Fact]
+    public void J07_ANewVersionOutIsOfferedOverTheRoleLoadedScreen() {
+        using (var session = new GameSession()) {
+            session.Server.World.NewVersionReleased = true;
+            session.Run("call LoginUI.SignIn");
+            session.Run("set LoginUI.loginAcc demo");
+            session.Run("set LoginUI.loginPass demo123");
+            session.Run("call LoginUI.Login");
+            Assert.True(session.WaitFor(() => session.Has("RoleLoadUI") && session.Has("MessageActionUI"), 20f), session.Run("screen"));
+            Assert.Contains("text textMessage: \"" + TextData.getClientText(488) + "\"", session.Run("screen"));
+            session.Run("call MessageActionUI.OnAction 0");
+            Assert.Contains(CaldaRenSettings.StoreURL, UnityEngine.Application.OpenedUrls);
+        }
+    }
+
+    [Fact]
     public void J07_TheRoleLoadedScreenShowsTheRoleAndSwitchesAccount() {
         using (var session = new GameSession()) {
             session.Run("call LoginUI.SignIn");

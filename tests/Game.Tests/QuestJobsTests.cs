@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// Quests (J37-J39), the newbie guide and suggestion bar (J40), the tutorial and its quiz (J41) and the game guide
@@ -14,22 +15,6 @@ public class QuestJobsTests {
         var session = new GameSession();
         session.LogIn(account, password);
         return session;
-    }
-
-    static ClientModel Model(GameSession session) {
-        return session.Driver.Flow.ClientModel;
-    }
-
-    /// <summary>The screen's text lines of one screen (from its "screen X" line to the next screen).</summary>
-    static string ScreenOf(GameSession session, string screen) {
-        string all = session.Run("screen");
-        int at = all.IndexOf("screen " + screen + "\n", StringComparison.Ordinal);
-        if (at < 0) at = all.IndexOf("dialog " + screen, StringComparison.Ordinal);
-        if (at < 0) return string.Empty;
-        int end = all.IndexOf("\nscreen ", at + 1, StringComparison.Ordinal);
-        int endDialog = all.IndexOf("\ndialog ", at + 1, StringComparison.Ordinal);
-        if (end < 0 || (endDialog >= 0 && endDialog < end)) end = endDialog;
-        return end < 0 ? all.Substring(at) : all.Substring(at, end - at);
     }
 
     static GameSession OpenQuests(string account = "quester", string password = "quest123") {
@@ -52,6 +37,10 @@ public class QuestJobsTests {
             Assert.True(session.WaitFor(() => !ScreenOf(session, "QuestUI").Contains("Upgrade the headquarters"), 10f), session.Run("screen"));
             Assert.Equal(gold + 1000, Model(session).GameModel.Gold);
             Assert.Contains("Upgrade a farm", ScreenOf(session, "QuestUI"));
+            // The reward panel shows the gold; its Confirm closes it.
+            Assert.Contains("text amount: \"1,000\"", ScreenOf(session, "GiftCodeRewardsUI"));
+            session.Run("call GiftCodeRewardsUI.HideGiftRewards");
+            Assert.True(session.WaitFor(() => !session.Has("GiftCodeRewardsUI"), 10f), session.Run("screen"));
 
             session.Run("set QuestUI.toggleAchievement on");
             string goal = ScreenOf(session, "QuestUI");
@@ -261,6 +250,12 @@ public class QuestJobsTests {
             Assert.DoesNotContain("Getting started", guide);
             session.Run("call GameGuideTab.SelectHeaderCell GameGuideHeaderRow#1");
             Assert.Contains(TextData.getGuideText(GuideTabInfo.mapInfo[4].ContentStart), ScreenOf(session, "GameGuideUI"));
+
+            // The tabs are one group: the third turns the others off.
+            session.Run("set GameGuideUI.toggles[2] on");
+            guide = ScreenOf(session, "GameGuideUI");
+            Assert.Contains("toggle toggles[0]: off\n  toggle toggles[1]: off\n  toggle toggles[2]: on", guide);
+            Assert.DoesNotContain("Heroes", guide);
         }
     }
 }

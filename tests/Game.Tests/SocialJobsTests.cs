@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// Jobs J43-J48 (mail, news, chat, blacklist, friends and teacher/student, the broadcast ticker), each driven
@@ -237,6 +238,14 @@ public class SocialJobsTests {
 
     // ---- J47 friends, teacher and student ----
 
+    /// <summary>The tab's help (a plain screen of that prefab) opens and Escape closes it.</summary>
+    static void SeeHelp(GameSession s, string prefab) {
+        s.Open("call FriendsUI.ShowHelp", "UIController");
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<UIController>(), c => c.name.StartsWith(prefab));
+        s.Play("key Escape");
+        s.WaitUntil(() => !s.Has("UIController"), "the help closes");
+    }
+
     [Fact]
     public void J47_RequestsAreAcceptedIntoFriendsAndTeacherAndAFriendIsRemoved() {
         using (var s = GameSession.AtHome()) {
@@ -255,10 +264,12 @@ public class SocialJobsTests {
             Assert.True(s.WaitFor(() => s.Screen().Contains("text numMembers: \"1/1\"")));
             Assert.Contains("text friendName: \"Master\"", s.Screen());
             Assert.Contains("\"100001\"", Account(s, "100004")["PROP_COMMUNICATION"]["_STUDENTS"].ToJsonString());
+            SeeHelp(s, "StudentHelpUI");
 
             s.Run("set FriendsUI.toggleFriend on");
             Assert.True(s.WaitFor(() => s.Screen().Contains("text numMembers: \"2/30\"")));
             Assert.Contains("text friendName: \"Pupil\"", s.Screen());
+            SeeHelp(s, "FriendHelpUI");
 
             s.Run("call FriendsUI.DeleteFriend " + Cell<FriendRow>(r => r.friendName.text == "GuildLord"));
             Assert.True(s.WaitForScreen("MessageActionUI"));
@@ -353,28 +364,6 @@ public class SocialJobsTests {
             s.Run("key Escape");
             return !s.Has(dialog);
         }));
-    }
-
-    /// <summary>The driver's name ("Type#n", active objects in hierarchy order) of the first cell that matches.</summary>
-    static string Cell<T>(Func<T, bool> match) where T : Component {
-        List<T> all = Active().SelectMany(g => g.GetComponents<T>()).ToList();
-        int n = all.FindIndex(c => match(c));
-        if (n < 0) throw new InvalidOperationException("no such " + typeof(T).Name);
-        return typeof(T).Name + "#" + n;
-    }
-
-    static IEnumerable<GameObject> Active() {
-        foreach (GameObject root in Engine.RootGameObjects) {
-            foreach (GameObject go in Walk(root)) yield return go;
-        }
-    }
-
-    static IEnumerable<GameObject> Walk(GameObject go) {
-        if (!go.activeInHierarchy) yield break;
-        yield return go;
-        foreach (Transform child in go.transform) {
-            foreach (GameObject g in Walk(child.gameObject)) yield return g;
-        }
     }
 
     static JsonObject Account(GameSession s, string userId) {

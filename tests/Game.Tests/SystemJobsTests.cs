@@ -240,6 +240,37 @@ public class SystemJobsTests {
         }
     }
 
+    /// <summary>From the login screen: Facebook sign-in (the stand-in's local user), up to the role it loads or role creation.</summary>
+    static void SignInWithFacebook(GameSession session) {
+        session.Run("call LoginUI.LoginFB");
+        Assert.True(session.WaitFor(() => (session.Has("RoleLoadUI") || session.Has("CreateRoleUI")) && !session.Has("loadingUI"), 20f), session.Run("screen"));
+    }
+
+    [Fact]
+    public void J64_FacebookSignInPlaysTheRoleItWasBoundTo() {
+        using (var session = AtHome("sysop", "sysop123")) {
+            OpenSystemMenu(session);
+            session.Run("call SystemUI.SelectMenu 5");
+            Assert.True(session.WaitForScreen("RegisterFBUI"));
+            session.Run("call RegisterFBUI.Confirm");
+            Assert.True(session.WaitFor(() => GameFlow.Instance.ClientModel.GameModel.HasFB && !session.Has("loadingUI")));
+            session.Run("call SystemUI.SelectMenu 0");
+            Assert.True(session.WaitFor(() => AtLogin(session) && !session.Has("HomeUI"), 20f));
+
+            SignInWithFacebook(session);
+            Assert.Contains("text roleName: \"SysLord\"", session.Run("screen"));
+        }
+    }
+
+    [Fact]
+    public void J64_FacebookSignInWithAnUnboundIdOpensANewAccount() {
+        using (var session = new GameSession()) {
+            SignInWithFacebook(session);
+            Assert.True(session.Has("CreateRoleUI"), session.Run("screen"));
+            Assert.Equal(FB.LocalUserId, session.Server.World.FindUserId(GameFlow.Instance.NetSession.UserId).Facebook);
+        }
+    }
+
     [Fact]
     public void J64_AnAccountWithAnEmailTakesTheRewardOnce() {
         using (var session = AtHome("sysop", "sysop123")) {
@@ -381,7 +412,7 @@ public class SystemJobsTests {
     [Fact]
     public void J69_AnOutdatedClientIsToldToUpdateAndEscapeAsksToQuit() {
         using (var session = new GameSession()) {
-            session.Server.Game.MinClientVersion = "9.0.0";
+            session.Server.World.MinClientVersion = "9.0.0";
             session.Run("call LoginUI.SignIn");
             session.Run("set LoginUI.loginAcc demo");
             session.Run("set LoginUI.loginPass demo123");

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// Jobs J55-J57 (Thanh Dam registration, arena, Co Loa registration), each driven as the player does it:
@@ -15,10 +16,6 @@ public class WarArenaTests {
         var session = new GameSession();
         session.LogIn(account, account + "123");
         return session;
-    }
-
-    static ClientModel Model(GameSession s) {
-        return s.Driver.Flow.ClientModel;
     }
 
     /// <summary>In the war force setup: the first camp gets the first hero leading the first soldier type he may take.</summary>

@@ -5,7 +5,8 @@ using Xunit;
 
 /// <summary>
 /// Jobs J54 (the guild war battle map) and J55 (the Thanh Dam map), played by warlord, whose guild
-/// (team A, base at tile 66) is at war in room 2 and who is registered for Thanh Dam match 5.
+/// (team A, base at tile 66) is at war in room 2 against Van Lang, whose CoLoaLord holds tile 67, and
+/// who is registered for Thanh Dam match 5 as its commander (war title 1).
 /// </summary>
 [Collection("Engine")]
 public class WarMapJobsTests {
@@ -63,8 +64,8 @@ public class WarMapJobsTests {
             Assert.True(s.WaitForScreen("GuildWarLogsUI"), s.Screen());
             s.WaitForText("War rank 8 WarLord beat the Boss (+20 merit)");
 
-            // The shop: supplies 1 and 2 for 10 and 20 merit.
-            int owned = s.Driver.Flow.ClientModel.Inventory.Items[2];
+            // The shop: ginseng and swift march (items 65 and 66) for 10 and 20 merit.
+            int owned = s.Driver.Flow.ClientModel.Inventory.GetItemCount(66);
             s.Run("call GuildWarBattleUI.ShowShop");
             s.WaitForText("text point: \"65\"");
             foreach (int row in new[] { 0, 1 }) {
@@ -75,7 +76,7 @@ public class WarMapJobsTests {
             }
             s.WaitForText("text point: \"35\"");
             Assert.Equal(1, battle.GuildWarResBoughtItems[1]);
-            Assert.Equal(owned + 1, s.Driver.Flow.ClientModel.Inventory.Items[2]);
+            Assert.Equal(owned + 1, s.Driver.Flow.ClientModel.Inventory.GetItemCount(66));
         }
     }
 
@@ -101,7 +102,133 @@ public class WarMapJobsTests {
             Assert.True(s.WaitForScreen("BuyShopItemUI"), s.Screen());
             s.Run("call BuyShopItemUI.ConfirmBuy");
             s.WaitForText("text point: \"25\"");
-            Assert.Equal(1, tdc.Items[1]);
+            Assert.Equal(1, tdc.Items[65]);
+        }
+    }
+
+    static void OpenGuildWar(GameSession s) {
+        s.LogIn("warlord", "warlord123");
+        s.Open("call HomeUI.ShowActivity", "ActivityUI");
+        s.Open("call ActivityUI.GuildWar", "GuildWarRoomUI");
+        s.Open("call GuildWarRoomUI.ActionRoom GuildWarRoomPlayingCell#0", "GuildWarBattleUI");
+        s.WaitForText("text battlePoints: \"40/40\"");
+    }
+
+    [Fact]
+    public void J54_TheRankingListsEachGuildsMembersByTheirMeritInTheBattle() {
+        using (var s = new GameSession()) {
+            OpenGuildWar(s);
+            s.Open("call GuildWarBattleUI.ShowHelp", "UIController");
+            s.Play("key Escape");
+            s.WaitUntil(() => !s.Has("UIController"), "the help closes");
+            s.Open("call GuildWarBattleUI.ShowRank", "GuildWarTopUI");
+            s.WaitForText("text memberName: \"WarLord\"\n  text memberTitle: \"War rank 8\"\n  text memberPower: \"0\"\n  text memberPoint: \"40\"");
+            // Van Lang: CoLoaLord, in the battle with no merit yet, and Thuc Phan, who is not in it.
+            s.Run("set GuildWarTopUI.toggleEnemyGuild true");
+            s.WaitForText("text memberName: \"Thuc Phan\"\n  text memberTitle: \"War rank 8\"\n  text memberPower: \"800\"\n  text memberPoint: \"0\"");
+            Assert.Contains("text memberName: \"CoLoaLord\"", s.Screen());
+            Assert.DoesNotContain("WarLord", s.Screen());
+        }
+    }
+
+    [Fact]
+    public void J54_TheSidesOwnFightIsReplayedButNotTheOtherSidesLog() {
+        using (var s = new GameSession()) {
+            OpenGuildWar(s);
+            Tap(s, 66);
+            Tap(s, 53);
+            s.WaitUntil(() => s.Driver.Flow.ClientModel.BattleData.LMC_Position == 53, "the step to tile 53");
+            Tap(s, 54);
+            s.WaitForText("text battlePoints: \"45/45\"");
+            s.Open("call GuildWarBattleUI.ShowLog", "GuildWarLogsUI");
+            s.WaitForText("War rank 8 WarLord beat the Small castle (+5 merit)");
+            s.Open("call GuildWarLogsUI.ShowReport GuildWarLogRow#0", "BattleReportUI");
+            Assert.Contains("WarLord", s.Screen());
+            s.Run("key Escape");
+            Assert.True(s.WaitFor(() => !s.Has("BattleReportUI")), s.Screen());
+            // Van Lang's own fight (row 2, older) is theirs to replay.
+            s.Open("call GuildWarLogsUI.ShowReport GuildWarLogRow#1", "serverErrorUI");
+            Assert.Contains("Only your own side's fights can be replayed", s.Screen());
+        }
+    }
+
+    [Fact]
+    public void J54_WarItemsBoughtInTheShopAreUsedAndOneNotHeldIsRefused() {
+        using (var s = new GameSession()) {
+            OpenGuildWar(s);
+            BattleModel battle = s.Driver.Flow.ClientModel.BattleData;
+            s.Run("call GuildWarBattleUI.ShowShop");
+            s.WaitForText("text point: \"40\"");
+            foreach (int row in new[] { 0, 2 }) {
+                s.Open("call GuildWarShopUI.BuyShopItemLimit GuildWarShopItem#" + row, "BuyShopItemUI");
+                s.Run("call BuyShopItemUI.ConfirmBuy");
+                Assert.True(s.WaitFor(() => !s.Has("BuyShopItemUI")), s.Screen());
+            }
+            s.WaitForText("text point: \"0\"");
+
+            // Ginseng: strength 60 back to 100. Poison on CoLoaLord's tile 67 next to the base: its one force gone.
+            s.Run("call GuildWarBattleUI.UseItem 65");
+            s.WaitUntil(() => battle.LMC_Strength == 100, "full strength");
+            s.Run("call GuildWarBattleUI.UseItem 67");
+            Tap(s, 67);
+            s.WaitUntil(() => s.Driver.Flow.ClientModel.Inventory.GetItemCount(67) == 0, "the poison used");
+            Assert.True(battle.GuildWarDelayItems[67] > ClientModel.ServerNow, "the poison waits to be used again");
+            Tap(s, 67);
+            s.Open("wait 0", "BattleTileEnemyUI");
+            s.WaitForText("text numMembers: \"" + string.Format(TextData.getClientText(195), 0) + "\"");
+            s.Run("key Escape");
+
+            s.Run("call GuildWarBattleUI.UseItem 68");
+            s.WaitForText(TextData.getClientText(137));
+        }
+    }
+
+    [Fact]
+    public void J55_ACommanderMarksATileForAttackButNoTileOfABase() {
+        using (var s = new GameSession()) {
+            s.LogIn("warlord", "warlord123");
+            s.Open("call HomeUI.ShowThanhDamWar", "GuildWarBattleUI");
+            s.WaitForText("text battlePoints: \"30/30\"");
+            // The road of tile 53, free (choice 3), marked for attack (choice 0): kept for the side.
+            Tap(s, 53);
+            s.Open("wait 0", "BattleTileEnemyUI");
+            Assert.Equal(3, Object.FindObjectsOfType<BattleTileEnemyUI>().Single().filterMission.value);
+            s.Run("set BattleTileEnemyUI.filterMission 0");
+            s.Run("wait 1");
+            s.Run("key Escape");
+            Assert.True(s.WaitFor(() => !s.Has("BattleTileEnemyUI")), s.Screen());
+            Tap(s, 53);
+            s.Open("wait 0", "BattleTileEnemyUI");
+            Assert.Equal(0, Object.FindObjectsOfType<BattleTileEnemyUI>().Single().filterMission.value);
+            s.Run("key Escape");
+            Assert.True(s.WaitFor(() => !s.Has("BattleTileEnemyUI")), s.Screen());
+
+            // On the enemy base the choice is hidden; a mission sent for it all the same is refused.
+            s.Open("call GuildWarBattleUI.ShowBase false", "BattleTileEnemyUI");
+            s.Run("call BattleTileEnemyUI.OnMissionValueChanged 1");
+            s.Open("wait 0", "serverErrorUI");
+            Assert.Contains("No mission can be given on a base", s.Screen());
+        }
+    }
+
+    [Fact]
+    public void J55_TheForceIsSetAgainAtTheBaseButNotAwayFromIt() {
+        using (var s = new GameSession()) {
+            s.LogIn("warlord", "warlord123");
+            TDCModel tdc = s.Driver.Flow.ClientModel.BattleData.TDCData;
+            s.Open("call HomeUI.ShowThanhDamWar", "GuildWarBattleUI");
+            s.WaitForText("text battlePoints: \"30/30\"");
+            // At the base: the force with the war's hero is kept (the dialog closes on the answer only).
+            s.Open("call GuildWarBattleUI.ShowSetupForces", "SetupFightingBaseUI");
+            s.Run("call SetupFightingBaseUI.Confirm");
+            Assert.True(s.WaitFor(() => !s.Has("SetupFightingBaseUI")), s.Screen());
+            Assert.Equal(new[] { 1, 0, 1, 100 }, tdc.WarForce.GetTroop(0).Values.Take(4));
+            // A step off the base, and the force can no more be set.
+            Tap(s, 66);
+            Tap(s, 67);
+            s.WaitUntil(() => tdc.Position == 67, "the step to tile 67");
+            s.Run("call GuildWarBattleUI.ShowSetupForces");
+            s.WaitForText(TextData.getClientText(138));
         }
     }
 
