@@ -130,24 +130,10 @@ public sealed class GameSession : IDisposable {
 
     /// <summary>"Class#n" of the first active cell that matches, as `call` takes it (active objects in hierarchy order).</summary>
     public static string Cell<T>(Func<T, bool> match) where T : Component {
-        List<T> all = Active().SelectMany(g => g.GetComponents<T>()).ToList();
+        List<T> all = Player.Driver.HierarchyOrder().SelectMany(g => g.GetComponents<T>()).ToList();
         int n = all.FindIndex(c => match(c));
         if (n < 0) throw new InvalidOperationException("no such " + typeof(T).Name);
         return typeof(T).Name + "#" + n;
-    }
-
-    static IEnumerable<GameObject> Active() {
-        foreach (GameObject root in Engine.RootGameObjects) {
-            foreach (GameObject go in Walk(root)) yield return go;
-        }
-    }
-
-    static IEnumerable<GameObject> Walk(GameObject go) {
-        if (!go.activeInHierarchy) yield break;
-        yield return go;
-        foreach (Transform child in go.transform) {
-            foreach (GameObject g in Walk(child.gameObject)) yield return g;
-        }
     }
 
     public void Dispose() {
