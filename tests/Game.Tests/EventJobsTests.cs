@@ -142,4 +142,23 @@ public class EventJobsTests {
             Assert.Equal(gold, Model(session).GameModel.Gold);
         }
     }
+
+    [Fact]
+    public void J60_TheLastTimelineGiftTakesItsButtonAwayWithTheTimeline() {
+        using (var session = new GameSession()) {
+            lock (session.Server.World.Lock) {
+                var role = session.Server.World.FindUser("herald").Role;
+                role["PROP_INVENTORY"]["_ITEMS"]["89"] = 150;
+                role["PROP_ACTIVITY"]["_TET_FLOWER_GOT_REWARDS"] = new System.Text.Json.Nodes.JsonArray(1, 2);
+            }
+            session.LogIn("herald", "herald123");
+            session.Run("call HomeUI.ShowEventTetFlower");
+            session.WaitUntil(() => ScreenOf(session, "Tet2018UI").Contains("text timeLineNeed: \"150/150\""), "the last timeline gift");
+            session.Run("call Tet2018UI.OpenTimeLineGift");
+            session.WaitUntil(() => Model(session).Activity.TetFlowerGotRewards.CopyValues.Count == 3, "the gift taken");
+            var tet = UnityEngine.Object.FindObjectsOfType<Tet2018UI>()[0];
+            Assert.False(tet.objOpenTimeLineGift.activeInHierarchy);
+            Assert.DoesNotContain("timeLineNeed", ScreenOf(session, "Tet2018UI"));
+        }
+    }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// Jobs J23 (seal level, quality, fusion, enchant, extra rows) and J24 (gems tab, items tab), driven
@@ -130,7 +131,7 @@ public class SealInventoryJobsTests {
     }
 
     [Fact]
-    public void J24_MergeGemsDeleteSeveralAndShowAnItem() {
+    public void J24_MergeGemsAndDeleteSeveral() {
         using (var s = Sealer()) {
             s.Open("call HomeUI.ShowInventory", "InventoryUI");
             s.Play("set InventoryUI.toggleGem on", "call InventoryGridGemUI.SelectGem InventoryGemCell#0");
@@ -146,9 +147,23 @@ public class SealInventoryJobsTests {
             s.Open("call InventoryTabGem.Delete", "InventoryDeleteMultiUI");
             s.Play("set InventoryDeleteMultiUI.inputCount 3", "call InventoryDeleteMultiUI.Confirm");
             s.WaitUntil(() => Model.Inventory.GetGemCount(6) == 1, "three gems 6 are deleted");
+        }
+    }
 
-            s.Play("set InventoryUI.toggleItem on", "call InventoryGridItemUI.SelectGem InventoryItemCell#0");
-            Assert.Contains("text itemName: \"Seal stone\"", s.Run("screen"));
+    [Fact]
+    public void J24_TheItemsTabListsEachHeldItemWithItsCount() {
+        using (var s = new GameSession()) {
+            s.LogIn("smith", "smith123");
+            s.Open("call HomeUI.ShowInventory", "InventoryUI");
+            s.Play("set InventoryUI.toggleItem on");
+            // Each item smith holds (6, 7 and 50 among them) has a cell; selecting it names the item.
+            int held = Model.Inventory.Items.Dictionary.Count(p => p.Value > 0);
+            var names = Enumerable.Range(0, held).Select(i => {
+                s.Play("call InventoryGridItemUI.SelectGem InventoryItemCell#" + i);
+                return ScreenOf(s, "InventoryUI").Split('\n').First(l => l.Contains("text itemName: ")).Trim();
+            }).ToList();
+            Assert.Subset(names.ToHashSet(), new[] { "Item 6", "Item 7", "Item 50" }.Select(n => "text itemName: \"" + n + "\"").ToHashSet());
+            Assert.Contains("text amount: \"100\"", s.Run("screen"));
         }
     }
 }

@@ -169,6 +169,30 @@ public class SystemJobsTests {
     }
 
     [Fact]
+    public void J63_AFreeResetShowsItsDialogAndStartsTheRoleAnew() {
+        using (var session = new GameSession()) {
+            lock (session.Server.World.Lock) {
+                session.Server.World.FindUser("sysop").Role["PROP_PRICES"]["_PRICES"]["1"] = 0;
+            }
+            session.LogIn("sysop", "sysop123");
+            OpenSystemMenu(session);
+            session.Run("call SystemUI.SelectMenu 3");
+            Assert.True(session.WaitForScreen("ResetAccountUI"), session.Run("screen"));
+            var dialog = Object.FindObjectsOfType<ResetAccountUI>()[0];
+            Assert.True(dialog.objFree.activeInHierarchy);
+            Assert.False(dialog.costReset.gameObject.activeInHierarchy);
+
+            session.Run("set ResetAccountUI.inputConfirm someone");
+            session.Run("call ResetAccountUI.Confirm");
+            SeeMessage(session, "serverErrorUI", "Type your role name to confirm the reset (" + ErrorMsg.INVALID_REQUEST + ")");
+            session.Run("set ResetAccountUI.inputConfirm SysLord");
+            session.Run("call ResetAccountUI.Confirm");
+            Assert.True(session.WaitFor(() => AtLogin(session) && !session.Has("HomeUI"), 20f));
+            Assert.Null(session.Server.World.FindUser("sysop").Role);
+        }
+    }
+
+    [Fact]
     public void J64_AGuestBindsAnEmailForTheRewardAndLogsInWithIt() {
         using (var session = new GameSession()) {
             session.Run("call LoginUI.PlayNow");
