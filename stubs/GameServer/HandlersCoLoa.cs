@@ -94,7 +94,8 @@ namespace GameServer {
                 .Int(CLGetMapResponse._NEXT_STEP_AT, (int)(Now() + CoLoaStepMs / 1000)).Bool(CLGetMapResponse._NEXT_STEP_IS_ATTACKER, true);
         }
 
-        // CLGetMapRequest keys 0 version, 1 session: a guild of the battle enters it (PROP_BATTLE _COLOA _ROOM_ID).
+        // CLGetMapRequest keys 0 version, 1 session: a guild of the battle enters it (PROP_BATTLE _COLOA _ROOM_ID), its
+        // war's heroes (WarHeroes) for the force set in battle.
         [Cmd(253)]
         void CoLoaGetMap(GameConnection c, Req req) {
             if (!InRole(c, req)) return;
@@ -107,7 +108,7 @@ namespace GameServer {
                     Fail(c, req, ErrorMsg.COLOA_REGISTER_DENY, "Your guild is not in this battle");
                     return;
                 }
-                var blocks = ChangeRole(c.Account, ("PROP_BATTLE", new JsonObject { ["_COLOA"] = new JsonObject { ["_ROOM_ID"] = session } }));
+                var blocks = ChangeRole(c.Account, ("PROP_BATTLE", new JsonObject { ["_COLOA"] = new JsonObject { ["_ROOM_ID"] = session, ["_HEROES"] = WarHeroes(c.Account.Role) } }));
                 if (!coLoaViewers.Contains(c)) coLoaViewers.Add(c);
                 reply = CoLoaMap(Wire.Reply(req), new Dictionary<int, int[]>(), new int[0]).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks);
             }

@@ -9,10 +9,11 @@ namespace GameServer {
 
     /// <summary>
     /// The ranking of a battle's team lists its members by their merit in this battle; a mission is a mark that a
-    /// commander (war title 1 or 2) puts on a tile outside the two bases for his side; a fight of the battle keeps
-    /// its script for the side that fought it, and only that side may replay it. War items are held in the
-    /// inventory (guild war) or in the war's own items (Thanh Dam, Co Loa); each use takes one and makes the item
-    /// wait WarItemWait seconds (Co Loa's 84 and 85: ItemInfo Params [wait, ready], usable in the ready seconds).
+    /// commander (war title 1 or 2, given by the guild's officers) puts on a tile outside the two bases for his side;
+    /// a fight of the battle keeps its script, with what each troop has left, for the side that fought it, and only
+    /// that side may replay it. War items are held in the inventory (guild war) or in the war's own items (Thanh Dam,
+    /// Co Loa); each use takes one and makes the item wait WarItemWait seconds (Co Loa's 84 and 85: ItemInfo Params
+    /// [wait, ready], usable in the ready seconds).
     /// </summary>
     public partial class GameService {
         const int WarItemWait = 60, WarFullStrong = 100;
@@ -30,20 +31,24 @@ namespace GameServer {
             var atk = new SortedDictionary<int, int[]>();
             if (force is JsonObject troops) {
                 foreach (var t in troops) {
-                    int[] v = t.Value.AsArray().Select(Int).ToArray();
-                    if (v.Length > PackTroopParams._DEPLOYED_NUMBER && v[PackTroopParams._HERO_ID] > 0 && v[PackTroopParams._DEPLOYED_NUMBER] > 0) atk[int.Parse(t.Key)] = v;
+                    int[] v = t.Value.AsArray().Select(Int).Concat(new int[PackTroopParams.COUNT]).Take(PackTroopParams.COUNT).ToArray();
+                    if (v[PackTroopParams._HERO_ID] > 0 && v[PackTroopParams._DEPLOYED_NUMBER] > 0) atk[int.Parse(t.Key)] = v;
                 }
             }
             if (atk.Count == 0) return 0;
+            int first = atk.Keys.First(), deployed = atk[first][PackTroopParams._DEPLOYED_NUMBER];
+            int lost = win ? deployed / 10 : deployed / 2;
+            // What each troop has left after the fight: the first fought and lost its share, the others are whole.
+            foreach (var t in atk) t.Value[PackTroopParams._REMAIN_NUMBER] = t.Value[PackTroopParams._DEPLOYED_NUMBER] - (t.Key == first ? lost : 0);
             var defender = new JsonObject {
                 ["PROP_INDEX"] = new JsonObject { ["_USER_NAME"] = defName, ["_KINGDOM_ID"] = 1, ["_WARLORD"] = defHero },
                 ["PROP_HEROES"] = new JsonObject { ["_HEROES"] = new JsonObject { [defHero.ToString()] = new JsonObject {
                     ["_LEVEL"] = 1, ["_LOYAL"] = 100, ["_ATTRIBUTES"] = new JsonArray(0, 50, 50, 50, defSoldiers, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0) } } },
             };
-            var def = new SortedDictionary<int, int[]> { [0] = new[] { defHero, NpcTactic, NpcSoldierType, defSoldiers, win ? 0 : defSoldiers, 0, 1 } };
-            int first = atk.Keys.First(), deployed = atk[first][PackTroopParams._DEPLOYED_NUMBER];
+            int killed = win ? defSoldiers : defSoldiers / 2;
+            var def = new SortedDictionary<int, int[]> { [0] = new[] { defHero, NpcTactic, NpcSoldierType, defSoldiers, defSoldiers - killed, 0, 1 } };
             int id = nextScriptId++;
-            warScripts[id] = (war, team, PvPScript(id, role, defender, atk, def, first, win, win ? defSoldiers : defSoldiers / 2, win ? deployed / 10 : deployed / 2));
+            warScripts[id] = (war, team, PvPScript(id, role, defender, atk, def, first, win, killed, lost));
             return id;
         }
 
@@ -84,9 +89,43 @@ namespace GameServer {
                 int title = Int(WarPart(account.Role, war)["_TITLE"]);
                 return title > 0 ? title : LMCTitleId.TUONG;
             }
-            var titles = GuildOf(account)?["_LMC_TITLE"] as JsonArray;
-            int place = titles == null ? -1 : titles.Select(t => (string)t).ToList().IndexOf(account.UserId);
+            return GuildWarTitle(GuildOf(account), account.UserId);
+        }
+
+        /// <summary>A member's guild war title: his place in the guild's _LMC_TITLE (GuildModel.GetTileOfMember), else TUONG.</summary>
+        static int GuildWarTitle(JsonObject guild, string userId) {
+            var titles = guild?["_LMC_TITLE"] as JsonArray;
+            int place = titles == null ? -1 : titles.Select(t => (string)t).ToList().IndexOf(userId);
             return place > 0 ? place : LMCTitleId.TUONG;
+        }
+
+        // LMCAssignTitleRequest keys 0 user id, 1 title (LMCTitleId): the guild's president or a vice president (the
+        // ones GuildWarTitleRow lets edit) gives a member a war title. The guild's _LMC_TITLE holds at each title's
+        // place the one member bearing it; TUONG, every member's title by default, has no place (giving it takes the
+        // member's title away). The guild is pushed.
+        [Cmd(113)] // LMCAssignTitleRequest
+        void LmcAssignTitle(GameConnection c, Req req) {
+            if (!InRole(c, req)) return;
+            string user = req.Data.getString(LMCAssignTitleRequest._USER_ID);
+            int title = req.Data.getInt(LMCAssignTitleRequest._TITLE_ID);
+            JsonObject guild;
+            lock (world.Lock) {
+                guild = GuildAsOfficer(c, req, false);
+                if (guild == null) return;
+                string error = !(guild["_MEMBERS"] is JsonObject members && members.ContainsKey(user)) ? "This player is not in your guild"
+                    : title < LMCTitleId.NGUYEN_SOAI || title > LMCTitleId.TUONG || !Design<LMCTitleInfo>().ContainsKey(title) ? "Unknown war title" : null;
+                if (error != null) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, error);
+                    return;
+                }
+                var titles = (guild["_LMC_TITLE"] as JsonArray ?? new JsonArray()).Select(t => (string)t == user ? "" : (string)t ?? "").ToList();
+                while (titles.Count < LMCTitleId.TUONG) titles.Add("");
+                if (title < LMCTitleId.TUONG) titles[title] = user;
+                guild["_LMC_TITLE"] = new JsonArray(titles.Select(t => (JsonNode)t).ToArray());
+                TouchGuild(guild);
+            }
+            c.Send(Wire.Reply(req));
+            PushGuild(c, guild);
         }
 
         // LmcPullTopRequest keys 0 room, 1 team (guild or Thanh Dam team), 2 version: the team's members by merit
@@ -121,7 +160,7 @@ namespace GameServer {
                 }
                 foreach (var m in members) {
                     m.Value["_ID"] = int.Parse(m.Key);
-                    if (m.Value["_LMC_TITLE"] == null) m.Value["_LMC_TITLE"] = LMCTitleId.TUONG;
+                    if (m.Value["_LMC_TITLE"] == null) m.Value["_LMC_TITLE"] = war.Tdc ? LMCTitleId.TUONG : GuildWarTitle(Guilds[team.ToString()] as JsonObject, m.Key);
                     top.Add(ModelWriter.Encode(typeof(GuildMember), m.Value));
                 }
                 version = map.Version;
@@ -177,7 +216,7 @@ namespace GameServer {
                 int pos = Int(WarPart(role, war)[war.F("POSITION")]);
                 int home = map != null && TeamOf(c.Account, war) == map.TeamA ? TileType.TT_Base_A : TileType.TT_Base_B;
                 string error = map == null ? "This battle has not begun"
-                    : !Design<TileInfo>().ContainsKey(pos) || Design<TileInfo>()[pos].Type != home ? "The force is set at your own base" : CheckTroops(role, troops);
+                    : !Design<TileInfo>().ContainsKey(pos) || Design<TileInfo>()[pos].Type != home ? "The force is set at your own base" : WarTroopsError(role, troops);
                 if (error != null) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, error);
                     return;
@@ -188,6 +227,33 @@ namespace GameServer {
                 blocks = WarChange(c.Account, war, new JsonObject { [war.F("FORCE")] = force });
             }
             c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+        }
+
+        /// <summary>
+        /// Null when each troop of a force set in battle names one of the war's heroes (the role's) and a soldier
+        /// type the role has unlocked (_SOLDIER_LEVEL above 0); the battle gives any number of those soldiers, as
+        /// the client's setup offers them.
+        /// </summary>
+        static string WarTroopsError(JsonObject role, SortedDictionary<int, int[]> troops) {
+            var heroes = role["PROP_HEROES"]["_HEROES"].AsObject();
+            var levels = (role["PROP_BATTLE"]?["_SOLDIER_LEVEL"] as JsonArray ?? new JsonArray()).Select(Int).ToArray();
+            foreach (int[] t in troops.Values.Where(t => t.Length > PackTroopParams._DEPLOYED_NUMBER && t[PackTroopParams._HERO_ID] > 0)) {
+                if (!heroes.ContainsKey(t[PackTroopParams._HERO_ID].ToString())) return "Unknown hero " + t[PackTroopParams._HERO_ID];
+                int type = t[PackTroopParams._SOLDIER_ID];
+                if (type <= 0 || type >= levels.Length || levels[type] <= 0) return "This soldier type is not unlocked";
+            }
+            return null;
+        }
+
+        /// <summary>The war's heroes as the battle lists them (BattleModel _CACHES_LMC_HEROES, TDCModel _HEROES): the role's heroes.</summary>
+        static JsonArray WarHeroes(JsonObject role) {
+            var list = new JsonArray();
+            foreach (var h in role["PROP_HEROES"]["_HEROES"].AsObject()) {
+                var hero = h.Value.DeepClone().AsObject();
+                hero["_ID"] = int.Parse(h.Key);
+                list.Add(hero);
+            }
+            return list;
         }
 
         // LmcUseItemRequest keys 0 item, 1 options (the target tile): 65 back to full strength; 66 to an allied

@@ -107,7 +107,7 @@ namespace GameServer {
             });
         }
 
-        // GetMapRequest keys 0 version, 1 room: the whole map.
+        // GetMapRequest keys 0 version, 1 room: the whole map, and the war's heroes (WarHeroes) for the force set in battle.
         [Cmd(109)] // GetMapRequest
         void LmcGetMap(GameConnection c, Req req) { GetWarMap(c, req, Lmc); }
 
@@ -117,6 +117,7 @@ namespace GameServer {
         void GetWarMap(GameConnection c, Req req, War war) {
             if (!InRole(c, req)) return;
             Body body;
+            List<Body> blocks;
             lock (world.Lock) {
                 var map = MapOf(war, req.Data.getInt(1), c.Account);
                 if (map == null) {
@@ -124,8 +125,11 @@ namespace GameServer {
                     return;
                 }
                 body = EncodeMap(map, null, null);
+                var heroes = WarHeroes(c.Account.Role);
+                blocks = war.Part != null ? WarChange(c.Account, war, new JsonObject { ["_HEROES"] = heroes })
+                    : ChangeRole(c.Account, ("PROP_BATTLE", new JsonObject { ["_CACHES_LMC_HEROES"] = heroes }));
             }
-            c.Send(Wire.Reply(req).Child(GetMapResponse._MAP, body));
+            c.Send(Wire.Reply(req).Child(GetMapResponse._MAP, body).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
         }
 
         // GetTileRequest keys 0 version, 1 room, 2 tile: the tile with its NPC forces.
@@ -204,7 +208,7 @@ namespace GameServer {
                     if (side == 1) map.PointsA += info.Profit; else map.PointsB += info.Profit;
                     string log = (map.Logs.Count + 1).ToString();
                     map.Logs[log] = new JsonObject {
-                        ["_POS"] = to, ["_ATTACK_GUILD"] = TeamOf(c.Account, war), ["_ATTACK_TITLE"] = LMCTitleId.TUONG,
+                        ["_POS"] = to, ["_ATTACK_GUILD"] = TeamOf(c.Account, war), ["_ATTACK_TITLE"] = WarTitle(c.Account, war),
                         ["_ATTACK_NAME"] = c.Account.RoleName, ["_DEFEND_TITLE"] = LMCTitleId.TUONG, ["_DEFEND_NAME"] = Design<TileTypeInfo>()[info.Type].Name,
                         ["_ATT_CONG_HUAN"] = info.Profit, ["_ATTACK_TEXT"] = 1, ["_DEFEND_TEXT"] = 3,
                         ["_ATTACK_SCRIPT_ID"] = KeepWarScript(war, TeamOf(c.Account, war), role, part[war.F("FORCE")], Design<TileTypeInfo>()[info.Type].Name,

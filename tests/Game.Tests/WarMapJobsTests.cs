@@ -125,7 +125,7 @@ public class WarMapJobsTests {
             s.WaitForText("text memberName: \"WarLord\"\n  text memberTitle: \"War rank 8\"\n  text memberPower: \"0\"\n  text memberPoint: \"40\"");
             // Van Lang: CoLoaLord, in the battle with no merit yet, and Thuc Phan, who is not in it.
             s.Run("set GuildWarTopUI.toggleEnemyGuild true");
-            s.WaitForText("text memberName: \"Thuc Phan\"\n  text memberTitle: \"War rank 8\"\n  text memberPower: \"800\"\n  text memberPoint: \"0\"");
+            s.WaitForText("text memberName: \"Thuc Phan\"\n  text memberTitle: \"War rank 1\"\n  text memberPower: \"800\"\n  text memberPoint: \"0\"");
             Assert.Contains("text memberName: \"CoLoaLord\"", s.Screen());
             Assert.DoesNotContain("WarLord", s.Screen());
         }
@@ -222,7 +222,7 @@ public class WarMapJobsTests {
             s.Open("call GuildWarBattleUI.ShowSetupForces", "SetupFightingBaseUI");
             s.Run("call SetupFightingBaseUI.Confirm");
             Assert.True(s.WaitFor(() => !s.Has("SetupFightingBaseUI")), s.Screen());
-            Assert.Equal(new[] { 1, 0, 1, 100 }, tdc.WarForce.GetTroop(0).Values.Take(4));
+            Assert.Equal(new[] { 1, 1, 2, 800 }, tdc.WarForce.GetTroop(0).Values.Take(4));
             // A step off the base, and the force can no more be set.
             Tap(s, 66);
             Tap(s, 67);

@@ -1,0 +1,161 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using static GameSession;
+
+/// <summary>
+/// The army in a war battle (J54 guild war, J55 Thanh Dam, J58 Co Loa), war titles and missions, and the replays of
+/// the fights with each troop's losses. warlord: guild war room 2 (team A, base 66) and Thanh Dam commander; coloa:
+/// vice president of Van Lang (team B of room 2) and in the Co Loa battle.
+/// </summary>
+[Collection("Engine")]
+public class WarBattleJobsTests {
+    /// <summary>A tap on the battle map at the centre of a tile (as WarMapJobsTests does).</summary>
+    static void Tap(GameSession s, int tile) {
+        GuildWarBattleUI ui = Object.FindObjectsOfType<GuildWarBattleUI>().Single();
+        Vector3 local = new Vector3((tile % 13 - 6) * GuildWarBattleUI.CELL_SIZE, -(tile / 13 - 3) * GuildWarBattleUI.CELL_SIZE, 0f);
+        ui.OnPointerClick(new PointerEventData(null) { position = RectTransformUtility.WorldToScreenPoint(GameUI.Instance.cameraUI, ui.mapRect.TransformPoint(local)) });
+        s.Driver.Frames(3);
+    }
+
+    /// <summary>The report's line of one side's losses: lost of deployed troops of the soldier type.</summary>
+    static string Losses(int lost, int deployed, int soldier) {
+        int unit = SoldierInfo.mapInfo[soldier].Unit;
+        return string.Format(TextData.getClientText(182), lost * 100 / deployed, Utility.StringHelper.FormatNumber(lost * unit),
+            Utility.StringHelper.FormatNumber(deployed * unit));
+    }
+
+    [Fact]
+    public void J54_TheGuildWarArmyListsTheHeroesAndItsAttackIsReplayedWithItsLosses() {
+        using (var s = new GameSession()) {
+            s.LogIn("warlord", "warlord123");
+            BattleModel battle = Model(s).BattleData;
+            s.Open("call HomeUI.ShowActivity", "ActivityUI");
+            s.Open("call ActivityUI.GuildWar", "GuildWarRoomUI");
+            s.Open("call GuildWarRoomUI.ActionRoom GuildWarRoomPlayingCell#0", "GuildWarBattleUI");
+            s.WaitForText("text battlePoints: \"40/40\"");
+
+            // The army at the base: the role's heroes are listed; the first camp takes 400 of its 800 cavalry.
+            s.Open("call GuildWarBattleUI.ShowSetupForces", "SetupFightingBaseUI");
+            s.WaitForText("text heroName: \"<color=#E8D18EFF>Tran Minh</color>\"");
+            s.Play("set FightingBasePageUI.slider 0.5", "call SetupFightingBaseUI.Confirm");
+            s.WaitUntil(() => !s.Has("SetupFightingBaseUI"), "the army kept");
+            Assert.Equal(new[] { 1, 1, 2, 400 }, battle.GuildWarForce.GetTroop(0).Values.Take(4));
+
+            // The small castle of tile 54 is taken; the replay draws the troop and its 40 lost of 400.
+            Tap(s, 66);
+            Tap(s, 53);
+            s.WaitUntil(() => battle.LMC_Position == 53, "the step to tile 53");
+            Tap(s, 54);
+            s.WaitForText("text battlePoints: \"45/45\"");
+            s.Open("call GuildWarBattleUI.ShowLog", "GuildWarLogsUI");
+            s.Open("call GuildWarLogsUI.ShowReport GuildWarLogRow#0", "BattleReportUI");
+            s.WaitForText("text leftSoldierReport: \"" + Losses(40, 400, 2) + "\"");
+            Assert.Contains("text tacticsName: \"" + ChienPhapInfo.mapInfo[1].Name + "\"", s.Screen());
+        }
+    }
+
+    [Fact]
+    public void J54_AViceGivesHimselfAWarTitleAndThenAMissionOnAGuildWarTile() {
+        using (var s = new GameSession()) {
+            s.LogIn("coloa", "coloa123");
+            s.Open("call HomeUI.ShowActivity", "ActivityUI");
+            s.Open("call ActivityUI.GuildWar", "GuildWarRoomUI");
+            s.Open("call GuildWarRoomUI.ShowSetupTitle", "GuildWarAssignTitleUI");
+            // The leader holds the first title; coloa takes the second.
+            s.WaitForText("text memberName: \"Thuc Phan\\n(200010)\"");
+            Assert.Contains("text memberTitle: \"WAR RANK 1\"", ScreenOf(s, "GuildWarAssignTitleUI"));
+            s.Play("call GuildWarAssignTitleUI.EditMemberTitle " + Cell<GuildWarTitleRow>(r => r.memberName.text.StartsWith("CoLoaLord")),
+                "call GuildWarAssignTitleUI.SetMemberTitle 2");
+            s.WaitUntil(() => ScreenOf(s, "GuildWarAssignTitleUI").Contains("text memberTitle: \"WAR RANK 2\""), "the title given");
+
+            // In the battle the commander marks the free road of tile 53 for defence (choice 1): kept for his side.
+            s.Open("call GuildWarRoomUI.ActionRoom GuildWarRoomPlayingCell#0", "GuildWarBattleUI");
+            Tap(s, 53);
+            s.Open("wait 0", "BattleTileEnemyUI");
+            s.Play("set BattleTileEnemyUI.filterMission 1", "wait 1", "key Escape");
+            s.WaitUntil(() => !s.Has("BattleTileEnemyUI"), "the tile closed");
+            Tap(s, 53);
+            s.Open("wait 0", "BattleTileEnemyUI");
+            Assert.Equal(1, Object.FindObjectsOfType<BattleTileEnemyUI>().Single().filterMission.value);
+        }
+    }
+
+    [Fact]
+    public void J55_TheThanhDamArmyIsChangedAndTheCommanderMarksHisOwnAndTheBossTiles() {
+        using (var s = new GameSession()) {
+            s.LogIn("warlord", "warlord123");
+            TDCModel tdc = Model(s).BattleData.TDCData;
+            s.Open("call HomeUI.ShowThanhDamWar", "GuildWarBattleUI");
+            s.WaitForText("text battlePoints: \"30/30\"");
+            s.Open("call GuildWarBattleUI.ShowSetupForces", "SetupFightingBaseUI");
+            s.WaitForText("text heroName: \"<color=#E8D18EFF>Tran Minh</color>\"");
+            s.Play("set FightingBasePageUI.slider 0.25", "call SetupFightingBaseUI.Confirm");
+            s.WaitUntil(() => !s.Has("SetupFightingBaseUI"), "the army kept");
+            Assert.Equal(new[] { 1, 1, 2, 200 }, tdc.WarForce.GetTroop(0).Values.Take(4));
+
+            // Road 67 then the castle of 54: the fight's replay opens.
+            Tap(s, 66);
+            Tap(s, 67);
+            s.WaitUntil(() => tdc.Position == 67, "the step to tile 67");
+            Tap(s, 54);
+            s.WaitForText("text battlePoints: \"35/35\"");
+            s.Open("call GuildWarBattleUI.ShowLog", "GuildWarLogsUI");
+            s.Open("call GuildWarLogsUI.ShowReport GuildWarLogRow#0", "BattleReportUI");
+            s.WaitForText("text leftSoldierReport: \"" + Losses(20, 200, 2) + "\"");
+            s.Play("key Escape");
+            s.WaitUntil(() => !s.Has("BattleReportUI"), "the replay closed");
+            s.Play("key Escape");
+            s.WaitUntil(() => !s.Has("GuildWarLogsUI"), "the log closed");
+
+            // The player put down (a tap on his tile), the own road 67 and the boss of 40 get missions that stay.
+            Tap(s, 54);
+            foreach (var (tile, screen, mission) in new[] { (67, "BattleTilePlayerUI", 1), (40, "BattleTileBossUI", 0) }) {
+                Tap(s, tile);
+                s.Open("wait 0", screen);
+                s.Play("set " + screen + ".filterMission " + mission, "wait 1", "key Escape");
+                s.WaitUntil(() => !s.Has(screen), "the tile closed");
+                Tap(s, tile);
+                s.Open("wait 0", screen);
+                Assert.Equal(mission, MissionShown());
+                s.Play("key Escape");
+                s.WaitUntil(() => !s.Has(screen), "the tile closed");
+            }
+        }
+    }
+
+    /// <summary>The mission choice of the own or boss tile shown.</summary>
+    static int MissionShown() {
+        var own = Object.FindObjectsOfType<BattleTilePlayerUI>().SingleOrDefault();
+        return own != null ? own.filterMission.value : Object.FindObjectsOfType<BattleTileBossUI>().Single().filterMission.value;
+    }
+
+    [Fact]
+    public void J58_TheCoLoaArmyOpensWithItsTacticAndIsSetAtHome() {
+        using (var s = new GameSession()) {
+            s.LogIn("coloa", "coloa123");
+            s.Open("call HomeUI.ShowActivity", "ActivityUI");
+            s.Open("call ActivityUI.ColoaWar", "ColoaWarRegisterUI");
+            // The army before the battle opens with the state's tactic.
+            s.Open("call ColoaWarRegisterUI.SetupWarForces", "SetupGuildWarUI");
+            s.Open("call FightingMap.SetupBase FightingBase#0", "SetupFightingBaseUI");
+            s.WaitForText("text chienphap: \"" + ChienPhapInfo.mapInfo[1].Name + ":");
+            s.Play("key Escape");
+            s.WaitUntil(() => !s.Has("SetupFightingBaseUI"), "the camp closed");
+            s.Play("key Escape");
+            s.WaitUntil(() => !s.Has("SetupGuildWarUI"), "the army closed");
+
+            // In the battle, at home: the war's heroes listed, the army changed.
+            s.Run("call ColoaWarRegisterUI.Register");
+            var register = Object.FindObjectsOfType<ColoaWarRegisterUI>().Single();
+            s.WaitUntil(() => register.objBtnPlay.activeSelf, "registered");
+            s.Open("call ColoaWarRegisterUI.Play", "CoLoaWarBattleUI");
+            s.Open("call CoLoaWarBattleUI.SetupForces", "SetupFightingBaseUI");
+            s.WaitForText("text heroName: \"<color=#E8D18EFF>Tran Minh</color>\"");
+            s.Play("set FightingBasePageUI.slider 0.5", "call SetupFightingBaseUI.Confirm");
+            s.WaitUntil(() => !s.Has("SetupFightingBaseUI"), "the army kept");
+            Assert.Equal(new[] { 1, 1, 2, 400 }, Model(s).BattleData.CoLoaData.WarForce.GetTroop(0).Values.Take(4));
+        }
+    }
+}
