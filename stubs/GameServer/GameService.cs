@@ -200,6 +200,7 @@ namespace GameServer {
                     return;
                 }
                 world.CreateRole(account, name, kingdom);
+                OpenCampaign(account.Role);
             }
             c.Send(Wire.Reply(req)
                 .Str(RoleCreateResponse.ROLE_ID, name)

@@ -87,6 +87,7 @@ namespace GameServer {
                 if (hero != null) {
                     blocks.AddRange(RoleSync(role, ("PROP_HEROES", HeroChangeOf(heroId, new JsonObject { ["_JOB"] = new JsonArray(2, Now() + job.NeedSeconds, 0) }))));
                 }
+                QuestProgress(role, blocks, QuestActionId.QA_MO_BINH, type);
                 return null;
             });
         }
@@ -135,6 +136,7 @@ namespace GameServer {
                     var job = (JobInfo)DesignRow(typeof(JobInfo), 3);
                     blocks.AddRange(RoleSync(role, ("PROP_HEROES", HeroChangeOf(heroId, new JsonObject { ["_JOB"] = new JsonArray(3, Now() + job.NeedSeconds, 0) }))));
                 }
+                QuestProgress(role, blocks, QuestActionId.QA_LUYEN_BINH);
                 return null;
             });
         }

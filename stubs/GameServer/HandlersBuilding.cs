@@ -98,9 +98,9 @@ namespace GameServer {
             var b = role["PROP_CASTLES"]["PROP_CASTLES"][castle.ToString()]["PROP_BUILDINGS"][building.ToString()];
             int level = (int)Number(b["PROP_LEVEL"]), upgrading = (int)Number(b["PROP_UPGRADING_LEVEL"]);
             if (upgrading <= level || (finishedAt > 0 && Number(b["PROP_UPGRADE_FINISHED_AT"]) != finishedAt)) return null;
-            return RoleSync(role,
+            return BuildingUpgraded(role, RoleSync(role,
                 ("PROP_CASTLES", BuildingChange(castle, building, new JsonObject { ["PROP_LEVEL"] = upgrading, ["PROP_UPGRADE_FINISHED_AT"] = 0 })),
-                ("PROP_CASTLES", CastleChange(castle, new JsonObject { ["PROP_FINISHED_UPGRADE_AT"] = 0 })));
+                ("PROP_CASTLES", CastleChange(castle, new JsonObject { ["PROP_FINISHED_UPGRADE_AT"] = 0 }))), castle, building, upgrading);
         }
 
         // UpgradeBuildingRequest keys 0 castle, 1 building, 2 level to reach, 3 cash (0: pay the
@@ -236,6 +236,7 @@ namespace GameServer {
                 blocks.AddRange(RoleSync(role,
                     ("PROP_CASTLES", BuildingChange(castleId, type, new JsonObject { ["PROP_WORKERS"] = workers, ["PROP_REAL_WORKERS"] = workers })),
                     ("PROP_CASTLES", CastleChange(castleId, new JsonObject { ["PROP_FREE_POP"] = free - workers }))));
+                QuestProgress(role, blocks, QuestActionId.QA_FILL_POP, type);
                 return null;
             });
         }
@@ -270,6 +271,7 @@ namespace GameServer {
                     ("PROP_GAME", new JsonObject { ["PROP_TURN"] = have - turns }),
                     ("PROP_CASTLES", CastleChange(castleId, new JsonObject { ["PROP_LAND"] = new JsonArray(lands.Select(x => (JsonNode)x).ToArray()) })),
                     ("PROP_HEROES", HeroChangeOf(heroId, new JsonObject { ["_JOB"] = new JsonArray(1, Now() + jobInfo.NeedSeconds, castleId) }))));
+                QuestProgress(role, blocks, QuestActionId.QA_MODIFY_LAND, type);
                 return null;
             });
         }
@@ -330,6 +332,7 @@ namespace GameServer {
                     ("PROP_GAME", new JsonObject { ["PROP_TURN"] = turns - add, ["PROP_FOOD"] = stock - food }),
                     ("PROP_CASTLES", CastleChange(castleId, new JsonObject { ["PROP_POPULARITY"] = popularity + add })),
                     ("PROP_HEROES", HeroChangeOf(heroId, new JsonObject { ["_JOB"] = new JsonArray(5, Now() + jobInfo.NeedSeconds, castleId) }))));
+                QuestProgress(role, blocks, QuestActionId.QA_GAIN_POPULARITY, castleId);
                 return null;
             });
         }
@@ -339,10 +342,10 @@ namespace GameServer {
         static List<Body> FinishResearch(JsonObject role, int research, long finishedAt) {
             var running = role["PROP_GAME"]["_RESEARCHING"][research.ToString()];
             if (running == null || Number(running) == 0 || (finishedAt > 0 && Number(running) != finishedAt)) return null;
-            return RoleSync(role, ("PROP_GAME", new JsonObject {
+            return QuestProgress(role, RoleSync(role, ("PROP_GAME", new JsonObject {
                 ["_RESEARCHED"] = new JsonObject { [research.ToString()] = 1 },
                 ["_RESEARCHING"] = new JsonObject { [research.ToString()] = 0 },
-            }));
+            })), QuestActionId.QA_FINISHED_RESEARCH, research);
         }
 
         // ResearchRequest keys 0 type, 1 position, 2 research, 3 cash (0: pay the table's gold and
@@ -375,6 +378,7 @@ namespace GameServer {
                         ["PROP_CASH"] = Number(game["PROP_CASH"]) - cash,
                         ["_RESEARCHED"] = new JsonObject { [id.ToString()] = 1 },
                     })));
+                    QuestProgress(role, QuestProgress(role, blocks, QuestActionId.QA_START_RESEARCH, id), QuestActionId.QA_FINISHED_RESEARCH, id);
                     return null;
                 }
                 if (Number(game["PROP_GOLD"]) < info.NeedGold) return "Not enough gold";
@@ -386,6 +390,7 @@ namespace GameServer {
                     ["PROP_FOOD"] = Number(game["PROP_FOOD"]) - info.NeedFood,
                     ["_RESEARCHING"] = new JsonObject { [id.ToString()] = finishAt },
                 })));
+                QuestProgress(role, blocks, QuestActionId.QA_START_RESEARCH, id);
                 return null;
             });
             if (finishAt > 0) FinishAt(c, finishAt, role => FinishResearch(role, id, finishAt));

@@ -109,6 +109,8 @@ namespace GameServer {
                         castleChange["PROP_CASTLES"] = new JsonObject { [key] = taken.DeepClone() };
                     }
                     replies.AddRange(ModelWriter.SyncBlocks("PROP_CASTLES", castleChange));
+                    QuestProgress(role, replies, QuestActionId.QA_WIN_CAMPAIGN, castleId, forceIdx);
+                    if (castleChange["PROP_CASTLES"] != null) CastleTaken(role, replies, castleId);
                 }
 
                 PveForceInfo force;
@@ -121,6 +123,19 @@ namespace GameServer {
                 .Child(PvPResponse._SCRIPT, ModelWriter.Encode(typeof(FightingScript), script))
                 .Children(NetMessage.PROP_HEADER_SYNC_DATA, replies));
             host.Log(string.Format("game -> campaign castle {0} force {1}: {2}", castleId, forceIdx, script["_IS_WIN"]));
+        }
+
+        /// <summary>A player's new role: the castles beside its own (CastleInfo.Neighbor) open to its campaign, none beaten.</summary>
+        static void OpenCampaign(JsonObject role) {
+            var castles = role["PROP_CASTLES"].AsObject();
+            var owned = castles["PROP_CASTLES"].AsObject();
+            var campaign = castles["_CAMPAIGN"] as JsonObject ?? new JsonObject();
+            foreach (var castle in owned.ToList()) {
+                CastleInfo info;
+                if (!Design<CastleInfo>().TryGetValue(int.Parse(castle.Key), out info) || info.Neighbor == null) continue;
+                foreach (int next in info.Neighbor.Where(n => !owned.ContainsKey(n.ToString()) && !campaign.ContainsKey(n.ToString()))) campaign[next.ToString()] = 0;
+            }
+            castles["_CAMPAIGN"] = campaign;
         }
 
         /// <summary>A castle just taken: the role's first castle's layout, every building at level 1, nothing running.</summary>

@@ -231,6 +231,7 @@ namespace GameServer {
                 if (gone.Count == 0) return "Nothing to put on";
                 blocks.AddRange(HeroChange(role, heroId, on));
                 blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_CLOTHES"] = gone, ["_ATTRIBUTES"] = gone.DeepClone() }));
+                if (heroId == Number(role["PROP_HEROES"]["_WARLORD"])) foreach (string slot in SlotFields.Where(on.ContainsKey)) QuestProgress(role, blocks, QuestActionId.QA_EQUIP_WARLORD, Array.IndexOf(SlotFields, slot));
                 return null;
             });
         }

@@ -29,7 +29,7 @@ public class QuestJobsTests {
         using (var session = OpenQuests()) {
             string main = ScreenOf(session, "QuestUI");
             // Row 0 is the newbie quest, then the finished main quest first.
-            Assert.Contains("Visit Phong Chau", main);
+            Assert.Contains("Upgrade a building", main);
             Assert.Contains("Upgrade the headquarters", main);
             long gold = Model(session).GameModel.Gold;
 
@@ -165,7 +165,7 @@ public class QuestJobsTests {
         using (var session = LogIn("quester", "quest123")) {
             string home = ScreenOf(session, "HomeUI");
             // The finished newbie quest shows in green on the bar.
-            Assert.Contains("text detail: \"<color=#4AEE41FF>Visit Phong Chau</color>\"", home);
+            Assert.Contains("text detail: \"<color=#4AEE41FF>Upgrade a building</color>\"", home);
             long gold = Model(session).GameModel.Gold;
             session.Run("call HomeUI.ShowNewBieGuideQuest");
             Assert.True(session.WaitFor(() => ScreenOf(session, "HomeUI").Contains("text detail: \"Research\""), 10f), session.Run("screen"));

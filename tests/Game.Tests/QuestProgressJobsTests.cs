@@ -1,0 +1,164 @@
+using System;
+using System.Linq;
+using Xunit;
+using static GameSession;
+
+/// <summary>
+/// Quests move on when the player does what they ask (J37 main and goal quests, J38 daily quests, J40 newbie
+/// quests), driven as a player against the server stand-in: "keeper" (main quest "Upgrade the headquarters"),
+/// a role made by CreateRole (daily quests), "guided" (newbie quest "Research"), "general" (castles under conquest).
+/// </summary>
+[Collection("Engine")]
+public class QuestProgressJobsTests {
+    /// <summary>From Home: the castle view of the role's capital, then the building of the type.</summary>
+    static void OpenCapitalBuilding(GameSession s, int type) {
+        s.Open("call HomeUI.SelectCastle MapCastleUnit#" + (Model(s).CapitalCastle.CastleInfo.Type - 1), "CastleUI");
+        s.Open("call CastleBuildingsDetail.ClickBuildingDetail " + type, "BuildingUI");
+    }
+
+    static void BackHome(GameSession s) {
+        s.Play("call BuildingUI.Close");
+        s.WaitUntil(() => !s.Has("BuildingUI"), "the building closes");
+        s.Play("call CastleUI.Close");
+        s.WaitUntil(() => s.Has("HomeUI") && !s.Has("CastleUI"), "back at Home");
+    }
+
+    [Fact]
+    public void J37_UpgradingTheHeadquartersFinishesTheMainQuestOnTheBarThenItIsClaimed() {
+        using (var s = new GameSession()) {
+            s.LogIn("keeper", "keeper123");
+            Assert.Contains("text detail: \"Upgrade the headquarters\"\n  text progress: \"0/1\"", ScreenOf(s, "HomeUI"));
+            OpenCapitalBuilding(s, 1);
+            s.Open("call BuildingUI.ShowUpgradeBuilding", "BuildingUpradeUI");
+            s.Play("call BuildingUpradeUI.Confirm false");
+            s.WaitUntil(() => !s.Has("BuildingUpradeUI"), "the upgrade starts");
+            s.Open("call BuildingUI.SkipUpgrade", "SkipTimeItemUI");
+            s.Open("call SkipTimeItemUI.FinishNow", "ConfirmCashUI");
+            s.Play("call ConfirmCashUI.Confirm");
+            s.WaitForText("buildingLevel: \"Lv.2\"");
+            BackHome(s);
+            // A done quest leaves the suggestion bar; the quest list offers its reward.
+            Assert.DoesNotContain("Upgrade the headquarters", ScreenOf(s, "HomeUI"));
+            long gold = Model(s).GameModel.Gold;
+            s.Open("call HomeUI.ShowQuest", "QuestUI");
+            s.Play("call QuestTabMain.GetReward MainQuestCell#0");
+            s.WaitUntil(() => ScreenOf(s, "QuestUI").Contains("Upgrade a farm"), "the next main quest opens");
+            Assert.Equal(gold + 1000, Model(s).GameModel.Gold);
+        }
+    }
+
+    [Fact]
+    public void J38_ANewRoleTrainsSoldiersAndClaimsTheDailyQuest() {
+        using (var s = new GameSession()) {
+            s.Play("call LoginUI.SignIn", "set LoginUI.loginAcc fresh", "set LoginUI.loginPass fresh123", "call LoginUI.Login");
+            Assert.True(s.WaitForScreen("CreateRoleUI", 20f), s.Screen());
+            s.Play("set CreateRoleUI.inputRoleId Trainee", "call CreateRoleUI.Confirm");
+            s.WaitUntil(() => s.Has("HomeUI") && !s.Has("CreateRoleUI"), "the new role at Home");
+            OpenCapitalBuilding(s, 6);
+            s.Play("call BarrackUI.ShowTabLuyenBinh");
+            s.Open("call BarrackUI.LuyenBinh", "BarrackIncreaseMoraleUI");
+            s.Play("set BarrackIncreaseMoraleUI.inputLand 8", "call BarrackIncreaseMoraleUI.Confirm");
+            s.WaitUntil(() => !s.Has("BarrackIncreaseMoraleUI"), "morale rises");
+            BackHome(s);
+            long food = Model(s).GameModel.Food;
+            s.Open("call HomeUI.ShowQuest", "QuestUI");
+            s.Play("set QuestUI.toggleDaily on");
+            Assert.Contains("Progress: 0/10", ScreenOf(s, "QuestUI"));
+            // The finished quest is listed first.
+            s.Play("call QuestTabDaily.GetReward DailyQuestCell#0");
+            s.WaitForText("Progress: 1/10");
+            Assert.DoesNotContain("Train soldiers", ScreenOf(s, "QuestUI"));
+            Assert.Equal(food + 500, Model(s).GameModel.Food);
+        }
+    }
+
+    [Fact]
+    public void J40_StartingAResearchFinishesTheNewbieQuestAndTheBarClaimsIt() {
+        using (var s = new GameSession()) {
+            s.LogIn("guided", "guided123");
+            Assert.Contains("text detail: \"Research\"", ScreenOf(s, "HomeUI"));
+            OpenCapitalBuilding(s, 7);
+            s.Open("call ResearchUI.OnArmy", "ResearchCategoriesUI");
+            s.Open("call ResearchCategoryUI#1.ShowCellDetail ResearchCell#2", "ResearchUpgradeDetailUI");
+            s.Play("call ResearchUpgradeDetailUI.DoResearch");
+            s.WaitUntil(() => !s.Has("ResearchUpgradeDetailUI"), "the research starts");
+            s.Play("key Escape");
+            BackHome(s);
+            Assert.Contains("text detail: \"<color=#4AEE41FF>Research</color>\"", ScreenOf(s, "HomeUI"));
+            s.Play("call HomeUI.ShowNewBieGuideQuest");
+            s.WaitUntil(() => ScreenOf(s, "HomeUI").Contains("text detail: \"Conquer Tam Dai\""), "the next newbie quest");
+            Assert.Equal(53, Model(s).GetCurrentNewbieQuest().QuestId);
+        }
+    }
+
+    [Fact]
+    public void J37_J38_TakingACastleWinsTheDailyCampaignQuestAndMovesTheGoal() {
+        using (var s = new GameSession()) {
+            s.LogIn("general", "general123");
+            // Castle 4: its lord's force is next; beating it takes the castle, the role's third.
+            s.Open("call HomeUI.SelectCastle MapCastleUnit#3", "CastleUI");
+            s.Open("call CastleUI.AttackTroop 4", "SetupAttackUI");
+            // The first hero leads as many infantry as he can (380, above the lord's 250).
+            s.Open("call FightingMap.SetupBase FightingBase#0", "SetupFightingBaseUI");
+            s.Play("call SetupFightingBaseUI.SelectHeroCell HeroSelectCell#1");
+            s.Open("call FightingBasePageUI.ShowSelectSoldier", "FightingSelectSoldierUI");
+            s.Play("call FightingSelectSoldierUI.SelectSoldier FightingSelectSoldierCell#0");
+            s.WaitUntil(() => !s.Has("FightingSelectSoldierUI"), "the soldiers are chosen");
+            s.Play("call SetupFightingBaseUI.Confirm");
+            s.WaitUntil(() => !s.Has("SetupFightingBaseUI"), "the camp is set up");
+            s.Open("call SetupAttackUI.Confirm", "BattleUI");
+            s.Play("call BattleUI.Exit");
+            s.WaitUntil(() => !s.Has("BattleUI"), "the battle closes");
+            s.Play("call CastleUI.Close");
+            s.WaitUntil(() => s.Has("HomeUI") && !s.Has("CastleUI"), "back at Home");
+            s.Open("call HomeUI.ShowQuest", "QuestUI");
+            s.Play("set QuestUI.toggleAchievement on");
+            s.Play("call QuestTabGoal.GetReward GoalQuestCell#0");
+            s.WaitUntil(() => ScreenOf(s, "QuestUI").Contains("Own three castles"), "the next goal quest");
+            Assert.Contains("text progress: \"3/3\"", ScreenOf(s, "QuestUI"));
+            s.Play("set QuestUI.toggleDaily on");
+            long gold = Model(s).GameModel.Gold;
+            s.Play("call QuestTabDaily.GetReward DailyQuestCell#0");
+            s.WaitForText("Progress: 1/10");
+            Assert.DoesNotContain("Win a campaign battle", ScreenOf(s, "QuestUI"));
+            Assert.True(Model(s).GameModel.Gold >= gold + 500);
+        }
+    }
+
+    [Fact]
+    public void J40_ANewRoleUpgradesABuildingForItsFirstNewbieQuestAndWinsAFightBesideItsCastles() {
+        using (var s = new GameSession()) {
+            s.Play("call LoginUI.SignIn", "set LoginUI.loginAcc fresh", "set LoginUI.loginPass fresh123", "call LoginUI.Login");
+            Assert.True(s.WaitForScreen("CreateRoleUI", 20f), s.Screen());
+            s.Play("set CreateRoleUI.inputRoleId Mason", "call CreateRoleUI.Confirm");
+            s.WaitUntil(() => s.Has("HomeUI") && !s.Has("CreateRoleUI"), "the new role at Home");
+            Assert.Equal(51, Model(s).GetCurrentNewbieQuest().QuestId);
+            OpenCapitalBuilding(s, 2);
+            s.Open("call BuildingUI.ShowUpgradeBuilding", "BuildingUpradeUI");
+            s.Play("call BuildingUpradeUI.Confirm false");
+            s.WaitUntil(() => !s.Has("BuildingUpradeUI"), "the upgrade starts");
+            s.Open("call BuildingUI.SkipUpgrade", "SkipTimeItemUI");
+            s.Open("call SkipTimeItemUI.FinishNow", "ConfirmCashUI");
+            s.Play("call ConfirmCashUI.Confirm");
+            s.WaitForText("buildingLevel: \"Lv.2\"");
+            BackHome(s);
+            Assert.True(Model(s).IsCurrentNewBiewQuestFinished());
+
+            // The castles beside the role's own (its kingdom's capital and Tam Dai) are open to the campaign.
+            var owned = Model(s).UserCastles.OccupiedCastles.Dictionary.Keys.ToList();
+            var open = Model(s).UserCastles.InProgressCastles.Dictionary.Keys.OrderBy(id => id).ToList();
+            Assert.Equal(owned.SelectMany(id => CastleInfo.mapInfo[id].Neighbor).Except(owned).Distinct().OrderBy(id => id), open);
+            s.Open("call HomeUI.SelectCastle MapCastleUnit#" + (CastleInfo.mapInfo[open[0]].Type - 1), "CastleUI");
+            s.Open("call CastleUI.AttackTroop 0", "SetupAttackUI");
+            s.Open("call FightingMap.SetupBase FightingBase#0", "SetupFightingBaseUI");
+            s.Play("call SetupFightingBaseUI.SelectHeroCell HeroSelectCell#1");
+            s.Open("call FightingBasePageUI.ShowSelectSoldier", "FightingSelectSoldierUI");
+            s.Play("call FightingSelectSoldierUI.SelectSoldier FightingSelectSoldierCell#0");
+            s.WaitUntil(() => !s.Has("FightingSelectSoldierUI"), "the soldiers are chosen");
+            s.Play("call SetupFightingBaseUI.Confirm");
+            s.WaitUntil(() => !s.Has("SetupFightingBaseUI"), "the camp is set up");
+            s.Open("call SetupAttackUI.Confirm", "BattleUI");
+            s.WaitUntil(() => Model(s).UserCastles.InProgressCastles[open[0]] == 1, "the first force beaten");
+        }
+    }
+}
