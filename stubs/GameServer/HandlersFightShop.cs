@@ -86,6 +86,7 @@ namespace GameServer {
                 theirs["_ENEMY_INFO"] = role["PROP_INDEX"].DeepClone();
                 theirs["_IS_MY_SCOUT"] = false;
                 Change(enemy.Role, "PROP_BATTLE", new JsonObject { ["_SCOUT_REPORT"] = new JsonObject { [theirId.ToString()] = theirs } });
+                QuestProgress(role, blocks, QuestActionId.QA_SCOUT);
             }
             c.Send(Wire.Reply(req).Int(ScoutResponse._SCOUT_RESULT, id).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
         }
@@ -121,6 +122,7 @@ namespace GameServer {
                 foreach (var t in troops) force[t.Key.ToString()] = new JsonArray(t.Value.Select(v => (JsonNode)v).ToArray());
                 if (role["PROP_BATTLE"] is JsonObject battle) battle.Remove("_DEFENSIVE_INFO");
                 blocks.AddRange(Change(role, "PROP_BATTLE", new JsonObject { ["_DEFENSIVE_INFO"] = force }));
+                QuestProgress(role, blocks, QuestActionId.QA_BO_PHONG);
                 return null;
             });
         }
@@ -197,6 +199,7 @@ namespace GameServer {
                 }
                 blocks.AddRange(Change(role, "PROP_BATTLE", battle));
                 Change(enemy.Role, "PROP_BATTLE", new JsonObject { ["_COMBAT_REPORTS"] = new JsonObject { [id.ToString()] = report.DeepClone() } });
+                QuestProgress(role, blocks, QuestActionId.QA_PVP);
             }
             c.Send(Wire.Reply(req)
                 .Child(PvPResponse._SCRIPT, ModelWriter.Encode(typeof(FightingScript), script))
@@ -291,7 +294,8 @@ namespace GameServer {
         /// <summary>
         /// The fight script of a PvP battle on the defender's kingdom map, as the campaign's: the
         /// attacker's first troop against the defender's first in one round of two turns, each side's
-        /// tactic striking once.
+        /// tactic striking once: the attacker's kills killed defenders, the defender's lost attackers. The
+        /// forces carry what each troop has left (_REMAIN_NUMBER), which the report counts as losses.
         /// </summary>
         static JsonObject PvPScript(int id, JsonObject attacker, JsonObject defender, SortedDictionary<int, int[]> atk,
             SortedDictionary<int, int[]> def, int atkIdx, bool win, int killed, int lost) {
@@ -305,22 +309,29 @@ namespace GameServer {
                 }
                 return list;
             };
-            Func<SortedDictionary<int, int[]>, JsonObject> forcesOf = troops => {
-                var forces = new JsonObject();
-                for (int i = 0; i < 6; i++) {
-                    int[] t;
-                    forces[i.ToString()] = new JsonArray((troops.TryGetValue(i, out t) ? t : new int[PackTroopParams.COUNT]).Select(v => (JsonNode)v).ToArray());
-                }
-                return forces;
-            };
             int[] a = atk[atkIdx];
             int defIdx = def.Keys.First();
             int[] d = def[defIdx];
+            killed = Math.Max(0, Math.Min(killed, d[PackTroopParams._DEPLOYED_NUMBER]));
+            lost = Math.Max(0, Math.Min(lost, a[PackTroopParams._DEPLOYED_NUMBER]));
+            // Each troop as it ends the fight: the one that fought has lost its share and its tactic
+            // struck (BattleReportPlayer counts both); the others are whole.
+            Func<SortedDictionary<int, int[]>, int, int, JsonObject> forcesOf = (troops, fought, loss) => {
+                var forces = new JsonObject();
+                for (int i = 0; i < 6; i++) {
+                    int[] t = new int[PackTroopParams.COUNT], given;
+                    if (troops.TryGetValue(i, out given)) Array.Copy(given, t, Math.Min(given.Length, t.Length));
+                    if (t[PackTroopParams._HERO_ID] > 0 && t[PackTroopParams._DEPLOYED_NUMBER] > 0) {
+                        t[PackTroopParams._REMAIN_NUMBER] = t[PackTroopParams._DEPLOYED_NUMBER] - (i == fought ? loss : 0);
+                        t[PackTroopParams._BINH_PHAP_SUCCESS] = i == fought ? 1 : 0;
+                    }
+                    forces[i.ToString()] = new JsonArray(t.Select(v => (JsonNode)v).ToArray());
+                }
+                return forces;
+            };
             var turns = new JsonObject {
-                ["0"] = new JsonArray(0, 1, 1, a[PackTroopParams._CHIENPHAP_ID], 2, a[PackTroopParams._HERO_ID], 3, d[PackTroopParams._HERO_ID],
-                    4, d[PackTroopParams._SOLDIER_ID], 5, killed, 36, 1),
-                ["1"] = new JsonArray(0, 1, 1, d[PackTroopParams._CHIENPHAP_ID], 2, d[PackTroopParams._HERO_ID], 3, a[PackTroopParams._HERO_ID],
-                    4, a[PackTroopParams._SOLDIER_ID], 5, lost, 36, 0),
+                ["0"] = TurnValues(a, d, defIdx, killed, true),
+                ["1"] = TurnValues(d, a, atkIdx, lost, false),
             };
             int kingdom = (int)Num(defender["PROP_INDEX"]["_KINGDOM_ID"]);
             KingdomInfo info;
@@ -331,8 +342,8 @@ namespace GameServer {
                 ["_DEFENDER_INFO"] = defender["PROP_INDEX"].DeepClone(),
                 ["_ATT_HEROES"] = heroesOf(attacker, atk),
                 ["_DEF_HEROES"] = heroesOf(defender, def),
-                ["_ATT_ARMY_FORCE"] = forcesOf(atk),
-                ["_DEF_ARMY_FORCE"] = forcesOf(def),
+                ["_ATT_ARMY_FORCE"] = forcesOf(atk, atkIdx, lost),
+                ["_DEF_ARMY_FORCE"] = forcesOf(def, defIdx, killed),
                 ["_IS_WIN"] = win,
                 ["_IS_ATTACKER"] = true,
                 ["_MAP_ID"] = map,
@@ -342,6 +353,89 @@ namespace GameServer {
                     new JsonObject { ["_ATTACK_TROOP_ID"] = atkIdx, ["_DEFEND_TROOP_ID"] = defIdx, ["_ATTACKER_WIN"] = win, ["_TURNS"] = turns }
                 },
             };
+        }
+
+        /// <summary>
+        /// One turn of the fight: the troop own strikes the troop enemy (slot enemyIdx) with its tactic
+        /// and kills dmg soldiers. Beside the keys of every turn (0-5, 36), the values that a tactic's
+        /// effect text (DataHelper.CPDmgEffectText) and BattleUI's damage read, all from that strike:
+        /// the kill before the tactic's factor (ChienPhapInfo.DmgFactor) and after it, what the enemy
+        /// troop has left and its share lost, the turns left in the round. Nothing is blocked, bought
+        /// over or lost to the own tactic in this fight (0), and no guard is shown (key 70 absent).
+        /// </summary>
+        static JsonArray TurnValues(int[] own, int[] enemy, int enemyIdx, int dmg, bool attacker) {
+            int tactic = own[PackTroopParams._CHIENPHAP_ID], before = enemy[PackTroopParams._DEPLOYED_NUMBER];
+            ChienPhapInfo info;
+            float factor = Design<ChienPhapInfo>().TryGetValue(tactic, out info) && info.DmgFactor > 0 ? info.DmgFactor : 1f;
+            int former = (int)(dmg / factor);
+            var values = new SortedDictionary<int, int> {
+                [(int)CombatTurnData.TURN_CODE] = (int)CombatActionCode.ACTION_NORMAL,
+                [(int)CombatTurnData.ATTACKER_CP_ID] = tactic,
+                [(int)CombatTurnData.ATTACKER_HERO_ID] = own[PackTroopParams._HERO_ID],
+                [(int)CombatTurnData.DEFENDER_HERO_ID] = enemy[PackTroopParams._HERO_ID],
+                [(int)CombatTurnData.DEFENDER_SOLDIER_ID] = enemy[PackTroopParams._SOLDIER_ID],
+                [(int)CombatTurnData.ATTACKER_CP_VALUE] = dmg,
+                [ScriptValueId.IS_ATTACK_FORCE] = attacker ? 1 : 0,
+                [(int)CombatTurnData.ATTACKER_SOLDIER_ID] = own[PackTroopParams._SOLDIER_ID],
+                [ScriptValueId.MUA_CHUOC_MYSOLDIER_DIE] = 0,
+                [(int)CombatTurnData.CP_ADDITIONAL_1] = dmg - former,
+                [(int)CombatTurnData.CP_ADDITIONAL_2] = (int)Math.Round((factor - 1) * 100),
+                [(int)CombatTurnData.CP_FORMER_DMG] = former,
+                [(int)CombatTurnData.CP_DMG] = dmg,
+                [(int)CombatTurnData.CP_DEFENDER_DMG] = dmg,
+                [(int)CombatTurnData.DAMAGE] = dmg,
+                [(int)CombatTurnData.DEFENDER_REMAIN_HP] = Math.Max(0, before - dmg),
+                [(int)CombatTurnData.SECONDARY_SOLDIER_ID] = enemy[PackTroopParams._SOLDIER_ID],
+                [(int)CombatTurnData.FIREDUST_DMG] = dmg,
+                [(int)CombatTurnData.IS_DEFENDING] = 0,
+                [(int)CombatTurnData.DEFENDER_FIRST] = 0,
+                [(int)CombatTurnData.FIREDUST_BLOCKED_DMG] = 0,
+                [(int)CombatTurnData.DEFENDER_KILLED_HP_BLOCKED] = 0,
+                [(int)CombatTurnData.CP_ADDITIONAL_3] = before > 0 ? dmg * 100 / before : 0,
+                [(int)CombatTurnData.CP_ALIVE_TURN2] = attacker ? 1 : 0,
+                [(int)CombatTurnData.CP_ALIVE_TURN] = attacker ? 1 : 0,
+                [(int)CombatTurnData.ADD_SOLDIER_ID] = 0,
+            };
+            // BattleUI.TakeDamageAll (tactic 22): the kill of each enemy slot k under key 46 + k.
+            if (enemyIdx < 6) values[ScriptValueId.ENEMY_DIED_1 + enemyIdx] = dmg;
+            return new JsonArray(values.SelectMany(p => new JsonNode[] { p.Key, p.Value }).ToArray());
+        }
+
+        /// <summary>
+        /// Called for every role at load (World.CompleteRole). A hero the state gives no skill gets what
+        /// NewHero builds from HeroInfo (skill, and the base stats when he has none) and its tactic pack for
+        /// his kind; a hero without a soldier limit (_BINH_LUC) gets the soldiers the hero screen shows
+        /// for him (DataHelper.HeroLevelSoldiers).
+        /// </summary>
+        public static void CompleteHeroes(JsonObject role) {
+            var heroes = role["PROP_HEROES"] == null ? null : role["PROP_HEROES"]["_HEROES"] as JsonObject;
+            if (heroes == null) return;
+            foreach (var pair in heroes) {
+                var hero = pair.Value as JsonObject;
+                HeroInfo info;
+                if (hero == null || !Design<HeroInfo>().TryGetValue(int.Parse(pair.Key), out info)) continue;
+                var built = NewHero(info);
+                var skill = hero["_KY_NANG"] as JsonArray;
+                if (skill == null || skill.Count == 0 || Number(skill[0]) == 0) {
+                    hero["_KY_NANG"] = built["_KY_NANG"].DeepClone();
+                    string pack = info.Kind == HeroKind.KIND_STRENGTH ? "_CHIEN_PHAP" : "_MUU_LUOC";
+                    if (Tactics(hero, pack).All(t => t == 0)) hero[pack] = built[pack].DeepClone();
+                }
+                var attributes = hero["_ATTRIBUTES"] as JsonArray;
+                if (attributes == null) hero["_ATTRIBUTES"] = attributes = built["_ATTRIBUTES"].AsArray().DeepClone().AsArray();
+                while (attributes.Count < HeroAttributes.COUNT) attributes.Add(0);
+                if (Number(attributes[HeroAttributes._BINH_LUC]) == 0) attributes[HeroAttributes._BINH_LUC] = SoldierLimit(hero, info);
+            }
+        }
+
+        /// <summary>DataHelper.HeroLevelSoldiers from the hero's state: his grown base soldiers by loyalty and age effect (AgeInfo).</summary>
+        static int SoldierLimit(JsonObject hero, HeroInfo info) {
+            long loyal = hero["_LOYAL"] == null ? info.Loyal : Number(hero["_LOYAL"]);
+            long age = DataHelper.findCurYear(Now()) - Number(hero["_BIRTH_YEAR"]);
+            int effect = Design<AgeInfo>().Values.OrderBy(r => r.id).Where(r => age < r.Max).Select(r => r.Effect).FirstOrDefault();
+            float dev = DataHelper.HeroDevStat(info.DevSoldiers, (int)Number(hero["_REBORN_COUNT"]));
+            float soldiers = DataHelper.HeroBaseStat(dev, (int)Math.Max(1, Number(hero["_LEVEL"])), info.Soldiers);
+            return (int)(soldiers * loyal * effect / 10000f);
         }
 
         // ---- shop and sale-off ----
@@ -813,9 +907,15 @@ namespace GameServer {
             return (Dictionary<int, T>)DesignTable(typeof(T));
         }
 
+        /// <summary>The folder of this source file, as the compiler saw it.</summary>
+        static string SourceFolder([System.Runtime.CompilerServices.CallerFilePath] string path = "") {
+            return Path.GetDirectoryName(path);
+        }
+
         /// <summary>
         /// A design table read once with the client's own reader (the class's ReadAll) from the client's
-        /// Resources folder (UnityEngine.Resources.Root), else from src/Resources/Excels found upwards, kept
+        /// Resources folder (UnityEngine.Resources.Root), else from src/Resources/Excels found upwards from the
+        /// current folder, the program's or this source file's (a build whose output lies outside the tree), kept
         /// apart from the client's copy (the reader fills the class's static map, which is put back);
         /// without either, the client's copy when one is loaded.
         /// </summary>
@@ -825,7 +925,7 @@ namespace GameServer {
                 if (designTables.TryGetValue(table, out rows)) return rows;
                 FieldInfo map = table.GetField("mapInfo");
                 var roots = new List<string> { UnityEngine.Resources.Root };
-                foreach (string folder in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory }) {
+                foreach (string folder in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory, SourceFolder() }) {
                     for (var d = new DirectoryInfo(folder); d != null; d = d.Parent) roots.Add(Path.Combine(d.FullName, "src", "Resources"));
                 }
                 foreach (string root in roots) {

@@ -54,7 +54,7 @@ namespace GameServer {
                 ["_USER_ID"] = account.UserId,
                 ["_USER_NAME"] = account.RoleName,
                 ["_WARLORD"] = heroes == null || heroes["_WARLORD"] == null ? 0 : (int)heroes["_WARLORD"],
-                ["_GLORY"] = index["_GLORY"] == null ? 0 : (long)index["_GLORY"],
+                ["_GLORY"] = Number(index["_GLORY"]),
                 ["_STATUS"] = 0,
                 ["_POWER"] = 0,
             };
@@ -135,7 +135,7 @@ namespace GameServer {
             List<Body> list;
             int count;
             lock (world.Lock) {
-                var all = Guilds.Select(p => (JsonObject)p.Value).OrderByDescending(g => (long)g["_GLORY"]).ToList();
+                var all = Guilds.Select(p => (JsonObject)p.Value).OrderByDescending(g => Number(g["_GLORY"])).ToList();
                 count = all.Count;
                 list = all.Skip(page * size).Take(size).Select(EncodeGuild).ToList();
             }
@@ -171,7 +171,7 @@ namespace GameServer {
             lock (world.Lock) {
                 var prices = account.Role["PROP_PRICES"] == null ? null : account.Role["PROP_PRICES"]["_PRICES"];
                 int price = prices == null || prices["12"] == null ? 0 : (int)prices["12"];
-                long cash = (long)account.Role["PROP_GAME"]["PROP_CASH"];
+                long cash = Number(account.Role["PROP_GAME"]["PROP_CASH"]);
                 if (GuildIdOf(account) != 0) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "You are already in a guild");
                     return;
@@ -190,7 +190,7 @@ namespace GameServer {
                     ["_NAME"] = name,
                     ["_PRESIDENT"] = account.UserId,
                     ["_ICON"] = icon,
-                    ["_GLORY"] = 0,
+                    ["_GLORY"] = 0L,
                     ["_RANK"] = Guilds.Count + 1,
                     ["_MAX_NUM_OF_MEMBER"] = 30,
                     ["_OFFICIAL_MESSAGE"] = "",
@@ -421,7 +421,7 @@ namespace GameServer {
                     return;
                 }
                 var game = c.Account.Role["PROP_GAME"];
-                long cash = (long)game["PROP_CASH"], gold = (long)game["PROP_GOLD"];
+                long cash = Number(game["PROP_CASH"]), gold = Number(game["PROP_GOLD"]);
                 if (cash < info.NeedCash || gold < info.NeedGold) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "Not enough resources");
                     return;

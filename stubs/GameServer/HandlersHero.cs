@@ -14,21 +14,71 @@ namespace GameServer {
     public partial class GameService {
         // Hero slots of the equipment types (ClothesInfo.Type: ClothesGroup 0 helmet .. 6 seal).
         static readonly string[] SlotFields = { "_HELMET", "_ARMOR", "_WEAPON", "_RIDING", "_GLOVES", "_BOOTS", "_SEAL" };
-        // Items: recruit ticket and coin (RecruitHeroTabRecruit), summon ticket (RecruitHeroTabSummon),
-        // free skill change (HeroChangeSkillUI).
-        const int ItemRecruitTicket = 57, ItemRecruitCoin = 9, ItemSummonTicket = 59, ItemFreeSkillChange = 56;
-        // Price ids of PROP_PRICES (CostCashInfo): recruit x1, change a hero's skill, change a seal's kingdom.
-        const int PriceRecruit = 3, PriceChangeSkill = 8, PriceSealKingdom = 21;
+        // Items: recruit ticket and coin, special recruit ticket and coin (RecruitHeroTabRecruit), summon
+        // ticket (RecruitHeroTabSummon), free skill change (HeroChangeSkillUI), hero exp (RecruitHeroTabExplore).
+        const int ItemRecruitTicket = 57, ItemRecruitCoin = 9, ItemSpecialTicket = 58, ItemSpecialCoin = 10;
+        const int ItemSummonTicket = 59, ItemFreeSkillChange = 56, ItemPatrolExp = 52;
+        // Price ids of PROP_PRICES (CostCashInfo): recruit x1 (x10, special x1, special x10 follow, the
+        // ids of the recruit kinds), change a hero's skill, change a seal's kingdom.
+        const int PriceRecruit = 3, PriceRecruitSpecial10 = 6, PriceChangeSkill = 8, PriceSealKingdom = 21;
         // DeleteInventoryRequest types (ResourceType): equipment, gem.
         const int DeleteEquipment = 35, DeleteGem = 37;
-        const int PatrolCooldown = 1800, PatrolGold = 1000;
+        // Patrol, as PatrolAssignHeroUI states it: 30 turns, the hero away 1800 s and gaining 20,000 exp
+        // (DataHelper.HeroWorkingTime and HeroJobExp with the research effects 19 and 18), ten a day
+        // (RecruitHeroTabExplore). The tab's rewards, the exp item and summon tickets, come in amounts no
+        // table gives (PatrolRewardInfo is not shipped): the stand-in gives 1 and 10.
+        const int PatrolTurns = 30, PatrolSeconds = 1800, PatrolExp = 20000, PatrolsADay = 10;
+        const int PatrolTimeEffect = 19, PatrolExpEffect = 18, PatrolExpItems = 1, PatrolTickets = 10;
+        // A role's start where its state holds none (StartRole). From no table: three offers a sale-off
+        // group (ShopSaleOffGroup's cells), renewed after an hour, a day and a week; a jackpot as warrior's
+        // in state.json: one free ticket, 5,000 gems as the big prize, renewed after an hour, 14 prizes
+        // alternating gold (1,000 times the slot number) and one of the first five items of ItemInfo.
+        const int SaleOffsShown = 3, JackpotPrizes = 14, JackpotItems = 5, JackpotFreeTickets = 1, JackpotStartCash = 5000;
+        static readonly string[] SaleOffGroups = { "_HOURLY_SALE_OFF", "_DAILY_SALE_OFF", "_WEEKLY_SALE_OFF" };
+        static readonly long[] SaleOffSeconds = { 3600, 86400, 7 * 86400 };
 
-
-
-
-
-
-
+        /// <summary>
+        /// What the screens read of any role, where its state holds none (World.CompleteRole): the
+        /// CostCashInfo price of each id, three SaleOffInfo offers in each sale-off group, and a jackpot.
+        /// </summary>
+        internal static void StartRole(JsonObject role) {
+            if (!(role["PROP_PRICES"] is JsonObject)) role["PROP_PRICES"] = new JsonObject();
+            var prices = role["PROP_PRICES"]["_PRICES"] as JsonObject;
+            if (prices == null) role["PROP_PRICES"]["_PRICES"] = prices = new JsonObject();
+            foreach (var row in Design<CostCashInfo>().Values.OrderBy(r => r.id)) {
+                if (!prices.ContainsKey(row.id.ToString())) prices[row.id.ToString()] = row.Cash;
+            }
+            if (!(role["PROP_ACTIVITY"] is JsonObject)) role["PROP_ACTIVITY"] = new JsonObject();
+            var activity = role["PROP_ACTIVITY"].AsObject();
+            long now = Now();
+            var offers = Design<SaleOffInfo>().Keys.OrderBy(id => id).ToList();
+            for (int g = 0; g < SaleOffGroups.Length && offers.Count > 0; g++) {
+                if (activity[SaleOffGroups[g]] != null) continue;
+                var ids = new JsonArray(Enumerable.Range(0, SaleOffsShown).Select(i => (JsonNode)offers[i % offers.Count]).ToArray());
+                var group = new JsonObject { ["_NEXT_REFRESH_AT"] = now + SaleOffSeconds[g], ["_LAST_UPDATE_AT"] = now, ["_BOUGHT_LIST"] = new JsonArray() };
+                if (g == 0) {
+                    // The hourly slots' own prices, 0: the table's (DataHelper.GetSaleOffInfo).
+                    group["_SALE_OFF_LIST_IDS"] = ids;
+                    group["_SALE_OFF_LIST_VALUES"] = new JsonArray(Enumerable.Repeat(0, SaleOffsShown).Select(x => (JsonNode)x).ToArray());
+                    group["_SALE_OFF_LIST_PRICES"] = new JsonArray(Enumerable.Repeat(0, SaleOffsShown).Select(x => (JsonNode)x).ToArray());
+                } else {
+                    group["_SALE_OFF_LIST"] = ids;
+                }
+                activity[SaleOffGroups[g]] = group;
+            }
+            if (activity["_JACKPOT"] == null) {
+                var items = Design<ItemInfo>().Keys.OrderBy(id => id).Take(JackpotItems).ToList();
+                var prizes = new JsonArray();
+                for (int i = 0; i < JackpotPrizes; i++) {
+                    prizes.Add(i % 2 == 0 || items.Count == 0
+                        ? new JsonObject { ["_ID"] = i + 1, ["_RESOURCES"] = new JsonObject { ["1"] = new JsonArray(ResourceType.RES_GOLD, (i + 1) * 1000, 0) } }
+                        : new JsonObject { ["_ID"] = i + 1, ["_ITEMS"] = new JsonObject { ["1"] = new JsonArray(items[i % items.Count], 1, 0) } });
+                }
+                activity["_JACKPOT"] = new JsonObject {
+                    ["_NEXT_REFRESH_AT"] = now + 3600, ["_LAST_UPDATE_AT"] = now, ["_FREE_TICKET"] = JackpotFreeTickets, ["_USED_TICKET"] = 0,
+                    ["_GOT_PURPLE_HERO"] = false, ["_CUR_CASH_REWARD"] = JackpotStartCash, ["_REWARDS"] = prizes };
+            }
+        }
 
         /// <summary>
         /// Runs a change of the role under the lock: change returns an error text to refuse, or
@@ -108,6 +158,7 @@ namespace GameServer {
                     if (GameValue(role, "PROP_CASH") < cash) return "Not enough cash";
                     blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_CASH"] = GameValue(role, "PROP_CASH") - cash }));
                     blocks.AddRange(HeroChange(role, heroId, new JsonObject { ["_LOYAL"] = 110 }));
+                    QuestProgress(role, blocks, QuestActionId.QA_INC_HERO_LOYAL, heroId);
                     return null;
                 }
                 int gold = DataHelper.CostGoldIncHeroLoyal(loyal);
@@ -115,6 +166,7 @@ namespace GameServer {
                 if (GameValue(role, "PROP_GOLD") < gold) return "Not enough gold";
                 blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_GOLD"] = GameValue(role, "PROP_GOLD") - gold }));
                 blocks.AddRange(HeroChange(role, heroId, new JsonObject { ["_LOYAL"] = 100 }));
+                QuestProgress(role, blocks, QuestActionId.QA_INC_HERO_LOYAL, heroId);
                 return null;
             });
         }
@@ -173,6 +225,7 @@ namespace GameServer {
                     blocks.AddRange(HeroChange(role, heroId, new JsonObject { [slot] = piece.DeepClone(), [slot + "_ATT"] = stock == null ? new JsonArray() : stock.DeepClone() }));
                 }
                 blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_CLOTHES"] = clothes, ["_ATTRIBUTES"] = attributes }));
+                if (!remove && heroId == Number(role["PROP_HEROES"]["_WARLORD"])) QuestProgress(role, blocks, QuestActionId.QA_EQUIP_WARLORD, Array.IndexOf(SlotFields, slot));
                 return null;
             });
         }
@@ -195,6 +248,7 @@ namespace GameServer {
                 piece = (JsonArray)piece.DeepClone();
                 piece[Equipment._LEVEL] = toLevel;
                 blocks.AddRange(PieceChange(role, piece, heroId));
+                if (heroId > 0 && heroId == Number(role["PROP_HEROES"]["_WARLORD"])) QuestProgress(role, blocks, QuestActionId.QA_UPGRADE_EQUIP_OF_WARLORD, Design<ClothesInfo>()[(int)piece[Equipment._ITEM_TYPE]].Type);
                 return null;
             });
         }
@@ -243,16 +297,23 @@ namespace GameServer {
             });
         }
 
-        /// <summary>A new hero of the role (the hero table's base stats), its id the HeroInfo id.</summary>
+        /// <summary>
+        /// A new hero of the role (the hero table's base stats, skill and tactic, the tactic in the pack the camp
+        /// setup reads for his kind: FightingBasePageUI, kind 1 ChienPhap, else MuuLuoc), its id the HeroInfo id.
+        /// </summary>
         static JsonObject NewHero(HeroInfo info) {
-            return new JsonObject {
+            var tactic = new JsonArray(info.ChienPhap, 0, 0);
+            var hero = new JsonObject {
                 ["_LOYAL"] = info.Loyal, ["_BIRTH_YEAR"] = DataHelper.findCurYear(Now()) - info.Age, ["_EXP"] = 0, ["_LEVEL"] = 1,
                 ["_REBORN_COUNT"] = 0, ["_POWER"] = info.Strength + info.Intelligence + info.Agility, ["_TITLE"] = 0,
                 ["_ACTIVE_LIEN_HOP"] = false, ["_ACTIVE_LIEN_KET"] = false,
                 ["_ATTRIBUTES"] = new JsonArray(0, info.Strength, info.Agility, info.Intelligence, info.Soldiers, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 0),
-                ["_KY_NANG"] = new JsonArray(info.Skill, Design<SkillOfHeroExpInfo>()[1].Exp, 1, 1), ["_CHIEN_PHAP"] = new JsonArray(), ["_MUU_LUOC"] = new JsonArray(),
+                ["_KY_NANG"] = new JsonArray(info.Skill, Design<SkillOfHeroExpInfo>()[1].Exp, 1, 1),
+                ["_CHIEN_PHAP"] = info.Kind == HeroKind.KIND_STRENGTH ? tactic : new JsonArray(), ["_MUU_LUOC"] = info.Kind == HeroKind.KIND_STRENGTH ? new JsonArray() : tactic,
                 ["_JOB"] = new JsonArray(), ["_FUNC"] = new JsonArray(),
             };
+            hero["_ATTRIBUTES"][HeroAttributes._BINH_LUC] = SoldierLimit(hero, info);
+            return hero;
         }
 
         /// <summary>Adds a hero to the role; the gift (GiftPack fields) that shows it.</summary>
@@ -262,26 +323,68 @@ namespace GameServer {
             return new JsonObject { ["_HEROES"] = new JsonObject { [info.id.ToString()] = hero.DeepClone() } };
         }
 
-        // RecruitRequest keys 0 type (3 one, 4 ten, 5 one special, 6 ten special), 1 cash (0: a
-        // ticket or coin): one hero the role does not have yet, in answer key 0 as a GiftPack.
+        /// <summary>
+        /// A new piece of equipment in the inventory: level 1, no gem slot, the table's stats; its id
+        /// the next after every piece of the role (in the inventory or worn). The piece, for the gift.
+        /// </summary>
+        static JsonArray GivePiece(JsonObject role, ClothesInfo info, int quality, List<Body> blocks) {
+            var inventory = role["PROP_INVENTORY"].AsObject();
+            if (!(inventory["_CLOTHES"] is JsonObject)) inventory["_CLOTHES"] = new JsonObject();
+            var worn = role["PROP_HEROES"]["_HEROES"].AsObject().Where(h => h.Value is JsonObject).SelectMany(h => SlotFields.Select(f => h.Value[f] as JsonArray))
+                .Where(p => p != null && p.Count > Equipment._ID).Select(p => (int)Number(p[Equipment._ID]));
+            int id = inventory["_CLOTHES"].AsObject().Select(p => int.Parse(p.Key)).Concat(worn).DefaultIfEmpty(0).Max() + 1;
+            var piece = new int[Equipment.COUNT];
+            piece[Equipment._ID] = id;
+            piece[Equipment._ITEM_TYPE] = info.id;
+            piece[Equipment._GEM_1] = piece[Equipment._GEM_2] = piece[Equipment._GEM_3] = -1;
+            piece[Equipment._QUALITY] = quality;
+            piece[Equipment._LEVEL] = 1;
+            var stats = new int[19];
+            stats[HeroAttributes._STRENGTH] = info.Strength;
+            stats[HeroAttributes._AGILITY] = info.Agility;
+            stats[HeroAttributes._INTELLIGENCE] = info.Intelligence;
+            stats[HeroAttributes._SOLDIERS] = info.Soldiers;
+            blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject {
+                ["_CLOTHES"] = new JsonObject { [id.ToString()] = new JsonArray(piece.Select(v => (JsonNode)v).ToArray()) },
+                ["_ATTRIBUTES"] = new JsonObject { [id.ToString()] = new JsonArray(stats.Select(v => (JsonNode)v).ToArray()) } }));
+            return new JsonArray(piece.Select(v => (JsonNode)v).ToArray());
+        }
+
+        // RecruitRequest keys 0 type (3 one, 4 ten, 5 one special, 6 ten special), 1 cash (0: the
+        // kind's ticket or coins): one reward or ten, in answer key 0 as a GiftPack of source
+        // Source_Recruit. Each is a hero the role does not have yet, by id (the special kinds the
+        // rarest first), and once none is left a piece of equipment (ClothesInfo, not a seal, in turn),
+        // of quality 1, or 2 for the special kinds (no table gives it). Cash pays the kind's price
+        // (PROP_PRICES of the kind's id); else one ticket (single), or coins, one or ten.
         [Cmd(52)]
         void Recruit(GameConnection c, Req req) {
             int type = req.Data.getInt(RecruitRequest._RECRUIT_TYPE), cash = req.Data.getInt(RecruitRequest._CASH);
             RoleChange(c, req, (role, blocks, body) => {
-                if (type != 3) return "Only the single recruit is open";
+                if (type < PriceRecruit || type > PriceRecruitSpecial10) return "Unknown recruit " + type;
+                bool special = type >= PriceRecruit + 2, ten = (type - PriceRecruit) % 2 == 1;
+                var owned = role["PROP_HEROES"]["_HEROES"].AsObject();
+                var found = Design<HeroInfo>().Values.Where(h => !owned.ContainsKey(h.id.ToString()))
+                    .OrderBy(h => special ? -h.Rare : 0).ThenBy(h => h.id).Take(ten ? 10 : 1).ToList();
+                var pieces = Design<ClothesInfo>().Values.Where(e => e.Type != ClothesInfo.SEAL).OrderBy(e => e.id).ToList();
+                if (found.Count < (ten ? 10 : 1) && pieces.Count == 0) return "Every hero is recruited";
                 if (cash > 0) {
-                    if (cash != Price(role, PriceRecruit)) return "The price is " + Price(role, PriceRecruit);
+                    if (cash != Price(role, type)) return "The price is " + Price(role, type);
                     if (GameValue(role, "PROP_CASH") < cash) return "Not enough cash";
                     blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_CASH"] = GameValue(role, "PROP_CASH") - cash }));
                 } else {
-                    int item = ItemCount(role, ItemRecruitTicket) > 0 ? ItemRecruitTicket : ItemRecruitCoin;
-                    if (ItemCount(role, item) <= 0) return "No recruit ticket";
-                    blocks.AddRange(ItemChange(role, item, ItemCount(role, item) - 1));
+                    int ticket = special ? ItemSpecialTicket : ItemRecruitTicket, coin = special ? ItemSpecialCoin : ItemRecruitCoin;
+                    int item = !ten && ItemCount(role, ticket) > 0 ? ticket : coin, need = ten ? 10 : 1;
+                    if (ItemCount(role, item) < need) return ten ? "Ten recruit coins are needed" : "No recruit ticket";
+                    blocks.AddRange(ItemChange(role, item, ItemCount(role, item) - need));
                 }
-                var owned = role["PROP_HEROES"]["_HEROES"].AsObject();
-                var info = Design<HeroInfo>().Values.OrderBy(h => h.id).FirstOrDefault(h => !owned.ContainsKey(h.id.ToString()));
-                if (info == null) return "Every hero is recruited";
-                body.Child(RecruitResponse._REWARD, GiftBody(GiveHero(role, info, blocks)));
+                var heroes = new JsonObject();
+                foreach (var info in found) heroes[info.id.ToString()] = GiveHero(role, info, blocks)["_HEROES"][info.id.ToString()].DeepClone();
+                var clothes = new JsonObject();
+                for (int i = found.Count; i < (ten ? 10 : 1); i++) {
+                    var piece = GivePiece(role, pieces[(i - found.Count) % pieces.Count], special ? 2 : 1, blocks);
+                    clothes[piece[Equipment._ID].ToString()] = piece;
+                }
+                body.Child(RecruitResponse._REWARD, GiftBody(new JsonObject { ["_SOURCE"] = GiftSourceId.Source_Recruit, ["_HEROES"] = heroes, ["_CLOTHES"] = clothes }));
                 return null;
             });
         }
@@ -309,23 +412,48 @@ namespace GameServer {
             });
         }
 
-        // PatrolRequest key 0 hero: a free hero patrols; the role gets gold, the next patrol waits
-        // PatrolCooldown and counts toward the ten a day.
+        // PatrolRequest key 0 hero: a free hero patrols for the turns and gold PatrolAssignHeroUI shows
+        // (WarlordTitleInfo.NeedGoldWhenPatrol of the role's level); he is away (job JobId.job_patrol)
+        // and the next patrol waits for the time shown; he gains the exp shown, the role the tab's items.
         [Cmd(90)]
         void Patrol(GameConnection c, Req req) {
             int heroId = req.Data.getInt(PatrolRequest._HERO_ID);
             RoleChange(c, req, (role, blocks, body) => {
-                if (HeroOf(role, heroId) == null) return "No such hero";
+                var hero = HeroOf(role, heroId);
+                if (hero == null) return "No such hero";
+                var job = hero["_JOB"] as JsonArray;
+                if (job != null && job.Count > 1 && Number(job[1]) > Now()) return "The hero is busy";
                 var summon = role["PROP_ACTIVITY"]["_SUMMON"].AsArray().Select(x => (int)x).ToArray();
                 if (summon[SummonPack._PATROL_FREE_AT] > Now()) return "The patrol is not ready";
-                if (summon[SummonPack._PATROL_DAILY_COUNT] >= 10) return "No patrols left today";
+                if (summon[SummonPack._PATROL_DAILY_COUNT] >= PatrolsADay) return "No patrols left today";
+                long gold = Design<WarlordTitleInfo>()[(int)GameValue(role, "PROP_LEVEL")].NeedGoldWhenPatrol;
+                if (GameValue(role, "PROP_TURN") < PatrolTurns) return "Not enough turns";
+                if (GameValue(role, "PROP_GOLD") < gold) return "Not enough gold";
+                long end = Now() + (int)Math.Ceiling(PatrolSeconds * (1 - ResearchEffect(role, PatrolTimeEffect) / 100f));
+                int exp = (int)Math.Floor(PatrolExp * (1 + ResearchEffect(role, PatrolExpEffect) / 100f));
                 summon[SummonPack._PATROL_DAILY_COUNT]++;
-                summon[SummonPack._PATROL_FREE_AT] = (int)(Now() + PatrolCooldown);
+                summon[SummonPack._PATROL_FREE_AT] = (int)end;
                 blocks.AddRange(Change(role, "PROP_ACTIVITY", new JsonObject { ["_SUMMON"] = new JsonArray(summon.Select(x => (JsonNode)x).ToArray()) }));
-                blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_GOLD"] = GameValue(role, "PROP_GOLD") + PatrolGold }));
-                body.Child(PatrolResponse._REWARD, GiftBody(new JsonObject { ["_RESOURCES"] = new JsonObject { ["1"] = new JsonArray(ResourceType.RES_GOLD, PatrolGold, 0) } }));
+                blocks.AddRange(Change(role, "PROP_GAME", new JsonObject {
+                    ["PROP_TURN"] = GameValue(role, "PROP_TURN") - PatrolTurns, ["PROP_GOLD"] = GameValue(role, "PROP_GOLD") - gold }));
+                var gift = new JsonObject {
+                    ["_SOURCE"] = GiftSourceId.Source_Patrol,
+                    ["_ITEMS"] = new JsonObject { ["1"] = new JsonArray(ItemPatrolExp, PatrolExpItems, 0), ["2"] = new JsonArray(ItemSummonTicket, PatrolTickets, 0) },
+                    ["_UPDATED_HEROES"] = new JsonObject { [heroId.ToString()] = new JsonArray(heroId, exp, 0, Number(hero["_EXP"])) } };
+                var items = new JsonObject();
+                Give(role, gift, new JsonObject(), items);
+                blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_ITEMS"] = items }));
+                blocks.AddRange(HeroChange(role, heroId, new JsonObject { ["_JOB"] = new JsonArray(JobId.job_patrol, end, 0) }));
+                blocks.AddRange(GainHeroExp(role, heroId, exp));
+                body.Child(PatrolResponse._REWARD, GiftBody(gift));
                 return null;
             });
+        }
+
+        /// <summary>A research effect of the role (PROP_GAME _COMMOM_RESEARCH_EFFECT), as ClientModel.GetReserchEffect reads it.</summary>
+        static int ResearchEffect(JsonObject role, int effect) {
+            var effects = role["PROP_GAME"]["_COMMOM_RESEARCH_EFFECT"] as JsonObject;
+            return effects == null || effects[effect.ToString()] == null ? 0 : (int)Number(effects[effect.ToString()]);
         }
 
         // AssignGeneralTitleRequest keys 0 hero, 1 title, 2 remove: a researched title (a key of
@@ -349,6 +477,7 @@ namespace GameServer {
                 titleChange[titleId.ToString()] = remove ? 0 : heroId;
                 heroes[heroId.ToString()] = new JsonObject { ["_TITLE"] = remove ? 0 : titleId };
                 blocks.AddRange(Change(role, "PROP_HEROES", new JsonObject { ["_HEROES"] = heroes, ["_TITLE"] = titleChange }));
+                if (!remove) QuestProgress(role, blocks, QuestActionId.QA_ASSIGN_HERO_TITLE, titleId);
                 return null;
             });
         }

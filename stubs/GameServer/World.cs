@@ -141,6 +141,9 @@ namespace GameServer {
                 for (int i = 0; i < ArmyForceParams.MAX_TROOPS_SIZE; i++) troops[i.ToString()] = new JsonArray(0, 0, 0, 0, 0, 0, 0);
                 battle[force] = troops;
             }
+            GameService.CompleteHeroes(role);
+            GameService.StartRole(role);
+            GameService.CompleteQuestLines(role);
         }
 
         /// <summary>

@@ -260,7 +260,7 @@ public class HeroJobsTests {
             Assert.True(s.WaitForScreen("PatrolAssignHeroUI"), s.Run("screen"));
             s.Play("call PatrolAssignHeroUI.SelectHeroCell HeroSelectCell#0", "call PatrolAssignHeroUI.Confirm");
             s.WaitUntil(() => Model.Activity.SummonData.PatrolDailyCount == 1, "the patrol is done");
-            Assert.Equal(gold + 1000, Model.GameModel.Gold);
+            Assert.Equal(gold - 100, Model.GameModel.Gold);
             Assert.True(s.WaitFor(() => !s.Has("PatrolAssignHeroUI")));
 
             s.Play("call RecruitHeroTabExplore.DoPatrol");
