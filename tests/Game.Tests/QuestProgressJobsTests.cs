@@ -16,6 +16,39 @@ public class QuestProgressJobsTests {
         s.Open("call CastleBuildingsDetail.ClickBuildingDetail " + type, "BuildingUI");
     }
 
+    /// <summary>Account fresh makes a role of this name and comes Home.</summary>
+    static void NewRole(GameSession s, string name) {
+        s.Play("call LoginUI.SignIn", "set LoginUI.loginAcc fresh", "set LoginUI.loginPass fresh123", "call LoginUI.Login");
+        Assert.True(s.WaitForScreen("CreateRoleUI", 20f), s.Screen());
+        s.Play("set CreateRoleUI.inputRoleId " + name, "call CreateRoleUI.Confirm");
+        s.WaitUntil(() => s.Has("HomeUI") && !s.Has("CreateRoleUI"), "the new role at Home");
+    }
+
+    /// <summary>In the open building: its upgrade, finished at once for cash.</summary>
+    static void UpgradeNow(GameSession s) {
+        s.Open("call BuildingUI.ShowUpgradeBuilding", "BuildingUpradeUI");
+        s.Play("call BuildingUpradeUI.Confirm false");
+        s.WaitUntil(() => !s.Has("BuildingUpradeUI"), "the upgrade starts");
+        s.Open("call BuildingUI.SkipUpgrade", "SkipTimeItemUI");
+        s.Open("call SkipTimeItemUI.FinishNow", "ConfirmCashUI");
+        s.Play("call ConfirmCashUI.Confirm");
+        s.WaitForText("buildingLevel: \"Lv.2\"");
+    }
+
+    /// <summary>From Home: the force of the castle of this map unit, attacked by the first hero leading the first soldiers he may take.</summary>
+    static void Attack(GameSession s, int castleUnit, int force) {
+        s.Open("call HomeUI.SelectCastle MapCastleUnit#" + castleUnit, "CastleUI");
+        s.Open("call CastleUI.AttackTroop " + force, "SetupAttackUI");
+        s.Open("call FightingMap.SetupBase FightingBase#0", "SetupFightingBaseUI");
+        s.Play("call SetupFightingBaseUI.SelectHeroCell HeroSelectCell#1");
+        s.Open("call FightingBasePageUI.ShowSelectSoldier", "FightingSelectSoldierUI");
+        s.Play("call FightingSelectSoldierUI.SelectSoldier FightingSelectSoldierCell#0");
+        s.WaitUntil(() => !s.Has("FightingSelectSoldierUI"), "the soldiers are chosen");
+        s.Play("call SetupFightingBaseUI.Confirm");
+        s.WaitUntil(() => !s.Has("SetupFightingBaseUI"), "the camp is set up");
+        s.Open("call SetupAttackUI.Confirm", "BattleUI");
+    }
+
     static void BackHome(GameSession s) {
         s.Play("call BuildingUI.Close");
         s.WaitUntil(() => !s.Has("BuildingUI"), "the building closes");
@@ -29,13 +62,7 @@ public class QuestProgressJobsTests {
             s.LogIn("keeper", "keeper123");
             Assert.Contains("text detail: \"Upgrade the headquarters\"\n  text progress: \"0/1\"", ScreenOf(s, "HomeUI"));
             OpenCapitalBuilding(s, 1);
-            s.Open("call BuildingUI.ShowUpgradeBuilding", "BuildingUpradeUI");
-            s.Play("call BuildingUpradeUI.Confirm false");
-            s.WaitUntil(() => !s.Has("BuildingUpradeUI"), "the upgrade starts");
-            s.Open("call BuildingUI.SkipUpgrade", "SkipTimeItemUI");
-            s.Open("call SkipTimeItemUI.FinishNow", "ConfirmCashUI");
-            s.Play("call ConfirmCashUI.Confirm");
-            s.WaitForText("buildingLevel: \"Lv.2\"");
+            UpgradeNow(s);
             BackHome(s);
             // A done quest leaves the suggestion bar; the quest list offers its reward.
             Assert.DoesNotContain("Upgrade the headquarters", ScreenOf(s, "HomeUI"));
@@ -50,10 +77,7 @@ public class QuestProgressJobsTests {
     [Fact]
     public void J38_ANewRoleTrainsSoldiersAndClaimsTheDailyQuest() {
         using (var s = new GameSession()) {
-            s.Play("call LoginUI.SignIn", "set LoginUI.loginAcc fresh", "set LoginUI.loginPass fresh123", "call LoginUI.Login");
-            Assert.True(s.WaitForScreen("CreateRoleUI", 20f), s.Screen());
-            s.Play("set CreateRoleUI.inputRoleId Trainee", "call CreateRoleUI.Confirm");
-            s.WaitUntil(() => s.Has("HomeUI") && !s.Has("CreateRoleUI"), "the new role at Home");
+            NewRole(s, "Trainee");
             OpenCapitalBuilding(s, 6);
             s.Play("call BarrackUI.ShowTabLuyenBinh");
             s.Open("call BarrackUI.LuyenBinh", "BarrackIncreaseMoraleUI");
@@ -96,17 +120,8 @@ public class QuestProgressJobsTests {
         using (var s = new GameSession()) {
             s.LogIn("general", "general123");
             // Castle 4: its lord's force is next; beating it takes the castle, the role's third.
-            s.Open("call HomeUI.SelectCastle MapCastleUnit#3", "CastleUI");
-            s.Open("call CastleUI.AttackTroop 4", "SetupAttackUI");
             // The first hero leads as many infantry as he can (380, above the lord's 250).
-            s.Open("call FightingMap.SetupBase FightingBase#0", "SetupFightingBaseUI");
-            s.Play("call SetupFightingBaseUI.SelectHeroCell HeroSelectCell#1");
-            s.Open("call FightingBasePageUI.ShowSelectSoldier", "FightingSelectSoldierUI");
-            s.Play("call FightingSelectSoldierUI.SelectSoldier FightingSelectSoldierCell#0");
-            s.WaitUntil(() => !s.Has("FightingSelectSoldierUI"), "the soldiers are chosen");
-            s.Play("call SetupFightingBaseUI.Confirm");
-            s.WaitUntil(() => !s.Has("SetupFightingBaseUI"), "the camp is set up");
-            s.Open("call SetupAttackUI.Confirm", "BattleUI");
+            Attack(s, 3, 4);
             s.Play("call BattleUI.Exit");
             s.WaitUntil(() => !s.Has("BattleUI"), "the battle closes");
             s.Play("call CastleUI.Close");
@@ -128,19 +143,10 @@ public class QuestProgressJobsTests {
     [Fact]
     public void J40_ANewRoleUpgradesABuildingForItsFirstNewbieQuestAndWinsAFightBesideItsCastles() {
         using (var s = new GameSession()) {
-            s.Play("call LoginUI.SignIn", "set LoginUI.loginAcc fresh", "set LoginUI.loginPass fresh123", "call LoginUI.Login");
-            Assert.True(s.WaitForScreen("CreateRoleUI", 20f), s.Screen());
-            s.Play("set CreateRoleUI.inputRoleId Mason", "call CreateRoleUI.Confirm");
-            s.WaitUntil(() => s.Has("HomeUI") && !s.Has("CreateRoleUI"), "the new role at Home");
+            NewRole(s, "Mason");
             Assert.Equal(51, Model(s).GetCurrentNewbieQuest().QuestId);
             OpenCapitalBuilding(s, 2);
-            s.Open("call BuildingUI.ShowUpgradeBuilding", "BuildingUpradeUI");
-            s.Play("call BuildingUpradeUI.Confirm false");
-            s.WaitUntil(() => !s.Has("BuildingUpradeUI"), "the upgrade starts");
-            s.Open("call BuildingUI.SkipUpgrade", "SkipTimeItemUI");
-            s.Open("call SkipTimeItemUI.FinishNow", "ConfirmCashUI");
-            s.Play("call ConfirmCashUI.Confirm");
-            s.WaitForText("buildingLevel: \"Lv.2\"");
+            UpgradeNow(s);
             BackHome(s);
             Assert.True(Model(s).IsCurrentNewBiewQuestFinished());
 
@@ -148,16 +154,7 @@ public class QuestProgressJobsTests {
             var owned = Model(s).UserCastles.OccupiedCastles.Dictionary.Keys.ToList();
             var open = Model(s).UserCastles.InProgressCastles.Dictionary.Keys.OrderBy(id => id).ToList();
             Assert.Equal(owned.SelectMany(id => CastleInfo.mapInfo[id].Neighbor).Except(owned).Distinct().OrderBy(id => id), open);
-            s.Open("call HomeUI.SelectCastle MapCastleUnit#" + (CastleInfo.mapInfo[open[0]].Type - 1), "CastleUI");
-            s.Open("call CastleUI.AttackTroop 0", "SetupAttackUI");
-            s.Open("call FightingMap.SetupBase FightingBase#0", "SetupFightingBaseUI");
-            s.Play("call SetupFightingBaseUI.SelectHeroCell HeroSelectCell#1");
-            s.Open("call FightingBasePageUI.ShowSelectSoldier", "FightingSelectSoldierUI");
-            s.Play("call FightingSelectSoldierUI.SelectSoldier FightingSelectSoldierCell#0");
-            s.WaitUntil(() => !s.Has("FightingSelectSoldierUI"), "the soldiers are chosen");
-            s.Play("call SetupFightingBaseUI.Confirm");
-            s.WaitUntil(() => !s.Has("SetupFightingBaseUI"), "the camp is set up");
-            s.Open("call SetupAttackUI.Confirm", "BattleUI");
+            Attack(s, CastleInfo.mapInfo[open[0]].Type - 1, 0);
             s.WaitUntil(() => Model(s).UserCastles.InProgressCastles[open[0]] == 1, "the first force beaten");
         }
     }

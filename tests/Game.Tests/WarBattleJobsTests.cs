@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 using static GameSession;
 
@@ -11,14 +10,6 @@ using static GameSession;
 /// </summary>
 [Collection("Engine")]
 public class WarBattleJobsTests {
-    /// <summary>A tap on the battle map at the centre of a tile (as WarMapJobsTests does).</summary>
-    static void Tap(GameSession s, int tile) {
-        GuildWarBattleUI ui = Object.FindObjectsOfType<GuildWarBattleUI>().Single();
-        Vector3 local = new Vector3((tile % 13 - 6) * GuildWarBattleUI.CELL_SIZE, -(tile / 13 - 3) * GuildWarBattleUI.CELL_SIZE, 0f);
-        ui.OnPointerClick(new PointerEventData(null) { position = RectTransformUtility.WorldToScreenPoint(GameUI.Instance.cameraUI, ui.mapRect.TransformPoint(local)) });
-        s.Driver.Frames(3);
-    }
-
     /// <summary>The report's line of one side's losses: lost of deployed troops of the soldier type.</summary>
     static string Losses(int lost, int deployed, int soldier) {
         int unit = SoldierInfo.mapInfo[soldier].Unit;
@@ -44,10 +35,10 @@ public class WarBattleJobsTests {
             Assert.Equal(new[] { 1, 1, 2, 400 }, battle.GuildWarForce.GetTroop(0).Values.Take(4));
 
             // The small castle of tile 54 is taken; the replay draws the troop and its 40 lost of 400.
-            Tap(s, 66);
-            Tap(s, 53);
+            WarMapJobsTests.Tap(s, 66);
+            WarMapJobsTests.Tap(s, 53);
             s.WaitUntil(() => battle.LMC_Position == 53, "the step to tile 53");
-            Tap(s, 54);
+            WarMapJobsTests.Tap(s, 54);
             s.WaitForText("text battlePoints: \"45/45\"");
             s.Open("call GuildWarBattleUI.ShowLog", "GuildWarLogsUI");
             s.Open("call GuildWarLogsUI.ShowReport GuildWarLogRow#0", "BattleReportUI");
@@ -72,11 +63,11 @@ public class WarBattleJobsTests {
 
             // In the battle the commander marks the free road of tile 53 for defence (choice 1): kept for his side.
             s.Open("call GuildWarRoomUI.ActionRoom GuildWarRoomPlayingCell#0", "GuildWarBattleUI");
-            Tap(s, 53);
+            WarMapJobsTests.Tap(s, 53);
             s.Open("wait 0", "BattleTileEnemyUI");
             s.Play("set BattleTileEnemyUI.filterMission 1", "wait 1", "key Escape");
             s.WaitUntil(() => !s.Has("BattleTileEnemyUI"), "the tile closed");
-            Tap(s, 53);
+            WarMapJobsTests.Tap(s, 53);
             s.Open("wait 0", "BattleTileEnemyUI");
             Assert.Equal(1, Object.FindObjectsOfType<BattleTileEnemyUI>().Single().filterMission.value);
         }
@@ -96,10 +87,10 @@ public class WarBattleJobsTests {
             Assert.Equal(new[] { 1, 1, 2, 200 }, tdc.WarForce.GetTroop(0).Values.Take(4));
 
             // Road 67 then the castle of 54: the fight's replay opens.
-            Tap(s, 66);
-            Tap(s, 67);
+            WarMapJobsTests.Tap(s, 66);
+            WarMapJobsTests.Tap(s, 67);
             s.WaitUntil(() => tdc.Position == 67, "the step to tile 67");
-            Tap(s, 54);
+            WarMapJobsTests.Tap(s, 54);
             s.WaitForText("text battlePoints: \"35/35\"");
             s.Open("call GuildWarBattleUI.ShowLog", "GuildWarLogsUI");
             s.Open("call GuildWarLogsUI.ShowReport GuildWarLogRow#0", "BattleReportUI");
@@ -110,13 +101,13 @@ public class WarBattleJobsTests {
             s.WaitUntil(() => !s.Has("GuildWarLogsUI"), "the log closed");
 
             // The player put down (a tap on his tile), the own road 67 and the boss of 40 get missions that stay.
-            Tap(s, 54);
+            WarMapJobsTests.Tap(s, 54);
             foreach (var (tile, screen, mission) in new[] { (67, "BattleTilePlayerUI", 1), (40, "BattleTileBossUI", 0) }) {
-                Tap(s, tile);
+                WarMapJobsTests.Tap(s, tile);
                 s.Open("wait 0", screen);
                 s.Play("set " + screen + ".filterMission " + mission, "wait 1", "key Escape");
                 s.WaitUntil(() => !s.Has(screen), "the tile closed");
-                Tap(s, tile);
+                WarMapJobsTests.Tap(s, tile);
                 s.Open("wait 0", screen);
                 Assert.Equal(mission, MissionShown());
                 s.Play("key Escape");

@@ -11,7 +11,7 @@ using Xunit;
 [Collection("Engine")]
 public class WarMapJobsTests {
     /// <summary>A tap on the map at the centre of a tile (13 x 7, tile 45 in the middle): the map's own click handler.</summary>
-    static void Tap(GameSession s, int tile) {
+    internal static void Tap(GameSession s, int tile) {
         GuildWarBattleUI ui = Object.FindObjectsOfType<GuildWarBattleUI>().Single();
         Vector3 local = new Vector3((tile % 13 - 6) * GuildWarBattleUI.CELL_SIZE, -(tile / 13 - 3) * GuildWarBattleUI.CELL_SIZE, 0f);
         ui.OnPointerClick(new PointerEventData(null) { position = RectTransformUtility.WorldToScreenPoint(GameUI.Instance.cameraUI, ui.mapRect.TransformPoint(local)) });
