@@ -31,15 +31,13 @@ namespace GameServer {
             var atk = new SortedDictionary<int, int[]>();
             if (force is JsonObject troops) {
                 foreach (var t in troops) {
-                    int[] v = t.Value.AsArray().Select(Int).Concat(new int[PackTroopParams.COUNT]).Take(PackTroopParams.COUNT).ToArray();
-                    if (v[PackTroopParams._HERO_ID] > 0 && v[PackTroopParams._DEPLOYED_NUMBER] > 0) atk[int.Parse(t.Key)] = v;
+                    int[] v = t.Value.AsArray().Select(Int).ToArray();
+                    if (v.Length > PackTroopParams._DEPLOYED_NUMBER && v[PackTroopParams._HERO_ID] > 0 && v[PackTroopParams._DEPLOYED_NUMBER] > 0) atk[int.Parse(t.Key)] = v;
                 }
             }
             if (atk.Count == 0) return 0;
             int first = atk.Keys.First(), deployed = atk[first][PackTroopParams._DEPLOYED_NUMBER];
             int lost = win ? deployed / 10 : deployed / 2;
-            // What each troop has left after the fight: the first fought and lost its share, the others are whole.
-            foreach (var t in atk) t.Value[PackTroopParams._REMAIN_NUMBER] = t.Value[PackTroopParams._DEPLOYED_NUMBER] - (t.Key == first ? lost : 0);
             var defender = new JsonObject {
                 ["PROP_INDEX"] = new JsonObject { ["_USER_NAME"] = defName, ["_KINGDOM_ID"] = 1, ["_WARLORD"] = defHero },
                 ["PROP_HEROES"] = new JsonObject { ["_HEROES"] = new JsonObject { [defHero.ToString()] = new JsonObject {
