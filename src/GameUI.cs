@@ -852,12 +852,12 @@ public class GameUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes the controller out of whichever layer holds it. With addStack (the destroy flag), the
-    /// instance and its cache entry are removed, so the next show loads the prefab again. Without
-    /// it, the instance stays cached and is only deactivated. A controller found in no layer is
-    /// still destroyed when the flag is set.
+    /// Takes the controller out of whichever layer holds it. With addStack (the destroy flag, set
+    /// unless the caller passes false), the instance and its cache entry are removed, so the next
+    /// show loads the prefab again. Without it, the instance stays cached and is only deactivated.
+    /// A controller found in no layer is still destroyed when the flag is set.
     /// </summary>
-    public void ReleaseUI(UIController controller, bool addStack = false)
+    public void ReleaseUI(UIController controller, bool addStack = true)
     {
         if (controller == null)
             return;

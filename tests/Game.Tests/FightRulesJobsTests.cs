@@ -10,7 +10,7 @@ using static GameSession;
 /// </summary>
 [Collection("Engine")]
 public class FightRulesJobsTests {
-    static void Relog(GameSession s, string account) {
+    internal static void Relog(GameSession s, string account) {
         s.Play("call HomeUI.ShowSystem", "call SystemUI.SelectMenu 0");
         s.WaitUntil(() => s.Has("LoginUI") && !s.Has("HomeUI") && !s.Has("loadingUI"), "logged out");
         s.LogIn(account, account + "123");
