@@ -100,6 +100,24 @@ public class QuestJobsTests {
     }
 
     [Fact]
+    public void J37_J38_TheQuestTabsAreOneGroupSoOneTapShowsEachTab() {
+        using (var session = OpenQuests()) {
+            session.Run("set QuestUI.toggleDaily on");
+            Assert.Contains("Progress: 4/10", ScreenOf(session, "QuestUI"));
+            // Back to the main tab: the daily one turns off.
+            session.Run("set QuestUI.toggleMain on");
+            string main = ScreenOf(session, "QuestUI");
+            Assert.Contains("Upgrade the headquarters", main);
+            Assert.DoesNotContain("Progress: 4/10", main);
+            Assert.Contains("toggle toggleMain: on\n  toggle toggleDaily: off", main);
+            session.Run("set QuestUI.toggleAchievement on");
+            Assert.Contains("Own two castles", ScreenOf(session, "QuestUI"));
+            session.Run("set QuestUI.toggleDaily on");
+            Assert.Contains("Progress: 4/10", ScreenOf(session, "QuestUI"));
+        }
+    }
+
+    [Fact]
     public void J38_TheServerRefusesAChestBeforeItsQuestsAreDone() {
         using (var session = OpenQuests()) {
             session.Driver.Flow.NET_GetDailyQuestRewardsBonus(2, response => { });

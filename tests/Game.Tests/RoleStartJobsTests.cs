@@ -5,7 +5,7 @@ using static GameSession;
 /// <summary>
 /// What a role made by CreateRole (account "fresh") starts with: the CostCashInfo prices, its troop
 /// size, the sale-off offers and the jackpot; and the recruit (J25) and the patrol (J27) served as
-/// their screens state them.
+/// their screens state them; the items tab after "keeper" uses up its recruit ticket (J24).
 /// </summary>
 [Collection("Engine")]
 public class RoleStartJobsTests {
@@ -86,6 +86,34 @@ public class RoleStartJobsTests {
             Assert.Equal(9, Model(s).UserHeroes.Heroes.Dictionary.Count);
             Assert.Equal(16, Model(s).Inventory.Equipments.Dictionary.Count);
             Assert.Equal(1000 - 10 - 50 - 90 - 450, Model(s).GameModel.Cash);
+        }
+    }
+
+    [Fact]
+    public void J24_J25_TheItemsTabOpenedBeforeShowsNoCountOrDetailOfTheTicketARecruitUsedUp() {
+        using (var s = new GameSession()) {
+            // "keeper" holds one recruit ticket (57), the only item it has one of, and 500 of item 59.
+            s.LogIn("keeper", "keeper123");
+            s.Open("call HomeUI.ShowInventory", "InventoryUI");
+            s.Play("set InventoryUI.toggleItem on");
+            s.Play("call InventoryGridItemUI.SelectGem " + Cell<InventoryItemCell>(c => c.amount.text == "1"));
+            s.WaitForText("text itemName: \"" + ItemInfo.mapInfo[57].Name + "\"");
+            s.Play("key Escape");
+            s.WaitUntil(() => s.Has("HomeUI") && !s.Has("InventoryUI"), "the inventory closes");
+
+            s.Open("call HomeUI.ShowRecruitHero", "RecruitHeroUI");
+            s.Play("call RecruitHeroTabRecruit.Normalx1");
+            s.WaitUntil(() => Model(s).Inventory.GetItemCount(57) == 0 && Model(s).GetHero(4) != null, "the ticket recruits hero 4");
+            RecruitHeroTabRecruit tab = UnityEngine.Object.FindObjectsOfType<RecruitHeroTabRecruit>().Single();
+            s.WaitUntil(() => tab.giftNormalAvatar.gameObject.activeInHierarchy && !tab.overlayNormal.gameObject.activeSelf, "the reveal ends");
+            s.Play("key Escape");
+            s.WaitUntil(() => !s.Has("RecruitHeroUI"), "the recruit closes");
+
+            s.Open("call HomeUI.ShowInventory", "InventoryUI");
+            s.Play("set InventoryUI.toggleItem on");
+            // The cell that held item 59 shows nothing now, the detail of the ticket is gone.
+            Assert.Single(s.Screen().Split('\n'), l => l.Contains("text amount: \"500\""));
+            Assert.DoesNotContain(ItemInfo.mapInfo[57].Name, s.Screen());
         }
     }
 
