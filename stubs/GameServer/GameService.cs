@@ -199,8 +199,10 @@ namespace GameServer {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "Unknown kingdom " + kingdom);
                     return;
                 }
-                world.CreateRole(account, name, kingdom);
+                world.CreateRole(account, name, kingdom, true);
                 OpenCampaign(account.Role);
+                // The goal quests of the castles held ("Own two castles") count its one castle.
+                GoalProgress(account.Role, new List<Body>(), 1, account.Role["PROP_CASTLES"]["PROP_CASTLES"].AsObject().Count);
             }
             c.Send(Wire.Reply(req)
                 .Str(RoleCreateResponse.ROLE_ID, name)

@@ -125,7 +125,10 @@ namespace GameServer {
             host.Log(string.Format("game -> campaign castle {0} force {1}: {2}", castleId, forceIdx, script["_IS_WIN"]));
         }
 
-        /// <summary>A player's new role: the castles beside its own (CastleInfo.Neighbor) open to its campaign, none beaten.</summary>
+        /// <summary>
+        /// A player's new role: the castles beside its own (CastleInfo.Neighbor) and the tutorial castle (Difficulty
+        /// between 0 and 1, which DataHelper.TutorialCastleId looks for) open to its campaign, none beaten.
+        /// </summary>
         static void OpenCampaign(JsonObject role) {
             var castles = role["PROP_CASTLES"].AsObject();
             var owned = castles["PROP_CASTLES"].AsObject();
@@ -135,6 +138,8 @@ namespace GameServer {
                 if (!Design<CastleInfo>().TryGetValue(int.Parse(castle.Key), out info) || info.Neighbor == null) continue;
                 foreach (int next in info.Neighbor.Where(n => !owned.ContainsKey(n.ToString()) && !campaign.ContainsKey(n.ToString()))) campaign[next.ToString()] = 0;
             }
+            foreach (var tutorial in Design<CastleInfo>().Values.Where(i => i.Difficulty > 0 && i.Difficulty < 1
+                && !owned.ContainsKey(i.id.ToString()) && !campaign.ContainsKey(i.id.ToString()))) campaign[tutorial.id.ToString()] = 0;
             castles["_CAMPAIGN"] = campaign;
         }
 

@@ -100,9 +100,10 @@ namespace GameServer {
         /// <summary>
         /// A new role from the data file's template, with its name, kingdom and user id. When the
         /// kingdom table is at hand, the role starts in its kingdom's capital: the first castle of the
-        /// template takes the capital's id unless the template already holds that castle.
+        /// template takes the capital's id unless the template already holds that castle. A player's
+        /// role (onlyCapital) keeps no other castle of the template; the seeded roles keep them all.
         /// </summary>
-        public void CreateRole(Account account, string name, int kingdom) {
+        public void CreateRole(Account account, string name, int kingdom, bool onlyCapital = false) {
             var role = newRole.DeepClone().AsObject();
             var index = role["PROP_INDEX"].AsObject();
             index["_USER_ID"] = account.UserId;
@@ -116,6 +117,9 @@ namespace GameServer {
                     var first = castles.First();
                     castles.Remove(first.Key);
                     castles[capital] = first.Value;
+                }
+                if (onlyCapital) {
+                    foreach (var other in castles.Where(p => p.Key != capital).ToList()) castles.Remove(other.Key);
                 }
             }
             CompleteRole(role);

@@ -35,14 +35,14 @@ public class QuestProgressJobsTests {
         s.WaitForText("buildingLevel: \"Lv.2\"");
     }
 
-    /// <summary>From Home: the force of the castle of this map unit, attacked by the first hero leading the first soldiers he may take.</summary>
-    static void Attack(GameSession s, int castleUnit, int force) {
+    /// <summary>From Home: the force of the castle of this map unit, attacked by the first hero leading the soldiers of this row (the first) that he may take.</summary>
+    static void Attack(GameSession s, int castleUnit, int force, int soldierRow = 0) {
         s.Open("call HomeUI.SelectCastle MapCastleUnit#" + castleUnit, "CastleUI");
         s.Open("call CastleUI.AttackTroop " + force, "SetupAttackUI");
         s.Open("call FightingMap.SetupBase FightingBase#0", "SetupFightingBaseUI");
         s.Play("call SetupFightingBaseUI.SelectHeroCell HeroSelectCell#1");
         s.Open("call FightingBasePageUI.ShowSelectSoldier", "FightingSelectSoldierUI");
-        s.Play("call FightingSelectSoldierUI.SelectSoldier FightingSelectSoldierCell#0");
+        s.Play("call FightingSelectSoldierUI.SelectSoldier FightingSelectSoldierCell#" + soldierRow);
         s.WaitUntil(() => !s.Has("FightingSelectSoldierUI"), "the soldiers are chosen");
         s.Play("call SetupFightingBaseUI.Confirm");
         s.WaitUntil(() => !s.Has("SetupFightingBaseUI"), "the camp is set up");
@@ -96,11 +96,8 @@ public class QuestProgressJobsTests {
         }
     }
 
-    [Fact]
-    public void J40_StartingAResearchFinishesTheNewbieQuestAndTheBarClaimsIt() {
-        using (var s = new GameSession()) {
-            s.LogIn("guided", "guided123");
-            Assert.Contains("text detail: \"Research\"", ScreenOf(s, "HomeUI"));
+    /// <summary>An army research started from the capital's academy, and back at Home.</summary>
+    static void StartResearch(GameSession s) {
             OpenCapitalBuilding(s, 7);
             s.Open("call ResearchUI.OnArmy", "ResearchCategoriesUI");
             s.Open("call ResearchCategoryUI#1.ShowCellDetail ResearchCell#2", "ResearchUpgradeDetailUI");
@@ -108,6 +105,14 @@ public class QuestProgressJobsTests {
             s.WaitUntil(() => !s.Has("ResearchUpgradeDetailUI"), "the research starts");
             s.Play("key Escape");
             BackHome(s);
+    }
+
+    [Fact]
+    public void J40_StartingAResearchFinishesTheNewbieQuestAndTheBarClaimsIt() {
+        using (var s = new GameSession()) {
+            s.LogIn("guided", "guided123");
+            Assert.Contains("text detail: \"Research\"", ScreenOf(s, "HomeUI"));
+            StartResearch(s);
             Assert.Contains("text detail: \"<color=#4AEE41FF>Research</color>\"", ScreenOf(s, "HomeUI"));
             s.Play("call HomeUI.ShowNewBieGuideQuest");
             s.WaitUntil(() => ScreenOf(s, "HomeUI").Contains("text detail: \"Conquer Tam Dai\""), "the next newbie quest");
@@ -150,12 +155,46 @@ public class QuestProgressJobsTests {
             BackHome(s);
             Assert.True(Model(s).IsCurrentNewBiewQuestFinished());
 
-            // The castles beside the role's own (its kingdom's capital and Tam Dai) are open to the campaign.
+            // The castles beside the role's own (its kingdom's capital) and the tutorial castle are open to the campaign.
             var owned = Model(s).UserCastles.OccupiedCastles.Dictionary.Keys.ToList();
             var open = Model(s).UserCastles.InProgressCastles.Dictionary.Keys.OrderBy(id => id).ToList();
-            Assert.Equal(owned.SelectMany(id => CastleInfo.mapInfo[id].Neighbor).Except(owned).Distinct().OrderBy(id => id), open);
-            Attack(s, CastleInfo.mapInfo[open[0]].Type - 1, 0);
-            s.WaitUntil(() => Model(s).UserCastles.InProgressCastles[open[0]] == 1, "the first force beaten");
+            var beside = owned.SelectMany(id => CastleInfo.mapInfo[id].Neighbor).Except(owned).Distinct().ToList();
+            Assert.Equal(beside.Append(DataHelper.TutorialCastleId(Model(s))).Distinct().OrderBy(id => id), open);
+            Attack(s, CastleInfo.mapInfo[beside[0]].Type - 1, 0);
+            s.WaitUntil(() => Model(s).UserCastles.InProgressCastles[beside[0]] == 1, "the first force beaten");
+        }
+    }
+
+    [Fact]
+    public void J40_ANewRoleHoldsOnlyItsCapitalAndTakingTheTutorialCastleFinishesTheLastNewbieQuest() {
+        using (var s = new GameSession()) {
+            NewRole(s, "Conqueror");
+            Assert.Equal(new[] { Model(s).KingdomInfo.Capital }, Model(s).UserCastles.OccupiedCastles.Dictionary.Keys);
+            int tutorial = DataHelper.TutorialCastleId(Model(s));
+            Assert.Equal(0, Model(s).UserCastles.InProgressCastles[tutorial]);
+            // The first two newbie quests, a building upgrade and a research, claimed from the bar.
+            OpenCapitalBuilding(s, 2);
+            UpgradeNow(s);
+            BackHome(s);
+            s.Play("call HomeUI.ShowNewBieGuideQuest");
+            s.WaitUntil(() => Model(s).GetCurrentNewbieQuest().QuestId == 52, "the research quest");
+            s.Play("call GiftCodeRewardsUI.HideGiftRewards");
+            StartResearch(s);
+            s.Play("call HomeUI.ShowNewBieGuideQuest");
+            s.WaitUntil(() => Model(s).GetCurrentNewbieQuest().QuestId == 53, "the tutorial castle's quest");
+            s.Play("call GiftCodeRewardsUI.HideGiftRewards");
+            // Each of Tam Dai's forces beaten in turn; the last takes the castle and finishes the quest. A win costs half
+            // the force's soldiers: infantry (the first row, 500) beat all but the fourth, which the second row (300) beats.
+            var castle = CastleInfo.mapInfo[tutorial];
+            for (int force = 0; force < castle.CampForces.Length; force++) {
+                Attack(s, castle.Type - 1, force, force == 3 ? 1 : 0);
+                s.Play("call BattleUI.Exit");
+                s.WaitUntil(() => !s.Has("BattleUI"), "the battle closes");
+                s.Play("call CastleUI.Close");
+                s.WaitUntil(() => s.Has("HomeUI") && !s.Has("CastleUI"), "back at Home");
+            }
+            Assert.Contains(tutorial, Model(s).UserCastles.OccupiedCastles.Dictionary.Keys);
+            Assert.True(Model(s).IsCurrentNewBiewQuestFinished());
         }
     }
 }
