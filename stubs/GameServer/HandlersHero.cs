@@ -23,6 +23,8 @@ namespace GameServer {
         const int PriceRecruit = 3, PriceRecruitSpecial10 = 6, PriceChangeSkill = 8, PriceSealKingdom = 21;
         // DeleteInventoryRequest types (ResourceType): equipment, gem.
         const int DeleteEquipment = 35, DeleteGem = 37;
+        // Price id of PROP_PRICES to extend an inventory tab, and the slots it adds (ExtendInventory).
+        const int PriceExtendInventory = 7, ExtendSlots = 10;
         // Patrol, as PatrolAssignHeroUI states it: 30 turns, the hero away 1800 s and gaining 20,000 exp
         // (DataHelper.HeroWorkingTime and HeroJobExp with the research effects 19 and 18), ten a day
         // (RecruitHeroTabExplore). The tab's rewards, the exp item and summon tickets, come in amounts no
@@ -297,6 +299,25 @@ namespace GameServer {
             });
         }
 
+        // ExtendInventoryRequest keys 0 type (35 equipment, 37 gem), 1 cash (PROP_PRICES 7): the tab
+        // holds more, up to DataHelper.INVENTORY_MAX_SLOT (the tabs hide the button there). No table
+        // gives how many slots one purchase adds: the stand-in adds 10, two rows of the grid.
+        [Cmd(55)]
+        void ExtendInventory(GameConnection c, Req req) {
+            int type = req.Data.getInt(ExtendInventoryRequest._TYPE), cash = req.Data.getInt(ExtendInventoryRequest._CASH);
+            RoleChange(c, req, (role, blocks, body) => {
+                string field = type == DeleteEquipment ? "_CLOTHES_SIZE" : type == DeleteGem ? "_GEM_SIZE" : null;
+                if (field == null) return "Cannot extend this kind";
+                int size = (int)role["PROP_INVENTORY"][field];
+                if (size >= DataHelper.INVENTORY_MAX_SLOT) return "The inventory is at its largest";
+                if (cash != Price(role, PriceExtendInventory)) return "The price is " + Price(role, PriceExtendInventory);
+                if (GameValue(role, "PROP_CASH") < cash) return "Not enough cash";
+                blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_CASH"] = GameValue(role, "PROP_CASH") - cash }));
+                blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { [field] = Math.Min(size + ExtendSlots, DataHelper.INVENTORY_MAX_SLOT) }));
+                return null;
+            });
+        }
+
         /// <summary>
         /// A new hero of the role (the hero table's base stats, skill and tactic, the tactic in the pack the camp
         /// setup reads for his kind: FightingBasePageUI, kind 1 ChienPhap, else MuuLuoc), its id the HeroInfo id.
@@ -478,6 +499,28 @@ namespace GameServer {
                 heroes[heroId.ToString()] = new JsonObject { ["_TITLE"] = remove ? 0 : titleId };
                 blocks.AddRange(Change(role, "PROP_HEROES", new JsonObject { ["_HEROES"] = heroes, ["_TITLE"] = titleChange }));
                 if (!remove) QuestProgress(role, blocks, QuestActionId.QA_ASSIGN_HERO_TITLE, titleId);
+                return null;
+            });
+        }
+
+        // AssignWarlordRequest key 0 hero: a hero of the role's own kingdom (GeneralTitleUI.ChangeWarlord
+        // lists no other) becomes its warlord (PROP_HEROES and the player summary PROP_INDEX); as the
+        // warlord holds no general title, a title he held is left empty.
+        [Cmd(29)]
+        void AssignWarlord(GameConnection c, Req req) {
+            int heroId = req.Data.getInt(AssignWarlordRequest._HERO_ID);
+            RoleChange(c, req, (role, blocks, body) => {
+                var hero = HeroOf(role, heroId);
+                if (hero == null) return "No such hero";
+                if (Design<HeroInfo>()[heroId].Kingdom != (int)role["PROP_INDEX"]["_KINGDOM_ID"]) return "The warlord is a hero of the role's own kingdom";
+                var change = new JsonObject { ["_WARLORD"] = heroId };
+                int title = hero["_TITLE"] == null ? 0 : (int)hero["_TITLE"];
+                if (title > 0) {
+                    change["_HEROES"] = new JsonObject { [heroId.ToString()] = new JsonObject { ["_TITLE"] = 0 } };
+                    change["_TITLE"] = new JsonObject { [title.ToString()] = 0 };
+                }
+                blocks.AddRange(Change(role, "PROP_HEROES", change));
+                blocks.AddRange(Change(role, "PROP_INDEX", new JsonObject { ["_WARLORD"] = heroId }));
                 return null;
             });
         }

@@ -296,4 +296,35 @@ public class HeroJobsTests {
             Assert.Contains(TextData.getClientText(374), s.Run("screen"));
         }
     }
+
+    [Fact]
+    public void J28_ASummonedHeroOfTheKingdomBecomesTheWarlordAndTheOldOneATitleCandidate() {
+        using (var s = Keeper()) {
+            OpenRecruit(s, "toggleSummon");
+            s.Play("call RecruitHeroTabSummon.ShowSelectedCell SummonHeroSelectCell#1", "call RecruitHeroTabSummon.SummonHero");
+            s.WaitUntil(() => Hero(7) != null && s.Has("GiftCodeRewardsUI"), "Ly Binh is summoned");
+            s.Play("call GiftCodeRewardsUI.HideGiftRewards");
+            s.WaitUntil(() => !s.Has("GiftCodeRewardsUI"), "the reward panel closes");
+            for (int i = 0; i < 3 && s.Has("RecruitHeroUI"); i++) {
+                s.Play("key Escape");
+                s.WaitFor(() => !s.Has("RecruitHeroUI"), 1f);
+            }
+            Assert.False(s.Has("RecruitHeroUI"), s.Screen());
+            s.Open("call HomeUI.ShowManagement", "GeneralTitleUI");
+            // The picker lists kingdom 1's heroes by power: Tran Minh (1, the warlord), Ly Binh (7).
+            s.Open("call GeneralTitleUI.ChangeWarlord", "HeroListUI");
+            s.Play("call HeroListUI.ShowHeroDetail HeroListCell#1");
+            s.WaitUntil(() => Model.UserHeroes.WarlordId == 7 && Model.IndexModel.Warlord == 7, "Ly Binh is the warlord");
+            s.WaitUntil(() => !s.Has("HeroListUI"), "the picker closes");
+            Assert.Equal("7", UnityEngine.Object.FindObjectsOfType<GeneralTitleUI>().Single().heroDetailCell.heroAvatar.texture.name);
+            s.Open("call GeneralTitleUI.ChangeHero GeneralTitleCell#0", "HeroListUI");
+            string candidates = GameSession.ScreenOf(s, "HeroListUI");
+            Assert.Contains("Tran Minh", candidates);
+            Assert.DoesNotContain("Ly Binh", candidates);
+            // Ngo Lam (4) is not the role's.
+            s.Driver.Flow.NET_AssignWarlord(4, ok => { });
+            s.WaitForText("No such hero (" + ErrorMsg.INVALID_REQUEST + ")");
+            Assert.Equal(7, Model.UserHeroes.WarlordId);
+        }
+    }
 }

@@ -151,6 +151,34 @@ public class SealInventoryJobsTests {
     }
 
     [Fact]
+    public void J24_ExpandTheEquipmentAndGemTabsForCashAndWithTooLittleCashTheCodesMessage() {
+        using (var s = Sealer()) {
+            s.Open("call HomeUI.ShowInventory", "InventoryUI");
+            long cash = Model.GameModel.Cash;
+            s.Open("call InventoryTabEquipment.ExpandInventory", "ConfirmCashUI");
+            s.Play("call ConfirmCashUI.Confirm");
+            // PROP_PRICES 7 (extend inventory) is 20 cash; the stand-in adds 10 slots.
+            s.WaitUntil(() => Model.Inventory.EquipmentSize == 110, "the equipment tab holds 110");
+            s.WaitForText("/110\"");
+            Assert.Equal(cash - 20, Model.GameModel.Cash);
+            s.Play("set InventoryUI.toggleGem on");
+            s.Open("call InventoryTabGem.ExpandInventory", "ConfirmCashUI");
+            s.Play("call ConfirmCashUI.Confirm");
+            s.WaitUntil(() => Model.Inventory.GemSize == 110, "the gem tab holds 110");
+            Assert.Equal(cash - 40, Model.GameModel.Cash);
+        }
+        using (var s = new GameSession()) {
+            // "quester" has 5 cash.
+            s.LogIn("quester", "quest123");
+            s.Open("call HomeUI.ShowInventory", "InventoryUI");
+            s.Open("call InventoryTabEquipment.ExpandInventory", "ConfirmCashUI");
+            s.Play("call ConfirmCashUI.Confirm");
+            s.WaitForText(string.Format(TextData.getClientText(333), ResourceTypeInfo.mapInfo[5].Name));
+            Assert.Equal(100, Model.Inventory.EquipmentSize);
+        }
+    }
+
+    [Fact]
     public void J24_TheItemsTabListsEachHeldItemWithItsCount() {
         using (var s = new GameSession()) {
             s.LogIn("smith", "smith123");
