@@ -1,4 +1,4 @@
-// Stand-in for the game server: equipment upgrades (star, quality, sockets and gems, limit break), break down, put on / take off all.
+// Stand-in for the game server: equipment upgrades (star, quality, sockets and gems, limit break, special forging), break down, put on / take off all.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -232,6 +232,151 @@ namespace GameServer {
                 blocks.AddRange(HeroChange(role, heroId, on));
                 blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_CLOTHES"] = gone, ["_ATTRIBUTES"] = gone.DeepClone() }));
                 if (heroId == Number(role["PROP_HEROES"]["_WARLORD"])) foreach (string slot in SlotFields.Where(on.ContainsKey)) QuestProgress(role, blocks, QuestActionId.QA_EQUIP_WARLORD, Array.IndexOf(SlotFields, slot));
+                return null;
+            });
+        }
+
+        // Special forging (EquipmentSpecialUpgradeUI, EquipmentSpecialLevelUpUI), from level 31
+        // (EquipmentDetailUI.ShowSpecialHeroUpgrade): one forging charm (72) while the role holds any,
+        // else 19 dac che ngan (71), as the dialog counts them; sure with the cash option, else 80 in
+        // 100 (the dialog's percents); the bonus's value at most 10, 9 for effect 4 (Upgrade's check);
+        // its level at most 10 (EquipmentSpecialLevelUpUI).
+        const int ItemForgingCharm = 72, ForgingMaterials = 19, ForgingLevel = 31, ForgingChance = 80;
+        const int PerValueTop = 10, PerValueTopSoldiers = 9, PerLevelTop = 10;
+        // Price ids of PROP_PRICES (CostCashInfo) that the dialog adds up: a chosen hero, keep the hero,
+        // keep the effect type, keep its type and value, sure success.
+        const int PriceChosenHero = 15, PriceKeepHero = 16, PriceKeepType = 17, PriceKeepValue = 18, PriceSureForging = 19;
+
+        /// <summary>
+        /// The amount of a hero bonus (HeroAttributes._PER_EFFECT_WITH_HERO and _WITHOUT_HERO) comes from
+        /// no table: the stand-in gives its value times (level + 1) without the hero, twice that with him.
+        /// </summary>
+        static int PerAmount(int value, int level, bool withHero) {
+            return value * (level + 1) * (withHero ? 2 : 1);
+        }
+
+        /// <summary>The attributes of a piece (a copy), where it is.</summary>
+        static JsonArray PieceAttributes(JsonObject role, JsonArray piece, int heroId) {
+            string id = ((int)piece[Equipment._ID]).ToString();
+            var att = heroId > 0 ? HeroOf(role, heroId)[SlotFields[Design<ClothesInfo>()[(int)piece[Equipment._ITEM_TYPE]].Type] + "_ATT"] : role["PROP_INVENTORY"]["_ATTRIBUTES"][id];
+            var copy = att == null ? new JsonArray() : (JsonArray)att.DeepClone();
+            while (copy.Count < HeroAttributes.COUNT) copy.Add(0);
+            return copy;
+        }
+
+        /// <summary>
+        /// Runs a change of the hero bonus of a copy of the piece (RoleChange); the copy and its
+        /// attributes, with the bonus amounts of its value and level (and of the result that waits), are
+        /// put back where the piece is when change returns null.
+        /// </summary>
+        void PerChange(GameConnection c, Req req, int pieceId, int heroId, Func<JsonObject, JsonArray, List<Body>, Body, string> change) {
+            RoleChange(c, req, (role, blocks, body) => {
+                var piece = PieceOf(role, pieceId, heroId);
+                if (piece == null || piece.Count == 0) return "No such equipment";
+                piece = (JsonArray)piece.DeepClone();
+                string error = change(role, piece, blocks, body);
+                if (error != null) return error;
+                var att = PieceAttributes(role, piece, heroId);
+                int level = (int)piece[Equipment._PER_LEVEL], value = (int)piece[Equipment._PER_EFFECT_VALUE];
+                int next = (int)piece[Equipment._PER_CAN_REVERT] > 0 ? (int)piece[Equipment._NEXT_PER_EFFECT_VALUE] : 0;
+                att[HeroAttributes._PER_EFFECT_WITH_HERO] = PerAmount(value, level, true);
+                att[HeroAttributes._PER_EFFECT_WITHOUT_HERO] = PerAmount(value, level, false);
+                att[HeroAttributes._PREV_PER_EFFECT_WITH_HERO] = PerAmount(next, level, true);
+                att[HeroAttributes._PREV_PER_EFFECT_WITHOUT_HERO] = PerAmount(next, level, false);
+                blocks.AddRange(PieceChange(role, piece, heroId));
+                if (heroId > 0) blocks.AddRange(HeroChange(role, heroId, new JsonObject { [SlotFields[Design<ClothesInfo>()[(int)piece[Equipment._ITEM_TYPE]].Type] + "_ATT"] = att }));
+                else blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_ATTRIBUTES"] = new JsonObject { [pieceId.ToString()] = att } }));
+                return null;
+            });
+        }
+
+        // DacCheRequest keys 0 piece, 1 hero, 2 materials, 3 chosen hero, 4 keep the hero, 5 keep the
+        // effect type, 6 keep its type and value, 7 sure success, 8 cash: for the materials and the
+        // prices of the options, the result (a hero, an effect of AttibuteInfo and a value, each new
+        // unless kept) waits in the piece's _NEXT_PER_* for its confirmation.
+        [Cmd(222)]
+        void SpecialForging(GameConnection c, Req req) {
+            int materials = req.Data.getInt(DacCheRequest._NEED_TINH_SA), chosen = req.Data.getInt(DacCheRequest._OP_1_SPECIFIC_HERO_ID), cash = req.Data.getInt(DacCheRequest._CASH);
+            bool keepHero = req.Data.getBoolean(DacCheRequest._OP_1_IS_KEEP_HERO), keepType = req.Data.getBoolean(DacCheRequest._OP_2_IS_KEEP_EFF_TYPE_ONLY);
+            bool keepValue = req.Data.getBoolean(DacCheRequest._OP_3_IS_KEEP_EFF_TYPE_AND_VALUE), sure = req.Data.getBoolean(DacCheRequest._OP_4_IS_100_SUCCESS);
+            PerChange(c, req, req.Data.getInt(DacCheRequest.CLOTHES_ID), req.Data.getInt(DacCheRequest._HERO_ID), (role, piece, blocks, body) => {
+                if ((int)piece[Equipment._LEVEL] < ForgingLevel) return "The equipment is below level " + ForgingLevel;
+                if ((int)piece[Equipment._PER_CAN_REVERT] > 0) return "A result waits for its confirmation";
+                if (chosen != 0 && HeroOf(role, chosen) == null) return "No such hero";
+                bool charm = ItemCount(role, ItemForgingCharm) > 0;
+                if (materials != (charm ? 0 : ForgingMaterials)) return "The materials are " + (charm ? 0 : ForgingMaterials);
+                if (!charm && ItemCount(role, ItemDacCheNgan) < ForgingMaterials) return "Not enough forging silver";
+                int price = (sure ? Price(role, PriceSureForging) : 0) + (keepHero ? Price(role, PriceKeepHero) : chosen != 0 ? Price(role, PriceChosenHero) : 0)
+                    + (keepType ? Price(role, PriceKeepType) : 0) + (keepValue ? Price(role, PriceKeepValue) : 0);
+                if (cash != price) return "The price is " + price;
+                if (GameValue(role, "PROP_CASH") < cash) return "Not enough cash";
+                TakeItem(role, charm ? ItemForgingCharm : ItemDacCheNgan, charm ? 1 : ForgingMaterials, blocks);
+                if (cash > 0) blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { ["PROP_CASH"] = GameValue(role, "PROP_CASH") - cash }));
+                var random = new Random();
+                bool success = sure || random.Next(100) < ForgingChance;
+                body.Bool(DacCheResponse._IS_SUCCESS, success);
+                if (!success) return null;
+                int hero = (int)piece[Equipment._PER_HERO_ID], effect = (int)piece[Equipment._PER_EFFECT_ID], value = (int)piece[Equipment._PER_EFFECT_VALUE];
+                if (!keepHero || hero == 0) {
+                    var others = Design<HeroInfo>().Values.Where(h => h.Rare != 0 && h.id != hero).Select(h => h.id).ToList();
+                    hero = chosen != 0 ? chosen : others[random.Next(others.Count)];
+                }
+                if (!(keepType || keepValue) || effect == 0) {
+                    var effects = Design<AttibuteInfo>().Keys.OrderBy(k => k).ToList();
+                    effect = effects[random.Next(effects.Count)];
+                }
+                if (!keepValue || value == 0) value = 1 + random.Next(effect == AttibuteId._SOLDIERS ? PerValueTopSoldiers : PerValueTop);
+                piece[Equipment._NEXT_PER_HERO_ID] = hero;
+                piece[Equipment._NEXT_PER_EFFECT_ID] = effect;
+                piece[Equipment._NEXT_PER_EFFECT_VALUE] = value;
+                piece[Equipment._PER_CAN_REVERT] = 1;
+                return null;
+            });
+        }
+
+        // DacCheConfirmRequest keys 0 piece, 1 hero, 2 apply: the waiting result becomes the piece's
+        // bonus (apply) or is dropped (the old bonus stays).
+        [Cmd(223)]
+        void ConfirmSpecialForging(GameConnection c, Req req) {
+            bool apply = req.Data.getBoolean(DacCheConfirmRequest._APPLY_NEW);
+            PerChange(c, req, req.Data.getInt(DacCheConfirmRequest.CLOTHES_ID), req.Data.getInt(DacCheConfirmRequest._HERO_ID), (role, piece, blocks, body) => {
+                if ((int)piece[Equipment._PER_CAN_REVERT] == 0) return "No result waits for its confirmation";
+                for (int i = 0; i < 3; i++) {
+                    if (apply) piece[Equipment._PER_HERO_ID + i] = (int)piece[Equipment._NEXT_PER_HERO_ID + i];
+                    piece[Equipment._NEXT_PER_HERO_ID + i] = 0;
+                }
+                piece[Equipment._PER_CAN_REVERT] = 0;
+                return null;
+            });
+        }
+
+        /// <summary>The bonus amounts of the piece's next level (its own at the top), with and without the hero.</summary>
+        static void PerNextLevel(JsonArray piece, Body body) {
+            int level = Math.Min((int)piece[Equipment._PER_LEVEL] + 1, PerLevelTop), value = (int)piece[Equipment._PER_EFFECT_VALUE];
+            body.Int(ReviewLevelUpResponse._PER_EFFECT_WITH_HERO, PerAmount(value, level, true)).Int(ReviewLevelUpResponse._PER_EFFECT_WITHOUT_HERO, PerAmount(value, level, false));
+        }
+
+        // ReviewLevelupRequest keys 0 piece, 1 hero: the bonus amounts of the next level.
+        [Cmd(225)]
+        void ReviewPerLevelUp(GameConnection c, Req req) {
+            PerChange(c, req, req.Data.getInt(ReviewLevelupRequest.CLOTHES_ID), req.Data.getInt(ReviewLevelupRequest._HERO_ID), (role, piece, blocks, body) => {
+                if ((int)piece[Equipment._PER_EFFECT_ID] == 0) return "The equipment has no hero bonus";
+                PerNextLevel(piece, body);
+                return null;
+            });
+        }
+
+        // LevelupRequest keys 0 piece, 1 hero: the bonus's next level for the tinh sa of its
+        // DacCheLevelInfo row; the answer holds the amounts of the level after it.
+        [Cmd(224)]
+        void PerLevelUp(GameConnection c, Req req) {
+            PerChange(c, req, req.Data.getInt(LevelupRequest.CLOTHES_ID), req.Data.getInt(LevelupRequest._HERO_ID), (role, piece, blocks, body) => {
+                int level = (int)piece[Equipment._PER_LEVEL];
+                if ((int)piece[Equipment._PER_EFFECT_ID] == 0) return "The equipment has no hero bonus";
+                if (level >= PerLevelTop) return "The hero bonus is at its top level";
+                if (!TakeItem(role, ItemTinhSa, Design<DacCheLevelInfo>()[level + 1].NeedTinhSa, blocks)) return "Not enough forging sand";
+                piece[Equipment._PER_LEVEL] = level + 1;
+                PerNextLevel(piece, body);
                 return null;
             });
         }

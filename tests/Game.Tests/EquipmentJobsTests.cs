@@ -7,10 +7,12 @@ using Xunit;
 
 /// <summary>
 /// Jobs J21 (put on / take off all) and J22 (star, quality, limit break, sockets and gems, break
-/// down), driven as the player does, with the server state's account "smith": hero 2 wears the
-/// weapon 205 and the mount 206; in the inventory the helmet 201 (quality 1, level 10) and the armour
-/// 202 (quality 2, level 20), each with socket 1 open, and the helmet 203 and armour 204 (quality 5,
-/// level 50); 100 star stones (6), 4 socket materials (7), 5 quality materials (50), gems 1 (x2) and 6.
+/// down, special forging), driven as the player does, with the server state's account "smith": hero 2
+/// wears the weapon 205 (level 35) and the mount 206; in the inventory the helmet 201 (quality 1, level
+/// 10) and the armour 202 (quality 2, level 20), each with socket 1 open, and the helmet 203 and armour
+/// 204 (quality 5, level 50); 100 star stones (6), 4 socket materials (7), 5 quality materials (50),
+/// gems 1 (x2) and 6; for the special forging 10 forging sand (70), 19 forging silver (71), one
+/// forging charm (72) and 1,000 cash.
 /// </summary>
 [Collection("Engine")]
 public class EquipmentJobsTests {
@@ -185,6 +187,69 @@ public class EquipmentJobsTests {
             Assert.Equal(gold + 3000, Model.GameModel.Gold);
             Assert.Equal(110, Model.Inventory.GetItemCount(6));
             Assert.Equal(11, Model.Inventory.GetItemCount(50));
+        }
+    }
+
+    /// <summary>Taps Upgrade; a bonus at its top value asks first (EquipmentSpecialUpgradeUI.Upgrade).</summary>
+    static void Forge(GameSession s, Equipment piece) {
+        s.Play("call EquipmentSpecialUpgradeUI.Upgrade");
+        if ((piece.PerEffectVal == 10 && piece.PerEffectId != 4) || (piece.PerEffectVal == 9 && piece.PerEffectId == 4)) {
+            Assert.True(s.WaitForScreen("MessageActionUI"), s.Run("screen"));
+            s.Play("call MessageActionUI.OnAction 0");
+        }
+    }
+
+    [Fact]
+    public void J22_SpecialForgingOfAHerosWeaponKeptRevertedAndLevelledUp() {
+        using (var s = Smith()) {
+            s.Open("call HomeUI.ShowListHeroes", "HeroListUI");
+            s.Open("call HeroListUI.ShowHeroDetail HeroListCell#1", "HeroDetailUI");
+            Equipment weapon = Model.GetHero(2).Weapon;
+            s.Open("call HeroDetailTabHero.ChangeEquipment 2", "EquipmentViewUI");
+            s.Open("call EquipmentDetailUI.ShowSpecialHeroUpgrade", "EquipmentSpecialUpgradeUI");
+            // The charm (72) pays in place of 19 of item 71; sure success costs price 19 (100).
+            Assert.Contains("text materialCost: \"Free: 1\"", s.Run("screen"));
+            Assert.Contains("text costCash: \"100\"", s.Run("screen"));
+            Forge(s, weapon);
+            s.WaitUntil(() => weapon.PerCanRevert && weapon.NextPerHeroId > 0, "a result waits");
+            Assert.InRange(weapon.NextPerEffectId, 1, 12);
+            Assert.Equal(0, Model.Inventory.GetItemCount(72));
+            Assert.Equal(900, Model.GameModel.Cash);
+            // The first result can only be kept.
+            int hero = weapon.NextPerHeroId, effect = weapon.NextPerEffectId;
+            s.Play("call EquipmentSpecialUpgradeUI.ConfirmResult");
+            s.WaitUntil(() => !weapon.PerCanRevert && weapon.PerHeroId == hero && weapon.PerEffectId == effect, "the result is kept");
+            int value = weapon.PerEffectVal;
+
+            // Keeping the hero and the effect type: prices 19, 16 and 17 (170) and 19 of item 71.
+            s.Play("set EquipmentSpecialUpgradeUI.toggleNewHero off", "set EquipmentSpecialUpgradeUI.toggleKeepHero on",
+                "set EquipmentSpecialUpgradeUI.toggleKeepAttrType on", "call EquipmentSpecialUpgradeUI.OnToggleKeepAttributeTypeChanged");
+            Assert.Contains("text costCash: \"170\"", s.Run("screen"));
+            Assert.Contains(">19</color>\"", s.Run("screen"));
+            Forge(s, weapon);
+            s.WaitUntil(() => weapon.PerCanRevert, "a second result waits");
+            Assert.Equal(hero, weapon.NextPerHeroId);
+            Assert.Equal(effect, weapon.NextPerEffectId);
+            Assert.Equal(730, Model.GameModel.Cash);
+            Assert.Equal(0, Model.Inventory.GetItemCount(71));
+            s.Play("call EquipmentSpecialUpgradeUI.ConfirmRevert");
+            s.WaitUntil(() => !weapon.PerCanRevert && weapon.NextPerHeroId == 0, "the old bonus stays");
+            Assert.Equal(value, weapon.PerEffectVal);
+
+            // Without materials the server refuses.
+            Forge(s, weapon);
+            Assert.True(s.WaitForScreen("serverErrorUI"), s.Run("screen"));
+            Assert.Contains("Not enough forging silver", GameSession.ScreenOf(s, "serverErrorUI"));
+            s.Play("call MessageUI.Confirm");
+            Assert.Equal(730, Model.GameModel.Cash);
+
+            // The bonus's level 1 asks DacCheLevelInfo 1's 10 of item 70.
+            s.Open("call EquipmentSpecialUpgradeUI.LevelUp", "EquipmentSpecialLevelUpUI");
+            Assert.Contains(">10</color>\"", s.Run("screen"));
+            s.Play("call EquipmentSpecialLevelUpUI.LevelUp");
+            s.WaitUntil(() => weapon.PerLevel == 1, "the bonus is at level 1");
+            Assert.Equal(0, Model.Inventory.GetItemCount(70));
+            s.WaitForText("PERFECT EFFECT LEVEL: 2");
         }
     }
 }
