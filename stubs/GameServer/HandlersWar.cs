@@ -73,6 +73,28 @@ namespace GameServer {
             c.Send(Wire.Reply(req));
         }
 
+        // SelectMembersRequest key 0 user ids: the members an officer picks for the guild war carry
+        // _SELECTED_LMC, the others lose it; a user id outside the guild is refused. The guild is pushed.
+        [Cmd(131)]
+        void GuildWarSelectMembers(GameConnection c, Req req) {
+            if (!InRole(c, req)) return;
+            string[] users = req.Data.getArrayString(SelectMembersRequest.SELECT_LIST) ?? new string[0];
+            JsonObject guild;
+            lock (world.Lock) {
+                guild = GuildAsOfficer(c, req, false);
+                if (guild == null) return;
+                var members = (JsonObject)guild["_MEMBERS"];
+                if (users.Any(u => u == null || !members.ContainsKey(u))) {
+                    Fail(c, req, ErrorMsg.INVALID_REQUEST, "This player is not in your guild");
+                    return;
+                }
+                foreach (var m in members) m.Value["_SELECTED_LMC"] = users.Contains(m.Key);
+                TouchGuild(guild);
+            }
+            c.Send(Wire.Reply(req));
+            PushGuild(c, guild);
+        }
+
         // CreateRoomRequest keys 0 strong, 1 start time: a room hosted by the player's guild.
         [Cmd(103)]
         void CreateGuildWarRoom(GameConnection c, Req req) {

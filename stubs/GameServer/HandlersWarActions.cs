@@ -328,7 +328,7 @@ namespace GameServer {
             var logs = new JsonObject();
             if (item == ItemThanHanh) {
                 if (tile[1] != side || to == pos) return "Pick a tile your side holds";
-                if (Num(part[war.F("LOCK_TO")] ?? 0) >= now && Int(part[war.F("LAST_ACTION")]) == 0) return "You are still waiting to move";
+                if (Number(part[war.F("LOCK_TO")]) >= now && Int(part[war.F("LAST_ACTION")]) == 0) return "You are still waiting to move";
                 map.Tiles[pos][3] = Math.Max(0, map.Tiles[pos][3] - 1);
                 tile[3]++;
                 changed.Add(pos);

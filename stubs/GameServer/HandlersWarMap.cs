@@ -159,9 +159,10 @@ namespace GameServer {
         }
 
         // LMCMoveRequest keys 0 room, 1 tile, 2 skip, 3 skip cash: a step to a tile next to the
-        // player's. A tile held by NPC or enemy forces is fought for and taken (a log line and the
-        // tile's profit in merit); a boss is beaten where it stands and gives its personal reward
-        // (pushed); the changed tiles are pushed as the map.
+        // player's. While he waits to move (LOCK_TO) only a skip moves him, paid as GuildWarSkipMoveUI
+        // offers it (SkipPrice). A tile held by NPC or enemy forces is fought for and taken (a log
+        // line and the tile's profit in merit; the reply carries the fight's script); a boss is beaten
+        // where it stands and gives its personal reward (pushed); the changed tiles are pushed as the map.
         [Cmd(111)] // LMCMoveRequest
         void LmcMove(GameConnection c, Req req) { WarMove(c, req, Lmc); }
 
@@ -174,7 +175,7 @@ namespace GameServer {
             bool skip = req.Data.getBoolean(LMCMoveRequest._IS_SKIP);
             long now = Now();
             var blocks = new List<Body>();
-            Body push, reward = null;
+            Body push, reward = null, script = null;
             lock (world.Lock) {
                 var role = c.Account.Role;
                 var map = MapOf(war, req.Data.getInt(LMCMoveRequest._ROOM_ID), c.Account);
@@ -189,9 +190,22 @@ namespace GameServer {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "You can only move to a tile next to yours");
                     return;
                 }
-                if (!skip && part[war.F("LOCK_TO")] != null && Num(part[war.F("LOCK_TO")]) > now) {
+                bool locked = Number(part[war.F("LOCK_TO")]) > now;
+                if (!skip && locked) {
                     Fail(c, req, ErrorMsg.INVALID_REQUEST, "You are still waiting to move");
                     return;
+                }
+                if (skip && locked) {
+                    int cash = req.Data.getInt(LMCMoveRequest._SKIP_CASH);
+                    var (field, price) = SkipPrice(role, war, part, map, cash > 0);
+                    long have = Number(role["PROP_GAME"][field]);
+                    string error = cash > 0 && cash != price ? "The price is " + price
+                        : have < price ? (field == "PROP_CASH" ? "Not enough cash" : field == "PROP_GOLD" ? "Not enough gold" : "Not enough turns") : null;
+                    if (error != null) {
+                        Fail(c, req, ErrorMsg.INVALID_REQUEST, error);
+                        return;
+                    }
+                    blocks.AddRange(Change(role, "PROP_GAME", new JsonObject { [field] = have - price }));
                 }
                 int side = TeamOf(c.Account, war) == map.TeamA ? 1 : 2;
                 int[] target = map.Tiles[to];
@@ -207,13 +221,14 @@ namespace GameServer {
                     change[war.F("PEAK_CONG_HUAN")] = Int(part[war.F("PEAK_CONG_HUAN")]) + info.Profit;
                     if (side == 1) map.PointsA += info.Profit; else map.PointsB += info.Profit;
                     string log = (map.Logs.Count + 1).ToString();
+                    int scriptId = KeepWarScript(war, TeamOf(c.Account, war), role, part[war.F("FORCE")], Design<TileTypeInfo>()[info.Type].Name,
+                        info.Npc != null ? info.Npc[0] : 1, Math.Max(1, info.Strong), true);
                     map.Logs[log] = new JsonObject {
                         ["_POS"] = to, ["_ATTACK_GUILD"] = TeamOf(c.Account, war), ["_ATTACK_TITLE"] = WarTitle(c.Account, war),
                         ["_ATTACK_NAME"] = c.Account.RoleName, ["_DEFEND_TITLE"] = LMCTitleId.TUONG, ["_DEFEND_NAME"] = Design<TileTypeInfo>()[info.Type].Name,
-                        ["_ATT_CONG_HUAN"] = info.Profit, ["_ATTACK_TEXT"] = 1, ["_DEFEND_TEXT"] = 3,
-                        ["_ATTACK_SCRIPT_ID"] = KeepWarScript(war, TeamOf(c.Account, war), role, part[war.F("FORCE")], Design<TileTypeInfo>()[info.Type].Name,
-                            info.Npc != null ? info.Npc[0] : 1, Math.Max(1, info.Strong), true),
+                        ["_ATT_CONG_HUAN"] = info.Profit, ["_ATTACK_TEXT"] = 1, ["_DEFEND_TEXT"] = 3, ["_ATTACK_SCRIPT_ID"] = scriptId,
                     };
+                    if (scriptId > 0) script = ModelWriter.Encode(typeof(FightingScript), warScripts[scriptId].script);
                     logs[log] = map.Logs[log].DeepClone();
                 }
                 if (fight && boss) {
@@ -243,7 +258,29 @@ namespace GameServer {
             }
             c.Send(push);
             if (reward != null) c.Send(reward);
-            c.Send(Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks));
+            var reply = Wire.Reply(req).Children(NetMessage.PROP_HEADER_SYNC_DATA, blocks);
+            c.Send(script != null ? reply.Child(LMCMoveResponse._SCRIPT, script) : reply);
+        }
+
+        // Price ids of PROP_PRICES (CostCashInfo) for a skip of the wait after a move and after an attack.
+        const int PriceWarMove = 13, PriceWarAttack = 14;
+        // The turns such a skip takes when it is not paid in cash: the amounts GuildWarBattleUI shows in
+        // GuildWarSkipMoveUI (no table holds them).
+        const int SkipMoveTurns = 30, SkipAttackTurns = 50;
+
+        /// <summary>
+        /// The game field and amount a skip of the wait to move takes, as GuildWarSkipMoveUI offers it for the
+        /// last action: in cash (after a death DataHelper.LMC_CostRebornCash of the seconds from the battle's
+        /// start to the death, after a move PROP_PRICES 13, after an attack 14), or else the other resource it
+        /// shows (the reborn gold, or the turns).
+        /// </summary>
+        static (string, long) SkipPrice(JsonObject role, War war, JsonObject part, WarMap map, bool inCash) {
+            int action = Int(part[war.F("LAST_ACTION")]);
+            int died = (int)(Number(part[war.F("DIED_AT")]) - map.StartAt);
+            if (!inCash) {
+                return action == 0 ? ("PROP_GOLD", DataHelper.LMC_CostRebornGold(died)) : ("PROP_TURN", action == 1 ? SkipMoveTurns : SkipAttackTurns);
+            }
+            return ("PROP_CASH", action == 0 ? DataHelper.LMC_CostRebornCash(died) : Price(role, action == 1 ? PriceWarMove : PriceWarAttack));
         }
 
         static IEnumerable<(int, int[])> BossRewards(War war) {

@@ -4,9 +4,11 @@ using Xunit;
 using static GameSession;
 
 /// <summary>
-/// The army in a war battle (J54 guild war, J55 Thanh Dam, J58 Co Loa), war titles and missions, and the replays of
-/// the fights with each troop's losses. warlord: guild war room 2 (team A, base 66) and Thanh Dam commander; coloa:
-/// vice president of Van Lang (team B of room 2) and in the Co Loa battle.
+/// The army in a war battle (J54 guild war, J55 Thanh Dam, J58 Co Loa), war titles and missions, the replays of
+/// the fights with each troop's losses, the fight played after a move and the skip of the wait to move; the guild
+/// war members (J53). warlord: guild war room 2 (team A, base 66) and Thanh Dam commander; coloa: vice president of
+/// Van Lang (team B of room 2, waiting on tile 67 after an attack) and in the Co Loa battle; warwait: team A of room
+/// 2, waiting on tile 80 after a move, with 3 gems; lord: president of Lac Viet.
 /// </summary>
 [Collection("Engine")]
 public class WarBattleJobsTests {
@@ -113,6 +115,89 @@ public class WarBattleJobsTests {
                 s.Play("key Escape");
                 s.WaitUntil(() => !s.Has(screen), "the tile closed");
             }
+        }
+    }
+
+    [Fact]
+    public void J53_TheMembersPickedForTheGuildWarAreKeptAndShownChosenAgain() {
+        using (var s = new GameSession()) {
+            s.LogIn("lord", "lord123");
+            s.Open("call HomeUI.ShowActivity", "ActivityUI");
+            s.Open("call ActivityUI.GuildWar", "GuildWarRoomUI");
+            s.Open("call GuildWarRoomUI.Register", "RegisterGuildWarUI");
+            // The president (always chosen) and Ly Bi; Ba Trieu is left out.
+            s.Open("call RegisterGuildWarUI.ShowMembers", "GuildWarMembersUI");
+            s.Play("call GuildWarMembersUI.SelectMember " + Cell<GuildWarMemberRowUI>(r => r.memberName.text.StartsWith("Ly Bi")), "key Escape");
+            s.WaitForText(TextData.getClientText(62));
+            Assert.Equal(new[] { "100003", "200002" }, s.Driver.Flow.GuildData.Members.Dictionary.Values.Where(m => m.SelectedGuildWar).Select(m => m.UserId).OrderBy(u => u));
+            s.Play("call MessageUI.Confirm");
+            s.Open("call RegisterGuildWarUI.ShowMembers", "GuildWarMembersUI");
+            s.WaitUntil(() => Chosen("Ly Bi") && !Chosen("Ba Trieu"), "the members chosen before");
+        }
+    }
+
+    /// <summary>Whether the members dialog shows the member chosen.</summary>
+    static bool Chosen(string name) {
+        return Object.FindObjectsOfType<GuildWarMemberRowUI>().Single(r => r.memberName.text.StartsWith(name)).toggleSelected.isOn;
+    }
+
+    [Fact]
+    public void J54_SkippingTheWaitToMoveTakesItsCashAndWithoutEnoughCashIsRefused() {
+        // coloa waits after an attack (price 14): the skip to road 68 takes its 5 gems.
+        using (var s = new GameSession()) {
+            s.LogIn("coloa", "coloa123");
+            long cash = Model(s).GameModel.Cash;
+            s.Open("call HomeUI.ShowActivity", "ActivityUI");
+            s.Open("call ActivityUI.GuildWar", "GuildWarRoomUI");
+            s.Open("call GuildWarRoomUI.ActionRoom GuildWarRoomPlayingCell#0", "GuildWarBattleUI");
+            WarMapJobsTests.Tap(s, 67);
+            WarMapJobsTests.Tap(s, 68);
+            s.Open("wait 0", "GuildWarSkipMoveUI");
+            int price = Model(s).GetPrice(14);
+            s.WaitForText("text costCash: \"" + price + "\"");
+            s.Play("call GuildWarSkipMoveUI.Confirm true");
+            s.WaitUntil(() => Model(s).BattleData.LMC_Position == 68 && !s.Has("GuildWarSkipMoveUI"), "the skipped move");
+            Assert.Equal(cash - price, Model(s).GameModel.Cash);
+        }
+        // warwait, with 3 gems, cannot pay the 5 of a move's wait; he pays its 30 turns instead.
+        using (var s = new GameSession()) {
+            s.LogIn("warwait", "warwait123");
+            s.Open("call HomeUI.ShowActivity", "ActivityUI");
+            s.Open("call ActivityUI.GuildWar", "GuildWarRoomUI");
+            s.Open("call GuildWarRoomUI.ActionRoom GuildWarRoomPlayingCell#0", "GuildWarBattleUI");
+            WarMapJobsTests.Tap(s, 80);
+            WarMapJobsTests.Tap(s, 81);
+            s.Open("wait 0", "GuildWarSkipMoveUI");
+            s.Play("call GuildWarSkipMoveUI.Confirm true");
+            s.Open("wait 0", "serverErrorUI");
+            Assert.Contains("Not enough cash", s.Screen());
+            Assert.Equal((80, 3L), (Model(s).BattleData.LMC_Position, Model(s).GameModel.Cash));
+            int turns = Model(s).GameModel.Turn;
+            s.Play("call MessageUI.Confirm", "call GuildWarSkipMoveUI.Confirm false");
+            s.WaitUntil(() => Model(s).BattleData.LMC_Position == 81, "the move paid in turns");
+            Assert.Equal(turns - 30, Model(s).GameModel.Turn);
+        }
+    }
+
+    [Fact]
+    public void J54_AMoveOntoAHeldTilePlaysItsFightAndTheBattleCloses() {
+        using (var s = new GameSession()) {
+            s.LogIn("warlord", "warlord123");
+            s.Open("call HomeUI.ShowActivity", "ActivityUI");
+            s.Open("call ActivityUI.GuildWar", "GuildWarRoomUI");
+            s.Open("call GuildWarRoomUI.ActionRoom GuildWarRoomPlayingCell#0", "GuildWarBattleUI");
+            WarMapJobsTests.Tap(s, 66);
+            WarMapJobsTests.Tap(s, 53);
+            s.WaitUntil(() => Model(s).BattleData.LMC_Position == 53, "the step to tile 53");
+            // The small castle of 54: its fight is played, won, and left back to the map.
+            WarMapJobsTests.Tap(s, 54);
+            s.Open("wait 0", "BattleUI");
+            BattleUI fight = Object.FindObjectsOfType<BattleUI>().Single();
+            // The castle's troop strikes last with its tactic 12.
+            Assert.True(s.WaitFor(() => fight.battleLog.text.Contains(ChienPhapInfo.mapInfo[12].Name) && !fight.campEffect.activeSelf, 20f), s.Screen());
+            s.Play("call BattleUI.Exit");
+            s.WaitUntil(() => !s.Has("BattleUI") && s.Has("GuildWarBattleUI"), "the fight closed");
+            Assert.Equal(54, Model(s).BattleData.LMC_Position);
         }
     }
 

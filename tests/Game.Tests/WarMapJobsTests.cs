@@ -49,6 +49,9 @@ public class WarMapJobsTests {
             s.WaitForText("text AMembers: \"0\"");
             Tap(s, 54);
             Assert.True(s.WaitFor(() => battle.LMC_Position == 54), s.Screen());
+            s.Open("wait 0", "BattleUI");
+            s.Play("call BattleUI.Exit");
+            s.WaitUntil(() => !s.Has("BattleUI"), "the fight closed");
             s.WaitForText("text battlePoints: \"45/45\"");
             Assert.Contains("War rank 8 WarLord beat the Small castle (+5 merit)", s.Screen());
 
@@ -57,6 +60,9 @@ public class WarMapJobsTests {
             Tap(s, 40);
             Assert.True(s.WaitForScreen("GiftCodeRewardsUI"), s.Screen());
             Assert.True(s.WaitFor(() => s.Driver.Flow.ClientModel.GameModel.Gold == gold + 3000), s.Screen());
+            s.Open("wait 0", "BattleUI");
+            s.Play("call BattleUI.Exit");
+            s.WaitUntil(() => !s.Has("BattleUI"), "the fight closed");
             s.WaitForText("text battlePoints: \"65/65\"");
             Assert.Equal(54, battle.LMC_Position);
 
