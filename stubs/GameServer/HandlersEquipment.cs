@@ -40,11 +40,16 @@ namespace GameServer {
 
         /// <summary>Runs a change of one piece (in the inventory, or on heroId) and syncs it back.</summary>
         void PieceUpgrade(GameConnection c, Req req, int pieceId, int heroId, Func<JsonObject, JsonArray, List<Body>, string> change) {
+            PieceUpgrade(c, req, pieceId, heroId, (role, piece, blocks, body) => change(role, piece, blocks));
+        }
+
+        /// <summary>Runs a change of one piece that may also write the answer's body, and syncs it back.</summary>
+        void PieceUpgrade(GameConnection c, Req req, int pieceId, int heroId, Func<JsonObject, JsonArray, List<Body>, Body, string> change) {
             RoleChange(c, req, (role, blocks, body) => {
                 var piece = PieceOf(role, pieceId, heroId);
                 if (piece == null || piece.Count == 0) return "No such equipment";
                 piece = (JsonArray)piece.DeepClone();
-                string error = change(role, piece, blocks);
+                string error = change(role, piece, blocks, body);
                 if (error != null) return error;
                 blocks.AddRange(PieceChange(role, piece, heroId));
                 return null;
@@ -220,7 +225,7 @@ namespace GameServer {
                 foreach (int id in ids.Distinct()) {
                     var piece = PieceOf(role, id, 0);
                     if (piece == null || piece.Count == 0) return "No such equipment";
-                    string slot = SlotFields[Design<ClothesInfo>()[(int)piece[Equipment._ITEM_TYPE]].Type];
+                    string slot = SlotOf(piece);
                     var worn = hero[slot] as JsonArray;
                     if (on.ContainsKey(slot) || (worn != null && worn.Count > 1)) return "The slot is not empty";
                     var stock = role["PROP_INVENTORY"]["_ATTRIBUTES"][id.ToString()];
@@ -258,22 +263,19 @@ namespace GameServer {
         /// <summary>The attributes of a piece (a copy), where it is.</summary>
         static JsonArray PieceAttributes(JsonObject role, JsonArray piece, int heroId) {
             string id = ((int)piece[Equipment._ID]).ToString();
-            var att = heroId > 0 ? HeroOf(role, heroId)[SlotFields[Design<ClothesInfo>()[(int)piece[Equipment._ITEM_TYPE]].Type] + "_ATT"] : role["PROP_INVENTORY"]["_ATTRIBUTES"][id];
+            var att = heroId > 0 ? HeroOf(role, heroId)[SlotOf(piece) + "_ATT"] : role["PROP_INVENTORY"]["_ATTRIBUTES"][id];
             var copy = att == null ? new JsonArray() : (JsonArray)att.DeepClone();
             while (copy.Count < HeroAttributes.COUNT) copy.Add(0);
             return copy;
         }
 
         /// <summary>
-        /// Runs a change of the hero bonus of a copy of the piece (RoleChange); the copy and its
+        /// Runs a change of the hero bonus of a copy of the piece (PieceUpgrade); with the copy, its
         /// attributes, with the bonus amounts of its value and level (and of the result that waits), are
         /// put back where the piece is when change returns null.
         /// </summary>
         void PerChange(GameConnection c, Req req, int pieceId, int heroId, Func<JsonObject, JsonArray, List<Body>, Body, string> change) {
-            RoleChange(c, req, (role, blocks, body) => {
-                var piece = PieceOf(role, pieceId, heroId);
-                if (piece == null || piece.Count == 0) return "No such equipment";
-                piece = (JsonArray)piece.DeepClone();
+            PieceUpgrade(c, req, pieceId, heroId, (role, piece, blocks, body) => {
                 string error = change(role, piece, blocks, body);
                 if (error != null) return error;
                 var att = PieceAttributes(role, piece, heroId);
@@ -283,8 +285,7 @@ namespace GameServer {
                 att[HeroAttributes._PER_EFFECT_WITHOUT_HERO] = PerAmount(value, level, false);
                 att[HeroAttributes._PREV_PER_EFFECT_WITH_HERO] = PerAmount(next, level, true);
                 att[HeroAttributes._PREV_PER_EFFECT_WITHOUT_HERO] = PerAmount(next, level, false);
-                blocks.AddRange(PieceChange(role, piece, heroId));
-                if (heroId > 0) blocks.AddRange(HeroChange(role, heroId, new JsonObject { [SlotFields[Design<ClothesInfo>()[(int)piece[Equipment._ITEM_TYPE]].Type] + "_ATT"] = att }));
+                if (heroId > 0) blocks.AddRange(HeroChange(role, heroId, new JsonObject { [SlotOf(piece) + "_ATT"] = att }));
                 else blocks.AddRange(Change(role, "PROP_INVENTORY", new JsonObject { ["_ATTRIBUTES"] = new JsonObject { [pieceId.ToString()] = att } }));
                 return null;
             });

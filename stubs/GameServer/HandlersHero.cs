@@ -136,11 +136,15 @@ namespace GameServer {
             return role["PROP_INVENTORY"]["_CLOTHES"][pieceId.ToString()] as JsonArray;
         }
 
+        /// <summary>The hero's field that wears the piece (SlotFields by its ClothesInfo type).</summary>
+        static string SlotOf(JsonArray piece) {
+            return SlotFields[Design<ClothesInfo>()[(int)piece[Equipment._ITEM_TYPE]].Type];
+        }
+
         /// <summary>The sync blocks that put a changed piece back where it is.</summary>
         static List<Body> PieceChange(JsonObject role, JsonArray piece, int heroId) {
             if (heroId > 0) {
-                string slot = SlotFields[Design<ClothesInfo>()[(int)piece[Equipment._ITEM_TYPE]].Type];
-                return HeroChange(role, heroId, new JsonObject { [slot] = piece.DeepClone() });
+                return HeroChange(role, heroId, new JsonObject { [SlotOf(piece)] = piece.DeepClone() });
             }
             return Change(role, "PROP_INVENTORY", new JsonObject { ["_CLOTHES"] = new JsonObject { [((int)piece[Equipment._ID]).ToString()] = piece.DeepClone() } });
         }
@@ -210,7 +214,7 @@ namespace GameServer {
                 if (hero == null) return "No such hero";
                 var piece = remove ? PieceOf(role, pieceId, heroId) : PieceOf(role, pieceId, 0);
                 if (piece == null || piece.Count == 0) return "No such equipment";
-                string slot = SlotFields[Design<ClothesInfo>()[(int)piece[Equipment._ITEM_TYPE]].Type];
+                string slot = SlotOf(piece);
                 var clothes = new JsonObject();
                 var attributes = new JsonObject();
                 var worn = hero[slot] as JsonArray;
@@ -514,7 +518,7 @@ namespace GameServer {
                 if (hero == null) return "No such hero";
                 if (Design<HeroInfo>()[heroId].Kingdom != (int)role["PROP_INDEX"]["_KINGDOM_ID"]) return "The warlord is a hero of the role's own kingdom";
                 var change = new JsonObject { ["_WARLORD"] = heroId };
-                int title = hero["_TITLE"] == null ? 0 : (int)hero["_TITLE"];
+                int title = (int)Number(hero["_TITLE"]);
                 if (title > 0) {
                     change["_HEROES"] = new JsonObject { [heroId.ToString()] = new JsonObject { ["_TITLE"] = 0 } };
                     change["_TITLE"] = new JsonObject { [title.ToString()] = 0 };
