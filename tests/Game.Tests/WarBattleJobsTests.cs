@@ -22,12 +22,8 @@ public class WarBattleJobsTests {
     [Fact]
     public void J54_TheGuildWarArmyListsTheHeroesAndItsAttackIsReplayedWithItsLosses() {
         using (var s = new GameSession()) {
-            s.LogIn("warlord", "warlord123");
+            WarMapJobsTests.OpenGuildWar(s);
             BattleModel battle = Model(s).BattleData;
-            s.Open("call HomeUI.ShowActivity", "ActivityUI");
-            s.Open("call ActivityUI.GuildWar", "GuildWarRoomUI");
-            s.Open("call GuildWarRoomUI.ActionRoom GuildWarRoomPlayingCell#0", "GuildWarBattleUI");
-            s.WaitForText("text battlePoints: \"40/40\"");
 
             // The army at the base: the role's heroes are listed; the first camp takes 400 of its 800 cavalry.
             s.Open("call GuildWarBattleUI.ShowSetupForces", "SetupFightingBaseUI");
@@ -145,11 +141,8 @@ public class WarBattleJobsTests {
     public void J54_SkippingTheWaitToMoveTakesItsCashAndWithoutEnoughCashIsRefused() {
         // coloa waits after an attack (price 14): the skip to road 68 takes its 5 gems.
         using (var s = new GameSession()) {
-            s.LogIn("coloa", "coloa123");
+            WarMapJobsTests.OpenWarMap(s, "coloa");
             long cash = Model(s).GameModel.Cash;
-            s.Open("call HomeUI.ShowActivity", "ActivityUI");
-            s.Open("call ActivityUI.GuildWar", "GuildWarRoomUI");
-            s.Open("call GuildWarRoomUI.ActionRoom GuildWarRoomPlayingCell#0", "GuildWarBattleUI");
             WarMapJobsTests.Tap(s, 67);
             WarMapJobsTests.Tap(s, 68);
             s.Open("wait 0", "GuildWarSkipMoveUI");
@@ -161,10 +154,7 @@ public class WarBattleJobsTests {
         }
         // warwait, with 3 gems, cannot pay the 5 of a move's wait; he pays its 30 turns instead.
         using (var s = new GameSession()) {
-            s.LogIn("warwait", "warwait123");
-            s.Open("call HomeUI.ShowActivity", "ActivityUI");
-            s.Open("call ActivityUI.GuildWar", "GuildWarRoomUI");
-            s.Open("call GuildWarRoomUI.ActionRoom GuildWarRoomPlayingCell#0", "GuildWarBattleUI");
+            WarMapJobsTests.OpenWarMap(s, "warwait");
             WarMapJobsTests.Tap(s, 80);
             WarMapJobsTests.Tap(s, 81);
             s.Open("wait 0", "GuildWarSkipMoveUI");
@@ -182,10 +172,7 @@ public class WarBattleJobsTests {
     [Fact]
     public void J54_AMoveOntoAHeldTilePlaysItsFightAndTheBattleCloses() {
         using (var s = new GameSession()) {
-            s.LogIn("warlord", "warlord123");
-            s.Open("call HomeUI.ShowActivity", "ActivityUI");
-            s.Open("call ActivityUI.GuildWar", "GuildWarRoomUI");
-            s.Open("call GuildWarRoomUI.ActionRoom GuildWarRoomPlayingCell#0", "GuildWarBattleUI");
+            WarMapJobsTests.OpenWarMap(s, "warlord");
             WarMapJobsTests.Tap(s, 66);
             WarMapJobsTests.Tap(s, 53);
             s.WaitUntil(() => Model(s).BattleData.LMC_Position == 53, "the step to tile 53");

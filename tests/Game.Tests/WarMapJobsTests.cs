@@ -18,6 +18,13 @@ public class WarMapJobsTests {
         s.Driver.Frames(3);
     }
 
+    /// <summary>The fight that a move onto a held tile plays, closed back to the map.</summary>
+    static void CloseFight(GameSession s) {
+        s.Open("wait 0", "BattleUI");
+        s.Play("call BattleUI.Exit");
+        s.WaitUntil(() => !s.Has("BattleUI"), "the fight closed");
+    }
+
     [Fact]
     public void J54_TheMapMovesAttacksBeatsABossAndSpendsMeritInTheShop() {
         using (var s = new GameSession()) {
@@ -49,9 +56,7 @@ public class WarMapJobsTests {
             s.WaitForText("text AMembers: \"0\"");
             Tap(s, 54);
             Assert.True(s.WaitFor(() => battle.LMC_Position == 54), s.Screen());
-            s.Open("wait 0", "BattleUI");
-            s.Play("call BattleUI.Exit");
-            s.WaitUntil(() => !s.Has("BattleUI"), "the fight closed");
+            CloseFight(s);
             s.WaitForText("text battlePoints: \"45/45\"");
             Assert.Contains("War rank 8 WarLord beat the Small castle (+5 merit)", s.Screen());
 
@@ -60,9 +65,7 @@ public class WarMapJobsTests {
             Tap(s, 40);
             Assert.True(s.WaitForScreen("GiftCodeRewardsUI"), s.Screen());
             Assert.True(s.WaitFor(() => s.Driver.Flow.ClientModel.GameModel.Gold == gold + 3000), s.Screen());
-            s.Open("wait 0", "BattleUI");
-            s.Play("call BattleUI.Exit");
-            s.WaitUntil(() => !s.Has("BattleUI"), "the fight closed");
+            CloseFight(s);
             s.WaitForText("text battlePoints: \"65/65\"");
             Assert.Equal(54, battle.LMC_Position);
 
@@ -112,11 +115,16 @@ public class WarMapJobsTests {
         }
     }
 
-    static void OpenGuildWar(GameSession s) {
-        s.LogIn("warlord", "warlord123");
+    /// <summary>From a log-in of the account: the battle map of the first room at play in the guild war rooms.</summary>
+    internal static void OpenWarMap(GameSession s, string account) {
+        s.LogIn(account, account + "123");
         s.Open("call HomeUI.ShowActivity", "ActivityUI");
         s.Open("call ActivityUI.GuildWar", "GuildWarRoomUI");
         s.Open("call GuildWarRoomUI.ActionRoom GuildWarRoomPlayingCell#0", "GuildWarBattleUI");
+    }
+
+    internal static void OpenGuildWar(GameSession s) {
+        OpenWarMap(s, "warlord");
         s.WaitForText("text battlePoints: \"40/40\"");
     }
 
