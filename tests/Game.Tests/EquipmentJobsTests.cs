@@ -10,9 +10,9 @@ using Xunit;
 /// down, special forging), driven as the player does, with the server state's account "smith": hero 2
 /// wears the weapon 205 (level 35) and the mount 206; in the inventory the helmet 201 (quality 1, level
 /// 10) and the armour 202 (quality 2, level 20), each with socket 1 open, and the helmet 203 and armour
-/// 204 (quality 5, level 50); 100 star stones (6), 4 socket materials (7), 5 quality materials (50),
-/// gems 1 (x2) and 6; for the special forging 10 forging sand (70), 19 forging silver (71), one
-/// forging charm (72) and 1,000 cash.
+/// 204 (quality 5, level 50; 204 with a hero bonus at forging level 10); 100 star stones (6), 4 socket
+/// materials (7), 5 quality materials (50), gems 1 (x2) and 6; for the special forging 10 forging sand
+/// (70), 19 forging silver (71), one forging charm (72) and 1,000 cash.
 /// </summary>
 [Collection("Engine")]
 public class EquipmentJobsTests {
@@ -199,14 +199,20 @@ public class EquipmentJobsTests {
         }
     }
 
+    /// <summary>From Home: hero 2's weapon 205 (level 35, quality 5) in its special forging dialog.</summary>
+    static Equipment OpenForging(GameSession s) {
+        s.Open("call HomeUI.ShowListHeroes", "HeroListUI");
+        s.Open("call HeroListUI.ShowHeroDetail HeroListCell#1", "HeroDetailUI");
+        Equipment weapon = Model.GetHero(2).Weapon;
+        s.Open("call HeroDetailTabHero.ChangeEquipment 2", "EquipmentViewUI");
+        s.Open("call EquipmentDetailUI.ShowSpecialHeroUpgrade", "EquipmentSpecialUpgradeUI");
+        return weapon;
+    }
+
     [Fact]
     public void J22_SpecialForgingOfAHerosWeaponKeptRevertedAndLevelledUp() {
         using (var s = Smith()) {
-            s.Open("call HomeUI.ShowListHeroes", "HeroListUI");
-            s.Open("call HeroListUI.ShowHeroDetail HeroListCell#1", "HeroDetailUI");
-            Equipment weapon = Model.GetHero(2).Weapon;
-            s.Open("call HeroDetailTabHero.ChangeEquipment 2", "EquipmentViewUI");
-            s.Open("call EquipmentDetailUI.ShowSpecialHeroUpgrade", "EquipmentSpecialUpgradeUI");
+            Equipment weapon = OpenForging(s);
             // The charm (72) pays in place of 19 of item 71; sure success costs price 19 (100).
             Assert.Contains("text materialCost: \"Free: 1\"", s.Run("screen"));
             Assert.Contains("text costCash: \"100\"", s.Run("screen"));
@@ -222,8 +228,7 @@ public class EquipmentJobsTests {
             int value = weapon.PerEffectVal;
 
             // Keeping the hero and the effect type: prices 19, 16 and 17 (170) and 19 of item 71.
-            s.Play("set EquipmentSpecialUpgradeUI.toggleNewHero off", "set EquipmentSpecialUpgradeUI.toggleKeepHero on",
-                "set EquipmentSpecialUpgradeUI.toggleKeepAttrType on", "call EquipmentSpecialUpgradeUI.OnToggleKeepAttributeTypeChanged");
+            s.Play("set EquipmentSpecialUpgradeUI.toggleKeepHero on", "set EquipmentSpecialUpgradeUI.toggleKeepAttrType on");
             Assert.Contains("text costCash: \"170\"", s.Run("screen"));
             Assert.Contains(">19</color>\"", s.Run("screen"));
             Forge(s, weapon);
@@ -250,6 +255,50 @@ public class EquipmentJobsTests {
             s.WaitUntil(() => weapon.PerLevel == 1, "the bonus is at level 1");
             Assert.Equal(0, Model.Inventory.GetItemCount(70));
             s.WaitForText("PERFECT EFFECT LEVEL: 2");
+        }
+    }
+
+    [Fact]
+    public void J22_SpecialForgingOptionsSetThePriceAndTheTopLevelReviewShowsItsLevel() {
+        using (var s = Smith()) {
+            Equipment weapon = OpenForging(s);
+            Func<string> forging = () => GameSession.ScreenOf(s, "EquipmentSpecialUpgradeUI");
+            // CostCashInfo prices: 19 sure success 100, 15 a chosen hero 100, 16 keep the hero 50, 17 keep the type 20, 18 and the value 40.
+            Assert.Contains("text successPercent: \"100%\"", forging());
+            s.Play("set EquipmentSpecialUpgradeUI.toogleUseCash off");
+            Assert.Contains("text successPercent: \"80%\"", forging());
+            s.Play("set EquipmentSpecialUpgradeUI.toogleUseCash on", "call EquipmentSpecialUpgradeUI.ShowSelectHero");
+            // The picker's first cell is empty; then Tran Minh (1).
+            s.WaitUntil(() => UnityEngine.Object.FindObjectsOfType<HeroListUI>().Length == 2, "the hero picker opens");
+            s.Play("call HeroListUI#1.ShowHeroDetail " + CellIn<HeroListUI>("HeroListCell", 1));
+            s.WaitForText("text costCash: \"200\"");
+            Forge(s, weapon);
+            s.WaitUntil(() => weapon.PerCanRevert && weapon.NextPerHeroId == 1, "Tran Minh's result waits");
+            s.Play("call EquipmentSpecialUpgradeUI.ConfirmResult");
+            s.WaitUntil(() => !weapon.PerCanRevert && weapon.PerHeroId == 1, "the result is kept");
+
+            s.Play("set EquipmentSpecialUpgradeUI.toggleKeepHero on");
+            Assert.Contains("toggle toggleNewHero: off", forging());
+            Assert.Contains("text costCash: \"150\"", forging());
+            s.Play("set EquipmentSpecialUpgradeUI.toggleKeepAttrType on", "set EquipmentSpecialUpgradeUI.filterAttrValue 1");
+            Assert.Contains("text costCash: \"190\"", forging());
+            s.Play("call EquipmentSpecialUpgradeUI.Upgrade");
+            s.WaitForText(TextData.getClientText(383));
+            s.Play("call MessageUI.Confirm", "set EquipmentSpecialUpgradeUI.filterAttrValue 0");
+            Assert.Contains("text costCash: \"170\"", forging());
+            Forge(s, weapon);
+            s.WaitUntil(() => weapon.PerCanRevert && weapon.NextPerHeroId == 1, "the kept hero's result waits");
+            s.Play("key Escape", "key Escape", "key Escape", "key Escape");
+            Assert.True(s.WaitForScreen("HomeUI"), s.Run("screen"));
+            Assert.Contains("text cash: \"630\"", GameSession.ScreenOf(s, "HomeUI"));
+
+            // The armour 204 has a bonus at the top forging level: the review shows the level, without a cost.
+            OpenPiece(s, 204);
+            s.Open("call EquipmentDetailUI.ShowSpecialHeroUpgrade", "EquipmentSpecialUpgradeUI");
+            s.Open("call EquipmentSpecialUpgradeUI.LevelUp", "EquipmentSpecialLevelUpUI");
+            string review = GameSession.ScreenOf(s, "EquipmentSpecialLevelUpUI");
+            Assert.Contains("PERFECT EFFECT LEVEL: 10", review);
+            Assert.DoesNotContain("materialsCost", review);
         }
     }
 }
