@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 using static GameSession;
 
@@ -19,8 +20,13 @@ public class SealInventoryJobsTests {
         return Model.Inventory.Equipments[id];
     }
 
-    static GameSession Sealer() {
+    static GameSession Sealer(Action<JsonObject> before = null) {
         var s = new GameSession();
+        if (before != null) {
+            lock (s.Server.World.Lock) {
+                before(s.Server.World.FindUser("sealer").Role);
+            }
+        }
         s.LogIn("sealer", "sealer123");
         return s;
     }
@@ -103,6 +109,29 @@ public class SealInventoryJobsTests {
             s.WaitUntil(() => Seal(303).SealExtra1Id == 6, "the extra row changes");
             // SealExtraRowInfo 1: 10 cash.
             Assert.Equal(cash - 10, Model.GameModel.Cash);
+        }
+    }
+
+    [Fact]
+    public void J23_ALockedExtraRowKeepsItsTypeAndAddsItsPriceToTheChange() {
+        using (var s = Sealer(role => {
+            var seal = role["PROP_INVENTORY"]["_CLOTHES"]["303"];
+            seal[Equipment._SEAL_EXTRA_1_ID] = 5;
+            seal[Equipment._SEAL_EXTRA_1_VALUE] = 10;
+            seal[Equipment._SEAL_EXTRA_2_ID] = 6;
+            seal[Equipment._SEAL_EXTRA_2_VALUE] = 10;
+            role["PROP_GAME"]["PROP_CASH"] = 1000L;
+        })) {
+            OpenSeal(s, 0);
+            s.Open("call SealViewUI.ChangeExtra", "SealChangeExtraUI");
+            s.Play("set SealChangeExtraUI.toggles[0] on");
+            // SealExtraRowInfo 2: 20 cash, and the first lock (PROP_PRICES 22) 10.
+            Assert.Contains("text costCash: \"<color=#E8D18EFF>30</color>\"", s.Run("screen"));
+            Assert.True(UnityEngine.Object.FindObjectsOfType<SealChangeExtraUI>()[0].objLocks[0].activeSelf);
+            s.Play("call SealChangeExtraUI.Confirm");
+            s.WaitUntil(() => Seal(303).SealExtra2Id != 6, "the unlocked row changes");
+            Assert.Equal((5, 10), (Seal(303).SealExtra1Id, Seal(303).SealExtra1Value));
+            Assert.Equal(970, Model.GameModel.Cash);
         }
     }
 
