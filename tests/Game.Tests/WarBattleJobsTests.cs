@@ -36,7 +36,7 @@ public class WarBattleJobsTests {
             WarMapJobsTests.Tap(s, 66);
             WarMapJobsTests.Tap(s, 53);
             s.WaitUntil(() => battle.LMC_Position == 53, "the step to tile 53");
-            WarMapJobsTests.Tap(s, 54);
+            WarMapJobsTests.SkipTo(s, 54);
             s.WaitForText("text battlePoints: \"45/45\"");
             s.Open("call GuildWarBattleUI.ShowLog", "GuildWarLogsUI");
             s.Open("call GuildWarLogsUI.ShowReport GuildWarLogRow#0", "BattleReportUI");
@@ -88,7 +88,7 @@ public class WarBattleJobsTests {
             WarMapJobsTests.Tap(s, 66);
             WarMapJobsTests.Tap(s, 67);
             s.WaitUntil(() => tdc.Position == 67, "the step to tile 67");
-            WarMapJobsTests.Tap(s, 54);
+            WarMapJobsTests.SkipTo(s, 54);
             s.WaitForText("text battlePoints: \"35/35\"");
             s.Open("call GuildWarBattleUI.ShowLog", "GuildWarLogsUI");
             s.Open("call GuildWarLogsUI.ShowReport GuildWarLogRow#0", "BattleReportUI");
@@ -170,6 +170,21 @@ public class WarBattleJobsTests {
     }
 
     [Fact]
+    public void J54_AMoveMakesThePlayerWaitAndTheNextStepSkipsItForItsPrice() {
+        using (var s = new GameSession()) {
+            WarMapJobsTests.OpenGuildWar(s);
+            long cash = Model(s).GameModel.Cash;
+            WarMapJobsTests.Tap(s, 66);
+            WarMapJobsTests.Tap(s, 53);
+            s.WaitForText("text waitMoveTimer: \"00:");
+            // The skip after a move is priced PROP_PRICES 13.
+            WarMapJobsTests.SkipTo(s, 54);
+            s.WaitUntil(() => Model(s).BattleData.LMC_Position == 54, "the skipped move");
+            Assert.Equal(cash - Model(s).GetPrice(13), Model(s).GameModel.Cash);
+        }
+    }
+
+    [Fact]
     public void J54_AMoveOntoAHeldTilePlaysItsFightAndTheBattleCloses() {
         using (var s = new GameSession()) {
             WarMapJobsTests.OpenWarMap(s, "warlord");
@@ -177,7 +192,7 @@ public class WarBattleJobsTests {
             WarMapJobsTests.Tap(s, 53);
             s.WaitUntil(() => Model(s).BattleData.LMC_Position == 53, "the step to tile 53");
             // The small castle of 54: its fight is played, won, and left back to the map.
-            WarMapJobsTests.Tap(s, 54);
+            WarMapJobsTests.SkipTo(s, 54);
             s.Open("wait 0", "BattleUI");
             BattleUI fight = Object.FindObjectsOfType<BattleUI>().Single();
             // The castle's troop strikes last with its tactic 12.

@@ -18,6 +18,13 @@ public class WarMapJobsTests {
         s.Driver.Frames(3);
     }
 
+    /// <summary>A step while the wait after the last one runs: the tap opens GuildWarSkipMoveUI, and the wait is paid in cash.</summary>
+    internal static void SkipTo(GameSession s, int tile) {
+        Tap(s, tile);
+        s.Open("wait 0", "GuildWarSkipMoveUI");
+        s.Play("call GuildWarSkipMoveUI.Confirm true");
+    }
+
     /// <summary>The fight that a move onto a held tile plays, closed back to the map.</summary>
     static void CloseFight(GameSession s) {
         s.Open("wait 0", "BattleUI");
@@ -54,7 +61,7 @@ public class WarMapJobsTests {
             Tap(s, 53);
             Assert.True(s.WaitFor(() => battle.LMC_Position == 53), s.Screen());
             s.WaitForText("text AMembers: \"0\"");
-            Tap(s, 54);
+            SkipTo(s, 54);
             Assert.True(s.WaitFor(() => battle.LMC_Position == 54), s.Screen());
             CloseFight(s);
             s.WaitForText("text battlePoints: \"45/45\"");
@@ -62,7 +69,7 @@ public class WarMapJobsTests {
 
             // The boss is beaten from beside it: its personal reward, 3,000 gold.
             long gold = s.Driver.Flow.ClientModel.GameModel.Gold;
-            Tap(s, 40);
+            SkipTo(s, 40);
             Assert.True(s.WaitForScreen("GiftCodeRewardsUI"), s.Screen());
             Assert.True(s.WaitFor(() => s.Driver.Flow.ClientModel.GameModel.Gold == gold + 3000), s.Screen());
             CloseFight(s);
@@ -100,7 +107,7 @@ public class WarMapJobsTests {
             Tap(s, 66);
             Tap(s, 67);
             Assert.True(s.WaitFor(() => tdc.Position == 67), s.Screen());
-            Tap(s, 54);
+            SkipTo(s, 54);
             s.WaitForText("text battlePoints: \"35/35\"");
             Assert.Equal(54, tdc.Position);
 
@@ -152,7 +159,7 @@ public class WarMapJobsTests {
             Tap(s, 66);
             Tap(s, 53);
             s.WaitUntil(() => s.Driver.Flow.ClientModel.BattleData.LMC_Position == 53, "the step to tile 53");
-            Tap(s, 54);
+            SkipTo(s, 54);
             s.WaitForText("text battlePoints: \"45/45\"");
             s.Open("call GuildWarBattleUI.ShowLog", "GuildWarLogsUI");
             s.WaitForText("War rank 8 WarLord beat the Small castle (+5 merit)");
