@@ -146,11 +146,10 @@ public class EventJobsTests {
     [Fact]
     public void J60_TheLastTimelineGiftTakesItsButtonAwayWithTheTimeline() {
         using (var session = new GameSession()) {
-            lock (session.Server.World.Lock) {
-                var role = session.Server.World.FindUser("herald").Role;
+            session.ChangeRole("herald", role => {
                 role["PROP_INVENTORY"]["_ITEMS"]["89"] = 150;
                 role["PROP_ACTIVITY"]["_TET_FLOWER_GOT_REWARDS"] = new System.Text.Json.Nodes.JsonArray(1, 2);
-            }
+            });
             session.LogIn("herald", "herald123");
             session.Run("call HomeUI.ShowEventTetFlower");
             session.WaitUntil(() => ScreenOf(session, "Tet2018UI").Contains("text timeLineNeed: \"150/150\""), "the last timeline gift");

@@ -107,11 +107,9 @@ public class FightRulesJobsTests {
     public void J29_ABattleWithEachTacticOfTheSeededHeroesPlaysToItsEndAndCloses() {
         using (var s = new GameSession()) {
             // RivalOne defends with her hero 2 (tactic 2 from the hero table) leading 100 infantry.
-            lock (s.Server.World.Lock) {
-                s.Server.World.FindUser("rival1").Role["PROP_BATTLE"]["_DEFENSIVE_INFO"]["0"] = new System.Text.Json.Nodes.JsonArray(2, 2, 2, 100, 0, 0, 1);
-                // Strategy 15, which other seeded heroes hold, in hero 1's second slot.
-                s.Server.World.FindUser("warrior").Role["PROP_HEROES"]["_HEROES"]["1"]["_MUU_LUOC"] = new System.Text.Json.Nodes.JsonArray(13, 15, 0);
-            }
+            s.ChangeRole("rival1", role => role["PROP_BATTLE"]["_DEFENSIVE_INFO"]["0"] = new System.Text.Json.Nodes.JsonArray(2, 2, 2, 100, 0, 0, 1));
+            // Strategy 15, which other seeded heroes hold, in hero 1's second slot.
+            s.ChangeRole("warrior", role => role["PROP_HEROES"]["_HEROES"]["1"]["_MUU_LUOC"] = new System.Text.Json.Nodes.JsonArray(13, 15, 0));
             s.LogIn("warrior", "warrior123");
             s.Open("call HomeUI.ShowFighting", "FightingUI");
             // The camp takes each hero's first tactic of his kind: hero 1 tactic 1, hero 2 strategy 14, Pham Son 3;

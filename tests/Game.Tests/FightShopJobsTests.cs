@@ -14,9 +14,7 @@ public class FightShopJobsTests {
     static GameSession Warrior(Action<JsonObject> before = null) {
         var session = new GameSession();
         if (before != null) {
-            lock (session.Server.World.Lock) {
-                before(session.Server.World.FindUser("warrior").Role);
-            }
+            session.ChangeRole("warrior", before);
         }
         session.LogIn("warrior", "warrior123");
         return session;
@@ -400,9 +398,7 @@ public class FightShopJobsTests {
         using (var s = Warrior()) {
             OpenMarket(s);
             Open(s, "call ShopTabMarket.SelectMarketCell MarketItemCell#0", "EquipmentViewUI");
-            lock (s.Server.World.Lock) {
-                s.Server.World.FindUser("rival1").Role["PROP_TRADE"]["_TRADE_RECORDS"].AsObject().Remove("501");
-            }
+            s.ChangeRole("rival1", role => role["PROP_TRADE"]["_TRADE_RECORDS"].AsObject().Remove("501"));
             s.Run("call EquipmentDetailUI.ConfirmBuy");
             s.Run("call ConfirmCash2UI.Confirm");
             WaitForDialog(s, "serverErrorUI", "This item is no longer on sale");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
 using GameServer;
 using UnityEngine;
 
@@ -46,6 +47,13 @@ public sealed class GameSession : IDisposable {
         }
         if (!WaitFor(() => Has("HomeUI") && !Has("RoleLoadUI") && !Has("loadingUI"), 20f)) {
             throw new TimeoutException("the Home screen did not open: " + Driver.Run("screen"));
+        }
+    }
+
+    /// <summary>Changes the server state's role of that account (under the lock that the server's requests take), as a test seeds it before the log-in.</summary>
+    public void ChangeRole(string account, Action<JsonObject> change) {
+        lock (Server.World.Lock) {
+            change(Server.World.FindUser(account).Role);
         }
     }
 

@@ -23,9 +23,7 @@ public class SealInventoryJobsTests {
     static GameSession Sealer(Action<JsonObject> before = null) {
         var s = new GameSession();
         if (before != null) {
-            lock (s.Server.World.Lock) {
-                before(s.Server.World.FindUser("sealer").Role);
-            }
+            s.ChangeRole("sealer", before);
         }
         s.LogIn("sealer", "sealer123");
         return s;

@@ -171,9 +171,7 @@ public class SystemJobsTests {
     [Fact]
     public void J63_AFreeResetShowsItsDialogAndStartsTheRoleAnew() {
         using (var session = new GameSession()) {
-            lock (session.Server.World.Lock) {
-                session.Server.World.FindUser("sysop").Role["PROP_PRICES"]["_PRICES"]["1"] = 0;
-            }
+            session.ChangeRole("sysop", role => role["PROP_PRICES"]["_PRICES"]["1"] = 0);
             session.LogIn("sysop", "sysop123");
             OpenSystemMenu(session);
             session.Run("call SystemUI.SelectMenu 3");
