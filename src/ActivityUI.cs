@@ -178,6 +178,7 @@ public class ActivityUI : UIController
     IEnumerator AnimFocusActivity(int idx)
     {
         this.isPlayingFocus = true;
+        this.activityIdx = idx;
         // The card is the overlay's parent, so the overlay must stay a direct child of its card.
         var rect = this.objLockedActivities[idx].transform.parent as RectTransform;
         // Moving content by the negative card offset centres that card, clamped so content edges
