@@ -85,6 +85,10 @@ public class ArenaTabShop : UIGroup, IRefreshUIListener, Tacticsoft.ITableViewDa
 
         if (m_tableView.dataSource == null)
         {
+            if (shopData.Count == 0)
+            {
+                shopData.AddRange(ArenaShopInfo.mapInfo.Values);
+            }
             m_tableView.dataSource = this;
             m_tableView.ReloadData();
         }
@@ -171,7 +175,7 @@ public class ArenaTabShop : UIGroup, IRefreshUIListener, Tacticsoft.ITableViewDa
 
     void Awake()
     {
-        // The shop's item list is taken once from the static item table, in that table's order.
+        // The shop's item list is taken from the static item table, in that table's order.
         shopData = new List<ArenaShopInfo>(ArenaShopInfo.mapInfo.Values);
     }
 }
