@@ -278,9 +278,14 @@ public class BattlePlayer : MonoBehaviour
     public void TakeDamageAll(CombatTurnPack combatTurn)
     {
         int road = _forces.Dictionary.Count - activeTroopId;
+        int cell = nextHeroIdx - 1;
         for (int i = 0; i < road; ++i)
         {
             var troop = _forces.GetTroop(activeTroopId + i);
+            if (i > 0 && troop.HeroId > 0 && troop.SoldierId > 0 && troop.DeployedNumber > 0)
+            {
+                ++cell;
+            }
             int val = 0;
             if (combatTurn.Dictionary.TryGetValue(46 + activeTroopId + i, out val))
             {
@@ -293,9 +298,9 @@ public class BattlePlayer : MonoBehaviour
                 }
                 else
                 {
-                    // Queue cell for slot activeTroopId + i, counting from the cells not yet
-                    // promoted.
-                    remainHeroes[nextHeroIdx + i - 1].TakeDmg(val);
+                    // Queue cell for slot activeTroopId + i, counting only non-empty slots from
+                    // the cells not yet promoted.
+                    remainHeroes[cell].TakeDmg(val);
                 }
             }
             if (troop.HeroId == _lastHeroId)
