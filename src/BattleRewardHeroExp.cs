@@ -79,6 +79,9 @@ public class BattleRewardHeroExp : MonoBehaviour
 
         HeroExpInfo expInfo = beforeLevel != 119 ? HeroExpInfo.mapInfo[level] : HeroExpInfo.mapInfo[beforeLevel];
 
+        if (beforeLevel == 119)
+            yield break;
+
         float time = 0.01f;
         int runExp = 0;
         // Each step adds one percent of the level span, rounded up, e.g. a span of 250 fills by 3;
