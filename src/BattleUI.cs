@@ -148,7 +148,7 @@ public class BattleUI : UIController {
         // final outcome.
         if (_fightingScript.Rounds.Count == 0)
         {
-            bool isWin = _fightingScript.IsWin;
+            bool isWin = (_fightingScript.IsWin && _fightingScript.IsAttacker) || (!_fightingScript.IsWin && !_fightingScript.IsAttacker);
             for (int camp = 0; camp < _fightingScript.NumDefenderBases; camp++)
                 _battleMap.listCamps[camp].Show(isWin);
             yield break;
@@ -323,12 +323,12 @@ public class BattleUI : UIController {
                 // later one take the final owner.
                 if (textIdx >= listScripts.Count)
                 {
-                    // True when the attacking side won, whichever side the local player is on.
-                    bool attackerOwnsCamps = (_fightingScript.IsWin && _fightingScript.IsAttacker) || (!_fightingScript.IsWin && !_fightingScript.IsAttacker);
-                    _battleMap.listCamps[defId].Show(attackerOwnsCamps);
+                    // True when the local player holds the camps at the end, whichever side it is on.
+                    bool localOwnsCamps = (_fightingScript.IsWin && _fightingScript.IsAttacker) || (!_fightingScript.IsWin && !_fightingScript.IsAttacker);
+                    _battleMap.listCamps[defId].Show(localOwnsCamps);
                     campEffect.SetActive(false);
                     for (int camp = defId; camp < _fightingScript.NumDefenderBases; camp++)
-                        _battleMap.listCamps[camp].Show(attackerOwnsCamps);
+                        _battleMap.listCamps[camp].Show(localOwnsCamps);
                     yield break;
                 }
 
@@ -537,8 +537,8 @@ public class BattleUI : UIController {
         // Types 4 and 5 damage both sides: field 38 to the attacker and field 39 to the defender.
         if (turnType == 5 || turnType == 4)
         {
-            BattlePlayer attacker = _fightingScript.IsAttacker ? leftPlayer : rightPlayer;
-            BattlePlayer defender = _fightingScript.IsAttacker ? rightPlayer : leftPlayer;
+            BattlePlayer attacker = leftPlayer;
+            BattlePlayer defender = rightPlayer;
             attacker.TakeDamage(turn[38]);
             defender.TakeDamage(turn[39]);
         }
