@@ -45,6 +45,7 @@ public class BuildingAssingHeroUI : UIController, HeroSelectListDelegate
         BuildingData = building;
 
         int beforeIndex = -1;
+        BeforeHero = null;
         // Staff 0 means no hero assigned; a positive Staff must be in heroes, or FindIndex returns
         // -1 and the indexing fails.
         if (BuildingData.Staff > 0)
