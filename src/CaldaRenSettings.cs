@@ -180,6 +180,8 @@ public class CaldaRenSettings : ScriptableObject
 				}
 
                 string macStr = string.Empty;
+                if (Application.platform == RuntimePlatform.Android)
+                {
                 AndroidJavaClass clsUnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                 AndroidJavaObject objActivity = clsUnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
                 AndroidJavaClass clsContext = new AndroidJavaClass("android.content.Context");
@@ -188,6 +190,7 @@ public class CaldaRenSettings : ScriptableObject
                 string ANDROID_ID = clsSetting.GetStatic<string>("ANDROID_ID");
                 AndroidJavaObject objResolver = objActivity.Call<AndroidJavaObject>("getContentResolver");
                 macStr = clsSetting.CallStatic<string>("getString", objResolver, ANDROID_ID);
+                }
 
                 // getString can return null. Mapping null to empty lets one check pick the
                 // fallback.
