@@ -229,6 +229,14 @@ public class CastleUI : UIController, ITableViewDataSource
 	void FocusCastle()
 	{
 		int focusIdx = listCastles.FindIndex((u) => u.id == focusCastleId);
+		if (focusIdx < 0)
+		{
+			focusIdx = selectedCastleIdx;
+		}
+		if (focusIdx >= listCastles.Count)
+		{
+			return;
+		}
 		ShowCastleDetail(focusIdx, scrollTo: true);
 	}
 
@@ -319,13 +327,19 @@ public class CastleUI : UIController, ITableViewDataSource
 			selectedCastleCell.ShowSelect(false);
 		}
 
-		// If the kept castle is no longer listed this gives -1, and ShowCastleDetail then indexes
-		// the list with -1.
+		// If the kept castle is no longer listed the first row is selected instead.
 		selectedCastleIdx = listCastles.FindIndex((u) => u.id == selectedId);
+		if (selectedCastleIdx < 0)
+		{
+			selectedCastleIdx = 0;
+		}
 
 		m_tableView.ReloadData();
 
-		ShowCastleDetail(selectedCastleIdx, scrollTo: true, playSound: true);
+		if (listCastles.Count > 0)
+		{
+			ShowCastleDetail(selectedCastleIdx, scrollTo: true, playSound: true);
+		}
 	}
 
 	void ShowCastleDetail(int idx, bool scrollTo = false, bool playSound = true)
@@ -410,9 +424,9 @@ public class CastleUI : UIController, ITableViewDataSource
 		m_tableView.Switch(true);
 
 		// A change in how many castles are owned or in progress rebuilds and resorts the list; a
-		// Version change alone only redraws visible rows. Zero counts or versions mean the list
-		// was never built.
-		if ((numInprogress > 0) && (numInprogress != inprogressCastles.Dictionary.Count || numOccupied != occupiedCastles.Dictionary.Count))
+		// Version change alone only redraws visible rows. Zero versions mean the list was never
+		// built.
+		if (numInprogress != inprogressCastles.Dictionary.Count || numOccupied != occupiedCastles.Dictionary.Count)
 		{
 			RefreshList();
 		}
