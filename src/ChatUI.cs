@@ -640,7 +640,11 @@ public class ChatUI : UIController, ITableViewDataSource
 		}
         else
         {
-			(cell as ChatPrivateRow).SetSelected(false);
+			ChatPrivateRow privateCell = cell as ChatPrivateRow;
+			if(privateCell != null)
+			{
+				privateCell.SetSelected(false);
+			}
 		}
 	}
 
