@@ -349,6 +349,8 @@ public class ClientModel : SyncModel {
     /// </summary>
     public bool IsNewBieQuestFinished(int questId)
     {
+        if (IsFinshedNewBieQuests())
+            return true;
         QuestAction questAction = GetCurrentNewbieQuest();
 
         if (questAction.QuestId > questId)
