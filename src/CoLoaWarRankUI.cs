@@ -91,7 +91,11 @@ public class CoLoaWarRankUI : UIController, ITableViewDataSource
                     {
                         if(response.TopData != null)
                         {
-                            listElements = listGuilds = response.TopData;
+                            listGuilds = response.TopData;
+                            if(selectedToggle == toggle)
+                            {
+                                listElements = listGuilds;
+                            }
                             versionGuilds = response.Version;
                         }
                         m_tableView.ReloadData();
@@ -114,12 +118,20 @@ public class CoLoaWarRankUI : UIController, ITableViewDataSource
                         {
                             if(isAtk)
                             {
-                                listElements = listAtkMembers = response.TopData;
+                                listAtkMembers = response.TopData;
+                                if(selectedToggle == toggle)
+                                {
+                                    listElements = listAtkMembers;
+                                }
                                 versionAtkMembers = response.Version;
                             }
                             else
                             {
-                                listElements = listDefMembers = response.TopData;
+                                listDefMembers = response.TopData;
+                                if(selectedToggle == toggle)
+                                {
+                                    listElements = listDefMembers;
+                                }
                                 versionDefMembers = response.Version;
                             }
                         }

@@ -90,7 +90,10 @@ public class GuildWarTopUI : UIController, ITableViewDataSource
                                 // version outlive this dialog.
                                 _topData[guildId] = response.TopData;
                                 _topVersion[guildId] = response.Version;
-                                listMembers = response.TopData.OriginalValues;
+                                if (toggle.isOn)
+                                {
+                                    listMembers = response.TopData.OriginalValues;
+                                }
                             }
                             m_tableView.ReloadData();
                         }
@@ -123,7 +126,10 @@ public class GuildWarTopUI : UIController, ITableViewDataSource
                         {
                             _topData[guildId] = response.TopData;
                             _topVersion[guildId] = response.Version;
-                            listMembers = response.TopData.OriginalValues;
+                            if (toggle.isOn)
+                            {
+                                listMembers = response.TopData.OriginalValues;
+                            }
                         }
                         m_tableView.ReloadData();
                     }
