@@ -31,7 +31,7 @@ public class DialogAnim : MonoBehaviour
             onClose = _onClose;
             StartCoroutine(Show());
         }
-        else if(!CaldaRenSettings.ShowDialogAnim)
+        else
         {
             ShowInstantlyAndHideWithAnim(_onClose);
         }
