@@ -164,9 +164,11 @@ public class EventRewardsUI : UIController, ITableViewDataSource
 
     // RefreshShowEvent(0) : refresh the tab of the selected event
     private void RefreshShowEvent () {
-        // Clamps the index after events are removed; an empty list gives -1 and the read below
-        // throws.
-        selectedEventIdx = Mathf.Min(selectedEventIdx, eventIds.Count - 1);         // keep index inside the list
+        // Clamps the index after events are removed; an empty list leaves the current tab as it is.
+        selectedEventIdx = Mathf.Max(0, Mathf.Min(selectedEventIdx, eventIds.Count - 1));         // keep index inside the list
+        if (eventIds.Count == 0) {
+            return;
+        }
         int eventId = eventIds[selectedEventIdx];
 
         UIGroup show = null;                                        //   tab of the selected event
@@ -402,11 +404,15 @@ public class EventRewardsUI : UIController, ITableViewDataSource
         tabMar2018.Clean();
         tabEnchantSeal.Clean();
         tabSuKienKM.Clean();
-        // The tab stays in objCurrentTab, so the next RefreshShowEvent that picks the same tab
-        // will not register it again.
+        // The tab is hidden and cleared from objCurrentTab, so the next RefreshShowEvent shows and
+        // registers it again.
+        if (objCurrentTab != null) {
+            objCurrentTab.Switch(false);
+        }
         if (objCurrentTab != null && objCurrentTab is IRefreshUIListener) {
             UnregisterRefreshListener(objCurrentTab as IRefreshUIListener);
         }
+        objCurrentTab = null;
     }
 
     // ------------ END GENERIC UNITY FUNCTIONS
