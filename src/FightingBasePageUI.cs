@@ -278,7 +278,7 @@ public class FightingBasePageUI : MonoBehaviour
         string text = inputSoldiers.text.Replace(",", string.Empty);
         text = text.Replace(".", string.Empty);
         int.TryParse(text, out result);
-        currentSoldiers = Mathf.Min(result, maxUsableSoldiers);
+        currentSoldiers = Mathf.Max(0, Mathf.Min(result, maxUsableSoldiers));
         troopData.DeployedNumber = currentSoldiers;
         slider.value = ((adjustRange == 0) ? 0f : ((float)currentSoldiers / (float)adjustRange));
         RefreshSoldiers();

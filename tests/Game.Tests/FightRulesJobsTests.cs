@@ -80,14 +80,19 @@ public class FightRulesJobsTests {
         return battle;
     }
 
+    // lord's first defence camp, with Pham Son (hero 3) picked to lead it.
+    static void OpenCampWithPhamSon(GameSession s) {
+        s.LogIn("lord", "lord123");
+        s.Open("call HomeUI.ShowFighting", "FightingUI");
+        s.Open("call FightingUI.SetupDefense", "SetupDefenseUI");
+        s.Open("call FightingMap.SetupBase FightingBase#0", "SetupFightingBaseUI");
+        s.Play("call SetupFightingBaseUI.SelectHeroCell HeroSelectCell#3");
+    }
+
     [Fact]
     public void J29_PhamSonWhomTheStateGaveNoSkillLeadsACampUpToHisSoldierLimit() {
         using (var s = new GameSession()) {
-            s.LogIn("lord", "lord123");
-            s.Open("call HomeUI.ShowFighting", "FightingUI");
-            s.Open("call FightingUI.SetupDefense", "SetupDefenseUI");
-            s.Open("call FightingMap.SetupBase FightingBase#0", "SetupFightingBaseUI");
-            s.Play("call SetupFightingBaseUI.SelectHeroCell HeroSelectCell#3");
+            OpenCampWithPhamSon(s);
             // HeroInfo 3: skill 3, tactic 3, 1,100 soldiers at level 1; the forest's archers: 300 in stock.
             string camp = ScreenOf(s, "SetupFightingBaseUI");
             Assert.Contains("text skillName: \"Skill 3 (Lv.1)\"", camp);
@@ -100,6 +105,15 @@ public class FightRulesJobsTests {
             s.WaitUntil(() => Model(s).BattleData.DefenseInfo.GetTroop(0).HeroId == 3, "the defence is kept");
             PackTroopParams troop = Model(s).BattleData.DefenseInfo.GetTroop(0);
             Assert.Equal((3, 3, 300), (troop.ChienPhapId, troop.SoldierId, troop.DeployedNumber));
+        }
+    }
+
+    [Fact]
+    public void J29_ANegativeSoldierCountTypedInACampIsHeldAtZero() {
+        using (var s = new GameSession()) {
+            OpenCampWithPhamSon(s);
+            s.Play("set FightingBasePageUI.inputSoldiers -50");
+            Assert.Contains("input inputSoldiers: \"0\"", ScreenOf(s, "SetupFightingBaseUI"));
         }
     }
 
