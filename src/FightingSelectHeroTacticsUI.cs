@@ -30,8 +30,7 @@ public class FightingSelectHeroTacticsUI : UIController
 		for (var i = 0; i < hero.ChienPhap.Count; i++) {
 			this.chienphapImages[i].sprite = (hero.ChienPhap[i] <= 0) ? this.tacticsNoneSpr : UIHelper.GetChienPhapIcon(hero.ChienPhap[i]);
 			if (hero.ChienPhap[i] > 0) {
-				// Empty slots leave their label text as it was, because only slots with a tactic
-				// set it.
+				// Slots with a tactic show and set their label text; empty slots hide it.
 				TextMeshProUGUI text = this.chienphapImages[i].GetComponentInChildren<TextMeshProUGUI>(true);
 				text.gameObject.SetActive(true);
 				
@@ -39,6 +38,8 @@ public class FightingSelectHeroTacticsUI : UIController
 				text.text = string.Format("{0}{1}\n<size=25><i><color=#7195B0FF>{2}</color></i></size>", tactics.Name, 
 				(bonusID > 0 && bonusID == hero.ChienPhap[i]) ? TextData.getClientText(490) : string.Empty, 
 				tactics.Description);
+			} else {
+				this.chienphapImages[i].GetComponentInChildren<TextMeshProUGUI>(true).gameObject.SetActive(false);
 			}
 		}
 		// render id muu luoc
@@ -52,6 +53,8 @@ public class FightingSelectHeroTacticsUI : UIController
 				text.text = string.Format("{0}{1}\n<size=25><i><color=#7195B0FF>{2}</color></i></size>", tactics.Name, 
 				(bonusID > 0 && bonusID == hero.MuuLuoc[i]) ? TextData.getClientText(490) : string.Empty, 
 				tactics.Description);
+			} else {
+				this.muuluocImages[i].GetComponentInChildren<TextMeshProUGUI>(true).gameObject.SetActive(false);
 			}
 		}
 	}
