@@ -69,12 +69,12 @@ public class FoodDetailUI : UIGroup, ITableViewDataSource
                 // below; 7200 s at 50/h adds 100.
                 pTime = (deltaTime - castle.Buildings[2].LastUpdateAt) / 36f;
                 food += (long)Mathf.Floor(pTime * farmInc / 100f);
-                // Once capacity is reached, projection stops and skips later castles, so their
-                // rates are missing from foodIncHour.
+                // Once capacity is reached, projection stops for later castles, but their
+                // rates are still added to foodIncHour.
                 if (food >= capFood)
                 {
                     food = capFood;
-                    break;
+                    continue;
                 }
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -155,6 +156,28 @@ public class BarrackResearchTests {
     }
 
     // ---- J16 resource overview ----
+
+    [Fact]
+    public void J16_TheFoodPerHourCountsEveryCastlesFarmAfterTheStoreFills() {
+        using (var s = new GameSession()) {
+            // Both castles' farms have worked for 100,000 hours, so the first castle already fills the store.
+            s.ChangeRole("builder", role => {
+                foreach (var castle in role["PROP_CASTLES"]["PROP_CASTLES"].AsObject()) {
+                    var farm = castle.Value["PROP_BUILDINGS"]["2"];
+                    farm["PROP_WORKERS"] = 100;
+                    farm["PROP_REAL_WORKERS"] = 100;
+                    farm["PROP_LAST_UPDATE_AT"] = "$now-360000000";
+                }
+                role["PROP_GAME"]["PROP_FOOD"] = 0;
+            });
+            s.LogIn("builder", "builder123");
+            var rates = Model.UserCastles.OccupiedCastles.Dictionary.Values.Select(c => DataHelper.FoodPerHour(c, Model)).ToList();
+            Assert.Equal(2, rates.Count);
+            Assert.All(rates, rate => Assert.True(rate > 0));
+            s.Open("call HomeUI.ShowFoodInfo", "ResourcesDetailUI");
+            s.WaitForText("text foodIncTotal: \"+" + Utility.StringHelper.FormatNumber(rates.Sum()) + "/h\"");
+        }
+    }
 
     [Fact]
     public void J16_GoldFoodAndArmyShowARowACastle_AndACastleOpensItsWorkshop() {
