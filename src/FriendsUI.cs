@@ -349,12 +349,13 @@ public class FriendsUI : UIController, Tacticsoft.ITableViewDataSource
         TeacherGiftInfo giftSel = TeacherGiftInfo.mapInfo[giftType];
        
 
-        string message = string.Format(TextData.getClientText(314), Utility.StringHelper.FormatNumber(giftSel.ResValue), ResourceTypeInfo.mapInfo[giftSel.ResType].Name, this.listData[this.actionIdx].UserName);
+        GuildMember giftTarget = this.listData[this.actionIdx];
+        string message = string.Format(TextData.getClientText(314), Utility.StringHelper.FormatNumber(giftSel.ResValue), ResourceTypeInfo.mapInfo[giftSel.ResType].Name, giftTarget.UserName);
         GameUI.Instance.ShowMessageAction(TextData.getClientText(96), message, (MessageActionUI actionUI) => {
             actionUI.SetNameActions(new String[] { TextData.getClientText(313) });
             actionUI.SetNameCancel(TextData.getClientText(307));
         }, (MessageActionUI actionUI, int idxAction) => {
-            GameFlow.Instance.NET_TeacherSendGift(this.listData[this.actionIdx].UserId, giftType, (bool success) => {
+            GameFlow.Instance.NET_TeacherSendGift(giftTarget.UserId, giftType, (bool success) => {
                 if (success)
                 {
                     // The confirmation and the popup close only on success. On failure both stay
@@ -399,6 +400,10 @@ public class FriendsUI : UIController, Tacticsoft.ITableViewDataSource
                 if (this.needFetch)
                 {
                     GameFlow.Instance.NET_FriendFetch(this.tabType, (bool success) => {
+                        if (this.tabType != 4)
+                        {
+                            return;
+                        }
                         if (success)
                         {
                             this.RefreshRequests();
@@ -427,6 +432,10 @@ public class FriendsUI : UIController, Tacticsoft.ITableViewDataSource
                 if (this.needFetch)
                 {
                     GameFlow.Instance.NET_FriendFetch(this.tabType, (bool success) => {
+                        if (this.tabType != 1)
+                        {
+                            return;
+                        }
                         if (success)
                         {
                             this.RefreshFriends();
@@ -454,6 +463,10 @@ public class FriendsUI : UIController, Tacticsoft.ITableViewDataSource
                 if (this.needFetch)
                 {
                     GameFlow.Instance.NET_FriendFetch(this.tabType, (bool success) => {
+                        if (this.tabType != 3)
+                        {
+                            return;
+                        }
                         if (success)
                         {
                             this.RefreshStudents();
@@ -585,7 +598,7 @@ public class FriendsUI : UIController, Tacticsoft.ITableViewDataSource
     }
 
     /// <summary>
-    /// Only the tab on screen is rebuilt. ReloadVisible redraws just the cells currently shown.
+    /// Only the tab on screen is rebuilt. ReloadData redraws the table with the new row count.
     /// </summary>
     private void RefreshData()
     {
@@ -594,18 +607,18 @@ public class FriendsUI : UIController, Tacticsoft.ITableViewDataSource
         {
             this.RefreshFriends();
             this.listData = this.friends;
-            this.m_tableView.ReloadVisible();
+            this.m_tableView.ReloadData();
         }
         else if (this.tabType == 4 && this.versionRequests != clientModel.CommunicationData.Requests.Version)
         {
             this.RefreshRequests();
             this.listData = this.requests;
-            this.m_tableView.ReloadVisible();
+            this.m_tableView.ReloadData();
         } else if (this.tabType == 3 || this.tabType == 3)
         {
             this.RefreshStudents();
             this.listData = this.students;
-            this.m_tableView.ReloadVisible();
+            this.m_tableView.ReloadData();
         }
     }
 
