@@ -251,7 +251,7 @@ public class GameGuideUI : UIController, IGameGuideTabDataSource
                 
                 items.Add(i);
             }
-            this.guideContents.Add(pair.Key, items);
+            this.guideContents[pair.Key] = items;
         }
         
         
