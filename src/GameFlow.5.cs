@@ -606,6 +606,7 @@ public partial class GameFlow : MonoBehaviour, IBuildingUIDelegate, IBuildingDep
         // Only switching the toggle on moves to the next step; switching it off is ignored.
         if (value && lastToggleClicked != null)
         {
+            showTouch = false;
             lastToggleClicked.onValueChanged.RemoveListener(Newbie_ToggleValueChanged);
             lastToggleClicked = null;
             newbieStepUI.HideAll();

@@ -509,6 +509,7 @@ public partial class GameFlow : MonoBehaviour, IBuildingUIDelegate, IBuildingDep
 	{
 		if (value && lastToggleClicked != null)
 		{
+			showTouch = false;
 			lastToggleClicked.onValueChanged.RemoveListener(ToggleValueChanged);
 			lastToggleClicked = null;
 			tutorialStepUI.HideAll();
