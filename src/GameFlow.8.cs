@@ -256,6 +256,11 @@ public partial class GameFlow : MonoBehaviour, IBuildingUIDelegate, IBuildingDep
     /// </summary>
     public void NET_ListenGuildSync(int uiType, bool isListen)
     {
+        ListenGuildSync(uiType, isListen, true);
+    }
+
+    private void ListenGuildSync(int uiType, bool isListen, bool retryOnFailure)
+    {
         FBEncode encode = new FBEncode();
         encode.addBoolean(uiType, isListen);
         var request = new ListenGuildRequest(encode);
@@ -265,11 +270,10 @@ public partial class GameFlow : MonoBehaviour, IBuildingUIDelegate, IBuildingDep
         // Sent without the loading overlay, because this is a background subscription toggle.
         this.SendRequest(request, handler, (MsgReceiveResponse response) =>
         {
-            // On failure the same request is resent at once with no limit or delay, so it keeps
-            // resending until the server accepts it.
-            if (!response.Success)
+            // On failure the same request is resent once; a second failure is not resent.
+            if (!response.Success && retryOnFailure)
             {
-                NET_ListenGuildSync(uiType, isListen);
+                ListenGuildSync(uiType, isListen, false);
             }
         });
     }

@@ -120,7 +120,7 @@ namespace GameServer {
 
         // ListenGuildRequest key n (a screen, _UI_GUILD .. _UI_COLOA_REGISTER) true or false: the client
         // opens or leaves a screen whose updates it wants. This stand-in sends each update to the
-        // connection that made the change, so the flag needs no keeping; the client resends until answered.
+        // connection that made the change, so the flag needs no keeping; the client resends once on a failure.
         [Cmd(100)]
         void ListenGuild(GameConnection c, Req req) {
             if (!InRole(c, req)) return;
