@@ -29,6 +29,7 @@ public class GameUI : MonoBehaviour
 
 	private Dictionary<string, UICachedUnit> cachedUIData = new Dictionary<string, UICachedUnit>();
 	private LinkedList<RawImage> poolOverlayBackgrounds = new LinkedList<RawImage>();
+	private HashSet<UICachedUnit> instancingUnits = new HashSet<UICachedUnit>();
 	private int consumedEscapeFrame = 0;
 	private UIVisibleData UIVisible;
 
@@ -211,8 +212,8 @@ public class GameUI : MonoBehaviour
 
     /// <summary>
     /// Returns true only when an instance already exists. While the load or instantiation is still
-    /// running it returns false, so callers poll it. Each call that finds no instance starts
-    /// another instantiation.
+    /// running it returns false, so callers poll it. A call that finds no instance starts an
+    /// instantiation only if none is already running.
     /// </summary>
     public bool CheckAndLoadUI(string path, bool loadIfNotExist = true)
     {
@@ -234,7 +235,7 @@ public class GameUI : MonoBehaviour
                 return true;
         }
 
-        if (loadIfNotExist && cachedUnit.instanceUI == null)
+        if (loadIfNotExist && cachedUnit.instanceUI == null && instancingUnits.Add(cachedUnit))
         {
             StartCoroutine(InstancetiateUI(cachedUnit));
         }
@@ -285,6 +286,7 @@ public class GameUI : MonoBehaviour
         yield return null;
 
         cached.instanceUI = objInstance;
+        instancingUnits.Remove(cached);
         yield break;
     }
     #endregion
@@ -1038,6 +1040,11 @@ public class GameUI : MonoBehaviour
                     {
                         activeData2 = target.ActiveControllers[i];
                         target.ActiveControllers.RemoveAt(i);
+                        if (target.Background != null && target.ActiveControllers.Count == 0 && (overlap || target != UIVisible))
+                        {
+                            StoreBackgroundToPool(target.Background);
+                            target.Background = null;
+                        }
                         // If taking the controller out leaves a lower layer empty, that layer is
                         // unlinked. The top layer is kept even when empty because UIVisible must
                         // never be null.
