@@ -136,6 +136,10 @@ public class GiftCodeRewardsUI : MonoBehaviour
 			e.Show(pair.Value);
 		}
 		textConfirm.text = TextData.getClientText(489);
+		if (autoHide)
+		{
+			StartCoroutine(AutoHideRewards(Time.frameCount));
+		}
 	}
 
     /// <summary>
