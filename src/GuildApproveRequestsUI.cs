@@ -122,7 +122,7 @@ public class GuildApproveRequestsUI : UIController, ITableViewDataSource
     public override void OnUIRefresh()
     {
         if (guildVersion != guildData.JoinRequests.Version)
-            Refresh(true);
+            Refresh(false);
     }
 
     #region ITableViewDataSource implement

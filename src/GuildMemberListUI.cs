@@ -163,8 +163,8 @@ public class GuildMemberListUI : UIController, ITableViewDataSource
 		List<GuildMember> online = listMembers.FindAll(x => x.Status == 0);
 		numberOfOnline.text = string.Format ("<color=#00ff00>{0}</color>", online.Count);
 
-		// A refresh while open only redraws visible rows, which keeps the scroll position; the
-		// first show does a full reload.
+		// visible true redraws only the rows on screen; false reloads the whole table with the new
+		// row count.
 		if (visible) {
 			m_tableView.ReloadVisible();
 		} else {
@@ -175,7 +175,7 @@ public class GuildMemberListUI : UIController, ITableViewDataSource
 	public override void OnUIRefresh ()
 	{
 		if (this.guildVersion != guildData.Version) {
-			Refresh (true);
+			Refresh (false);
 		}
 	}
 

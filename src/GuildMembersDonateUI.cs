@@ -41,7 +41,8 @@ public class GuildMembersDonateUI : UIController, ITableViewDataSource
 			return y.GuildPoints.CompareTo(x.GuildPoints);
 		});
 
-		// The first show does a full reload; later version changes redraw only the visible rows.
+		// visible true redraws only the rows on screen; false reloads the whole table with the new
+		// row count.
 		if (visible) {
 			m_tableView.ReloadVisible ();
 		} else {
@@ -52,7 +53,7 @@ public class GuildMembersDonateUI : UIController, ITableViewDataSource
 	public override void OnUIRefresh ()
 	{
 		if (this.guildVersion != guildData.Version) {
-			Refresh (true);
+			Refresh (false);
 		}
 	}
 
