@@ -20,8 +20,7 @@ public class GuildMemberListUI : UIController, ITableViewDataSource
 	private int guildVersion;
 
 	/// <summary>
-	/// Row index of the member whose role is being edited; it is read again when a confirmation
-	/// dialog completes.
+	/// Row index of the member whose role is being edited.
 	/// </summary>
 	private int actionIdx;
 
@@ -75,9 +74,9 @@ public class GuildMemberListUI : UIController, ITableViewDataSource
 					messageUI.SetNameCancel (TextData.getClientText (308));
 				}, (messageUI, idx) => {
 					messageUI.Cancel ();
-					// Uses actionIdx at the moment of confirmation, not the member captured when
-					// the dialog opened.
-					SetFunc (actionIdx, funcId);
+					// Applies the role to the member captured when the dialog opened, located
+					// again in the current list.
+					SetFuncOf (member, funcId);
 				});
 		} else if (funcId == 0){
 			string text = TextData.getClientText (367);
@@ -88,7 +87,7 @@ public class GuildMemberListUI : UIController, ITableViewDataSource
 					messageUI.SetNameCancel (TextData.getClientText (308));
 				}, (messageUI, idx) => {
 					messageUI.Cancel ();
-					SetFunc (actionIdx, funcId);
+					SetFuncOf (member, funcId);
 				});
 		}else{
 			SetFunc (actionIdx, funcId);
@@ -131,6 +130,14 @@ public class GuildMemberListUI : UIController, ITableViewDataSource
 				GameUI.Instance.ReleaseUI (sendUI, true);
 			});
 		});
+	}
+
+	private void SetFuncOf(GuildMember member, int funcId)
+	{
+		int idx = listMembers.FindIndex (x => x.UserId == member.UserId);
+		if (idx >= 0) {
+			SetFunc (idx, funcId);
+		}
 	}
 
 	private void SetFunc(int memberIdx, int funcId)
