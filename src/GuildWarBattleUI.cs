@@ -567,7 +567,7 @@ public class GuildWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
                 if (CanMoveToCell(cellId))
                 {
                     // While the move lock runs, the move goes through the skip dialog. LastAction
-                    // 0 uses the reborn cost from minutes between battle start and death. Action 1
+                    // 0 uses the reborn cost from seconds between battle start and death. Action 1
                     // uses a 30-minute wait and price id 13, and any other action 50 minutes and
                     // price id 14.
                     if (dataSource.LockTo >= ClientModel.ServerNow)
@@ -582,9 +582,9 @@ public class GuildWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
                                     skipUI.Show(dataSource.LockTo, dataSource.DiedAt, battleData.StartAt, 4, 0, 0,
                                         (isCash) =>
                                         {
-                                            // DiedAt and StartAt are used as minute counts here.
-                                            // For example, a death 12 units after start gives
-                                            // numMin 12.
+                                            // DiedAt and StartAt are second timestamps; the reborn
+                                            // cost takes the seconds between them, as
+                                            // GuildWarSkipMoveUI shows it.
                                             var numMin = (int)(dataSource.DiedAt - battleData.StartAt);
                                             var costCash = DataHelper.LMC_CostRebornCash(numMin);
                                             // Pays cash only when the player picks the cash
@@ -770,6 +770,7 @@ public class GuildWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
 
         var pos = dataSource.Position;
 
+        var c = GetCol(pos);
         var left = pos - 1;
         var right = pos + 1;
         // Neighbour offsets on the 13-wide grid: ±1 is left/right, ±13 is up/down, and ±12/±14 are
@@ -782,7 +783,7 @@ public class GuildWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
         var leftBot = pos + 12;
         var rightBot = pos + 14;
 
-        if (IsValidCellId(left, true))
+        if (c > -6 && IsValidCellId(left, true))
         {
             if (battleData.Tiles[left].NumOfForces > 0 && IsEnemyCell(left))
             {
@@ -790,7 +791,7 @@ public class GuildWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
             }
         }
 
-        if (IsValidCellId(right, true))
+        if (c < 6 && IsValidCellId(right, true))
         {
             if (battleData.Tiles[right].NumOfForces > 0 && IsEnemyCell(right))
             {
@@ -814,7 +815,7 @@ public class GuildWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
             }
         }
 
-        if (IsValidCellId(leftTop, true))
+        if (c > -6 && IsValidCellId(leftTop, true))
         {
             if (battleData.Tiles[leftTop].NumOfForces > 0 && IsEnemyCell(leftTop))
             {
@@ -822,7 +823,7 @@ public class GuildWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
             }
         }
 
-        if (IsValidCellId(leftBot, true))
+        if (c > -6 && IsValidCellId(leftBot, true))
         {
             if (battleData.Tiles[leftBot].NumOfForces > 0 && IsEnemyCell(leftBot))
             {
@@ -830,7 +831,7 @@ public class GuildWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
             }
         }
 
-        if (IsValidCellId(rightTop, true))
+        if (c < 6 && IsValidCellId(rightTop, true))
         {
             if (battleData.Tiles[rightTop].NumOfForces > 0 && IsEnemyCell(rightTop))
             {
@@ -838,7 +839,7 @@ public class GuildWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
             }
         }
 
-        if (IsValidCellId(rightBot, true))
+        if (c < 6 && IsValidCellId(rightBot, true))
         {
             if (battleData.Tiles[rightBot].NumOfForces > 0 && IsEnemyCell(rightBot))
             {
