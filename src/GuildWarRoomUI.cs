@@ -328,7 +328,18 @@ public class GuildWarRoomUI : UIController, ITableViewDataSource
             numPages = 1;
 
         // Keeps the page in range when the list shrinks; paging uses this clamped value.
-        currentPage = Mathf.Min(currentPage, numPages - 1);
+        int clampedPage = Mathf.Min(currentPage, numPages - 1);
+        if (clampedPage != currentPage)
+        {
+            currentPage = clampedPage;
+            GameFlow.Instance.NET_FetchGuildWarRooms(currentPage, NUM_ROOMS_PER_PAGE, response =>
+            {
+                if (response.Success)
+                {
+                    RefreshList(response.ListRoom.OriginalValues, response.BoardSize);
+                }
+            });
+        }
 
         
 
