@@ -155,9 +155,10 @@ public class HeroDetailTabLienKet : UIGroup {
             heroAvatar.transform.localScale = Vector3.one;
             listLienHop.Add(heroAvatar);
           } else {
-            // Unlike the first group, reused cells are not re-activated here, so a cell hidden by
-            // a smaller previous group stays hidden.
+            // As in the first group, reused cells are re-activated, so a cell hidden by a smaller
+            // previous group shows again.
             heroAvatar = listLienHop[i];
+            heroAvatar.gameObject.SetActive(true);
           }
           bool isActive = _hero.IsActiveLienHop;
           if (!isViewOnly) {
