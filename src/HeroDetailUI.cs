@@ -90,8 +90,8 @@ public class HeroDetailUI : UIController, ITableViewDataSource {
               retireUI.Close();
               // Without a list-changed callback the whole dialog closes after retiring.
               if (_onListHeroesChanged == null) {
-                dialogAnim.Close();
-                return;
+                needCloseAfterGetRewards = response.Reward.Items.Dictionary.Count > 0;
+                needClose = true;
               } else {
                 if (_onListHeroesChanged != null) {
                   // The caller supplies the fresh list; selection moves to the previous hero,
@@ -258,6 +258,7 @@ public class HeroDetailUI : UIController, ITableViewDataSource {
     }
     detailContentHero.Show(hero, selectedHeroIdx, warlordGlory, peakGloryLevel, nowCastle, isViewOnly);
     var heroInfo = listHeroes[index];
+    tabLienKet.gameObject.SetActive(heroInfo.HeroInfo.Rare != (int)HeroRare.THAN);
     if (heroInfo.HeroInfo.Rare != (int)HeroRare.THAN) {
       detailLienKetHero.Show(hero, isViewOnly);
     }

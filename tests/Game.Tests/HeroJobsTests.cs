@@ -235,6 +235,26 @@ public class HeroJobsTests {
     }
 
     [Fact]
+    public void J25_RetiringTheRecruitedHeroShowsItsRewards() {
+        using (var s = Keeper()) {
+            OpenRecruit(s, null);
+            s.Play("call RecruitHeroTabRecruit.Normalx1");
+            s.WaitUntil(() => Hero(4) != null, "hero 4 is recruited");
+            RecruitHeroTabRecruit tab = UnityEngine.Object.FindObjectsOfType<RecruitHeroTabRecruit>().Single();
+            s.WaitUntil(() => tab.giftNormalAvatar.gameObject.activeInHierarchy, "the recruited hero shows");
+            s.Open("call RecruitHeroTabRecruit.ShowHeroNormalx1", "HeroDetailUI");
+            HeroDetailUI detail = UnityEngine.Object.FindObjectsOfType<HeroDetailUI>().Single();
+            s.Open("call HeroDetailUI.Retire", "HeroRetireUI");
+            s.Play("call HeroRetireUI.Confirm");
+            s.WaitUntil(() => Hero(4) == null, "hero 4 retires");
+            // Retiring always gives item 7 or 8 (HandlersHeroLevel QuyAn); the dialog closes once they are dismissed.
+            s.WaitUntil(() => detail.overlay.activeInHierarchy, "the rewards show");
+            s.Play("call HeroDetailUI.HideOverlay");
+            s.WaitUntil(() => !s.Has("HeroDetailUI"), "the hero closes");
+        }
+    }
+
+    [Fact]
     public void J26_SummonTwoHeroesOfTheKingdomWithTickets() {
         using (var s = Keeper()) {
             OpenRecruit(s, "toggleSummon");
