@@ -91,7 +91,10 @@ public class HeroListCell : MonoBehaviour
             objContent.SetActive(hero != null);
             textEmpty.gameObject.SetActive(hero == null);
             if (hero == null)
+            {
+                leftTimerRunning = false;
                 return;
+            }
         }
 
         statType.sprite = CaldaRenAssets.GetFilterSprite(sType);
