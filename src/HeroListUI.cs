@@ -147,6 +147,8 @@ public class HeroListUI : UIController, ITableViewDataSource
         if (currentFilter != filter.value)
         {
             currentFilter = filter.value;
+            if (isShowEmptyFirstCell && listSortedHeroes.Count > 0 && listSortedHeroes[0] == null)
+                listSortedHeroes.RemoveAt(0);
             SortHeroes(filter.value);
             m_tableView.ReloadData();
         }

@@ -301,4 +301,19 @@ public class EquipmentJobsTests {
             Assert.DoesNotContain("materialsCost", review);
         }
     }
+
+    [Fact]
+    public void J22_TheHeroPickerSortedByLevelStillStartsWithItsEmptyCell() {
+        using (var s = Smith()) {
+            OpenForging(s);
+            s.Play("call EquipmentSpecialUpgradeUI.ShowSelectHero");
+            s.WaitUntil(() => UnityEngine.Object.FindObjectsOfType<HeroListUI>().Length == 2, "the hero picker opens");
+            // The prefab's dropdown lists the eight sorts (HeroListUI.FILTER_*); the blank one has none.
+            string picker = GameSession.Cell<HeroListUI>(h => h.name.StartsWith("HeroListUI2"));
+            UnityEngine.Object.FindObjectsOfType<HeroListUI>().Single(h => h.name.StartsWith("HeroListUI2")).filter.AddOptions(Enumerable.Range(0, 8).Select(i => "sort " + i).ToList());
+            s.Play("set " + picker + ".filter " + HeroListUI.FILTER_LEVEL, "call " + picker + ".OnFilterChanged");
+            s.Play("call " + picker + ".ShowHeroDetail " + CellIn<HeroListUI>("HeroListCell", 1));
+            s.WaitForText("text costCash: \"200\"");
+        }
+    }
 }
