@@ -39,7 +39,9 @@ public class InventoryCell : MonoBehaviour
 			sealEnchantLevel.transform.parent.gameObject.SetActive(false);
 		}
 
+		equipLevel.gameObject.SetActive(true);
 		equipLevel.text = level.ToString();
+		equipGroupStar.SetActive(true);
 		// This loop always touches five stars, so equipStars needs at least five entries.
 		for (var i = 0; i < 5; i++)
 		{
