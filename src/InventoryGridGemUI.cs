@@ -39,6 +39,10 @@ public class InventoryGridGemUI : UIController, ITableViewDataSource
         {
             this.objUpgrade.SetActive(true);
         }
+        else
+        {
+            this.objUpgrade.SetActive(false);
+        }
         this.m_tableView.dataSource = this;
         this.gemSlotsPerRow = numSlots;
         // Two ints per slot, id then count, so 5 slots need 10 entries; rebuilt here because the

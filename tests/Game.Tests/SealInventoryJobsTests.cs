@@ -178,6 +178,16 @@ public class SealInventoryJobsTests {
     }
 
     [Fact]
+    public void J24_TheGemTabShowsNoUpgradeButton() {
+        using (var s = Sealer()) {
+            s.Open("call HomeUI.ShowInventory", "InventoryUI");
+            s.Play("set InventoryUI.toggleGem on");
+            // The tab's grid has no upgrade action (InventoryTabGem shows it with gem 0).
+            Assert.False(UnityEngine.Object.FindObjectsOfType<InventoryTabGem>().Single().gridInventory.objUpgrade.activeInHierarchy);
+        }
+    }
+
+    [Fact]
     public void J24_ExpandTheEquipmentAndGemTabsForCashAndWithTooLittleCashTheCodesMessage() {
         using (var s = Sealer()) {
             s.Open("call HomeUI.ShowInventory", "InventoryUI");
