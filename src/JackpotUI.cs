@@ -266,7 +266,7 @@ public class JackpotUI : UIController {
 
         // The extra flower effect plays only while that event is active.
         if (!GameFlow.Instance.ClientModel.IsEventDeactived((int)EVENT.RESCUE_IN_TETFLOWER)) {
-            tetflowerEffect.transform.position = rewardGifts[index].transform.position;
+            tetflowerEffect.transform.position = (index == 13 ? objRewardBigCash.transform : rewardGifts[index].transform).position;
             tetflowerEffect.gameObject.SetActive(true);
             tetflowerEffect.alpha = 1;
             yield return new WaitForSeconds(0.5f);

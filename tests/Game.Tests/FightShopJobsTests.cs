@@ -540,6 +540,17 @@ public class FightShopJobsTests {
     }
 
     [Fact]
+    public void J36_TheBigCashPrizeEndsItsAnimationAndUnlocksThePanel() {
+        using (var s = Warrior(role => role["PROP_ACTIVITY"]["_JACKPOT"]["_USED_TICKET"] = 13)) {
+            Open(s, "call HomeUI.ShowJackpot", "JackpotUI");
+            // The free ticket wins slot 13, the big cash prize (5,000 gems).
+            s.Run("call JackpotUI.Luckyx1");
+            WaitForTheWheel(s);
+            Assert.Equal(6000, Model(s).GameModel.Cash);
+        }
+    }
+
+    [Fact]
     public void J36_TenDrawsWithTooFewGemsShowTheCodesMessageAndSendNothing() {
         using (var s = Warrior(role => role["PROP_GAME"]["PROP_CASH"] = 50)) {
             Open(s, "call HomeUI.ShowJackpot", "JackpotUI");
