@@ -144,7 +144,7 @@ public class BattleTileBossUI : UIController
     {
         foreach (KeyValuePair<int, LMCBossRewardInfo> kv in LMCBossRewardInfo.mapInfo)
         {
-            if (kv.Value.Reward[0] == 2 && !items.Contains(kv.Value.Reward[1]) && kv.Value.Type == rewardType)
+            if (kv.Value.Reward != null && kv.Value.Reward[0] == 2 && !items.Contains(kv.Value.Reward[1]) && kv.Value.Type == rewardType)
             {
                 items.Add(kv.Value.Reward[1]);
             }

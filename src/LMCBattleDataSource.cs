@@ -57,7 +57,7 @@ public class LMCBattleDataSource : GuildWarBattleDataSource
     {
         foreach(var item in LMCBossRewardInfo.mapInfo)
         {
-            if(item.Value.Reward[0] == (int)LordItemType.ITEM 
+            if(item.Value.Reward != null && item.Value.Reward[0] == (int)LordItemType.ITEM 
                 && !items.Contains(item.Value.Reward[1]) && item.Value.Type == rewardType)
                     items.Add(item.Value.Reward[1]);
         }
