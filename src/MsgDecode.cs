@@ -176,7 +176,9 @@ public partial class MsgDecode {
                                     var val = new MsgDecode();
                                     // The child decodes from the current position and leaves the
                                     // stream after its bytes, which continues the parent's loop.
-                                    val.decode(stream, reader, stream.Position, msgLen);
+                                    if(!val.decode(stream, reader, stream.Position, msgLen)) {
+                                        return false;
+                                    }
                                     mapObjects[key] = val;
                                 } else {
                                     mapObjects[key] = null;
@@ -281,7 +283,9 @@ public partial class MsgDecode {
                                         int msgLen = readVarInt(reader);
                                         if(msgLen > 0) {
                                             var msgFBE = new MsgDecode();
-                                            msgFBE.decode(stream, reader, stream.Position, msgLen);
+                                            if(!msgFBE.decode(stream, reader, stream.Position, msgLen)) {
+                                                return false;
+                                            }
                                             val[i] = msgFBE;
                                         } else {
                                             val[i] = null;
