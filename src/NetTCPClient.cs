@@ -152,6 +152,9 @@ public class NetTCPClient
         if (client != null)
             client.Close();
 
+        if (needSend != null)
+            needSend.Set();
+
         responseQueue.Clear();
         requestsTimeOut.Clear();
     }
@@ -330,9 +333,9 @@ public class NetTCPClient
                 if (numRead == 0)
                     throw new Exception("Closed by server!");
 
-                if (list.Count > 0)
+                if (list.Count > 0 && receiveMsgsTail < MAX_MESSAGES_PER_FRAME)
                 {
-                    bool isRemoveMore = list.Count > MAX_MESSAGES_PER_FRAME;
+                    int count = 0;
 
                     lock (objReceiveLock)
                     {
@@ -340,12 +343,12 @@ public class NetTCPClient
                         {
                             receiveTail[receiveMsgsTail] = list[i];
                             receiveMsgsTail++;
+                            count++;
                             if (receiveMsgsTail == MAX_MESSAGES_PER_FRAME) break;
                         }
                     }
 
-                    if (isRemoveMore) list.RemoveRange(0, MAX_MESSAGES_PER_FRAME);
-                    else list.Clear();
+                    list.RemoveRange(0, count);
                 }
 
                 Thread.Sleep(ThreadSpeed);

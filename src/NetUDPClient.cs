@@ -131,6 +131,7 @@ public class NetUDPClient
             sendHead = sendMsg1;
             sendTail = sendMsg2;
             requestsTimeOut.Clear();
+            needSend = new EventWaitHandle(false, EventResetMode.AutoReset);
 
             connector = new Thread(ThreadedConnect);
             connector.Start(new object[] { Host, Port });
@@ -156,6 +157,9 @@ public class NetUDPClient
 
         Connected = false;
         Disconnected = true;
+
+        if (needSend != null)
+            needSend.Set();
     }
 
     public void Disconnect()
@@ -164,6 +168,9 @@ public class NetUDPClient
 
         if (client != null)
             client.Close();
+
+        if (needSend != null)
+            needSend.Set();
 
         responseQueue.Clear();
         requestsTimeOut.Clear();
@@ -253,7 +260,6 @@ public class NetUDPClient
             netReceiver = new NetworkReceiver();
             receiveHead = receivedMsgs1;
             receiveTail = receivedMsgs2;
-            needSend = new EventWaitHandle(false, EventResetMode.AutoReset);
 
             client = new UdpClient(Host, Port);
             Connected = true;
@@ -278,7 +284,6 @@ public class NetUDPClient
         List<MsgDecode> list = new List<MsgDecode>(MAX_MESSAGES_PER_FRAME);
         IPEndPoint RemoteIpEndPoint = new IPEndPoint(IPAddress.Any, 0);
 
-        bool isRemoveMore = false;
         int count = 0;
         while (Connected)
         {
@@ -289,7 +294,6 @@ public class NetUDPClient
 
                 if (list.Count > 0 && receiveMsgsTail < MAX_MESSAGES_PER_FRAME)
                 {
-                    isRemoveMore = list.Count > MAX_MESSAGES_PER_FRAME;
                     count = 0;
                     lock (objReceiveLock)
                     {                        
@@ -301,7 +305,7 @@ public class NetUDPClient
                             if (receiveMsgsTail == MAX_MESSAGES_PER_FRAME) break;
                         }
                     }
-                    if (isRemoveMore)
+                    if (count < list.Count)
                         list.RemoveRange(0, count);
                     else
                         list.Clear();
