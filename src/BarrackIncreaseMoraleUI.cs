@@ -117,7 +117,7 @@ public class BarrackIncreaseMoraleUI : UIController, HeroSelectListDelegate
         string strVal = inputLand.text.Replace(",", string.Empty);
         strVal = strVal.Replace(".", string.Empty);
         int.TryParse(strVal, out val);
-        currentSoldiers = Mathf.Min(val, maxUsableSoldiers);
+        currentSoldiers = Mathf.Clamp(val, 0, maxUsableSoldiers);
         slider.value = (float)currentSoldiers / adjustRange;
         Refresh();
     }

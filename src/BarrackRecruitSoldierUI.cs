@@ -243,7 +243,7 @@ public class BarrackRecruitSoldierUI : UIController, HeroSelectListDelegate {
 		numStr = numStr.Replace (".", string.Empty);
 
 		long.TryParse (numStr, out num);
-		currentSoldiers = (long)Mathf.Min (num, maxUsableSoldiers);
+		currentSoldiers = (long)Mathf.Clamp (num, 0, maxUsableSoldiers);
 
 		slider.value = (float)currentSoldiers / adjustRange;
 

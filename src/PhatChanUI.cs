@@ -136,7 +136,7 @@ public class PhatChanUI  : UIController, HeroSelectListDelegate {
 		string textZozo = inputPopularity.text.Replace(",", string.Empty);
 		textZozo = textZozo.Replace(".", string.Empty);
 		int.TryParse(textZozo, out numDiff);
-		currentPopularity = Mathf.Min(numDiff, maxUsablePopularity); 
+		currentPopularity = Mathf.Clamp(numDiff, 0, maxUsablePopularity); 
 
 		slider.value = (float)currentPopularity / (float)adjustRange;
 		Refresh();

@@ -124,6 +124,17 @@ public class BuildingJobsTests {
     }
 
     [Fact]
+    public void J12_ANegativeReliefAmountIsHeldAtZero() {
+        using (var session = AtCastle()) {
+            OpenBuilding(session, 1);
+            Open(session, "TuongPhuUI.PhatChan", "PhatChanUI");
+            session.Run("call PhatChanUI.SelectHeroCell HeroSelectCell#0");
+            session.Run("set PhatChanUI.inputPopularity -5");
+            Assert.Contains("morale: \"80\"", session.Run("screen"));
+        }
+    }
+
+    [Fact]
     public void J15_ATimeItemEndsTheWorkshopUpgrade() {
         using (var session = AtCastle()) {
             OpenBuilding(session, 3);
