@@ -53,6 +53,7 @@ public class RecruitHeroTabRecruit : UIGroup {
     int heroSpecialx1Id;
     RecruitAnimEffect effectNormal;
     RecruitAnimEffect effectSpecial;
+    GameObject pendingReward;
     /// <summary>
     /// Set for the whole reveal coroutine. OnSwitch reads it to tear down an overlay or effect left
     /// half-faded when the tab was switched away mid-animation.
@@ -248,7 +249,8 @@ public class RecruitHeroTabRecruit : UIGroup {
 			}
         }
 		// objReward is null when the gift matched no branch or no shown resource type, and
-		// SetActive then throws. It stays hidden until the effect's first callback reveals it.
+		// then no reveal is played. It stays hidden until the effect's first callback reveals it.
+		if (objReward == null) return;
 		objReward.SetActive(false);
 		StartCoroutine(ShowRewardEffect(objReward, special));
 	}		
@@ -260,6 +262,7 @@ public class RecruitHeroTabRecruit : UIGroup {
 	IEnumerator ShowRewardEffect(GameObject objReward, bool special) {
         dialogAnim.SetClose(true);
         playingEffectx1 = true;
+        pendingReward = objReward;
 		if (GameFlow.Instance.SfxOn) {
 			audioPlayer.loop = false;
 			audioPlayer.Play();
@@ -432,9 +435,13 @@ public class RecruitHeroTabRecruit : UIGroup {
 			if(versionInventory == 0 || versionInventory != GameFlow.Instance.ClientModel.Inventory.Version){
 				Refresh();
 			}
-            // Resets what a reveal interrupted by a tab switch left behind. The dialog lock set by
-            // SetClose(true) is not released here.
+            // Resets what a reveal interrupted by a tab switch left behind, including the dialog
+            // lock set by SetClose(true).
             if (playingEffectx1) {
+                if (pendingReward != null)  {
+                    pendingReward.SetActive(true);
+                }
+                dialogAnim.SetClose(false);
                 overlayNormal.gameObject.SetActive(false);
                 overlaySpecial.gameObject.SetActive(false);
                 if (effectNormal != null)   {

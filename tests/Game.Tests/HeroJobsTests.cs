@@ -235,6 +235,23 @@ public class HeroJobsTests {
     }
 
     [Fact]
+    public void J25_ARevealCutShortByATabSwitchStillShowsTheHeroAndTheDialogCloses() {
+        using (var s = Keeper()) {
+            OpenRecruit(s, null);
+            RecruitHeroTabRecruit tab = UnityEngine.Object.FindObjectsOfType<RecruitHeroTabRecruit>().Single();
+            s.Play("call RecruitHeroTabRecruit.Normalx1");
+            s.WaitUntil(() => tab.overlayNormal.gameObject.activeInHierarchy, "the reveal starts");
+            s.Play("set RecruitHeroUI.toggleSummon on", "set RecruitHeroUI.toggleRecruit on");
+            s.WaitUntil(() => tab.giftNormalAvatar.gameObject.activeInHierarchy, "the recruited hero shows");
+            for (int i = 0; i < 3 && s.Has("RecruitHeroUI"); i++) {
+                s.Play("key Escape");
+                s.WaitFor(() => !s.Has("RecruitHeroUI"), 1f);
+            }
+            Assert.False(s.Has("RecruitHeroUI"), s.Screen());
+        }
+    }
+
+    [Fact]
     public void J25_RetiringTheRecruitedHeroShowsItsRewards() {
         using (var s = Keeper()) {
             OpenRecruit(s, null);
