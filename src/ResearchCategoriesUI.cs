@@ -131,7 +131,10 @@ public class ResearchCategoriesUI : UIController
     public override void OnUIDeactive()
     {
         // activeGroup is null until a tab has been switched on, and again after OnUIRemoved.
-        this.activeGroup.Switch(false);
+        if (this.activeGroup != null)
+        {
+            this.activeGroup.Switch(false);
+        }
     }
 
     public override void OnUIRemoved()
