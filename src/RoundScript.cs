@@ -18,13 +18,12 @@ public class RoundScript : SyncModel {
     public const int OBJ_COUNT = 1;
 
     /// <summary>
-    /// Base takes one bool slot and two ints. Attacker-win is added with AddPropertyInt but read
-    /// back with GetPropByte.
+    /// Base takes one bool slot and two ints; attacker-win takes the bool slot.
     /// </summary>
     public RoundScript() : base(BOOL_COUNT, INT_COUNT, 0, 0, 0, 0, OBJ_COUNT) {
         OFF_ATTACK_TROOP_ID = AddPropertyInt(_ATTACK_TROOP_ID);
         OFF_DEFEND_TROOP_ID = AddPropertyInt(_DEFEND_TROOP_ID);
-        OFF_ATTACKER_WIN = AddPropertyInt(_ATTACKER_WIN);
+        OFF_ATTACKER_WIN = AddPropertyByte(_ATTACKER_WIN);
         RegisterPropertyIndex(_TURNS, OBJ_TURNS);
 
         Turns = new SyncMapSyncObject<CombatTurnPack>();
