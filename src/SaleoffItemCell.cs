@@ -23,7 +23,7 @@ public class SaleoffItemCell : MonoBehaviour
         // an item.
         int type = info.Reward[0][0];
         resourceCell.gameObject.SetActive(type == 1);
-        itemCell.gameObject.SetActive(type == 2);
+        itemCell.gameObject.SetActive(type != 1);
 
         if (type == 1)
         {
