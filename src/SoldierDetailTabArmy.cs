@@ -162,6 +162,7 @@ public class SoldierDetailTabArmy : UIGroup
             }
             else {
                 cell = this.listCastlePeasantCells[i];
+                cell.gameObject.SetActive(true);
             }
 
             cell.Show(i, castle);

@@ -56,6 +56,7 @@ public class SoldierEquipCastlesRow : MonoBehaviour
 			else
 			{
 				cell = listCastleCells[i];
+				cell.gameObject.SetActive(true);
 			}
 
 			var castle = dataSource.CastleAtIndex(this.EquipType, i);
