@@ -138,11 +138,17 @@ public class SoldierDetailUI : UIGroup
 			else
 			{
 				cell = listCastlePeasantCells[cellIdx];
+				cell.gameObject.SetActive(true);
 			}
 
 			cell.Show(cellIdx, castle);
 			cellIdx++;
 		}		
+
+		for (int i = cellIdx; i < listCastlePeasantCells.Count; i++)
+		{
+			listCastlePeasantCells[i].gameObject.SetActive(false);
+		}
 
 		// The total soldier count uses the projected peasants, not the stored value.
 		totalSoldiers.text = Utility.StringHelper.FormatNumberDecimal(currentPeasant + game.Infantries + game.Archers + game.Cavalries + game.ElephantSoldiers + game.Navies);
