@@ -44,7 +44,7 @@ public class SparkleAnim : MonoBehaviour
 				var clr = Color.white;
 				clr.a = _alpha;
 				imageStar.color = clr;
-				float time = _alpha * duration;
+				float time = (1 - _alpha) * duration;
 				imageStar.CrossFadeAlpha(1, time, false);
 				yield return new WaitForSeconds(time);
 				_alpha = 1;
