@@ -133,7 +133,7 @@ public class TDCBattleDataSource : GuildWarBattleDataSource {
     /// </summary>
     public void FindItems(HashSet<int> items, int rewardType) {
         foreach (KeyValuePair<int, TDCBossRewardInfo> pair in TDCBossRewardInfo.mapInfo) {
-            if (pair.Value.Reward[0] == 2 && !items.Contains(pair.Value.Reward[1]) && pair.Value.Type == rewardType) {
+            if (pair.Value.Reward != null && pair.Value.Reward.Count() >= 2 && pair.Value.Reward[0] == 2 && !items.Contains(pair.Value.Reward[1]) && pair.Value.Type == rewardType) {
                 items.Add(pair.Value.Reward[1]);
             }
         }
