@@ -138,6 +138,7 @@ public class ThanhDamWarUI : UIController {
 		}
 		if (joinedRoomIdx < 0) {
 			actionName.text = TextData.getClientText(103);
+			needUpdate = false;
 		} else {
 			long startAt = data.Matches[joinedRoomIdx].StartAt;
 			// Before the start the button stays disabled and needUpdate keeps polling until the
