@@ -1685,7 +1685,7 @@ public static class UIHelper
 	}
 
 	/// <summary>
-	/// Caches by name, so each research icon is requested only once.
+	/// Caches loaded icons by name; an icon still loading is not cached, so a later call requests it again.
 	/// </summary>
 	public static Sprite GetResearchIcon(string name)
 	{
@@ -1694,7 +1694,7 @@ public static class UIHelper
 		{
 			var request = AssetBundleManager.LoadAssetAsync(BUNDLE_ATLAS, string.Format("icon_N_{0}", name), typeof(Sprite));
 			sprite = request.GetAsset<Sprite>();
-			sResearchSprites.Add(name, sprite);
+			if (sprite != null) sResearchSprites.Add(name, sprite);
 		}
 
 		return sprite;
