@@ -4,7 +4,7 @@ using Xunit;
 using static GameSession;
 
 /// <summary>
-/// Issue 29 and issue 25 point 5: a guild made by CreateGuild in the list of others (J49, J50), a hero
+/// A guild made by CreateGuild in the list of others (J49, J50), a hero
 /// the state gives no skill (Pham Son, hero 3 of the state's template) leading a camp (J29), battles with
 /// each tactic the seeded heroes hold (J29) and the losses of the battle report (J30).
 /// </summary>

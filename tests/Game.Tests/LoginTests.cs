@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7: log in, register, play now and create a role, against the server stand-in, up to Home.</summary>
+/// <summary>Log in, register, play now and create a role, against the server stand-in, up to Home.</summary>
 [Collection("Engine")]
 public class LoginTests {
     static bool AtLogin(GameSession session) {

@@ -3,7 +3,7 @@ using Xunit;
 using static GameSession;
 
 /// <summary>
-/// Issue 33 point 1: a screen its caller releases with one argument is destroyed, so the next show builds
+/// A screen its caller releases with one argument is destroyed, so the next show builds
 /// it anew: a report opened again lists its troops once (J30), and the guild war rooms open after another
 /// role logs in (J53).
 /// </summary>

@@ -3,7 +3,7 @@ using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 8: the start's pickers and start screen (J01-J03), the system menu's jobs (J61-J68), reconnect, update and exit (J69).</summary>
+/// <summary>The start's pickers and start screen (J01-J03), the system menu's jobs (J61-J68), reconnect, update and exit (J69).</summary>
 [Collection("Engine")]
 public class SystemJobsTests {
     static bool AtLogin(GameSession session) {
