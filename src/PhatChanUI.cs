@@ -133,9 +133,9 @@ public class PhatChanUI  : UIController, HeroSelectListDelegate {
 		int numDiff = 0;
 		// Group separators are stripped so that formatted text such as "1,234" parses; text that
 		// fails to parse counts as 0.
-		string textZozo = inputPopularity.text.Replace(",", string.Empty);
-		textZozo = textZozo.Replace(".", string.Empty);
-		int.TryParse(textZozo, out numDiff);
+		string popularityText = inputPopularity.text.Replace(",", string.Empty);
+		popularityText = popularityText.Replace(".", string.Empty);
+		int.TryParse(popularityText, out numDiff);
 		currentPopularity = Mathf.Clamp(numDiff, 0, maxUsablePopularity); 
 
 		slider.value = (float)currentPopularity / (float)adjustRange;
