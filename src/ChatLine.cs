@@ -20,7 +20,7 @@ public class ChatLine : TableViewCell
         get
         {
             // A height of 40.2 gives the key "41", matching the key ChatTabContent asks for.
-            return ((int)Mathf.CeilToInt(contentHeight)).ToString();
+            return Mathf.CeilToInt(contentHeight).ToString();
         }
     }
 

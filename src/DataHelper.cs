@@ -2972,7 +2972,7 @@ public static class DataHelper
         }
 
         // Integer percent, truncated. Example: original 100, price 35 -> 65.
-        offPercent = (int)((saleOffInfo.OriginalCash - offPrice) * 100 / saleOffInfo.OriginalCash);
+        offPercent = (saleOffInfo.OriginalCash - offPrice) * 100 / saleOffInfo.OriginalCash;
     }
 #endregion
 

@@ -217,7 +217,7 @@ public class CostCashInfo
 		mapInfo = new Dictionary<int, CostCashInfo>();
 		while (data.available() > 0)
 		{	
-			int id = (int) data.ReadInt32BE();
+			int id = data.ReadInt32BE();
 			mapInfo[id] = CostCashInfo.Read(id, data);
 		}
 	}
@@ -232,7 +232,7 @@ public class CostCashInfo
         CostCashInfo info = new CostCashInfo();
 		info.id = id;
 		info.Title = ReadString( input );
-		info.Cash = (int) input.ReadInt32BE();
+		info.Cash = input.ReadInt32BE();
         return info;
     }
 	
@@ -276,7 +276,7 @@ public class DacCheLevelInfo
 		mapInfo = new Dictionary<int, DacCheLevelInfo>();
 		while (data.available() > 0)
 		{	
-			int id = (int) data.ReadInt32BE();
+			int id = data.ReadInt32BE();
 			mapInfo[id] = DacCheLevelInfo.Read(id, data);
 		}
 	}
@@ -289,9 +289,9 @@ public class DacCheLevelInfo
 	{
 		DacCheLevelInfo info = new DacCheLevelInfo();
 		info.id = id;
-		info.NeedTinhSa = (int) input.ReadInt32BE();
-		info.ReceiveTinhSa = (int) input.ReadInt32BE();
-		info.MinPrice = (int) input.ReadInt32BE();
+		info.NeedTinhSa = input.ReadInt32BE();
+		info.ReceiveTinhSa = input.ReadInt32BE();
+		info.MinPrice = input.ReadInt32BE();
 		return info;
 	}
 	
@@ -316,7 +316,7 @@ public class DacCheMinPriceInfo
 		mapInfo = new Dictionary<int, DacCheMinPriceInfo>();
 		while (data.available() > 0)
 		{	
-			int id = (int) data.ReadInt32BE();
+			int id = data.ReadInt32BE();
 			mapInfo[id] = DacCheMinPriceInfo.Read(id, data);
 		}
 	}
@@ -325,7 +325,7 @@ public class DacCheMinPriceInfo
 	{
 		DacCheMinPriceInfo info = new DacCheMinPriceInfo();
 		info.id = id;
-		info.MinPrice = (int) input.ReadInt32BE();
+		info.MinPrice = input.ReadInt32BE();
 		return info;
 	}
 	
@@ -374,7 +374,7 @@ public class DailyQuestReward
 		mapInfo = new Dictionary<int, DailyQuestReward>();
 		while (data.available() > 0)
 		{	
-			int id = (int) data.ReadInt32BE();
+			int id = data.ReadInt32BE();
 			mapInfo[id] = DailyQuestReward.Read(id, data);
 		}
 	}
@@ -383,9 +383,9 @@ public class DailyQuestReward
 	{
 		DailyQuestReward info = new DailyQuestReward();
 		info.id = id;
-		info.Gold = (int) input.ReadInt32BE();
-		info.Food = (int) input.ReadInt32BE();
-		info.HoaCuong = (int) input.ReadInt32BE();
+		info.Gold = input.ReadInt32BE();
+		info.Food = input.ReadInt32BE();
+		info.HoaCuong = input.ReadInt32BE();
 		return info;
 	}
 	
@@ -421,7 +421,7 @@ public class ElephantFactoryInfo
 		mapInfo = new Dictionary<int, ElephantFactoryInfo>();
 		while (data.available() > 0)
 		{	
-			int id = (int) data.ReadInt32BE();
+			int id = data.ReadInt32BE();
 			mapInfo[id] = ElephantFactoryInfo.Read(id, data);
 		}
 	}
@@ -436,13 +436,13 @@ public class ElephantFactoryInfo
         ElephantFactoryInfo info = new ElephantFactoryInfo();
 		info.id = id;
 		info.Name = ReadString( input );
-		info.Level = (int) input.ReadInt32BE();
-		info.HQLevel = (int) input.ReadInt32BE();
-		info.CostHoaCuong = (int) input.ReadInt32BE();
-		info.CostGold = (int) input.ReadInt32BE();
-		info.CostFood = (int) input.ReadInt32BE();
-		info.BuildTime = (int) input.ReadInt32BE();
-		info.ElephantProfit = (int) input.ReadInt32BE();
+		info.Level = input.ReadInt32BE();
+		info.HQLevel = input.ReadInt32BE();
+		info.CostHoaCuong = input.ReadInt32BE();
+		info.CostGold = input.ReadInt32BE();
+		info.CostFood = input.ReadInt32BE();
+		info.BuildTime = input.ReadInt32BE();
+		info.ElephantProfit = input.ReadInt32BE();
         return info;
     }
 	

@@ -1357,7 +1357,7 @@ public static class UIHelper
 		// From 49 hours the text switches to whole days. 200000 s is 55 h, which gives 2 days.
 		if (h > 48)
 		{
-			int d = (int)(h / 24);
+			int d = h / 24;
 			return string.Format(TextData.getClientText(446), d);
 		}
 		else return string.Format("{0}:{1:00}:{2:00}", h, m, s);

@@ -34,7 +34,7 @@ public class VipInfo
         VipInfo _data = new VipInfo();
         _data.id = id;
         _data.Name = ReadString(input);
-        _data.Exp = (int)input.ReadInt32BE();
+        _data.Exp = input.ReadInt32BE();
         _data.Description = ReadString(input);
         return _data;
     }

@@ -40,14 +40,14 @@ public class WarehouseInfo
         WarehouseInfo _data = new WarehouseInfo();
         _data.id = id;
         _data.Name = ReadString(input);
-        _data.Level = (int)input.ReadInt32BE();
-        _data.HQLevel = (int)input.ReadInt32BE();
-        _data.CostHoaCuong = (int)input.ReadInt32BE();
-        _data.CostGold = (int)input.ReadInt32BE();
-        _data.CostFood = (int)input.ReadInt32BE();
-        _data.BuildTime = (int)input.ReadInt32BE();
-        _data.Capacity = (int)input.ReadInt32BE();
-        _data.Safe = (int)input.ReadInt32BE();
+        _data.Level = input.ReadInt32BE();
+        _data.HQLevel = input.ReadInt32BE();
+        _data.CostHoaCuong = input.ReadInt32BE();
+        _data.CostGold = input.ReadInt32BE();
+        _data.CostFood = input.ReadInt32BE();
+        _data.BuildTime = input.ReadInt32BE();
+        _data.Capacity = input.ReadInt32BE();
+        _data.Safe = input.ReadInt32BE();
         return _data;
     }
     /// <summary>

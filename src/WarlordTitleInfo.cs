@@ -42,14 +42,14 @@ public class WarlordTitleInfo
         WarlordTitleInfo _data = new WarlordTitleInfo();
         _data.id = id;
         _data.Name = ReadString(input);
-        _data.NeedGlory = (int)input.ReadInt32BE();
-        _data.Strength = (int)input.ReadInt32BE();
-        _data.Intelligence = (int)input.ReadInt32BE();
-        _data.Soldiers = (int)input.ReadInt32BE();
-        _data.Bonus = (int)input.ReadInt32BE();
-		_data.ThongSoChuan = (int)input.ReadInt32BE();
-		_data.NeedGoldWhenPatrol = (int)input.ReadInt32BE();
-		_data.MaxCashInMarket = (int)input.ReadInt32BE();
+        _data.NeedGlory = input.ReadInt32BE();
+        _data.Strength = input.ReadInt32BE();
+        _data.Intelligence = input.ReadInt32BE();
+        _data.Soldiers = input.ReadInt32BE();
+        _data.Bonus = input.ReadInt32BE();
+		_data.ThongSoChuan = input.ReadInt32BE();
+		_data.NeedGoldWhenPatrol = input.ReadInt32BE();
+		_data.MaxCashInMarket = input.ReadInt32BE();
         return _data;
     }
     /// <summary>

@@ -41,14 +41,14 @@ public class WorkshopInfo
         WorkshopInfo _data = new WorkshopInfo();
         _data.id = id;
         _data.Name = ReadString(input);
-        _data.Level = (int)input.ReadInt32BE();
-        _data.HQLevel = (int)input.ReadInt32BE();
-        _data.CostHoaCuong = (int)input.ReadInt32BE();
-        _data.CostGold = (int)input.ReadInt32BE();
-        _data.CostFood = (int)input.ReadInt32BE();
-        _data.BaseWorker = (int)input.ReadInt32BE();
-        _data.BuildTime = (int)input.ReadInt32BE();
-        _data.IncGoldProfit = (int)input.ReadInt32BE();
+        _data.Level = input.ReadInt32BE();
+        _data.HQLevel = input.ReadInt32BE();
+        _data.CostHoaCuong = input.ReadInt32BE();
+        _data.CostGold = input.ReadInt32BE();
+        _data.CostFood = input.ReadInt32BE();
+        _data.BaseWorker = input.ReadInt32BE();
+        _data.BuildTime = input.ReadInt32BE();
+        _data.IncGoldProfit = input.ReadInt32BE();
         return _data;
     }
     /// <summary>
