@@ -244,7 +244,7 @@ public class GuildWarRoomUI : UIController, ITableViewDataSource
             setupUI.ShowSetup(GameFlow.Instance.ClientModel.BattleData.GuildWarForce,forcesData =>
             {
                 // 107 is passed through unchanged; the dialog closes only when the save succeeds.
-                GameFlow.Instance.NET_SetupGuildWarForce(forcesData, sucess => { if (sucess) setupUI.Close(); }, 107);
+                GameFlow.Instance.NET_SetupGuildWarForce(forcesData, sucess => { if (sucess) setupUI.Close(); }, Command.SETUP_LMC_FORCE_1);
             }, () =>
             {
                 GameUI.Instance.ReleaseUI(setupUI);

@@ -81,32 +81,32 @@ public class LMCBattleDataSource : GuildWarBattleDataSource
     }
     public void SetupBattleForce(int roomId, ArmyForceParams forcesData, System.Action<bool> onResponse)
     {
-        GameFlow.Instance.NET_SetupGuildBattleForce(roomId, forcesData, onResponse, 108);
+        GameFlow.Instance.NET_SetupGuildBattleForce(roomId, forcesData, onResponse, Command.SETUP_LMC_FORCE_2);
     }
     public void UseItem(int itemId, int[] options, System.Action<bool> onResponse)
     {
-        GameFlow.Instance.NET_LMCUseItem(itemId, options, onResponse, 115);
+        GameFlow.Instance.NET_LMCUseItem(itemId, options, onResponse, Command.LMC_USE_ITEM);
     }
     public void PullTop(int roomId, int guildId, int version, System.Action<LmcPullTopResponse> onResponse)
     {
-        GameFlow.Instance.NET_LMCPullTop(roomId, guildId, version, onResponse, 119);
+        GameFlow.Instance.NET_LMCPullTop(roomId, guildId, version, onResponse, Command.LMC_TOP);
     }
     public void GetTile(int roomId, int tileId, int version, System.Action<GetTileResponse> onResponse)
     {
-        GameFlow.Instance.NET_LMC_GetTile(roomId, tileId, version, onResponse, 110);
+        GameFlow.Instance.NET_LMC_GetTile(roomId, tileId, version, onResponse, Command.GET_LMC_TILE);
     }
     public void MoveTile(int roomId, int tileId, bool isSkip, int skipCash, System.Action<LMCMoveResponse> onResponse)
     {
-        GameFlow.Instance.NET_LMC_MoveTile(roomId, tileId, isSkip,skipCash, onResponse, 111);
+        GameFlow.Instance.NET_LMC_MoveTile(roomId, tileId, isSkip,skipCash, onResponse, Command.LMC_MOVE);
     }
 
     public void BuyItem(int shopId, int quantity,int cash, System.Action<BuyLMCItemResponse> onResponse)
     {
-        GameFlow.Instance.NET_LMCBuyItem(shopId, quantity, cash, onResponse, 114);
+        GameFlow.Instance.NET_LMCBuyItem(shopId, quantity, cash, onResponse, Command.LMC_BUY_ITEM);
     }
     public void MakeMission(int roomId, int missionId, int tileId, System.Action<bool> onResponse)
     {
-        GameFlow.Instance.NET_LMCMakeMission(roomId, missionId, tileId, onResponse, 117);
+        GameFlow.Instance.NET_LMCMakeMission(roomId, missionId, tileId, onResponse, Command.LMC_MAKE_MISSION);
     }
     
     /// <summary>

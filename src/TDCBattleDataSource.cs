@@ -162,31 +162,31 @@ public class TDCBattleDataSource : GuildWarBattleDataSource {
     /// these paired with their requests.
     /// </summary>
     public void SetupBattleForce(int roomId, ArmyForceParams forcesData, System.Action<bool> onResponse) {
-        GameFlow.Instance.NET_SetupGuildBattleForce(roomId, forcesData, onResponse, 218);
+        GameFlow.Instance.NET_SetupGuildBattleForce(roomId, forcesData, onResponse, Command.TDC_SETUP_FORCE_IN_COMBAT);
     }
 
     public void UseItem(int itemId, int[] options, System.Action<bool> onResponse) {
-        GameFlow.Instance.NET_LMCUseItem(itemId, options, onResponse, 210);
+        GameFlow.Instance.NET_LMCUseItem(itemId, options, onResponse, Command.TDC_USE_ITEM);
     }
 
     public void PullTop(int roomId, int guildId, int version, System.Action<LmcPullTopResponse> onResponse) {
-        GameFlow.Instance.NET_LMCPullTop(roomId, guildId, version, onResponse, 217);
+        GameFlow.Instance.NET_LMCPullTop(roomId, guildId, version, onResponse, Command.TDC_PULL_TOP);
     }
 
     public void GetTile(int roomId, int tileId, int version, System.Action<GetTileResponse> onResponse) {
-        GameFlow.Instance.NET_LMC_GetTile(roomId, tileId, version, onResponse, 214);
+        GameFlow.Instance.NET_LMC_GetTile(roomId, tileId, version, onResponse, Command.TDC_GET_TILE);
     }
 
     public void MoveTile(int roomId, int tileId, bool isSkip, int skipCash, System.Action<LMCMoveResponse> onResponse) {
-        GameFlow.Instance.NET_LMC_MoveTile(roomId, tileId, isSkip, skipCash, onResponse, 211);
+        GameFlow.Instance.NET_LMC_MoveTile(roomId, tileId, isSkip, skipCash, onResponse, Command.TDC_MOVE);
     }
 
     public void BuyItem(int shopId, int quantity, int cash, System.Action<BuyLMCItemResponse> onResponse) {
-        GameFlow.Instance.NET_LMCBuyItem(shopId, quantity, cash, onResponse, 209);
+        GameFlow.Instance.NET_LMCBuyItem(shopId, quantity, cash, onResponse, Command.TDC_BUY_ITEM);
     }
 
     public void MakeMission(int roomId, int missionId, int tileId, System.Action<bool> onResponse) {
-        GameFlow.Instance.NET_LMCMakeMission(roomId, missionId, tileId, onResponse, 215);
+        GameFlow.Instance.NET_LMCMakeMission(roomId, missionId, tileId, onResponse, Command.TDC_MAKE_MISSION);
     }
 
     public void ShowHelp() {

@@ -106,7 +106,7 @@ public class ThanhDamWarUI : UIController {
 						RefreshForces();
 						setupUI.Close();
 					}
-				}, 133);
+				}, Command.TDC_SETUP_FORCE);
 			}, () => {
 				GameUI.Instance.ReleaseUI(setupUI);
 			});
