@@ -53,7 +53,7 @@ public class BattleRewardHeroExp : MonoBehaviour
         // heroExp at level 119 so the bar shows full.
         heroExp = updateInfo.BeforeExp - expInfo.Exp;
 
-        heroExpUp = (beforeLevel != 119) ? (HeroExpInfo.mapInfo[beforeLevel + 1].Exp - expInfo.Exp) : heroExp;
+        heroExpUp = (beforeLevel != GameConst.MAX_HERO_LEVEL) ? (HeroExpInfo.mapInfo[beforeLevel + 1].Exp - expInfo.Exp) : heroExp;
 
         float expValue = heroExpUp != 0 ? (heroExp / (float)heroExpUp) : 1;
 
@@ -77,9 +77,9 @@ public class BattleRewardHeroExp : MonoBehaviour
         int expVal = heroExp;
         int level = beforeLevel + 1;
 
-        HeroExpInfo expInfo = beforeLevel != 119 ? HeroExpInfo.mapInfo[level] : HeroExpInfo.mapInfo[beforeLevel];
+        HeroExpInfo expInfo = beforeLevel != GameConst.MAX_HERO_LEVEL ? HeroExpInfo.mapInfo[level] : HeroExpInfo.mapInfo[beforeLevel];
 
-        if (beforeLevel == 119)
+        if (beforeLevel == GameConst.MAX_HERO_LEVEL)
             yield break;
 
         float time = 0.01f;

@@ -44,7 +44,7 @@ public class HeroAddExpUI : UIController, ITableViewDataSource, FastUseExpItemsD
 	{
         // Level 119 is the cap here and in Refresh and LevelMax; at the cap the request is never
         // sent and a message is shown instead.
-        if (_hero.Level == 119)
+        if (_hero.Level == GameConst.MAX_HERO_LEVEL)
 		{
 			GameUI.Instance.ShowMessage(TextData.getClientText(63), TextData.getClientText(143));
 			return;
@@ -67,7 +67,7 @@ public class HeroAddExpUI : UIController, ITableViewDataSource, FastUseExpItemsD
 
 	public void BuyExp(VipAddTimeCell cell)
 	{
-        if (_hero.Level == 119)
+        if (_hero.Level == GameConst.MAX_HERO_LEVEL)
 		{
 			GameUI.Instance.ShowMessage(TextData.getClientText(63), TextData.getClientText(143));
 			return;
@@ -89,17 +89,17 @@ public class HeroAddExpUI : UIController, ITableViewDataSource, FastUseExpItemsD
 		// A copy of the inventory, so RefreshUsed can subtract pending uses without touching the
 		// client model.
 		inventory = new Dictionary<int, int>(GameFlow.Instance.ClientModel.Inventory.Items.Dictionary);
-		exp.gameObject.SetActive(_hero.Level < 119);
-        if (_hero.Level < 119)
+		exp.gameObject.SetActive(_hero.Level < GameConst.MAX_HERO_LEVEL);
+        if (_hero.Level < GameConst.MAX_HERO_LEVEL)
         {
             exp.text = string.Format("{0}/{1}", Utility.StringHelper.FormatNumberDecimal(_hero.Exp), Utility.StringHelper.FormatNumberDecimal(_hero.ExpUp));
         }
 		// At the cap the bar is forced full instead of dividing by ExpUp.
-		expBar.value = (_hero.Level == 119)?1:((float)_hero.Exp/(float)_hero.ExpUp);
+		expBar.value = (_hero.Level == GameConst.MAX_HERO_LEVEL)?1:((float)_hero.Exp/(float)_hero.ExpUp);
 		level.text = _hero.Level.ToString();
 	}
     public int Level { get { return _hero.Level; } }
-    public int LevelMax { get { return 119; } }
+    public int LevelMax { get { return GameConst.MAX_HERO_LEVEL; } }
     public long ExpSum { get { return _hero.ExpSum; } }
     public int ExpOfLevel(int level) { return HeroExpInfo.mapInfo[level].Exp; }
     public int GetItemCount(int itemId)

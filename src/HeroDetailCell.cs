@@ -19,7 +19,7 @@ public class HeroDetailCell : MonoBehaviour
 		heroAvatar.texture = UIHelper.GetHeroIcon(hero.Id);	
 		heroLevel.text = hero.Level.ToString();
 		// Level 119 draws a full bar, so ExpUp is never divided by at the cap.
-		float ratio = (hero.Level == 119)?1f:(float)hero.Exp/(float)hero.ExpUp;
+		float ratio = (hero.Level == GameConst.MAX_HERO_LEVEL)?1f:(float)hero.Exp/(float)hero.ExpUp;
 		heroExpBar.rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, expBarBackground.rectTransform.rect.size.x * ratio);
 		
 		stars[0].transform.parent.gameObject.SetActive(hero.RebornCount > 0);
@@ -53,7 +53,7 @@ public class HeroDetailCell : MonoBehaviour
 		float ratio = 1f;
 		int levelBefore = DataHelper.HeroLevelFromExp(hero.BeforeExp);
 		heroLevel.text = levelBefore.ToString();
-		if (levelBefore < 119)
+		if (levelBefore < GameConst.MAX_HERO_LEVEL)
 		{
 			HeroExpInfo expInfo = HeroExpInfo.mapInfo[levelBefore];
 			int exp = hero.BeforeExp - expInfo.Exp;

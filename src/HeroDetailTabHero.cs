@@ -575,14 +575,14 @@ public class HeroDetailTabHero : UIGroup
 		if (gameObject.activeInHierarchy) StartCoroutine(RefreshImage());
 		else needRefreshImage = true;
 		
-		objIncExp.SetActive(!isViewOnly && _hero.Level < 119);
+		objIncExp.SetActive(!isViewOnly && _hero.Level < GameConst.MAX_HERO_LEVEL);
 		// 119 is the level cap. At the cap the bar shows full, so ExpUp is never divided when
 		// there is nothing left to earn.
-		expBar.value = _hero.Level != 119 ? (float)_hero.Exp / (float)_hero.ExpUp : 1;
+		expBar.value = _hero.Level != GameConst.MAX_HERO_LEVEL ? (float)_hero.Exp / (float)_hero.ExpUp : 1;
 		
-		exp.gameObject.SetActive(_hero.Level < 119);
+		exp.gameObject.SetActive(_hero.Level < GameConst.MAX_HERO_LEVEL);
 		
-		if (_hero.Level < 119)
+		if (_hero.Level < GameConst.MAX_HERO_LEVEL)
 			exp.text = string.Format("{0}/{1}", StringHelper.FormatNumberDecimal(_hero.Exp), StringHelper.FormatNumberDecimal(_hero.ExpUp));
 			
 		// 5 is the maximum rebirth count. mapInfo is indexed only for counts below 5, so a key for

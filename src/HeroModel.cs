@@ -230,7 +230,7 @@ public class HeroModel : InstanceModel
 		get
 		{
 			// Level 119 is treated as the top level, so no next entry is returned.
-			if (Level == 119) return null;
+			if (Level == GameConst.MAX_HERO_LEVEL) return null;
 			if (_nextExpInfo == null || _nextExpInfo.id != Level + 1)
 			{
 				// Cleared first so that a missing next level leaves null rather than a stale

@@ -26,7 +26,7 @@ public class HeroRebornReview : MonoBehaviour
         // Levels below 119 fill the bar by progress between this level's threshold and the next.
         // At 119 and above the bar is full, and no next-level entry is read.
         HeroExpInfo lvlExp = HeroExpInfo.mapInfo[lvl];
-        if (lvl < 119)
+        if (lvl < GameConst.MAX_HERO_LEVEL)
         {
             HeroExpInfo nextLvlExp = HeroExpInfo.mapInfo[lvl + 1];
             int range = nextLvlExp.Exp - lvlExp.Exp;
