@@ -415,7 +415,7 @@ public class CoLoaWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
         }
 
         ColoaCellModel destCell = _battleData.Cells[id];
-        // Owner 2 belongs to the defender and Owner 1 to the attacker, so each side may only
+        // Owner 1 belongs to the defender and Owner 2 to the attacker, so each side may only
         // deploy to cells its enemy does not hold.
         if (destCell.Owner == 2 && playerIsDef)
         {
@@ -580,17 +580,17 @@ public class CoLoaWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
         CoLoaBattleCell cellBattle = cells[cellId];
         if (cellModel.NumOfWarriors > 0 && !cellBattle.isReadyCell && cellBattle.Player != null && cellBattle.Player.PlayerId > 0)
         {
-            // Owner 2 is the defender side and Owner 1 the attacker side, judged from the player's
+            // Owner 1 is the defender side and Owner 2 the attacker side, judged from the player's
             // guild; cells with other owner values count as neither.
-            bool isAlly = (cellModel.Owner == 2 && playerIsDef) || (cellModel.Owner == 1 && !playerIsDef);
+            bool isEnemy = (cellModel.Owner == 2 && playerIsDef) || (cellModel.Owner == 1 && !playerIsDef);
             if (!enemy)
             {
-                // With enemy false the meaning is flipped, so the same test picks allies; isAlly
+                // With enemy false the meaning is flipped, so the same test picks allies; isEnemy
                 // then means "should be highlighted".
-                isAlly = !isAlly;
+                isEnemy = !isEnemy;
             }
 
-            if (isAlly)
+            if (isEnemy)
             {
                 // A fighter already highlighted has its old marker returned to the pool before a
                 // new one is added, so each fighter has at most one.
@@ -1304,10 +1304,10 @@ public class CoLoaWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
     void UpdatePlayerStandAnim(int to, bool winCell = false)
     {
         ColoaCellModel toCell = _battleCellsData[to];
-        bool isAlly = toCell.Owner == 2 && playerIsDef || toCell.Owner == 1 && !playerIsDef;
+        bool isEnemy = toCell.Owner == 2 && playerIsDef || toCell.Owner == 1 && !playerIsDef;
         CoLoaBattleCell toCellBattle = cells[to];
         // Blue marks enemies, and also the winner returning home; red marks own-side fighters.
-        toCellBattle.Player.PlayAnimState(!isAlly || winCell ? "standing_blue" : "standing_red");
+        toCellBattle.Player.PlayAnimState(!isEnemy || winCell ? "standing_blue" : "standing_red");
         cells[to].Show(toCell, myPlayerName);
     }
 
@@ -1319,29 +1319,29 @@ public class CoLoaWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
         {
             return;
         }
-        bool isAlly = toCell.Owner == 2 && playerIsDef || toCell.Owner == 1 && !playerIsDef;
-        toCellBattle.Player.PlayAnimState(!isAlly ? "standing_blue" : "standing_red");
+        bool isEnemy = toCell.Owner == 2 && playerIsDef || toCell.Owner == 1 && !playerIsDef;
+        toCellBattle.Player.PlayAnimState(!isEnemy ? "standing_blue" : "standing_red");
     }
 
     void UpdatePlayerWalkAnim(int from, bool winCell = false)
     {
         ColoaCellModel fromCell = _battleCellsData[from];
-        bool isAlly = fromCell.Owner == 2 && playerIsDef || fromCell.Owner == 1 && !playerIsDef;
+        bool isEnemy = fromCell.Owner == 2 && playerIsDef || fromCell.Owner == 1 && !playerIsDef;
         CoLoaBattleCell fromCellBattle = cells[from];
-        fromCellBattle.Player.PlayAnimState(!isAlly || winCell ? "walking_blue" : "walking_red");
+        fromCellBattle.Player.PlayAnimState(!isEnemy || winCell ? "walking_blue" : "walking_red");
         cells[from].Show(fromCell, myPlayerName);
     }
 
     void UpdatePlayerAtkAnim(int from)
     {
         ColoaCellModel fromCell = _battleCellsData[from];
-        bool isAlly = fromCell.Owner == 2 && playerIsDef || fromCell.Owner == 1 && !playerIsDef;
+        bool isEnemy = fromCell.Owner == 2 && playerIsDef || fromCell.Owner == 1 && !playerIsDef;
         CoLoaBattleCell fromCellBattle = cells[from];
         if (fromCellBattle.Player == null)
         {
             return;
         }
-        fromCellBattle.Player.PlayAnimState(!isAlly ? "walking_blue_attack" : "walking_red_attack");
+        fromCellBattle.Player.PlayAnimState(!isEnemy ? "walking_blue_attack" : "walking_red_attack");
         cells[from].Show(fromCell, myPlayerName);
     }
 
