@@ -39,12 +39,12 @@ public class BattleReportUI : UIController
     private FightingScript _fightingScript;
     private Action _onRevenge;
 
-    public void Show(bool isDefender, FightingScript fightingScript, bool isRevenged, Action onClose, Action onRevenge = null)
+    public void Show(bool isDefender, FightingScript fightingScript, bool canRevenge, Action onClose, Action onRevenge = null)
     {
         dialogAnim.PlayShow(onClose);
         _fightingScript = fightingScript;
         _onRevenge = onRevenge;
-        objBtnRevenge.SetActive(isDefender && isRevenged);
+        objBtnRevenge.SetActive(isDefender && canRevenge);
         if (isDefender)
         {
             reportType.sprite = sprShield;

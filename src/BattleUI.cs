@@ -24,7 +24,7 @@ public class BattleUI : UIController {
     FightingScript _fightingScript;
     bool _isDefender;
     BattleMap _battleMap;
-    bool _isRevenged;
+    bool _canRevenge;
     Action<UIController[]> _onExit;
     Action<UIController[]> _onRevenge;
     DialogAnim dialogAnim;
@@ -35,17 +35,17 @@ public class BattleUI : UIController {
     Dictionary<int, Texture> heroTextures = new Dictionary<int, Texture>();
 
     /// <summary>
-    /// kingEffectEnable becomes the report's revenge flag; releaseCallback gets the screens to
+    /// canRevenge becomes the report's revenge flag; releaseCallback gets the screens to
     /// release when the battle is left.
     /// </summary>
-    public void Setup(bool isDefender, FightingScript fightingScript, bool kingEffectEnable, Action<UIController[]> releaseCallback, Action<UIController[]> onRevenge = null)
+    public void Setup(bool isDefender, FightingScript fightingScript, bool canRevenge, Action<UIController[]> releaseCallback, Action<UIController[]> onRevenge = null)
     {
         // Client text 433 is a comma list; GetCombatText picks indices 0 to 9 from it, so it needs
         // at least ten entries.
         combatTexts = TextData.getClientText(433).Split(',');
         _fightingScript = fightingScript;
         _isDefender = isDefender;
-        _isRevenged = kingEffectEnable;
+        _canRevenge = canRevenge;
         _onExit = releaseCallback;
         // Opens the dialog at once; when it later closes with no controllers to pass,
         // releaseCallback receives null.
@@ -123,13 +123,13 @@ public class BattleUI : UIController {
             {
                 GameUI.Instance.ShowUIWithOverlayBackgroundAsync<BattleReportUI>("UI/BattleReportUI", (reportUI) =>
                 {
-                    // The revenge callback fires only when _isRevenged is true; otherwise pressing
+                    // The revenge callback fires only when _canRevenge is true; otherwise pressing
                     // it does nothing.
-                    reportUI.Show(_isDefender, _fightingScript, _isRevenged,
+                    reportUI.Show(_isDefender, _fightingScript, _canRevenge,
                         () => _onExit(new UIController[] { reportUI, resultUI }),
                         () =>
                         {
-                            if (_isRevenged)
+                            if (_canRevenge)
                                 _onRevenge(new UIController[] { reportUI, resultUI });
                         });
                 });

@@ -83,9 +83,9 @@ public class CombatReport : InstanceModel
 	}
 
 	/// <summary>
-	/// True when the stored byte is zero, the reverse of the isWin test.
+	/// True while the report can still be revenged: the stored byte is zero until the revenge.
 	/// </summary>
-	public bool IsRevenged{
+	public bool CanRevenge{
 		get { return GetPropByte(OFF_IS_REVENGED) == 0; }
 	}
 

@@ -36,13 +36,13 @@ public class FightingReportsUI : UIController, ITableViewDataSource
 					// This flag is true when the local user is the defender of the script, and
 					// that value is passed on as isAttacker.
 					bool isAttacker = (Script.DefenderInfo.UserId == GameFlow.Instance.ClientModel.IndexModel.UserId);
-					reportUI.Show(isAttacker, Script, report.IsRevenged, () => { 
+					reportUI.Show(isAttacker, Script, report.CanRevenge, () => { 
 						GameUI.Instance.ReleaseUI(reportUI); 
 					}, () => {
 						// The revenge callback does nothing unless the report is flagged
-						// IsRevenged; only then is the dialog released and a new attack set up
+						// CanRevenge; only then is the dialog released and a new attack set up
 						// against the script's attacker.
-						if (report.IsRevenged) {
+						if (report.CanRevenge) {
 							GameUI.Instance.ReleaseUI(reportUI);
 							DoRevenge(Script.AttakerInfo.UserId, KingdomInfo.mapInfo[Script.AttakerInfo.KingdomId].Map, GameFlow.Instance.ClientModel.BattleData.TroopSize, Script.Id);
 						}
@@ -66,7 +66,7 @@ public class FightingReportsUI : UIController, ITableViewDataSource
 					onStepOutDidFinish = () => {
 						bool isAttacker = (Script.DefenderInfo.UserId == GameFlow.Instance.ClientModel.IndexModel.UserId);
 						var battleUI = GameUI.Instance.ShowUIOnTop<BattleUI>("UI/BattleUI", true);
-						battleUI.Setup(isAttacker, Script, report.IsRevenged, (releaseUIs) => {
+						battleUI.Setup(isAttacker, Script, report.CanRevenge, (releaseUIs) => {
 								ExitBattle(battleUI, releaseUIs);
 						}, (releaseUIs2) => {
 							BattleShowRevenge(Script.AttakerInfo.UserId, KingdomInfo.mapInfo[Script.AttakerInfo.KingdomId].Map, GameFlow.Instance.ClientModel.BattleData.TroopSize, Script.Id, battleUI, releaseUIs2);

@@ -251,7 +251,7 @@ public class FightingUI : UIController, ITableViewDataSource
                                 // change is never seen.
                                 GameUI.Instance.ReleaseUI(setupAttackUI);
                                 BattleUI battleUI = GameUI.Instance.ShowUIOnTop<BattleUI>("UI/BattleUI");
-                                battleUI.Setup(false, response.Script, kingEffectEnable: false, releaseCallback: delegate (UIController[] releaseUIs)
+                                battleUI.Setup(false, response.Script, canRevenge: false, releaseCallback: delegate (UIController[] releaseUIs)
                                 {
                                     ExitBattle(battleUI, releaseUIs, objUI, delegate ()
                                     {

@@ -210,7 +210,7 @@ public class FightShopJobsTests {
             SetUpFirstCamp(s);
             s.Run("call SetupAttackUI.Confirm");
             WatchBattle(s, "Tactic 12");
-            Assert.True(s.WaitFor(() => !Model(s).BattleData.CombatReports[900].IsRevenged), s.Run("screen"));
+            Assert.True(s.WaitFor(() => !Model(s).BattleData.CombatReports[900].CanRevenge), s.Run("screen"));
             Assert.Equal(2, Model(s).BattleData.CombatReports.Dictionary.Count);
         }
     }
