@@ -585,8 +585,8 @@ public class GuildWarBattleUI : UIController, BattleNotifyMsgDataSource, GuildWa
                                             // DiedAt and StartAt are second timestamps; the reborn
                                             // cost takes the seconds between them, as
                                             // GuildWarSkipMoveUI shows it.
-                                            var numMin = (int)(dataSource.DiedAt - battleData.StartAt);
-                                            var costCash = DataHelper.LMC_CostRebornCash(numMin);
+                                            var seconds = (int)(dataSource.DiedAt - battleData.StartAt);
+                                            var costCash = DataHelper.LMC_CostRebornCash(seconds);
                                             // Pays cash only when the player picks the cash
                                             // option. Otherwise 0 is sent with isSkip still true.
                                             MoveToCell(cellId, true, isCash ? costCash : 0,
