@@ -211,6 +211,15 @@ public class HeroJobsTests {
         if (tab != null) s.Play("set RecruitHeroUI." + tab + " on");
     }
 
+    // A broadcast may show above the recruit dialog, so it takes up to three Escapes to close.
+    static void CloseRecruit(GameSession s) {
+        for (int i = 0; i < 3 && s.Has("RecruitHeroUI"); i++) {
+            s.Play("key Escape");
+            s.WaitFor(() => !s.Has("RecruitHeroUI"), 1f);
+        }
+        Assert.False(s.Has("RecruitHeroUI"), s.Screen());
+    }
+
     [Fact]
     public void J25_RecruitWithTheTicketThenForCash() {
         using (var s = Keeper()) {
@@ -243,11 +252,7 @@ public class HeroJobsTests {
             s.WaitUntil(() => tab.overlayNormal.gameObject.activeInHierarchy, "the reveal starts");
             s.Play("set RecruitHeroUI.toggleSummon on", "set RecruitHeroUI.toggleRecruit on");
             s.WaitUntil(() => tab.giftNormalAvatar.gameObject.activeInHierarchy, "the recruited hero shows");
-            for (int i = 0; i < 3 && s.Has("RecruitHeroUI"); i++) {
-                s.Play("key Escape");
-                s.WaitFor(() => !s.Has("RecruitHeroUI"), 1f);
-            }
-            Assert.False(s.Has("RecruitHeroUI"), s.Screen());
+            CloseRecruit(s);
         }
     }
 
@@ -342,11 +347,7 @@ public class HeroJobsTests {
             s.WaitUntil(() => Hero(7) != null && s.Has("GiftCodeRewardsUI"), "Ly Binh is summoned");
             s.Play("call GiftCodeRewardsUI.HideGiftRewards");
             s.WaitUntil(() => !s.Has("GiftCodeRewardsUI"), "the reward panel closes");
-            for (int i = 0; i < 3 && s.Has("RecruitHeroUI"); i++) {
-                s.Play("key Escape");
-                s.WaitFor(() => !s.Has("RecruitHeroUI"), 1f);
-            }
-            Assert.False(s.Has("RecruitHeroUI"), s.Screen());
+            CloseRecruit(s);
             s.Open("call HomeUI.ShowManagement", "GeneralTitleUI");
             // The picker lists kingdom 1's heroes by power: Tran Minh (1, the warlord), Ly Binh (7).
             s.Open("call GeneralTitleUI.ChangeWarlord", "HeroListUI");
