@@ -45,11 +45,11 @@ public class EventAnhHaoHoiTuuData : SyncArrayPrimive<int>
 	}
 
 	/// <summary>
-	/// True while now is before ExpiredAt.
+	/// True once now is past ExpiredAt.
 	/// </summary>
 	public bool IsExpired(long now)
 	{
-		return now < ExpiredAt;
+		return now > ExpiredAt;
 	}
 
 	public bool IsRewardTaken()

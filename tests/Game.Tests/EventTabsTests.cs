@@ -5,13 +5,14 @@ using static GameSession;
 
 /// <summary>
 /// The event tabs of the events screen (J59), driven as a player against the server stand-in. The account "crier" holds
-/// the data of running events: the first top-up enabled but not bought, smooth start on day 3 of 7, newcomer support on
-/// its second day, two online boxes, two lucky-money rewards, the spring fortune, the Tet offer's free tier and the
-/// monthly top-up to take, hot summer, fortune returns and mid-autumn with their first tier reached, hero banners and the
-/// seal event with two tiers reached, November 2017 expired, December 2017 with two of three gifts left and the enchant
-/// seal offer running. "bellman" holds the daily and tier events: heroes gather on day 2, the attack wins reached, the
-/// weekend hero to take, the daily top-up, golden gear and 30/4 tiers, a free and a bought daily gem, and summer, Women's day,
-/// January, Lunar new year and March 2018 with a tier or gifts left. "demo" has no event data.
+/// the data of running events: the first top-up enabled but not bought, smooth start on day 3 of 7, heroes gather with
+/// its three claims used, newcomer support on its second day, two online boxes, two lucky-money rewards, the spring
+/// fortune, the Tet offer's free tier and the monthly top-up to take, hot summer, fortune returns and mid-autumn with
+/// their first tier reached, hero banners and the seal event with two tiers reached, November 2017 expired, December
+/// 2017 with two of three gifts left and the enchant seal offer running. "bellman" holds the daily and tier events:
+/// heroes gather on day 2, the attack wins reached, the weekend hero to take, the daily top-up, golden gear and 30/4
+/// tiers, a free and a bought daily gem, and summer, Women's day, January, Lunar new year and March 2018 with a tier or
+/// gifts left. "demo" has no event data.
 /// </summary>
 [Collection("Engine")]
 public class EventTabsTests {
@@ -99,6 +100,11 @@ public class EventTabsTests {
             Take(session, () => activity.EventHoTroTanThuData.TotalCount == 2);
             Assert.Contains("text receiveStatus: \"" + Text(234) + "\"", Events(session));
             Assert.Equal(gold + 400 + 300, Model(session).GameModel.Gold);
+
+            // Heroes gather still runs, but its three claims are used: no button, and the tab does not say it has ended.
+            Assert.Contains("text daysCount: \"" + string.Format(Text(206), 4) + "\"", Select(session, "Heroes gather"));
+            Assert.False(UnityEngine.Object.FindObjectsOfType<EventTabAnhHao>()[0].btnReceive.activeSelf);
+            Assert.DoesNotContain(Text(208), Events(session));
         }
     }
 
