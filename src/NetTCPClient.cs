@@ -279,7 +279,6 @@ public class NetTCPClient
 
             netStream = client.GetStream();
 
-            Connected = true;
             needSend = new EventWaitHandle(false, EventResetMode.AutoReset);
             sendHead = sendMsg1;
             sendTail = sendMsg2;
@@ -288,6 +287,8 @@ public class NetTCPClient
             receiveHead = receivedMsgs1;
             receiveTail = receivedMsgs2;
 
+            // Set once the queues and the wait handle exist: the main thread starts sending when it sees it.
+            Connected = true;
             readWorker = new Thread(ReadAsync);
             readWorker.Start();
 
