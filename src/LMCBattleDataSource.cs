@@ -110,8 +110,7 @@ public class LMCBattleDataSource : GuildWarBattleDataSource
     }
     
     /// <summary>
-    /// Loads the help UI with an overlay background. Once the show animation finishes, the UI is
-    /// released.
+    /// Loads the help UI with an overlay background. The UI is released when the dialog is closed.
     /// </summary>
     public void ShowHelp()
     {
